@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using Qualefen.Caching;
+using Qualefen.Data;
+using Qualefen.Extensions;
+using Qualefen.Services;
+using GalriRa.AnalysisEngine.Interpolation;
+using GalriRa.AnalysisEngine.MathChannels;
+using GalriRa.AnalysisEngine.Calculators;
+using GalriRa.AnalysisEngine.Providers.Outing;
+using GalriRa.DataAccess.Data;
+
+namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math
+{
+	/// <summary>
+	/// The <see cref="RegionRelativeMathChannelBlockDataProvider"/> factory.
+	/// </summary>
+	/// <param name="currentBlock"> The current <see cref="IPeriodicMathChannelBlock"/> being provided. </param>
+	/// <param name="previousBlock"> The previous <see cref="IPeriodicMathChannelBlock"/>. </param>
+	/// <param name="channel"> The associated <see cref="IMathChannel"/>. </param>
+	/// <param name="calibratedValueInterpolator"> The <see cref="IInterpolator"/> for the provider. </param>
+	/// <param name="calibrationRecord"> The preceding <see cref="ICalibrationRecord"/>. </param>
+	/// <param name="inputProviders"> The available <see cref="IChannelBlockDataProviderRepository"/> objects that provide data for this mathematical block. </param>
+	/// <param name="outingDataProvider"> The <see cref="IOutingDataProvider"/> instance. </param>
+	public delegate RegionRelativeMathChannelBlockDataProvider RegionRelativeMathChannelBlockDataProviderFactory(IPeriodicMathChannelBlock currentBlock,
+                                                                                                                 IPeriodicMathChannelBlock previousBlock,
+                                                                                                                 ISingleInputCodedMathChannel channel,
+                                                                                                                 IInterpolator calibratedValueInterpolator,
+                                                                                                                 ICalibrationRecord calibrationRecord,
+                                                                                                                 IReadOnlyDictionary<string, IChannelBlockDataProviderRepository> inputProviders,
+                                                                                                                 IOutingDataProvider outingDataProvider);
+
+    /// <summary>
+    /// Provides access to <see cref="IChannelBlockDataProviderRepository"/> objects that provide data
+    /// for a <see cref="RegionRelativeMathChannelBlockDataProvider"/>.
+    /// </summary>
+    public class RegionRelativeMathChannelBlockDataProviderRepository : PeriodicMathChannelBlockDataProviderRepositoryBase<IMathChannel>, IRegionRelativeMathChannelBlockDataProviderRepository
+    {
+        #region Fields
+        /// <summary>
+        /// Creates one provider for each block; it is supplied by the container and must not be
+        /// null.
+        /// </summary>
+        private readonly RegionRelativeMathChannelBlockDataProviderFactory m_channelBlockDataProviderFactory;
+        #endregion
+
+        #region Constructors
+        /// <summary>
+        /// Constructs a new <see cref="RegionRelativeMathChannelBlockDataProviderRepository"/>.
+        /// </summary>
+        /// <param name="blocks"> All accessible <see cref="IPeriodicMathChannelBlock">analog blocks</see> that relate to <paramref name="channel"/>. </param>
+        /// <param name="channel"> The associated <see cref="IMathChannel"/>. </param>
+        /// <param name="inputRepositories"> All available, relevant input <see cref="IChannelBlockDataProviderRepository"/>. </param>
+        /// <param name="channelBlockFinder"> The <see cref="IChannelBlockFinder"/> used to search for channel blocks. </param>
+        /// <param name="cacheFactory"> The <see cref="Func{TResult}"/> used to create <see cref="IConcurrentWeakReferenceCache{TKey, TValue}"/> when required. </param>
+        /// <param name="neighborCacheFactory"> The <see cref="Func{TResult}"/> used to create <see cref="IConcurrentWeakReferenceCache{TKey, TValue}"/> when required. </param>
+        /// <param name="neighborChannelBlockDataProviderFactory"> The <see cref="INeighborChannelBlockDataProviderFactory"/> </param>
+        /// <param name="interpolatorSelector"> The <see cref="IInterpolatorSelector"/> used to determine what type of interpolator should be assigned to a channel block. </param>
+        /// <param name="calibrationRecordFactory"> The <see cref="CalibrationRecordFactoryWithUnit"/> delegate. </param>
+        /// <param name="calibrationConstraintCalculator"> The <see cref="ICalibrationConstraintCalculator"/> instance. </param>
+        /// <param name="outingDataProvider"> The <see cref="IOutingDataProvider"/> instance. </param>
+        /// <param name="channelBlockDataProviderFactory"> The <see cref="RegionRelativeMathChannelBlockDataProviderFactory"/> Func. </param>
+        [Obsolete("This class should be instantiated via AutoFac.")]
+        public RegionRelativeMathChannelBlockDataProviderRepository(IEnumerable<IPeriodicMathChannelBlock> blocks,
+                                                                    IMathChannel channel,
+                                                                    IReadOnlyDictionary<string, IChannelBlockDataProviderRepository> inputRepositories,
+                                                                    IChannelBlockFinder channelBlockFinder,
+                                                                    Func<IConcurrentWeakReferenceCache<int, IChannelBlockDataProvider<double>>> cacheFactory,
+                                                                    Func<IConcurrentWeakReferenceCache<int, INeighborChannelBlockDataProvider<double>>> neighborCacheFactory,
+                                                                    INeighborChannelBlockDataProviderFactory neighborChannelBlockDataProviderFactory,
+                                                                    IInterpolatorSelector interpolatorSelector,
+                                                                    CalibrationRecordFactoryWithUnit calibrationRecordFactory,
+                                                                    ICalibrationConstraintCalculator calibrationConstraintCalculator,
+                                                                    IOutingDataProvider outingDataProvider,
+                                                                    RegionRelativeMathChannelBlockDataProviderFactory channelBlockDataProviderFactory)
+            : base(blocks, channel, inputRepositories, channelBlockFinder, cacheFactory, neighborCacheFactory, neighborChannelBlockDataProviderFactory, interpolatorSelector, calibrationRecordFactory, calibrationConstraintCalculator, outingDataProvider)
+        {
+            // The factory is checked before the channel, so a null factory is reported first.
+            m_channelBlockDataProviderFactory = channelBlockDataProviderFactory.ThrowIfNull(nameof(channelBlockDataProviderFactory));
+
+            // Each provider needs primary time regions to find a start value, so only a region
+            // dependent channel is accepted, and others fail at construction.
+            if (!MathChannel.IsRegionDependent)
+                throw new ArgumentException($"{nameof(channel)} must be region dependent.", nameof(channel));
+        }
+        #endregion
+
+        /// <summary>
+        /// Only the two blocks vary between calls; all other arguments are shared repository state.
+        /// </summary>
+        protected override IChannelBlockDataProvider<double> CreateChannelBlockDataProvider(IPeriodicMathChannelBlock currentBlock, IPeriodicMathChannelBlock previousBlock)
+        {
+            // The arguments follow the order of the delegate's parameters.
+            return m_channelBlockDataProviderFactory.Invoke(currentBlock, previousBlock, MathChannel, CalibratedValueInterpolator, CalibrationRecord, InputRepositories, OutingDataProvider);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+namespace GalriRa.AnalysisEngine.Providers.Outing.Properties
+{
+    using GalriRa.AnalysisEngine.Providers.Statistics;
+    using GalriRa.DataAccess.Documents;
+    using GalriRa.Tags;
+    using Qualefen.Data;
+    using Qualefen.Extensions;
+    using Qualefen.Services;
+
+    /// <summary>
+    /// Implements a <see cref="CalculatedOutingPropertyFactory"/> for generating the property that represents the MAXIMUM LATERAL G across the entire outing.
+    /// </summary>
+    public class MaxLateralGOutingPropertyFactory : OutingRangeStatisticOutingPropertyFactory
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="MaxLateralGOutingPropertyFactory"/> class.
+        /// </summary>
+        /// <param name="outingPropertyFactory">An outing property factory.</param>
+        /// <param name="channelTagAliaser">An aliaser for converting known channel tags to their outing-specific aliases.</param>
+        /// <param name="timeRangeFactory">A factory for generating <see cref="ITimeRange"/> instances.</param>
+        /// <param name="unitsDatabaseService">A service for managing units of measure.</param>
+        /// <param name="maxStatisticDescriptorFactory">A factory for generating <see cref="IMaxStatisticDescriptor"/> instances.</param>
+        public MaxLateralGOutingPropertyFactory(
+            IOutingPropertyFactory outingPropertyFactory,
+            AnalysisEngine.Aliasing.IChannelTagAliaser channelTagAliaser,
+            TimeRangeFactory timeRangeFactory,
+            IUnitsDatabaseService unitsDatabaseService,
+            MaxStatisticDescriptorFactory maxStatisticDescriptorFactory)
+            : base(
+                "com.qualefen.outingproperty.stat.maximumabsolutelateralacceleration",
+                ChannelTags.AbsoluteLateralAcceleration.Value,
+                QuantityTags.Acceleration,
+                aliasedTag => maxStatisticDescriptorFactory(aliasedTag),
+                outingPropertyFactory,
+                channelTagAliaser,
+                timeRangeFactory,
+                unitsDatabaseService)
+        {
+        }
+    }
+}

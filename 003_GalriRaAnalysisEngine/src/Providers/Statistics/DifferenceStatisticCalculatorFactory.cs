@@ -1,0 +1,17 @@
+using System;
+using GalriRa.AnalysisEngine.Indexing;
+using GalriRa.AnalysisEngine.Interpolation;
+using GalriRa.AnalysisEngine.Providers.Channels;
+using GalriRa.AnalysisEngine.Providers.Outing;
+using GalriRa.AnalysisEngine.Providers.Outing.Datum;
+using Qualefen.Abstraction.Logging;
+using Qualefen.Data;
+
+namespace GalriRa.AnalysisEngine.Providers.Statistics;
+
+/// <summary>
+/// inverse reverses the sign of the difference.
+/// </summary>
+public delegate IDifferenceStatisticCalculator DifferenceStatisticCalculatorFactory(
+    Type inputValueType,
+    bool inverse = false);

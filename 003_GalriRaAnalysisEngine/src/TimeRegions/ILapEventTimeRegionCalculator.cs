@@ -1,0 +1,20 @@
+using GalriRa.AnalysisEngine.Converters.Geo;
+using GalriRa.AnalysisEngine.Extensions;
+using GalriRa.AnalysisEngine.Providers.Channels;
+using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math;
+using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Top;
+using GalriRa.AnalysisEngine.Providers.Events;
+using GalriRa.AnalysisEngine.Providers.Events.Top;
+using GalriRa.AnalysisEngine.Providers.Outing;
+using GalriRa.Geo.Geodetics;
+using GalriRa.Geo.Mathematics;
+using GalriRa.Geo.Tracks;
+using Qualefen.Data;
+
+namespace GalriRa.AnalysisEngine.TimeRegions;
+
+/// <summary>
+/// Creates a calculator that builds regions from lap events in the outing.
+/// </summary>
+public delegate ILapEventTimeRegionCalculator LapEventTimeRegionCalculatorFactory(
+    IOutingDataProvider outingDataProvider);

@@ -1,0 +1,15 @@
+using GalriRa.AnalysisEngine.Converters.Geo;
+using GalriRa.AnalysisEngine.Providers.Channels;
+using GalriRa.AnalysisEngine.Providers.Outing;
+using GalriRa.AnalysisEngine.Tracks;
+using GalriRa.Geo.Geodetics;
+using Qualefen.Data;
+
+namespace GalriRa.AnalysisEngine.TimeRegions;
+
+/// <summary>
+/// Creates a calculator for tracks whose start and finish are at different places.
+/// </summary>
+public delegate IPointToPointTrackTimeRegionCalculator PointToPointTrackTimeRegionCalculatorFactory(
+    IOutingDataProvider outingDataProvider,
+    IGpsVectorChannelDataProvider gpsVectorChannelDataProvider);

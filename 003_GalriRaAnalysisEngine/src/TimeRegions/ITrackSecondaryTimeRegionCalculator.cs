@@ -1,0 +1,15 @@
+using GalriRa.AnalysisEngine.Converters.Geo;
+using GalriRa.AnalysisEngine.Providers.Channels;
+using GalriRa.AnalysisEngine.Providers.Events.Top;
+using GalriRa.AnalysisEngine.Providers.Outing;
+using GalriRa.Geo.Geodetics;
+using Qualefen.Data;
+
+namespace GalriRa.AnalysisEngine.TimeRegions;
+
+/// <summary>
+/// Creates a calculator that finds sectors from GPS positions on a known track.
+/// </summary>
+public delegate ITrackSecondaryTimeRegionCalculator TrackSecondaryTimeRegionCalculatorFactory(
+    IOutingDataProvider outingDataProvider,
+    IGpsVectorChannelDataProvider gpsVectorChannelDataProvider);

@@ -1,0 +1,9 @@
+using GalriRa.AnalysisEngine.Providers.Outing;
+
+namespace GalriRa.AnalysisEngine.Presenter
+{
+    /// <summary>
+    /// One repository per outing span.
+    /// </summary>
+    public delegate IChannelRequesterRepository ChannelRequesterRepositoryFactory(IOutingDataSpan outingDataSpan);
+}

@@ -1,0 +1,61 @@
+using System.Diagnostics.CodeAnalysis;
+
+using Microsoft.Maui.Storage;
+
+using Qualefen.Threading;
+
+namespace GalriRa.Apex.Core.Fonts
+{
+    using Microsoft.Maui.ApplicationModel;
+    using Microsoft.Maui.Graphics;
+
+    [ExcludeFromCodeCoverage(Justification = "Tested through App")]
+    public class FontRegistrar :
+        Apps.Fonts.FontRegistrar
+    {
+        public FontRegistrar(IFontRegistrar mauiFontRegistrar, IDispatcher dispatcher)
+        {
+            m_mauiFontRegistrar = mauiFontRegistrar;
+            m_dispatcher = dispatcher;
+        }
+
+        /// <summary>
+        /// MAUI's registrar is called on the main thread. Calls from other threads block until the
+        /// dispatched work finishes.
+        /// </summary>
+        protected override string GetFontLocation(string font)
+        {
+            static string GetFont(IFontRegistrar fontRegistrar, string font) => fontRegistrar.GetFont(font);
+            return DispatchSynchronously(() => GetFont(m_mauiFontRegistrar, font));
+        }
+
+        protected override Stream ReadFont(string fontLocation, string cachedFilePath)
+        {
+            // Blocks on the async package read. The file is looked up by name only, taken from the
+            // cached path.
+            return FileSystem.Current.OpenAppPackageFileAsync(Path.GetFileName(cachedFilePath)).Result;
+        }
+
+        private T DispatchSynchronously<T>(Func<T> work)
+        {
+            // Runs the work directly when already on the main thread. Waiting on a dispatch from
+            // the main thread would deadlock.
+            return MainThread.IsMainThread ? work() : m_dispatcher.InvokeAsync(work).Result;
+        }
+
+        protected override string? GetFontCachedFilePath(string fontLocation)
+        {
+            const string prefix = "embedded://";
+
+            // The application folder listing is read once and cached for later lookups.
+            m_appRootFiles ??= new DirectoryInfo(AppContext.BaseDirectory).GetFiles();
+
+            var cleanedFont = fontLocation.Substring(prefix.Length);
+            return m_appRootFiles.FirstOrDefault(f => f.Name == cleanedFont)?.FullName;
+        }
+
+        private readonly IFontRegistrar m_mauiFontRegistrar;
+        private readonly IDispatcher m_dispatcher;
+        private FileInfo[]? m_appRootFiles;
+    }
+}

@@ -1,0 +1,10 @@
+namespace GalriRa.Apps.Data.Repositories
+{
+    /// <summary>
+    /// TryGet returns false as its first item for an unknown tag.
+    /// </summary>
+    public interface IOutingPropertyMetadataRepository
+    {
+        (bool, IOutingPropertyMetadata) TryGet(string tag);
+    }
+}

@@ -1,0 +1,14 @@
+namespace GalriRa.Apps.Settings
+{
+    /// <summary>
+    /// Selects the typed default value for a given setting
+    /// </summary>
+    /// <typeparam name="TValue"></typeparam>
+    public interface IDefaultValueSelector<TValue>
+    {
+        /// <summary>
+        /// Returns the typed default value used when no stored value exists.
+        /// </summary>
+        TValue SelectDefaultValue();
+    }
+}

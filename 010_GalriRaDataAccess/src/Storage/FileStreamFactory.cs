@@ -1,0 +1,31 @@
+using System.IO;
+
+namespace GalriRa.DataAccess.Storage
+{
+    /// <summary>
+    /// Provides the streams for local file operations.
+    /// </summary>
+    public class FileStreamFactory : IFileStreamFactory
+    {
+        /// <inheritdoc />
+        public IFileReader OpenRead(string path)
+        {
+            // The caller owns the returned reader and writer and must dispose them.
+            return new FileReader(path);
+        }
+
+        /// <inheritdoc />
+        public IFileWriter OpenWrite(string path, bool noOverwrite = true)
+        {
+            return new FileWriter(path, noOverwrite);
+        }
+
+        /// <inheritdoc />
+        public FileStream OpenReadStream(string path)
+        {
+            // FileMode.Open throws if the file is missing. The default access is read/write, so a
+            // read-only file cannot be opened this way.
+            return new FileStream(path, FileMode.Open);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using Qualefen.Extensions;
+
+namespace GalriRa.DataAccess.Mp4
+{
+    /// <summary>
+    /// Sample entry for audio tracks. The defaults apply when a caller gives only the data
+    /// reference index.
+    /// </summary>
+    public class AudioSampleEntry : SampleEntry, IAudioSampleEntry
+    {
+        public AudioSampleEntry(ushort dataReferenceIndex, ushort channelCount = 2, ushort sampleSize = 16, uint sampleRate = 16) : base(dataReferenceIndex)
+        {
+            ChannelCount = channelCount;
+            SampleSize = sampleSize;
+            SampleRate = sampleRate;
+        }
+
+        public ushort ChannelCount { get; }
+
+        public ushort SampleSize { get; }
+
+        public uint SampleRate { get; }
+    }
+}

@@ -1,0 +1,11 @@
+using Qualefen.IO;
+
+namespace GalriRa.DataAccess.Mp4.Boxes
+{
+	public interface IEditListEntryReader
+	{
+		EditListEntry Read(
+			IStreamReader reader,
+			byte version);
+	}
+}

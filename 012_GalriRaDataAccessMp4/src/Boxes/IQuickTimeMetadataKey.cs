@@ -1,0 +1,8 @@
+namespace GalriRa.DataAccess.Mp4.Boxes
+{
+	public interface IQuickTimeMetadataKey
+	{
+		uint KeyNamespace { get; }
+		string Value { get; }
+	}
+}

@@ -1,0 +1,7 @@
+namespace GalriRa.DataAccess.Mp4.Boxes.Metadata
+{
+	public interface IBoxMetadataCollection : IReadOnlyBoxMetadataCollection
+	{
+		void Add(BoxMetadata boxMetadata);
+	}
+}

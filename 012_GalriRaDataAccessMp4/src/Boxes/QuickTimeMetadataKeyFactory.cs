@@ -1,0 +1,6 @@
+namespace GalriRa.DataAccess.Mp4.Boxes
+{
+	public delegate IQuickTimeMetadataKey QuickTimeMetadataKeyFactory(
+		uint keyNamespace,
+		byte[] keyValue);
+}

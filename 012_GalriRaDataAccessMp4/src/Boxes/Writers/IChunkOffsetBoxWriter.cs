@@ -1,0 +1,7 @@
+namespace GalriRa.DataAccess.Mp4.Boxes.Writers
+{
+	public interface IChunkOffsetBoxWriter : IFullBoxWriter<ChunkOffsetBox>
+	{
+		uint OffsetToSubtract { get; }
+	}
+}

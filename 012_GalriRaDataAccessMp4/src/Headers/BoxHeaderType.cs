@@ -1,0 +1,9 @@
+namespace GalriRa.DataAccess.Mp4.Headers
+{
+	public enum BoxHeaderType
+	{
+		Standard,
+		Extended,
+		Final
+	}
+}

@@ -1,0 +1,7 @@
+namespace GalriRa.DataAccess.Mp4.Headers
+{
+	public interface IBoxHeaderWriterRepository
+	{
+		IBoxHeaderWriter GetWriter(BoxHeaderType boxHeaderType);
+	}
+}

@@ -1,0 +1,7 @@
+namespace GalriRa.DataAccess.Mp4
+{
+	public interface ISampleEntry
+	{
+		ushort DataReferenceIndex { get; }
+	}
+}

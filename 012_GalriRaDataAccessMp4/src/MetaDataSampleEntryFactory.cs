@@ -1,0 +1,4 @@
+namespace GalriRa.DataAccess.Mp4
+{
+	public delegate IMetaDataSampleEntry MetaDataSampleEntryFactory(ushort dataReferenceIndex);
+}

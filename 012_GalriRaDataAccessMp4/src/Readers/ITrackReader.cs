@@ -1,0 +1,14 @@
+using Qualefen.IO;
+using System.Threading;
+
+namespace GalriRa.DataAccess.Mp4.Readers
+{
+	public interface ITrackReader
+	{
+		(bool Success, Track Track) TryExtract(
+			IMp4File mp4File,
+			IStreamReader streamReader,
+			string handlerTypeFourCC,
+			CancellationToken cancellationToken = default);
+	}
+}

@@ -1,0 +1,10 @@
+namespace GalriRa.Geo.Geodetics;
+
+/// <summary>
+/// Builds a crossing line through a point at a heading, either with a given length or without one.
+/// </summary>
+public interface IGpsIntersectionLineCalculator
+{
+    (IGpsPoint, IGpsPoint) CalculateIntersectionLineWithLength(IGpsPoint gpsPoint, double heading, double length);
+    (IGpsPoint, IGpsPoint) CalculateIntersectionLine(IGpsPoint gpsPoint, double heading);
+}

@@ -1,0 +1,8 @@
+using GalriRa.Geo.Tracks;
+
+namespace GalriRa.Geo.Gpx;
+
+public interface ITrackToGpxFileConverter
+{
+    Task WriteAsync(Stream fileStream, ITrack track);
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace System.Runtime.CompilerServices
+{
+    /// <summary>
+    /// Empty marker attribute with no members.
+    /// </summary>
+    sealed class IsReadOnlyAttribute : Attribute
+    {
+    }
+}

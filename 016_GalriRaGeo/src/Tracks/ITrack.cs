@@ -1,0 +1,20 @@
+using GalriRa.Persistence;
+using GalriRa.Persistence.InternalDocuments;
+using Qualefen.Data;
+using GalriRa.Persistence.Documents;
+using GalriRa.Persistence.Sync;
+
+namespace GalriRa.Geo.Tracks;
+
+[DocumentType(DocumentType.Track)]
+public interface ITrack : ISyncable<ITrack>, ICloudDocument, IFlaggable<TrackFlags>
+{
+    DateTime CreatedTime { get; }
+
+    /// <summary>
+    /// Changes to the definition can be observed through the notifiable value.
+    /// </summary>
+    INotifiableValue<ITrackDefinition> TrackDefinition { get; }
+
+    IReadOnlyList<TrackSource> TrackSources { get; }
+}

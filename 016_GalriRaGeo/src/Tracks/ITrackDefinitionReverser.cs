@@ -1,0 +1,6 @@
+namespace GalriRa.Geo.Tracks;
+
+public interface ITrackDefinitionReverser
+{
+    ITrackDefinition Reverse(ITrackDefinition trackDefinition);
+}

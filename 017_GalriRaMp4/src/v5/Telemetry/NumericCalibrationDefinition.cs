@@ -1,0 +1,73 @@
+using System;
+
+namespace GalriRa.Mp4.v5.Telemetry
+{
+    public class NumericCalibrationDefinition<TRawValue> : CalibrationDefinition, INumericCalibrationDefinition<TRawValue> where TRawValue: struct, IEquatable<TRawValue>, IComparable<TRawValue>, IConvertible
+    {
+        public NumericCalibrationDefinition(NumericDataType rawDataType,
+                                            NumericDataType calibratedDataType,
+                                            double gain,
+                                            double offset,
+                                            TRawValue minimum,
+                                            TRawValue maximum)
+            : base(CalibrationDefinitionType.Numeric, rawDataType, calibratedDataType)
+        {
+            // A zero gain would map every raw value to the same calibrated value, so it is refused
+            // along with NaN and infinities.
+            if (double.IsNaN(gain) || double.IsInfinity(gain) || gain == 0.0d)
+            {
+                throw new TelemetryDataDefinitionException("gain must be a non-zero number.");
+            }
+
+            if (double.IsNaN(offset) || double.IsInfinity(offset))
+            {
+                throw new TelemetryDataDefinitionException("offset must be a number.");
+            }
+
+            // The bounds are in raw units and their order follows the sign of gain: positive gain
+            // needs minimum <= maximum, negative gain needs minimum >= maximum.
+            if (gain > 0.0d ? minimum.CompareTo(maximum) > 0 : minimum.CompareTo(maximum) < 0)
+            {
+                throw new TelemetryDataDefinitionException("minimum and maximum must be ordered correctly.");
+            }
+
+            Minimum = minimum;
+            Maximum = maximum;
+            Gain = gain;
+            Offset = offset;
+        }
+
+        #region INumericCalibrationDefinition<TRawValue> Members
+
+        IConvertible INumericCalibrationDefinition.Minimum => Minimum;
+        IConvertible INumericCalibrationDefinition.Maximum => Maximum;
+
+        public TRawValue Minimum { get; }
+        public TRawValue Maximum { get; }
+        public double Gain { get; }
+        public double Offset { get; }
+
+        /// <summary>
+        /// Clamps against Minimum first, then Maximum; with bounds 0 and 100, -5 becomes 0 and 120
+        /// becomes 100.
+        /// </summary>
+        public TRawValue Constrain(TRawValue value)
+        {
+            // When gain is negative the bounds are reversed, and a value below Minimum is returned
+            // as Minimum even though it may also lie above Maximum.
+            if (value.CompareTo(Minimum) < 0)
+            {
+                return Minimum;
+            }
+
+            if (value.CompareTo(Maximum) > 0)
+            {
+                return Maximum;
+            }
+
+            return value;
+        }
+
+        #endregion
+    }
+}

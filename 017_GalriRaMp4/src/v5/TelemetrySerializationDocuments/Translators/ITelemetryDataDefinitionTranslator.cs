@@ -1,0 +1,16 @@
+namespace GalriRa.Mp4.v5.TelemetrySerializationDocuments.Translators
+{
+    using GalriRa.Mp4.v5.Telemetry;
+
+    /// <summary>
+    /// Translates <see cref="TelemetryDataDefinition"/>
+    /// </summary>
+    public interface ITelemetryDataDefinitionTranslator
+    {
+        /// <summary>
+        /// Translates a whole serialized definition into its object form; no reverse direction is
+        /// declared here.
+        /// </summary>
+        ITelemetryDataDefinition TranslateFrom(TelemetryDataDefinition serializationDocument);
+    }
+}

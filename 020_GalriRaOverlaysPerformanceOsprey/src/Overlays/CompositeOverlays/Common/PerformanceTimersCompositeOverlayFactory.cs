@@ -1,0 +1,11 @@
+using GalriRa.Overlays.Layout;
+using GalriRa.Tags.Overlays;
+using GalriRa.UI.Abstraction.Input;
+
+namespace GalriRa.Overlays.Performance.Osprey.Overlays.CompositeOverlays.Common
+{
+    /// <summary>
+    /// Creates the timers composite that the timing top overlay exposes.
+    /// </summary>
+    public delegate IPerformanceTimersCompositeOverlay PerformanceTimersCompositeOverlayFactory(bool readDatum);
+}

@@ -1,0 +1,11 @@
+using GalriRa.Overlays.Layout;
+using GalriRa.Tags.Overlays;
+using GalriRa.UI.Abstraction.Input;
+
+namespace GalriRa.Overlays.Performance.Osprey.Overlays.CompositeOverlays.Common
+{
+    /// <summary>
+    /// Creates the track top composite; both Evtenix and Velrator track layouts share it.
+    /// </summary>
+    public delegate ITrackTopOverlay TrackTopOverlayFactory(bool readDatum);
+}

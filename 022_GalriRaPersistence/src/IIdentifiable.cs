@@ -1,0 +1,10 @@
+namespace GalriRa.Persistence
+{
+    /// <summary>
+    /// Exposes a read-only identifier of type T.
+    /// </summary>
+    public interface IIdentifiable<T>
+    {
+        T Id { get; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace GalriRa.Persistence.InternalDocuments
+{
+    /// <summary>
+    /// Record-side view: string id and epoch-second change time.
+    /// </summary>
+    public interface ICloudInternalDocument : IIdentifiable<string>, ICanModify<long>
+    {
+        string UserId { get; }
+
+        int DocumentType { get; }
+
+        bool Deleted { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+using System.Collections;
+using System.Collections.Specialized;
+
+namespace GalriRa.UI;
+
+/// <summary>
+/// Raises collection change events on behalf of the wrapped collection, which is constrained to a
+/// reference type that can be enumerated.
+/// </summary>
+public interface ICollectionChangeNotificationProxy<T, TCollection> : IDisposable, INotifyCollectionChanged
+    where TCollection : class, IEnumerable
+{
+    TCollection Collection { get; set; }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+
+namespace GalriRa.UI;
+
+/// <summary>
+/// Reports property changes of elements inside the collection through one event; disposing ends
+/// that reporting.
+/// </summary>
+public interface ICollectionElementChangeNotificationProxy<T, TCollection> : IDisposable
+    where TCollection : class, IEnumerable
+{
+    event PropertyChangedEventHandler? CollectionElementChanged;
+    TCollection? Collection { get; }
+}

@@ -1,0 +1,15 @@
+namespace GalriRa.UI.Layouts.Flex;
+
+/// <summary>
+/// Numbering starts at 1, so the default value 0 is not a valid member.
+/// </summary>
+internal enum AlignContent
+{
+    Stretch = 1,
+    Center,
+    Start,
+    End,
+    SpaceBetween,
+    SpaceAround,
+    SpaceEvenly,
+}

@@ -1,0 +1,10 @@
+namespace GalriRa.UI.Gestures
+{
+    public enum SwipeDirection
+    {
+        Left,
+        Right,
+        Up,
+        Down
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalriRa.UI.Grouping
+{
+    public interface IGroupDescriptor
+    {
+        string PropertyName { get; }
+    }
+}

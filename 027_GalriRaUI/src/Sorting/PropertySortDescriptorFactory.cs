@@ -1,0 +1,9 @@
+namespace GalriRa.UI.Sorting
+{
+    /// <summary>
+    /// Ascending unless the order is given.
+    /// </summary>
+    public delegate IPropertySortDescriptor PropertySortDescriptorFactory(
+        string propertyName, SortOrder sortOrder = SortOrder.Ascending
+    );
+}
