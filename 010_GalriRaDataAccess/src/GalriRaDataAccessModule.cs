@@ -29,6 +29,7 @@ using GalriRa.Geo.Persistence.InternalDocuments;
 using GalriRa.Persistence.InternalDocuments.Translators;
 using GalriRa.Tags.Schema;
 using Qualefen.Extensions;
+using Module = Autofac.Module;
 
 namespace GalriRa.DataAccess
 {

@@ -23,7 +23,7 @@ namespace GalriRa.DataAccess
         /// <summary>
         /// Gets the logged operations.
         /// </summary>
-        (DateTime, IEnumerable<IOperation>) GetOperations();
+        (DateTime CurrentTimeStamp, IEnumerable<IOperation> Operations) GetOperations();
 
         /// <summary>
         /// Sets the logged operations.

@@ -16,7 +16,7 @@ namespace GalriRa.DataAccess
         /// <summary>
         /// Tries to get the document with the given identifier.
         /// </summary>
-        (bool, TDocument) TryGetById(Guid id);
+        (bool success, TDocument document) TryGetById(Guid id);
 
         /// <summary>
         /// Gets all documents.

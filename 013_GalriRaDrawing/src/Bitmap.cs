@@ -1,4 +1,3 @@
-using GalriRa.Drawing.Abstractions;
 using GalriRa.Drawing.Extensions;
 using Qualefen.Extensions;
 using SkiaSharp;

@@ -1,4 +1,3 @@
-using GalriRa.Drawing.Abstractions;
 using Qualefen.Extensions;
 using SkiaSharp;
 using System.Drawing;

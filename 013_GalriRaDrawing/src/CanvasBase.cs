@@ -119,7 +119,7 @@ namespace GalriRa.Drawing
         /// <param name="minDataValue">Should be smaller than any value in <paramref name="data"/> but smaller than <paramref name="maxDataValue"/>.</param>
         /// <param name="maxDataValue">Should be larger than any value in <paramref name="data"/> but larger than <paramref name="minDataValue"/>.</param>
         public void DrawColoredPathSegments(
-            IReadOnlyList<(CartesianPoint point, float value)> data,
+            IReadOnlyList<(CartesianPoint Point, float Value)> data,
             IStyle style,
             IGradientBrush gradientRamp,
             float minDataValue,
@@ -269,7 +269,7 @@ namespace GalriRa.Drawing
             float radius,
             IReadOnlyList<Color> colors,
             IReadOnlyList<float>? colorPositions,
-            TileMode tileMode)
+            TileMode tileMode = TileMode.Clamp)
         {
             if (radius <= 0)
                 throw new ArgumentOutOfRangeException(nameof(radius), "Must be greater than 0.");
@@ -418,7 +418,7 @@ namespace GalriRa.Drawing
             PointF endPos,
             IReadOnlyList<Color> colors,
             IReadOnlyList<float>? colorPositions,
-            TileMode tileMode)
+            TileMode tileMode = TileMode.Clamp)
         {
             colors.ThrowIfNull(nameof(colors));
 
@@ -761,7 +761,7 @@ namespace GalriRa.Drawing
         /// <param name="clipOperation">The operation to apply when combining the path with the current clipping path.</param>
         /// <param name="antiAlias">If true, clip with antialiasing.</param>
         [ExcludeFromCodeCoverage]
-        public void ClipRect(RectangleF rectangle, ClipOperation clipOperation, bool antiAlias = false)
+        public void ClipRect(RectangleF rectangle, ClipOperation clipOperation = ClipOperation.Intersect, bool antiAlias = false)
         {
             Canvas.ClipRect(rectangle.ToSKRect(), clipOperation.ToSKClipOperation(), antiAlias);
         }

@@ -10,7 +10,7 @@ namespace GalriRa.Drawing
         /// </summary>
         /// <param name="font">Name of the font to find.</param>
         /// <returns>Whether font was successfully found.</returns>
-        public (bool Found, string FontPath) HasFont(string font)
+        public (bool FontExists, string FilePath) HasFont(string font)
         {
             // No font is ever reported as found, and the path is always null.
             return (false, null);

@@ -11,7 +11,7 @@ namespace GalriRa.Drawing
     /// <summary>
     /// Base for picture wrappers. It disposes the SKPicture at most once.
     /// </summary>
-    public abstract class PictureBase : IPicture, ISKPictureWrapper
+    public abstract class PictureBase : IPicture, ISKPictureWrapper, ISerializable
     {
         #region Fields
 

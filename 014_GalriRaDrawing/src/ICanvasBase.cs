@@ -50,7 +50,7 @@ namespace GalriRa.Drawing
             float radius,
             IReadOnlyList<Color> colors,
             IReadOnlyList<float> colorPositions,
-            TileMode tileMode);
+            TileMode tileMode = TileMode.Clamp);
 
         /// <summary>
         /// The gradient may be centred apart from the circle; a null gradientRadius leaves the
@@ -137,7 +137,7 @@ namespace GalriRa.Drawing
             PointF endPos,
             IReadOnlyList<Color> colors,
             IReadOnlyList<float> colorPositions,
-            TileMode tileMode);
+            TileMode tileMode = TileMode.Clamp);
 
         void DrawLinearGradient(
             IPath path,
@@ -185,6 +185,6 @@ namespace GalriRa.Drawing
         /// </summary>
         void ClipPath(IPath path, ClipOperation clipOperation, bool antiAlias = false);
 
-        void ClipRect(RectangleF rectangle, ClipOperation clipOperation, bool antiAlias = false);
+        void ClipRect(RectangleF rectangle, ClipOperation clipOperation = ClipOperation.Intersect, bool antiAlias = false);
     }
 }

@@ -10,9 +10,9 @@ namespace GalriRa.Drawing
         /// </summary>
         /// <returns>
         /// Tuple object, first item bool type indicating whether a font with the specified name is found 
-        /// and the second item the font name if found else empty string.
+        /// and the second item the path of the font file if found.
         /// </returns>
         /// <param name="font">Font name to search for</param>
-        (bool isFound, string fontName) HasFont(string font);
+        (bool FontExists, string FilePath) HasFont(string font);
     }
 }

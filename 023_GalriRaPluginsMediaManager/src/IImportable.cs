@@ -21,4 +21,8 @@ namespace GalriRa.Plugins.MediaManager
     {
         long FileSize { get; }
     }
+
+    public interface IImportableStream : IImportable, IEquatable<IImportable>
+    {
+    }
 }

@@ -60,7 +60,7 @@ namespace Qualefen
             _ = builder.RegisterType<BitField>().As<IBitField>();
             // Registered as a delegate rather than a type, so RangeFactory is built by hand and
             // each call creates a new Range from the given minimum and maximum.
-            _ = builder.Register(x => new RangeFactory((minimum, maximum) => new Range(minimum, maximum)));
+            _ = builder.Register(x => new RangeFactory((minimum, maximum) => new Data.Range(minimum, maximum)));
             _ = builder.RegisterType<BitFieldEntry>().As<IBitFieldEntry>();
             _ = builder.RegisterType<ChannelDataConfiguration>().As<IChannelDataConfiguration>();
 
@@ -123,8 +123,6 @@ namespace Qualefen
             _ = builder.RegisterType<BitReader>().As<IBitReader>();
             _ = builder.RegisterType<Qualefen.IO.StreamReader>().As<Qualefen.IO.IStreamReader>();
             _ = builder.RegisterType<Qualefen.IO.StreamWriter>().As<Qualefen.IO.IStreamWriter>();
-
-            _ = builder.RegisterType<Qualefen.IO.HttpClient>().As<Qualefen.IO.IHttpClient>();
 
             // Logging defaults to the Null implementations for IEventLog and ILog; a later
             // registration for the same interface in the container replaces them as the default.

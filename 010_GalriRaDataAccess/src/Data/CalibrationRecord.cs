@@ -71,7 +71,7 @@ namespace GalriRa.DataAccess.Data
 
                 switch (calibratedDataType)
                 {
-                    case DataType.Float:
+                    case DataType.Single:
                         if (float.IsInfinity((float)convertedExtremum))
                         {
                             convertedExtremum = null;   

@@ -48,25 +48,25 @@ namespace GalriRa.DataAccess.Data
                     {
                         // 64-bit integers are read through their own integer type rather than as a
                         // double. The product is still computed as a double.
-                        case DataType.Int64:
+                        case DataType.SignedLong:
                             calibratedValue = PerformCalibration(
                                 () => PerformRawValueConversion(() => Convert.ToInt64(rawValue, CultureInfo.InvariantCulture)),
                                 convertedValue => (convertedValue * calibrationRecord.Gain) + calibrationRecord.Offset,
                                 calibrationRecord.CalibratedDataType);
                             break;
-                        case DataType.UInt64:
+                        case DataType.UnsignedLong:
                             calibratedValue = PerformCalibration(
                                 () => PerformRawValueConversion(() => Convert.ToUInt64(rawValue, CultureInfo.InvariantCulture)),
                                 convertedValue => (convertedValue * calibrationRecord.Gain) + calibrationRecord.Offset,
                                 calibrationRecord.CalibratedDataType);
                             break;
-                        case DataType.Int32:
-                        case DataType.UInt32:
-                        case DataType.Int16:
-                        case DataType.UInt16:
-                        case DataType.UInt8:
-                        case DataType.Int8:
-                        case DataType.Float:
+                        case DataType.SignedInteger:
+                        case DataType.UnsignedInteger:
+                        case DataType.SignedShort:
+                        case DataType.UnsignedShort:
+                        case DataType.UnsignedByte:
+                        case DataType.SignedByte:
+                        case DataType.Single:
                         case DataType.Double:
                             calibratedValue = PerformCalibration(
                                 () => PerformRawValueConversion(() => Convert.ToDouble(rawValue, CultureInfo.InvariantCulture)),

@@ -1,3 +1,6 @@
+using System.IO;
+using LiteDB;
+
 namespace GalriRa.DataAccess.LocalStorage;
 
 /// <summary>

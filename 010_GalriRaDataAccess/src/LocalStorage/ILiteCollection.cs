@@ -76,7 +76,7 @@ namespace GalriRa.DataAccess.LocalStorage
         /// </summary>
         /// <param name="wherePredicate">A filter function to test each element</param>
         /// <param name="selectPredicate">A selector projection to return in resultset</param>
-        public IEnumerable<BsonDocument> Query(BsonExpression wherePredicate, BsonExpression? selectPredicate);
+        public IEnumerable<BsonDocument> Query(BsonExpression wherePredicate, BsonExpression? selector);
 
         /// <summary>
         /// Updates the provided <paramref name="document"/> within this collection.

@@ -5,6 +5,7 @@ using GalriRa.Geo.Geodetics;
 using GalriRa.Geo.Tracks;
 using System;
 using System.Collections.Generic;
+using Outing = GalriRa.DataAccess.InternalDocuments.Outing;
 
 namespace GalriRa.DataAccess.LocalStorage
 {

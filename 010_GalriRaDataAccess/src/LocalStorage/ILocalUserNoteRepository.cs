@@ -3,6 +3,7 @@ using GalriRa.DataAccess.InternalDocuments;
 using GalriRa.Geo.Tracks;
 using System;
 using System.Collections.Generic;
+using UserNote = GalriRa.DataAccess.InternalDocuments.UserNote;
 
 namespace GalriRa.DataAccess.LocalStorage
 {

@@ -1,3 +1,6 @@
+using System.Linq.Expressions;
+using LiteDB;
+
 namespace GalriRa.DataAccess.LocalStorage;
 
 /// <summary>

@@ -1,3 +1,7 @@
+using Autofac.Features.OwnedInstances;
+using GalriRa.DataAccess.Extensions;
+using LiteDB;
+
 namespace GalriRa.DataAccess.LocalStorage;
 
 /// <summary>
@@ -24,6 +28,10 @@ public class LiteDBContext : ILiteDBContext
         // Sets a process-wide mapper option: empty strings are stored as empty strings, not turned
         // into null. It affects every LiteDB mapping in the process.
         BsonMapper.Global.EmptyStringToNull = false;
+        // Type tags are stored as their string; an unset tag is left out and reads back as default.
+        BsonMapper.Global.RegisterType<OutingPropertyTypeTag>(
+            tag => tag == default ? BsonValue.Null : tag.Value,
+            bson => bson.IsString ? new OutingPropertyTypeTag(bson.AsString) : default);
         logger.ThrowIfNull(nameof(logger)).Log(LogSeverity.Debug, $"LiteDB connecting: {configuration}");
         m_liteDatabase = liteDatabaseFactory.Invoke(connectionString);
     }

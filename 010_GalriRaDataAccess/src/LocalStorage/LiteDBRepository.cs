@@ -1,3 +1,4 @@
+using GalriRa.Persistence;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,7 +20,7 @@ namespace GalriRa.DataAccess.LocalStorage;
 /// change through the logger for that type.
 /// </summary>
 public class LiteDBRepository<TDocument, TInternalDocument> : ILocalRepository<TDocument, TInternalDocument>
-    where TDocument : class, ILocalDocument
+    where TDocument : class, ILocalDocument, ICloudDocument
     where TInternalDocument : DocumentBase
 {
     private readonly ILocalDbLogger m_localDbLogger;

@@ -1,3 +1,5 @@
+using LiteDB;
+
 namespace GalriRa.DataAccess.LocalStorage;
 
 /// <summary>

@@ -10,6 +10,7 @@ using GalriRa.Persistence.Documents;
 using Qualefen;
 using Qualefen.Extensions;
 using LiteDB;
+using OperationLog = GalriRa.DataAccess.InternalDocuments.OperationLog;
 
 namespace GalriRa.DataAccess.LocalStorage;
 

@@ -15,6 +15,7 @@ using Qualefen.Data;
 using Qualefen.Extensions;
 
 using LiteDB;
+using Outing = GalriRa.DataAccess.InternalDocuments.Outing;
 
 namespace GalriRa.DataAccess.LocalStorage
 {
@@ -187,7 +188,7 @@ namespace GalriRa.DataAccess.LocalStorage
 
         [Obsolete("Use TryGetForTrack(ITrack, out IEnumerable<IOuting>) instead")]
         [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
-        public (bool success, IEnumerable<IOuting> outings) TryGetForTrack(ITrack track)
+        public (bool exists, IEnumerable<IOuting>? outings) TryGetForTrack(ITrack track)
         {
             IEnumerable<IOuting> outings;
             var success = TryGetForTrack(track, out outings);
@@ -197,7 +198,7 @@ namespace GalriRa.DataAccess.LocalStorage
 
         [Obsolete("Use TryGetForTrackId(Guid, out IEnumerable<IOuting>) instead")]
         [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
-        public (bool success, IEnumerable<IOuting> outings) TryGetForTrackId(Guid trackId)
+        public (bool exists, IEnumerable<IOuting>? outings) TryGetForTrackId(Guid trackId)
         {
             IEnumerable<IOuting> outings;
             var success = TryGetForTrackId(trackId, out outings);
@@ -207,7 +208,7 @@ namespace GalriRa.DataAccess.LocalStorage
 
         [Obsolete("Use TryGetFastestLapForTrack(ITrack, out TimedOutingId) instead")]
         [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
-        public (bool success, double timeSeconds, Guid outingId) TryGetFastestLapForTrack(ITrack track)
+        public (bool exists, double lapTime, Guid outingId) TryGetFastestLapForTrack(ITrack track)
         {
             TimedOutingId timedOutingId;
             var success = TryGetFastestLapForTrack(track, out timedOutingId);
@@ -217,7 +218,7 @@ namespace GalriRa.DataAccess.LocalStorage
 
         [Obsolete("Use TryGetFastestLapForTrack(ITrack, out TimedOutingId) instead")]
         [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
-        public (bool success, double timeSeconds, Guid outingId) TryGetFastestLapForTrackId(Guid trackId)
+        public (bool exists, double lapTime, Guid outingId) TryGetFastestLapForTrackId(Guid trackId)
         {
             TimedOutingId timedOutingId;
             var success = TryGetFastestLapForTrackId(trackId, out timedOutingId);
@@ -284,7 +285,7 @@ namespace GalriRa.DataAccess.LocalStorage
 
                 // Values that do not parse as a lap time are skipped instead of failing the whole
                 // search.
-                if (m_valueParser.TryParse(DataType.LapTime, outingFastestLapTime) is not double time)
+                if (m_valueParser.TryParse(DataType.Double, outingFastestLapTime) is not double time)
                 {
                     continue;
                 }

@@ -14,6 +14,7 @@ using GalriRa.Persistence;
 using Qualefen.Extensions;
 
 using LiteDB;
+using UserNote = GalriRa.DataAccess.InternalDocuments.UserNote;
 
 namespace GalriRa.DataAccess.LocalStorage
 {
@@ -34,20 +35,20 @@ namespace GalriRa.DataAccess.LocalStorage
         {
         }
 
-        public (bool success, IEnumerable<IUserNote> userNote) TryGet(IOuting outing)
+        public (bool exists, IEnumerable<IUserNote> userNotes) TryGet(IOuting outing)
         {
             outing.ThrowIfNull(nameof(outing));
 
             return TryGetByDocumentId(outing.Id);
         }
-        public (bool success, IEnumerable<IUserNote> userNote) TryGet(ITrack track)
+        public (bool exists, IEnumerable<IUserNote> userNotes) TryGet(ITrack track)
         {
             track.ThrowIfNull(nameof(track));
 
             return TryGetByDocumentId(track.Id);
         }
 
-        public (bool success, IEnumerable<IUserNote> userNote) TryGetByDocumentId(Guid documentId)
+        public (bool exists, IEnumerable<IUserNote> userNotes) TryGetByDocumentId(Guid documentId)
         {
             IEnumerable<IUserNote> userNotes = null;
 

@@ -91,7 +91,7 @@ namespace GalriRa.DataAccess.Migrations
         // outing can have fewer channels than before.
         foreach (Channel legacyChannel in legacyOuting.Channels)
         {
-          (bool success, int UnitStorageValue) = m_unitToStorageValueConverter.TryConvertToStorageValue(legacyChannel.Unit);
+          (bool success, int UnitStorageValue) = m_unitToStorageValueConverter.TryConvertToStorageValue((Qualefen.Data.Unit)legacyChannel.Unit);
           if (success)
           {
             var channel = new InternalDocuments.Channel
@@ -122,7 +122,7 @@ namespace GalriRa.DataAccess.Migrations
 
       if (upgraded.Count > 0)
       {
-        m_logger.Log(LogSeverity.Info, $"Upgraded {upgraded.Count} legacy outing(s).");
+        m_logger.Log(LogSeverity.Information, $"Upgraded {upgraded.Count} legacy outing(s).");
       }
 
       // Always reports true; cancellation is signalled by the exception instead.

@@ -1,3 +1,12 @@
+using System.IO;
+using GalriRa.Persistence.InternalDocuments;
+using GalriRa.DataAccess.Data;
+using GalriRa.DataAccess.InternalDocuments;
+using GalriRa.DataAccess.LocalStorage;
+using GalriRa.DataAccess.Storage;
+using Qualefen.Data;
+using Query = LiteDB.Query;
+
 namespace GalriRa.DataAccess.Migrations;
 
 /// <summary>

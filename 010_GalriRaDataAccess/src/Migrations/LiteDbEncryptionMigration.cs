@@ -1,3 +1,9 @@
+using Autofac.Features.OwnedInstances;
+using GalriRa.DataAccess.Extensions;
+using GalriRa.DataAccess.LocalStorage;
+using Qualefen.Data;
+using ConnectionString = LiteDB.ConnectionString;
+
 namespace GalriRa.DataAccess.Migrations;
 
 /// <summary>

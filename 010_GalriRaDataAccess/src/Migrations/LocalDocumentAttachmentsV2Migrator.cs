@@ -1,3 +1,8 @@
+using GalriRa.DataAccess.Extensions;
+using GalriRa.DataAccess.InternalDocuments;
+using GalriRa.DataAccess.Services;
+using GalriRa.Persistence.InternalDocuments;
+
 namespace GalriRa.DataAccess.Migrations;
 
 /// <summary>

@@ -1,3 +1,9 @@
+using GalriRa.DataAccess.LocalStorage;
+using GalriRa.DataAccess.Sync.Migration;
+using GalriRa.Persistence.InternalDocuments;
+using Qualefen.Data;
+using Query = LiteDB.Query;
+
 namespace GalriRa.DataAccess.Migrations;
 
 /// <summary>

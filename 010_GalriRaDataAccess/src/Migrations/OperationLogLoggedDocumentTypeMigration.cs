@@ -1,3 +1,8 @@
+using GalriRa.DataAccess.LocalStorage;
+using GalriRa.Persistence.InternalDocuments;
+using Qualefen.Data;
+using Query = LiteDB.Query;
+
 namespace GalriRa.DataAccess.Migrations;
 
 /// <summary>

@@ -1,3 +1,7 @@
+using GalriRa.DataAccess.Documents;
+using Qualefen.Data;
+using Outing = GalriRa.DataAccess.InternalDocuments.Outing;
+
 namespace GalriRa.DataAccess.Migrations;
 
 /// <summary>
@@ -36,7 +40,7 @@ public class RemoveArchivedOutingsMigration : IMigrationActivity
                 if (outing.Archived)
                 {
                     cancellationToken.ThrowIfCancellationRequested();
-                    deleteCount += m_localOutingRepository.Delete(outing, updateOperationLog: false) ? 1 : 0;
+                    deleteCount += m_localOutingRepository.Delete(outing, logOperation: false) ? 1 : 0;
                 }
             }
 

@@ -11,8 +11,8 @@ namespace GalriRa.DataAccess.Services
     public interface IOutingLapEventService
     {
         [Obsolete("Use OutingTypeTag instead.")]
-        (IEventGroup lapGroup, IEventGroup sectorGroup) GenerateFromBeaconTimestamps(OutingTrackType trackType, IReadOnlyList<TimeSpan> beaconTimestamps);
+        (IEventGroup lapStarts, IEventGroup lapEnds) GenerateFromBeaconTimestamps(OutingTrackType trackType, IReadOnlyList<TimeSpan> beaconTimestamps);
 
-        (IEventGroup lapGroup, IEventGroup sectorGroup) GenerateFromBeaconTimestamps(OutingTypeTag outingTypeTag, IReadOnlyList<TimeSpan> beaconTimestamps);
+        (IEventGroup lapStarts, IEventGroup lapEnds) GenerateFromBeaconTimestamps(OutingTypeTag outingTypeTag, IReadOnlyList<TimeSpan> beaconTimestamps);
     }
 }

@@ -2,6 +2,7 @@ using GalriRa.DataAccess.Documents;
 using GalriRa.DataAccess.InternalDocuments;
 using System;
 using System.ComponentModel;
+using Outing = GalriRa.DataAccess.InternalDocuments.Outing;
 
 namespace GalriRa.DataAccess.Services
 {

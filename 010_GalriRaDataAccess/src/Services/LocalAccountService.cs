@@ -1,3 +1,4 @@
+using GalriRa.Persistence.Documents;
 using GalriRa.DataAccess.Data;
 using GalriRa.DataAccess.Extensions;
 using GalriRa.DataAccess.InternalDocuments;
@@ -122,7 +123,7 @@ namespace GalriRa.DataAccess.Services
             }
 
             // The count covers only documents removed by DeleteMany, across all collections.
-            m_logger.Log(LogSeverity.Message, $"Deleted '{documentsDeleted}' documents for user ID '{userId}'.",
+            m_logger.Log(LogSeverity.Information, $"Deleted '{documentsDeleted}' documents for user ID '{userId}'.",
                          nameof(DeleteLocalDataAsync));
         }
     }

@@ -27,7 +27,7 @@ namespace GalriRa.DataAccess.Services
 
     /// <inheritdoc />
     [Browsable(false)]
-    public (bool Success, DateTime LocalCreatedTime) TryExtractLocalCreatedTime(InternalDocuments.Outing outing)
+    public (bool succeeded, DateTime localCreatedTimestamp) TryExtractLocalCreatedTime(InternalDocuments.Outing outing)
     {
       if (outing == null)
       {
@@ -41,7 +41,7 @@ namespace GalriRa.DataAccess.Services
 
     /// <inheritdoc />
     [Browsable(false)]
-    public (bool Success, DateTime LocalCreatedTime) TryExtractLocalCreatedTime(IOuting outing)
+    public (bool succeeded, DateTime localCreatedTimestamp) TryExtractLocalCreatedTime(IOuting outing)
     {
       if (outing == null)
       {
@@ -54,7 +54,7 @@ namespace GalriRa.DataAccess.Services
     }
 
     /// <inheritdoc />
-    public (bool Success, DateTime LocalCreatedTime) TryConvertToLocalCreatedTime(string rawPdrLocalTime, string rawPdrLocalDate)
+    public (bool succeeded, DateTime localCreatedTime) TryConvertToLocalCreatedTime(string rawPdrLocalTime, string rawPdrLocalDate)
     {
       bool success = false;
       DateTime localCreatedTime = default(DateTime);

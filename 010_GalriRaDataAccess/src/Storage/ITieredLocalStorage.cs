@@ -14,15 +14,15 @@ namespace GalriRa.DataAccess.Storage
     {
         void CreateDirectory(string path, StorageTier creationTier = StorageTier.Persistent);
         bool CreateFile(string fileName, StorageTier creationTier = StorageTier.Persistent);
-        (bool Exists, StorageTier Tier) Exists(string fileName);
+        (bool exists, StorageTier tier) Exists(string fileName);
 
         #region Read
 
         /// <summary>
         /// Returns the bytes together with the tier the file was read from.
         /// </summary>
-        Task<(byte[] Elements, StorageTier Tier)> ReadAllAsync(string fileName, CancellationToken cancellationToken);
-        Task<(byte[] Elements, StorageTier Tier)> ReadAsync(string fileName, long offset, int length, CancellationToken cancellationToken);
+        Task<(byte[] result, StorageTier tier)> ReadAllAsync(string fileName, CancellationToken cancellationToken);
+        Task<(byte[] result, StorageTier tier)> ReadAsync(string fileName, long offset, int length, CancellationToken cancellationToken);
 
         #endregion
 
@@ -32,8 +32,8 @@ namespace GalriRa.DataAccess.Storage
         /// The creation tier applies only when the file does not exist yet; NewFile tells whether
         /// it was created.
         /// </summary>
-        Task<(bool NewFile, StorageTier Tier)> WriteAsync(string fileName, byte[] data, StorageTier creationTier = StorageTier.Persistent);
-        Task<(bool NewFile, StorageTier Tier)> WriteAsync(string fileName, long offset, byte[] data, StorageTier creationTier = StorageTier.Persistent);
+        Task<(bool success, StorageTier tier)> WriteAsync(string fileName, byte[] data, StorageTier creationTier = StorageTier.Persistent);
+        Task<(bool success, StorageTier tier)> WriteAsync(string fileName, long offset, byte[] data, StorageTier creationTier = StorageTier.Persistent);
         
         #endregion
 
@@ -45,7 +45,7 @@ namespace GalriRa.DataAccess.Storage
 
         #region Streaming
 
-        (IFileWriter Writer, StorageTier Tier) OpenWrite(string fileName, bool noOverwrite = true, StorageTier creationTier = StorageTier.Persistent);
+        (IFileWriter fileWriter, StorageTier tier) OpenWrite(string fileName, bool noOverwrite = true, StorageTier creationTier = StorageTier.Persistent);
 
         #endregion
 
@@ -72,7 +72,7 @@ namespace GalriRa.DataAccess.Storage
         /// </summary>
         bool ChangeTier(string fileName, StorageTier tier);
 
-        (string Path, StorageTier Tier) GetFilePath(string fileName, bool createDirectoryPath = false);
+        (string path, StorageTier tier) GetFilePath(string fileName, bool createDirectoryPath = false);
 
         void DeleteDirectory(string path, bool recursive);
 

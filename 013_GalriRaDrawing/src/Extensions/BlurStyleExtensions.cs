@@ -13,7 +13,7 @@ namespace GalriRa.Drawing.Extensions
 
         private static readonly Dictionary<BlurStyle, SKBlurStyle> s_map = new Dictionary<BlurStyle, SKBlurStyle>()
         {
-            {BlurStyle.Normal, SKBlurStyle.Normal},
+            {BlurStyle.None, SKBlurStyle.Normal},
             {BlurStyle.Solid, SKBlurStyle.Solid},
             {BlurStyle.Outer, SKBlurStyle.Outer},
             {BlurStyle.Inner, SKBlurStyle.Inner}

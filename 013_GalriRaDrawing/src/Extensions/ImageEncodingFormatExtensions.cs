@@ -7,7 +7,7 @@ namespace GalriRa.Drawing.Extensions
 {
 	public static class ImageEncodingFormatExtensions
 	{
-		private static Dictionary<ImageEncodingFormat, SKEncodedImageFormat> s_mapping = new() { { ImageEncodingFormat.Bmp, SKEncodedImageFormat.Bmp }, { ImageEncodingFormat.Jpeg, SKEncodedImageFormat.Jpeg }, { ImageEncodingFormat.Png, SKEncodedImageFormat.Png } };
+		private static Dictionary<ImageEncodingFormat, SKEncodedImageFormat> s_mapping = new() { { ImageEncodingFormat.BMP, SKEncodedImageFormat.Bmp }, { ImageEncodingFormat.JPEG, SKEncodedImageFormat.Jpeg }, { ImageEncodingFormat.PNG, SKEncodedImageFormat.Png } };
 
 		internal static SKEncodedImageFormat ToSKEncodedImageFormat(this ImageEncodingFormat format)
 		{

@@ -8,7 +8,7 @@ namespace GalriRa.Drawing.Extensions
 	{
 		private static Dictionary<ResizeQuality, SKFilterQuality> s_mapping = new()
 		{
-			{ ResizeQuality.None, SKFilterQuality.None },
+			{ ResizeQuality.VeryLow, SKFilterQuality.None },
 			{ ResizeQuality.Low, SKFilterQuality.Low },
 			{ ResizeQuality.Medium, SKFilterQuality.Medium },
 			{ ResizeQuality.High, SKFilterQuality.High }

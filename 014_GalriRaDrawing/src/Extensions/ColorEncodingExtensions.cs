@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace GalriRa.Drawing.Extensions
 {
-    public static class ColorEncodingExtensions
+    public static partial class ColorEncodingExtensions
     {
         /// <summary>
         /// Bytes per pixel for each encoding. RGB888x is 4 because of its padding byte, which is

@@ -50,7 +50,7 @@ namespace GalriRa.Geo.Gpx
       name.ThrowIfNullOrWhiteSpace(nameof(name));
 
       IXmlReader xmlReader = m_xmlReaderFactory.Create(stream);
-      return m_gpxTrackParser.ReadContent(xmlReader, userId, trackName: name);
+      return m_gpxTrackParser.ReadContent(xmlReader, userId, name: name);
     }
 
     /// <summary>

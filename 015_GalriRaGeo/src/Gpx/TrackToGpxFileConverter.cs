@@ -58,22 +58,22 @@ public class TrackToGpxFileConverter : ITrackToGpxFileConverter
         ITrackDefinitionToGpxConverter trackDefinitionToGpxConverter,
         ITrackSourceToGpxConverter trackSourceToGpxConverter)
     {
-        m_creator = ThrowIfNull(assemblyInfoReader, nameof(assemblyInfoReader)).ApplicationName;
+        m_creator = assemblyInfoReader.ThrowIfNull(nameof(assemblyInfoReader)).ApplicationName;
 
-        m_xmlWriterFactory = ThrowIfNull(xmlWriterFactory, nameof(xmlWriterFactory));
+        m_xmlWriterFactory = xmlWriterFactory.ThrowIfNull(nameof(xmlWriterFactory));
 
-        m_trackMetadataToGpxConverter = ThrowIfNull(trackMetadataToGpxConverter, nameof(trackMetadataToGpxConverter));
+        m_trackMetadataToGpxConverter = trackMetadataToGpxConverter.ThrowIfNull(nameof(trackMetadataToGpxConverter));
 
-        m_trackDefinitionToGpxConverter = ThrowIfNull(trackDefinitionToGpxConverter, nameof(trackDefinitionToGpxConverter));
+        m_trackDefinitionToGpxConverter = trackDefinitionToGpxConverter.ThrowIfNull(nameof(trackDefinitionToGpxConverter));
 
-        m_trackSourceToGpxConverter = ThrowIfNull(trackSourceToGpxConverter, nameof(trackSourceToGpxConverter));
+        m_trackSourceToGpxConverter = trackSourceToGpxConverter.ThrowIfNull(nameof(trackSourceToGpxConverter));
     }
 
     /// <inheritdoc/>
     public async Task WriteAsync(Stream fileStream, ITrack track)
     {
-        ThrowIfNull(fileStream, nameof(fileStream));
-        ThrowIfNull(track, nameof(track));
+        fileStream.ThrowIfNull(nameof(fileStream));
+        track.ThrowIfNull(nameof(track));
 
         using IXmlWriter writer = m_xmlWriterFactory.Create(fileStream, s_settings);
 

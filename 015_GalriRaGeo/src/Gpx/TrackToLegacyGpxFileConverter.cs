@@ -80,9 +80,9 @@ public class TrackToLegacyGpxFileConverter : ITrackToLegacyGpxFileConverter
         IAssemblyInfoReader assemblyInfoReader,
         IXmlWriterFactory xmlWriterFactory)
     {
-        m_creator = ThrowIfNull(assemblyInfoReader, nameof(assemblyInfoReader)).ApplicationName;
+        m_creator = assemblyInfoReader.ThrowIfNull(nameof(assemblyInfoReader)).ApplicationName;
 
-        m_xmlWriterFactory = ThrowIfNull(xmlWriterFactory, nameof(xmlWriterFactory));
+        m_xmlWriterFactory = xmlWriterFactory.ThrowIfNull(nameof(xmlWriterFactory));
     }
 
     /// <inheritdoc/>
@@ -92,8 +92,8 @@ public class TrackToLegacyGpxFileConverter : ITrackToLegacyGpxFileConverter
         string trackName,
         DateTime? timestamp)
     {
-        ThrowIfNull(outputStream, nameof(outputStream));
-        ThrowIfNull(trackDefinition, nameof(trackDefinition));
+        outputStream.ThrowIfNull(nameof(outputStream));
+        trackDefinition.ThrowIfNull(nameof(trackDefinition));
 
         using IXmlWriter writer = m_xmlWriterFactory.Create(outputStream, s_settings);
 

@@ -37,10 +37,10 @@ namespace GalriRa.Geo.Tracks {
 
          // The definition is checked before anything else is set, so a null definition throws
          // before Populate runs.
-         ThrowIfNull(trackDefinition, nameof(TrackDefinition));
+         trackDefinition.ThrowIfNull(nameof(TrackDefinition));
 
-         m_notifiableValueFactory = ThrowIfNull(notifiableValueFactory, nameof(notifiableValueFactory));
-         m_thumbnailsFactory = ThrowIfNull(thumbnailsFactory, nameof(thumbnailsFactory));
+         m_notifiableValueFactory = notifiableValueFactory.ThrowIfNull(nameof(notifiableValueFactory));
+         m_thumbnailsFactory = thumbnailsFactory.ThrowIfNull(nameof(thumbnailsFactory));
          m_attachmentsFactory = attachmentsFactory;
          
          // A new track needs a name that is not null, empty or only whitespace.
@@ -65,12 +65,12 @@ namespace GalriRa.Geo.Tracks {
                    TrackFlags trackFlags = TrackFlags.Enabled | TrackFlags.Visible,
                    string name = default,
                    string description = null)
-         : base(trackId, DateTime.UtcNow, userId, true, false, false, DocumentType.Track, CurrentVersion, CurrentVersion, ThrowIfNull(attachmentsFactory, nameof(attachmentsFactory)).Create()) {
+         : base(trackId, DateTime.UtcNow, userId, true, false, false, DocumentType.Track, CurrentVersion, CurrentVersion, attachmentsFactory.ThrowIfNull(nameof(attachmentsFactory)).Create()) {
 
-         ThrowIfNull(trackDefinition, nameof(trackDefinition));
+         trackDefinition.ThrowIfNull(nameof(trackDefinition));
 
-         m_notifiableValueFactory = ThrowIfNull(notifiableValueFactory, nameof(notifiableValueFactory));
-         m_thumbnailsFactory = ThrowIfNull(thumbnailsFactory, nameof(thumbnailsFactory));
+         m_notifiableValueFactory = notifiableValueFactory.ThrowIfNull(nameof(notifiableValueFactory));
+         m_thumbnailsFactory = thumbnailsFactory.ThrowIfNull(nameof(thumbnailsFactory));
          m_attachmentsFactory = attachmentsFactory;
 
          Populate(name, description, ModifiedTime, trackFlags, trackDefinition, false, trackSources);
@@ -100,11 +100,11 @@ namespace GalriRa.Geo.Tracks {
                      IReadOnlyList<TrackSource> trackSources) 
          : base(id, modifiedTime, userId, isLocal, isCloud, archived, DocumentType.Track, version, CurrentVersion, attachments) {
 
-         m_notifiableValueFactory = ThrowIfNull(notifiableValueFactory, nameof(notifiableValueFactory));
-         m_thumbnailsFactory = ThrowIfNull(thumbnailsFactory, nameof(thumbnailsFactory));
+         m_notifiableValueFactory = notifiableValueFactory.ThrowIfNull(nameof(notifiableValueFactory));
+         m_thumbnailsFactory = thumbnailsFactory.ThrowIfNull(nameof(thumbnailsFactory));
          // This path checks the attachments factory here, since the base receives a ready
          // collection rather than the factory.
-         m_attachmentsFactory = ThrowIfNull(attachmentsFactory, nameof(attachmentsFactory));
+         m_attachmentsFactory = attachmentsFactory.ThrowIfNull(nameof(attachmentsFactory));
 
          Populate(name, description, createdTime, trackFlags, trackDefinition, isFavourite, trackSources);
       }
@@ -140,7 +140,7 @@ namespace GalriRa.Geo.Tracks {
          Thumbnails = m_thumbnailsFactory(this);
          IsFavourite = m_notifiableValueFactory.Create(isFavourite);
          // A null source list throws here, after the other properties have already been assigned.
-         TrackSources = ThrowIfNull(trackSources, nameof(trackSources));
+         TrackSources = trackSources.ThrowIfNull(nameof(trackSources));
       }
 
       /// <summary>

@@ -34,7 +34,7 @@ namespace GalriRa.Geo.Tracks
         }
 
         /// <inheritdoc />
-        public (bool isGenerated, ITrackDefinition generatedTrackDefinition) TryGenerate(ITrackDefinition trackDefinition, IReadOnlyList<ITrackMarker> markers)
+        public (bool successful, ITrackDefinition definition) TryGenerate(ITrackDefinition trackDefinition, IReadOnlyList<ITrackMarker> markers)
         {
             trackDefinition.ThrowIfNull(nameof(trackDefinition));
             markers.ThrowIfNull(nameof(markers));

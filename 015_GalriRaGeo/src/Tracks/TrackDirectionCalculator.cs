@@ -29,8 +29,8 @@ namespace GalriRa.Geo.Tracks
             throw new ArgumentNullException(nameof(points));
          }
 
-         var trackDirection = TrackDirection.Undefined;
-         // An empty sequence returns Undefined; a single point returns Counterclockwise because
+         var trackDirection = TrackDirection.None;
+         // An empty sequence returns None; a single point returns Anticlockwise because
          // the sum stays 0.
          var firstPoint = points.FirstOrDefault();
          if (firstPoint != null)
@@ -54,8 +54,9 @@ namespace GalriRa.Geo.Tracks
                lastData = (X: relativeX, Y: relativeY);
             }
 
-            // A sum of zero, from a degenerate or straight path, counts as counterclockwise.
-            trackDirection = (sum <= 0) ? TrackDirection.Counterclockwise : TrackDirection.Clockwise;
+            // Relative X points east and Y north, so a positive sum is anticlockwise. A sum of
+            // zero, from a degenerate or straight path, counts as anticlockwise.
+            trackDirection = (sum >= 0) ? TrackDirection.Anticlockwise : TrackDirection.Clockwise;
          }
 
          return trackDirection;

@@ -32,7 +32,7 @@ namespace GalriRa.Geo.Tracks
       /// Rebuilds every point with a cumulative distance from the very first point, continuing
       /// across segment boundaries, and returns the total together with the new segments.
       /// </summary>
-      public (double Distance, IGpsPoint Minimum, IGpsPoint Maximum, IGpsPoint Center, IReadOnlyList<ITrackSegment> TrackSegments) CalculateDistanceMinMaxAndCenterPoints(IReadOnlyList<ITrackSegment> trackSegments)
+      public (double length, IGpsPoint minimumPoint, IGpsPoint maximumPoint, IGpsPoint centerPoint, IReadOnlyList<ITrackSegment> adjustedSegments) CalculateDistanceMinMaxAndCenterPoints(IReadOnlyList<ITrackSegment> trackSegments)
       {
          trackSegments.ThrowIfNull(nameof(trackSegments));
 
@@ -88,7 +88,7 @@ namespace GalriRa.Geo.Tracks
       /// <summary>
       /// Same bounds as above, but it does not touch distances or rebuild segments.
       /// </summary>
-      public (IGpsPoint Minimum, IGpsPoint Maximum, IGpsPoint Center) CalculateMinMaxAndCenterPoints(IReadOnlyList<ITrackSegment> trackSegments)
+      public (IGpsPoint minimumPoint, IGpsPoint maximumPoint, IGpsPoint centerPoint) CalculateMinMaxAndCenterPoints(IReadOnlyList<ITrackSegment> trackSegments)
       {
          trackSegments.ThrowIfNull(nameof(trackSegments));
 
@@ -114,7 +114,7 @@ namespace GalriRa.Geo.Tracks
          return (minimumTuple, maximumTuple, centerTuple);
       }
 
-      public (IGpsPoint Minimum, IGpsPoint Maximum, IGpsPoint Center) CalculateMinMaxAndCenterPoints(IEnumerable<IGpsPoint> gpsPoints)
+      public (IGpsPoint minimumPoint, IGpsPoint maximumPoint, IGpsPoint centerPoint) CalculateMinMaxAndCenterPoints(IEnumerable<IGpsPoint> gpsPoints)
       {
          gpsPoints.ThrowIfNull(nameof(gpsPoints));
 

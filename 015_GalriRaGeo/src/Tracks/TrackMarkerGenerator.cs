@@ -28,7 +28,7 @@ namespace GalriRa.Geo.Tracks
          m_logger = logger.ThrowIfNull(nameof(logger));
       }
 
-      public (bool Success, IReadOnlyList<ITrackMarker> Markers) TryGenerate(
+      public (bool successful, IReadOnlyList<ITrackMarker> markers) TryGenerate(
          IReadOnlyList<ITrackSegment> trackSegments,
          TrackTypeTag trackTypeTag)
       {

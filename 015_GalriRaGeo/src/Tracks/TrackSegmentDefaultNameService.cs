@@ -44,8 +44,8 @@ namespace GalriRa.Geo.Tracks
                 TimeRegionType currentSegment = segments[i];
                 switch (currentSegment)
                 {
-                    case TimeRegionType.Corner:
-                    case TimeRegionType.SlowCorner:
+                    case TimeRegionType.CornerLeft:
+                    case TimeRegionType.CornerRight:
                         name = string.Format(CultureInfo.CurrentCulture, "{0} {1}", Resources.TrackSegmentDefaultNameService_Corner, nextCorner);
                         // A straight after corner n is labelled "n-(n+1)". For example, straight,
                         // corner, straight, corner, straight gives "#-1", 1, "1-2", 2, "2-#".
@@ -53,7 +53,7 @@ namespace GalriRa.Geo.Tracks
                         nextStraightLabel = string.Format("{0}-{1}", nextCorner, nextCorner + 1);
                         nextCorner++;
                         break;
-                    case TimeRegionType.FullThrottle:
+                    case TimeRegionType.Straight:
                         {
                             // The final straight has no following corner, so its second side is
                             // "#".

@@ -83,18 +83,18 @@ namespace GalriRa.Geo.Tracks
         private static TimeRegionType GetSegmentType(double cornerRadius)
         {
             // Magnitudes above 200 count as straight; the sign picks the side, and exactly 0
-            // yields RightCorner.
+            // yields CornerRight.
             if (Math.Abs(cornerRadius) > s_cornerThreshold)
             {
                 return TimeRegionType.Straight;
             }
             else if (cornerRadius >= 0)
             {
-                return TimeRegionType.RightCorner;
+                return TimeRegionType.CornerRight;
             }
             else // cornerRadius < 0
             {
-                return TimeRegionType.LeftCorner;
+                return TimeRegionType.CornerLeft;
             }
         }
 

@@ -5,6 +5,6 @@ namespace GalriRa.Geo.Geodetics;
 /// </summary>
 public interface IGpsIntersectionLineCalculator
 {
-    (IGpsPoint, IGpsPoint) CalculateIntersectionLineWithLength(IGpsPoint gpsPoint, double heading, double length);
-    (IGpsPoint, IGpsPoint) CalculateIntersectionLine(IGpsPoint gpsPoint, double heading);
+    (IGpsPoint Left, IGpsPoint Right) CalculateIntersectionLineWithLength(IGpsPoint gpsPoint, double heading, double length);
+    (IGpsPoint Left, IGpsPoint Right) CalculateIntersectionLine(IGpsPoint gpsPoint, double heading);
 }

@@ -4,24 +4,24 @@ namespace GalriRa.Geo.Geodetics;
 
 public interface IIntersectionDetector
 {
-    (bool, IEnumerable<IIntersection>) DetectIntersections((IGpsPoint, IGpsPoint) intersectionLine,
+    (bool success, IEnumerable<IIntersection> intersections) DetectIntersections((IGpsPoint p1, IGpsPoint p2) intersectionLine,
         IEnumerable<IGpsPoint> points);
 
-    (bool, IReadOnlyList<IReadOnlyList<IIntersection>>) DetectConsecutiveIntersectionsAsList(
-        IReadOnlyList<(IGpsPoint, IGpsPoint)> intersectionLines,
+    (bool success, IReadOnlyList<IReadOnlyList<IIntersection>> intersections) DetectConsecutiveIntersectionsAsList(
+        IReadOnlyList<(IGpsPoint p1, IGpsPoint p2)> intersectionLines,
         IEnumerable<IGpsPoint> points);
 
     /// <summary>
     /// Replaced by the list form; this one keys the crossings by line index.
     /// </summary>
     [Obsolete("Use DetectConsecutiveIntersectionsAsList() instead.")]
-    (bool, IReadOnlyDictionary<int, List<IIntersection>>) DetectConsecutiveIntersections(
-        IReadOnlyList<(IGpsPoint, IGpsPoint)> intersectionLines,
+    (bool success, IReadOnlyDictionary<int, List<IIntersection>> intersections) DetectConsecutiveIntersections(
+        IReadOnlyList<(IGpsPoint p1, IGpsPoint p2)> intersectionLines,
         IEnumerable<IGpsPoint> points);
 
     [Obsolete("Use DetectConsecutiveIntersectionsAsList() instead.")]
-    (bool, double) DetectIntersectionAndCalculateFraction((ICartesianPoint2D, ICartesianPoint2D) relativeIntersection,
-        (IGpsPoint, IGpsPoint) otherLine);
+    (bool intersected, double fractionBetweenP1AndP2) DetectIntersectionAndCalculateFraction((ICartesianPoint2D l1p1, ICartesianPoint2D l1p2) relativeIntersection,
+        (IGpsPoint l2p1, IGpsPoint l2p2) otherLine);
 }
 
 /// <summary>

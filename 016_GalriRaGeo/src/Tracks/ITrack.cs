@@ -7,7 +7,8 @@ using GalriRa.Persistence.Sync;
 namespace GalriRa.Geo.Tracks;
 
 [DocumentType(DocumentType.Track)]
-public interface ITrack : ISyncable<ITrack>, ICloudDocument, IFlaggable<TrackFlags>
+public interface ITrack : ISyncable<ITrack>, ICloudDocument, IFlaggable<TrackFlags>, INameable, IDescribable,
+    IFavouritable, IHasThumbnails, ICloneable<ITrack>
 {
     DateTime CreatedTime { get; }
 

@@ -4,7 +4,7 @@ namespace GalriRa.Geo.Tracks;
 
 public interface ITrackDistanceCalculator
 {
-    (double length, IGpsPoint minimumPoint, IGpsPoint maximumPoint, IGpsPoint centerPoint, IReadOnlyList<ITrackSegment>)
+    (double length, IGpsPoint minimumPoint, IGpsPoint maximumPoint, IGpsPoint centerPoint, IReadOnlyList<ITrackSegment> adjustedSegments)
         CalculateDistanceMinMaxAndCenterPoints(IReadOnlyList<ITrackSegment> trackSegments);
 
     (IGpsPoint minimumPoint, IGpsPoint maximumPoint, IGpsPoint centerPoint) CalculateMinMaxAndCenterPoints(

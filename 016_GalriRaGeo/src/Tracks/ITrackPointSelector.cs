@@ -7,5 +7,5 @@ namespace GalriRa.Geo.Tracks;
 /// </summary>
 public interface ITrackPointSelector
 {
-    (int, int) GetNearest(IGpsPoint2D target, IEnumerable<IEnumerable<IGpsPoint2D>> paths, CancellationToken cancellationToken = default);
+    (int track, int point) GetNearest(IGpsPoint2D target, IEnumerable<IEnumerable<IGpsPoint2D>> paths, CancellationToken cancellationToken = default);
 }

@@ -145,16 +145,16 @@ namespace Qualefen.Data
                 // *** AngleSI ***
                 unitDefinitionFactory(UnitTags.TimeSI,          1.0, 0.0),
                 unitDefinitionFactory(UnitTags.Radian,          1.0, 0.0),
-                unitDefinitionFactory(UnitTags.Degree,          Math.PI / 180.0, 0.0),
-                unitDefinitionFactory(UnitTags.DegreeAtdc,      Math.PI / 180.0, 0.0),
-                unitDefinitionFactory(UnitTags.DegreeBtdc,      Math.PI / 180.0, -720.0 / 180.0 * Math.PI),
+                unitDefinitionFactory(UnitTags.Degree,          System.Math.PI / 180.0, 0.0),
+                unitDefinitionFactory(UnitTags.DegreeAtdc,      System.Math.PI / 180.0, 0.0),
+                unitDefinitionFactory(UnitTags.DegreeBtdc,      System.Math.PI / 180.0, -720.0 / 180.0 * System.Math.PI),
                 
                 // *** AngularVelocitySI ***
                 unitDefinitionFactory(UnitTags.AngleSI,             1.0, 0.0),
                 unitDefinitionFactory(UnitTags.RadianPerSecond,     1.0, 0.0),
                 unitDefinitionFactory(UnitTags.Rpm,                 0.10471975511965977,  0.0),
-                unitDefinitionFactory(UnitTags.Rps,                 360.0 / 180.0 * Math.PI,  0.0),
-                unitDefinitionFactory(UnitTags.DegreesPerSecond,    Math.PI / 180.0, 0.0),
+                unitDefinitionFactory(UnitTags.Rps,                 360.0 / 180.0 * System.Math.PI,  0.0),
+                unitDefinitionFactory(UnitTags.DegreesPerSecond,    System.Math.PI / 180.0, 0.0),
                 unitDefinitionFactory(UnitTags.Krpm,                104.71975511965977, 0.0),
 
                 // *** PressureSI ***
@@ -274,7 +274,7 @@ namespace Qualefen.Data
                 unitDefinitionFactory(UnitTags.FrequencySI,             1.0, 0.0),
                 unitDefinitionFactory(UnitTags.Radianps_2,              1.0, 0.0),
                 // Source: https://sciencing.com/angular-velocity-acceleration-2429.html
-                unitDefinitionFactory(UnitTags.Degreeps_2,              Math.PI / 180.0, 0.0),
+                unitDefinitionFactory(UnitTags.Degreeps_2,              System.Math.PI / 180.0, 0.0),
 
                 unitDefinitionFactory(UnitTags.AngularAccelerationSI,  1.0, 0.0),
                 unitDefinitionFactory(UnitTags.None,            1.0, 0.0),

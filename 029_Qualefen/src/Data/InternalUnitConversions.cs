@@ -37,8 +37,8 @@ namespace Qualefen.Data
 			/// <summary>
 			/// Angles convert to radians, for example 90 * Degree = π/2.
 			/// </summary>
-			public const double Degree = Math.PI / 180;
-			public const double Revolution = Math.PI * 2;
+			public const double Degree = System.Math.PI / 180;
+			public const double Revolution = System.Math.PI * 2;
 		}
 
 		public static class AngularAcceleration

@@ -38,7 +38,7 @@ namespace Qualefen.Data
         /// </summary>
         /// <param name="value">The value.</param>
         /// <param name="inferenceType">Type of the inference.</param>
-        public Measurement(TValue? value, MeasurementInferenceType inferenceType = MeasurementInferenceType.Explicit)
+        public Measurement(TValue? value, MeasurementInferenceType inferenceType = MeasurementInferenceType.Exact)
         {
             // Boxing a non-null TValue? boxes the underlying TValue, so a double measurement is
             // stored as a boxed double, which ConvertToDouble tests for.

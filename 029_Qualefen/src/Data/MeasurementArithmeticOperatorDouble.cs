@@ -100,7 +100,7 @@ namespace Qualefen.Data
         /// <param name="op1">  OP 1. </param>
         ///
         /// <returns>   The computed result. </returns>
-        public (double? Quotient, double? Remainder) DivRem(double? op0, double? op1)
+        public (double? result, double? remainder) DivRem(double? op0, double? op1)
         {
             return (Div(op0, op1), Rem(op0, op1));
         }
@@ -119,7 +119,7 @@ namespace Qualefen.Data
             var opValue = (op) ?? (0.0);
 
             // A negative input gives NaN and so null.
-            return ProcessResult((double)Math.Sqrt(opValue));
+            return ProcessResult((double)System.Math.Sqrt(opValue));
         }
         /// <summary>   Raise to an unsigned integer power. </summary>
         ///
@@ -173,7 +173,7 @@ namespace Qualefen.Data
 
             // The float power is widened to double first. A negative base with a non-integer power
             // gives NaN and so null.
-            return ProcessResult((double)Math.Pow(opValue, power));
+            return ProcessResult((double)System.Math.Pow(opValue, power));
         }
         /// <summary>   Raise to a floating-point power. </summary>
         ///
@@ -191,7 +191,7 @@ namespace Qualefen.Data
             var dop = op ?? 0.0;
             var dpower = power ?? 0.0;
 
-            return ProcessResult((double)Math.Pow(dop, dpower));
+            return ProcessResult((double)System.Math.Pow(dop, dpower));
         }
         /// <summary>   Process the result. </summary>
         ///

@@ -159,7 +159,7 @@ namespace Qualefen.Data
         ///
         /// <returns>   The computed result. </returns>
 
-        public (int? Quotient, int? Remainder) DivRem(int? op0, int? op1)
+        public (int? result, int? remainder) DivRem(int? op0, int? op1)
         {
             // Both halves fail together, since a zero divisor makes each of them null.
             return (Div(op0, op1), Rem(op0, op1));
@@ -182,7 +182,7 @@ namespace Qualefen.Data
             {
                 // The cast truncates, so Sqrt(10) gives 3. A negative input gives NaN, and in a
                 // checked context the cast of NaN throws, so it becomes null.
-                return checked((int)Math.Sqrt(dop));
+                return checked((int)System.Math.Sqrt(dop));
             }
             catch (OverflowException)
             {
@@ -255,7 +255,7 @@ namespace Qualefen.Data
             {
                 // The double result is truncated toward zero, so 2^-1 (0.5) gives 0. NaN or
                 // infinity, as from 0^-1, make the checked cast throw, which gives null.
-                return checked((int)Math.Pow(dop, power));
+                return checked((int)System.Math.Pow(dop, power));
             }
             catch (OverflowException)
             {
@@ -283,7 +283,7 @@ namespace Qualefen.Data
             {
                 // This uses the same truncation and null-on-NaN or infinity rule as the float
                 // overload. A negative power gives 0 for bases whose absolute value is above 1.
-                return checked((int)Math.Pow(dop, dpower));
+                return checked((int)System.Math.Pow(dop, dpower));
             }
             catch (OverflowException)
             {

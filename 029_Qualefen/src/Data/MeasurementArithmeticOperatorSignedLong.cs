@@ -158,7 +158,7 @@ namespace Qualefen.Data
         ///
         /// <returns>   The computed result. </returns>
 
-        public (long? Quotient, long? Remainder) DivRem(long? op0, long? op1)
+        public (long? result, long? remainder) DivRem(long? op0, long? op1)
         {
             // Both halves fail together, since a zero divisor makes each of them null.
             return (Div(op0, op1), Rem(op0, op1));
@@ -178,9 +178,9 @@ namespace Qualefen.Data
             var dop = (op) ?? (0);
             try
             {
-                // Math.Sqrt works in double, and the cast truncates. A negative input gives NaN,
+                // System.Math.Sqrt works in double, and the cast truncates. A negative input gives NaN,
                 // which makes the checked cast throw, so it becomes null.
-                return checked((long)Math.Sqrt(dop));
+                return checked((long)System.Math.Sqrt(dop));
             }
             catch (OverflowException)
             {
@@ -253,7 +253,7 @@ namespace Qualefen.Data
                 // The double result is truncated toward zero. NaN or infinity make the checked
                 // cast throw, which gives null. A double cannot hold every long exactly, so large
                 // results may not be exact.
-                return checked((long)Math.Pow(dop, power));
+                return checked((long)System.Math.Pow(dop, power));
             }
             catch (OverflowException)
             {
@@ -280,7 +280,7 @@ namespace Qualefen.Data
             {
                 // The long operands are widened to double before the power is taken, so the
                 // truncation and null-on-NaN or infinity rules match the float overload.
-                return checked((long)Math.Pow(dop, dpower));
+                return checked((long)System.Math.Pow(dop, dpower));
             }
             catch (OverflowException)
             {

@@ -101,7 +101,7 @@ namespace Qualefen.Data
         /// <param name="op1">  OP 1. </param>
         ///
         /// <returns>   The computed result. </returns>
-        public (float? Quotient, float? Remainder) DivRem(float? op0, float? op1)
+        public (float? result, float? remainder) DivRem(float? op0, float? op1)
         {
             // With a zero divisor and a nonzero op0, the quotient is infinity while the remainder
             // is null.
@@ -123,7 +123,7 @@ namespace Qualefen.Data
             var opValue = (op) ?? (0.0f);
 
             // A negative input gives NaN and so null.
-            return ProcessResult((float)Math.Sqrt(opValue));
+            return ProcessResult((float)System.Math.Sqrt(opValue));
         }
 
         /// <summary>   Raise to an unsigned integer power. </summary>
@@ -178,10 +178,10 @@ namespace Qualefen.Data
 
             var opValue = (op) ?? (0.0f);
 
-            // Math.Pow works in double and the result is narrowed to float, so results beyond the
+            // System.Math.Pow works in double and the result is narrowed to float, so results beyond the
             // float range become infinity. A negative base with a non-integer power gives NaN and
             // so null.
-            return ProcessResult((float)Math.Pow(opValue, power));
+            return ProcessResult((float)System.Math.Pow(opValue, power));
         }
         /// <summary>   Raise to a power. </summary>
         ///
@@ -199,7 +199,7 @@ namespace Qualefen.Data
             var dop = op ?? 0.0f;
             var dpower = power ?? 0.0f;
 
-            return ProcessResult((float)Math.Pow(dop, dpower));
+            return ProcessResult((float)System.Math.Pow(dop, dpower));
         }
         /// <summary>   Process the result. </summary>
         ///

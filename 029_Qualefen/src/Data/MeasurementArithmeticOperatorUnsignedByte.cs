@@ -78,7 +78,7 @@ namespace Qualefen.Data
         {
             // The cast truncates toward zero, so an input of 10 returns 3.
             if (op is byte baseValue)
-                return (byte)Math.Sqrt(baseValue);
+                return (byte)System.Math.Sqrt(baseValue);
             return null;
         }
 
@@ -123,7 +123,7 @@ namespace Qualefen.Data
         {
             if (op is byte baseValue)
             {
-                var d = Math.Pow(baseValue, power);
+                var d = System.Math.Pow(baseValue, power);
                 // A checked double-to-byte cast throws for NaN, for infinity and for values of 256
                 // or more. Fractions are truncated: 2 to the power 0.5 gives 1, and 2 to the power
                 // -1 gives 0.
@@ -137,7 +137,7 @@ namespace Qualefen.Data
         {
             if (op is byte baseValue && power is byte pow)
             {
-                var d = Math.Pow(baseValue, pow);
+                var d = System.Math.Pow(baseValue, pow);
                 try { return checked((byte)d); }
                 catch (OverflowException) { return null; }
             }

@@ -67,7 +67,7 @@ namespace Qualefen.Data
         public uint? Sqrt(uint? op)
         {
             if (op is uint baseValue)
-                return (uint)Math.Sqrt(baseValue);
+                return (uint)System.Math.Sqrt(baseValue);
             return null;
         }
 
@@ -107,7 +107,7 @@ namespace Qualefen.Data
         {
             if (op is uint baseValue)
             {
-                var d = Math.Pow(baseValue, power);
+                var d = System.Math.Pow(baseValue, power);
                 // Values of 4294967296 and above, NaN and infinity throw in the checked cast and
                 // return null. Fractional results are truncated toward zero.
                 try { return checked((uint)d); }
@@ -120,7 +120,7 @@ namespace Qualefen.Data
         {
             if (op is uint baseValue && power is uint pow)
             {
-                var d = Math.Pow(baseValue, pow);
+                var d = System.Math.Pow(baseValue, pow);
                 try { return checked((uint)d); }
                 catch (OverflowException) { return null; }
             }

@@ -73,7 +73,7 @@ namespace Qualefen.Data
         public ushort? Sqrt(ushort? op)
         {
             if (op is ushort baseValue)
-                return (ushort)Math.Sqrt(baseValue);
+                return (ushort)System.Math.Sqrt(baseValue);
             return null;
         }
 
@@ -113,7 +113,7 @@ namespace Qualefen.Data
         {
             if (op is ushort baseValue)
             {
-                var d = Math.Pow(baseValue, power);
+                var d = System.Math.Pow(baseValue, power);
                 // NaN, infinity and results of 65536 or more throw inside the checked cast and
                 // become null. Results are truncated, so 10 to the power 0.5 gives 3.
                 try { return checked((ushort)d); }
@@ -126,7 +126,7 @@ namespace Qualefen.Data
         {
             if (op is ushort baseValue && power is ushort pow)
             {
-                var d = Math.Pow(baseValue, pow);
+                var d = System.Math.Pow(baseValue, pow);
                 try { return checked((ushort)d); }
                 catch (OverflowException) { return null; }
             }

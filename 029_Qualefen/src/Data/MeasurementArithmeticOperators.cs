@@ -1,4 +1,3 @@
-using Qualefen.Abstraction;
 using System;
 using System.Collections.Generic;
 using GalriRa.Tags;
@@ -89,7 +88,7 @@ namespace Qualefen.Data
         /// Each half is computed on its own, so a zero or missing divisor makes both halves null.
         /// For sbyte and short, Div can be null for -128 / -1 or -32768 / -1 while Rem is still 0.
         /// </summary>
-        public (ulong? DivResult, ulong? RemResult) DivRem(ulong? op0, ulong? op1) => (Div(op0, op1), Rem(op0, op1));
+        public (ulong? result, ulong? remainder) DivRem(ulong? op0, ulong? op1) => (Div(op0, op1), Rem(op0, op1));
 
         public ulong? Sqrt(ulong? op)
         {
@@ -97,7 +96,7 @@ namespace Qualefen.Data
             {
                 // The root of any ulong is below 2^32, so the cast back always fits. The fraction
                 // is dropped, so 10 gives 3.
-                var value = Math.Sqrt(_op);
+                var value = System.Math.Sqrt(_op);
 
                 return (ulong)value;
             }
@@ -149,7 +148,7 @@ namespace Qualefen.Data
             {
                 // The result is truncated toward zero. NaN or values beyond the ulong range throw
                 // on the checked cast and give null.
-                var value = Math.Pow(_op, power);
+                var value = System.Math.Pow(_op, power);
                 try
                 {
                     return checked((ulong)value);
@@ -166,7 +165,7 @@ namespace Qualefen.Data
             {
                 // Both values pass through double, so very large results lose precision before the
                 // checked cast.
-                var value = Math.Pow(_op, _power);
+                var value = System.Math.Pow(_op, _power);
                 try
                 {
                     return checked((ulong)value);
@@ -291,7 +290,7 @@ namespace Qualefen.Data
                 return null;
             }
         }
-        public (sbyte? DivResult, sbyte? RemResult) DivRem(sbyte? op0, sbyte? op1) => (Div(op0, op1), Rem(op0, op1));
+        public (sbyte? result, sbyte? remainder) DivRem(sbyte? op0, sbyte? op1) => (Div(op0, op1), Rem(op0, op1));
 
         public sbyte? Sqrt(sbyte? op)
         {
@@ -300,7 +299,7 @@ namespace Qualefen.Data
                 // A negative operand gives NaN. Casting NaN in a checked context throws
                 // OverflowException, so negative inputs return null. Other results are truncated,
                 // so 10 gives 3.
-                var value = Math.Sqrt(_op);
+                var value = System.Math.Sqrt(_op);
                 try
                 {
                     return checked((sbyte)(value));
@@ -348,7 +347,7 @@ namespace Qualefen.Data
             {
                 // A negative base with a fractional power gives NaN, which the checked cast turns
                 // into null. Integral results are truncated, so 8 to the 0.5 gives 2.
-                var value = Math.Pow(_op, power);
+                var value = System.Math.Pow(_op, power);
                 try
                 {
                     return checked((sbyte)value);
@@ -364,7 +363,7 @@ namespace Qualefen.Data
             {
                 // A negative power gives a fraction that truncates toward zero, so 2 to the -1
                 // gives 0. Only 1 and -1 keep a non-zero value.
-                var value = Math.Pow(_op, _power);
+                var value = System.Math.Pow(_op, _power);
                 try
                 {
                     return checked((sbyte)value);
@@ -487,7 +486,7 @@ namespace Qualefen.Data
                 return null;
             }
         }
-        public (short? DivResult, short? RemResult) DivRem(short? op0, short? op1) => (Div(op0, op1), Rem(op0, op1));
+        public (short? result, short? remainder) DivRem(short? op0, short? op1) => (Div(op0, op1), Rem(op0, op1));
 
         public short? Sqrt(short? op)
         {
@@ -495,7 +494,7 @@ namespace Qualefen.Data
             {
                 // A negative operand gives NaN, which the checked cast turns into null.
                 // Non-integer roots are truncated toward zero.
-                var value = Math.Sqrt(_op);
+                var value = System.Math.Sqrt(_op);
                 try
                 {
                     return checked((short)(value));
@@ -536,7 +535,7 @@ namespace Qualefen.Data
         {
             if (op is { } _op)
             {
-                var value = Math.Pow(_op, power);
+                var value = System.Math.Pow(_op, power);
                 try
                 {
                     return checked((short)value);
@@ -551,7 +550,7 @@ namespace Qualefen.Data
             {
                 // A negative power truncates toward zero, so most bases give 0. NaN or
                 // out-of-range values become null.
-                var value = Math.Pow(_op, _power);
+                var value = System.Math.Pow(_op, _power);
                 try
                 {
                     return checked((short)value);

@@ -22,7 +22,7 @@ namespace Qualefen.Data
         /// The sequence is stored as given and not copied, so a lazy sequence is re-enumerated on
         /// each read.
         /// </summary>
-        public IEnumerable<(TimeSpan Time, TMeasurement Measurement)> Measurements { get; }
+        public IEnumerable<(TimeSpan timestamp, TMeasurement measurement)> Measurements { get; }
 
         public ITimeRange Range { get; }
 

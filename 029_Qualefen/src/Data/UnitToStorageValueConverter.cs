@@ -23,14 +23,14 @@ namespace Qualefen.Data
             Populate();
         }
 
-        public (bool converted, int value) TryConvertToStorageValue(Unit unit)
+        public (bool found, int storageValue) TryConvertToStorageValue(Unit unit)
         {
             // On a miss TryGetValue leaves storageValue at 0, so the value half of the tuple is
             // only meaningful when converted is true.
             return (m_unitToStorageValues.TryGetValue(unit, out var storageValue), storageValue);
         }
 
-        public (bool converted, Unit unit) TryConvertToUnit(Quantity quantity, int storageValue)
+        public (bool found, Unit matchingUnit) TryConvertToUnit(Quantity quantity, int storageValue)
         {
             return (m_quantityAndStorageValueToUnits.TryGetValue((quantity, storageValue), out var unit), unit);
         }

@@ -19,23 +19,23 @@ namespace Qualefen.Data
 		public static IReadOnlyDictionary<QuantityTag, Quantity> ToQuantity => s_toQuantity;
 
 		/// <summary>
-		/// Unit.Si has no single unit tag, so it maps to the Si pseudo tag; other units throw if
+		/// Unit.SI has no single unit tag, so it maps to the Si pseudo tag; other units throw if
 		/// missing from s_fromUnit.
 		/// </summary>
-		public static UnitTag? FromUnit( Unit unit ) => unit == Unit.Si ? Si : s_fromUnit[ unit ];
+		public static UnitTag? FromUnit( Unit unit ) => unit == Unit.SI ? Si : s_fromUnit[ unit ];
 
 		/// <summary>
-		/// With a quantity known, Unit.Si resolves to that quantity's concrete SI unit tag instead
+		/// With a quantity known, Unit.SI resolves to that quantity's concrete SI unit tag instead
 		/// of the pseudo tag.
 		/// </summary>
-		public static UnitTag FromUnit( Unit unit, Quantity quantity ) => unit != Unit.Si ? s_fromUnit[ unit ] : s_fromQuantityToSiUnitTag[ quantity ];
+		public static UnitTag FromUnit( Unit unit, Quantity quantity ) => unit != Unit.SI ? s_fromUnit[ unit ] : s_fromQuantityToSiUnitTag[ quantity ];
 
 		public static UnitTag FromUnit( [ValidatedNotNull] IUnitWithQuantity unitWithQuantity ) =>
 			UnitsDatabase.FromUnit( unitWithQuantity.Unit, unitWithQuantity.Quantity );
 
 		public static double Convert(double startValue, Quantity quantity, Unit startUnit, Unit endUnit)
 		{
-			// Unit.Si is resolved to the quantity's SI unit before lookup, since it has no
+			// Unit.SI is resolved to the quantity's SI unit before lookup, since it has no
 			// attribute entry of its own.
 			startUnit = TryConvertFromSI( quantity, startUnit );
 			endUnit = TryConvertFromSI( quantity, endUnit );
@@ -99,11 +99,11 @@ namespace Qualefen.Data
 		}
 
 		/// <summary>
-		/// Unit.Si counts as valid for any quantity without a lookup; other units need a registered
+		/// Unit.SI counts as valid for any quantity without a lookup; other units need a registered
 		/// unit for that quantity, and an unknown quantity throws.
 		/// </summary>
 		public static bool IsValidUnit( Quantity quantity, Unit unit ) =>
-			unit == Unit.Si || s_quantityUnitAttributes[ quantity ].Any( u => u.Unit == unit );
+			unit == Unit.SI || s_quantityUnitAttributes[ quantity ].Any( u => u.Unit == unit );
 
 		#region Private features
 
@@ -121,7 +121,7 @@ namespace Qualefen.Data
 			[Unit.Micrometre] = Micrometre,
 			[Unit.Centimetre] = Centimetre,
 			[Unit.Yard] = Yard,
-			[Unit.Metre3] = Metre_3,
+			[Unit.Metre_3] = Metre_3,
 			[Unit.Litre] = Litre,
 			[Unit.Gallon] = Gallon,
 			[Unit.USGallon] = USGallon,
@@ -167,10 +167,10 @@ namespace Qualefen.Data
 			[Unit.Kilopascal] = Kilopascal,
 			[Unit.InH2O] = InH2O,
 			[Unit.MegaPascal] = MegaPascal,
-			[Unit.Mps2] = Mps_2,
-			[Unit.G] = G,
-			[Unit.Fps2] = Fps_2,
-			[Unit.MMps2] = MMps_2,
+			[Unit.Mps_2] = Mps_2,
+			[Unit.g] = G,
+			[Unit.Fps_2] = Fps_2,
+			[Unit.MMps_2] = MMps_2,
 			[Unit.Volt] = Volt,
 			[Unit.Millivolt] = Millivolt,
 			[Unit.Microvolt] = Microvolt,
@@ -221,8 +221,8 @@ namespace Qualefen.Data
 			[Unit.Hertz] = Hertz,
 			[Unit.Megahertz] = Megahertz,
 			[Unit.Kilohertz] = Kilohertz,
-			[Unit.Radianps2] = Radianps_2,
-			[Unit.Degreeps2] = Degreeps_2,
+			[Unit.Radianps_2] = Radianps_2,
+			[Unit.Degreeps_2] = Degreeps_2,
 		};
 		private static readonly IReadOnlyDictionary<Quantity, UnitTag > s_fromQuantityToSiUnitTag = new Dictionary<Quantity, UnitTag>()
 		{
@@ -242,7 +242,7 @@ namespace Qualefen.Data
 			[Quantity.Mass] = Kilogram,
 			[Quantity.Force] = Newton,
 			[Quantity.Torque] = NewtonMetre,
-			[Quantity.Proportion] = PartsPerOne,
+			[Quantity.UnitOne] = PartsPerOne,
 			[Quantity.FuelConsumption] = MetrePerCubicMetre,
 			[Quantity.Power] = Watt,
 			[Quantity.Energy] = Joule,
@@ -270,7 +270,7 @@ namespace Qualefen.Data
 			[Micrometre] = Unit.Micrometre,
 			[Centimetre] = Unit.Centimetre,
 			[Yard] = Unit.Yard,
-			[Metre_3] = Unit.Metre3,
+			[Metre_3] = Unit.Metre_3,
 			[Litre] = Unit.Litre,
 			[Gallon] = Unit.Gallon,
 			[USGallon] = Unit.USGallon,
@@ -316,10 +316,10 @@ namespace Qualefen.Data
 			[Kilopascal] = Unit.Kilopascal,
 			[InH2O] = Unit.InH2O,
 			[MegaPascal] = Unit.MegaPascal,
-			[Mps_2] = Unit.Mps2,
-			[G] = Unit.G,
-			[Fps_2] = Unit.Fps2,
-			[MMps_2] = Unit.MMps2,
+			[Mps_2] = Unit.Mps_2,
+			[G] = Unit.g,
+			[Fps_2] = Unit.Fps_2,
+			[MMps_2] = Unit.MMps_2,
 			[Volt] = Unit.Volt,
 			[Millivolt] = Unit.Millivolt,
 			[Microvolt] = Unit.Microvolt,
@@ -370,13 +370,13 @@ namespace Qualefen.Data
 			[Hertz] = Unit.Hertz,
 			[Megahertz] = Unit.Megahertz,
 			[Kilohertz] = Unit.Kilohertz,
-			[Radianps_2] = Unit.Radianps2,
-			[Degreeps_2] = Unit.Degreeps2,
+			[Radianps_2] = Unit.Radianps_2,
+			[Degreeps_2] = Unit.Degreeps_2,
 
 			// Pseudo units
 
 			[LengthSI] = Unit.Metre,
-			[VolumeSI] = Unit.Metre3,
+			[VolumeSI] = Unit.Metre_3,
 			[VelocitySI] = Unit.Mps,
 			[TemperatureSI] = Unit.Kelvin,
 			[RelativeTemperatureSI] = Unit.DeltaKelvin,
@@ -384,7 +384,7 @@ namespace Qualefen.Data
 			[AngleSI] = Unit.Radian,
 			[AngularVelocitySI] = Unit.RadianPerSecond,
 			[PressureSI] = Unit.Pascal,
-			[AccelerationSI] = Unit.Mps2,
+			[AccelerationSI] = Unit.Mps_2,
 			[VoltageSI] = Unit.Volt,
 			[CurrentSI] = Unit.Amp,
 			[MassSI] = Unit.Kilogram,
@@ -397,7 +397,7 @@ namespace Qualefen.Data
 			[UnixTimeSI] = Unit.UnixSeconds,
 			[ResistanceSI] = Unit.Ohm,
 			[FrequencySI] = Unit.Hertz,
-			[AngularAccelerationSI] = Unit.Radianps2
+			[AngularAccelerationSI] = Unit.Radianps_2
 		};
 
 		private static readonly IReadOnlyDictionary< QuantityTag, Quantity > s_toQuantity = new Dictionary<QuantityTag, Quantity>()
@@ -420,7 +420,7 @@ namespace Qualefen.Data
 			[Temperature] = Quantity.Temperature,
 			[Time] = Quantity.Time,
 			[Torque] = Quantity.Torque,
-			[Proportion] = Quantity.Proportion,
+			[Proportion] = Quantity.UnitOne,
 			[UnixTime] = Quantity.UnixTime,
 			[QuantityTags.None] = Quantity.None,
 			[Velocity] = Quantity.Velocity,
@@ -476,11 +476,11 @@ namespace Qualefen.Data
 		}
 
 		/// <summary>
-		/// For Unit.Si, returns the first registered unit of the quantity whose IsSI is set; First
+		/// For Unit.SI, returns the first registered unit of the quantity whose IsSI is set; First
 		/// throws if there is none.
 		/// </summary>
 		public static Unit TryConvertFromSI(Quantity quantity, Unit unit) =>
-			unit == Unit.Si
+			unit == Unit.SI
 			? UnitsDatabase.s_quantityUnitAttributes[ quantity ].First( q => q.IsSI ).Unit
 			: unit;
 

@@ -17,7 +17,7 @@ namespace Qualefen.Data
 
             switch (dataType)
             {
-                case DataType.Float64:
+                case DataType.Double:
                     if (TryParse<double>(originalValue, double.TryParse, out var float64))
                     {
                         value = float64;
@@ -25,7 +25,7 @@ namespace Qualefen.Data
 
                     break;
 
-                case DataType.Int32:
+                case DataType.SignedInteger:
                     if (TryParse<int>(originalValue, int.TryParse, out var int32))
                     {
                         value = int32;
@@ -33,7 +33,7 @@ namespace Qualefen.Data
 
                     break;
 
-                case DataType.UInt32:
+                case DataType.UnsignedInteger:
                     if (TryParse<uint>(originalValue, uint.TryParse, out var uInt32))
                     {
                         value = uInt32;
@@ -41,7 +41,7 @@ namespace Qualefen.Data
 
                     break;
 
-                case DataType.Int16:
+                case DataType.SignedShort:
                     if (TryParse<short>(originalValue, short.TryParse, out var int16))
                     {
                         value = int16;
@@ -49,7 +49,7 @@ namespace Qualefen.Data
 
                     break;
 
-                case DataType.UInt16:
+                case DataType.UnsignedShort:
                     if (TryParse<ushort>(originalValue, ushort.TryParse, out var uInt16))
                     {
                         value = uInt16;
@@ -57,7 +57,7 @@ namespace Qualefen.Data
 
                     break;
 
-                case DataType.Int64:
+                case DataType.SignedLong:
                     if (TryParse<long>(originalValue, long.TryParse, out var int64))
                     {
                         value = int64;
@@ -65,7 +65,7 @@ namespace Qualefen.Data
 
                     break;
 
-                case DataType.UInt64:
+                case DataType.UnsignedLong:
                     if (TryParse<ulong>(originalValue, ulong.TryParse, out var uInt64))
                     {
                         value = uInt64;
@@ -73,7 +73,7 @@ namespace Qualefen.Data
 
                     break;
 
-                case DataType.Float32:
+                case DataType.Single:
                     if (TryParse<float>(originalValue, float.TryParse, out var float32))
                     {
                         value = float32;
@@ -81,7 +81,7 @@ namespace Qualefen.Data
 
                     break;
 
-                case DataType.Int8:
+                case DataType.SignedByte:
                     if (TryParse<sbyte>(originalValue, sbyte.TryParse, out var int8))
                     {
                         value = int8;
@@ -89,7 +89,7 @@ namespace Qualefen.Data
 
                     break;
 
-                case DataType.UInt8:
+                case DataType.UnsignedByte:
                     if (TryParse<byte>(originalValue, byte.TryParse, out var uInt8))
                     {
                         value = uInt8;
@@ -117,34 +117,34 @@ namespace Qualefen.Data
         {
             switch (dataType)
             {
-                case DataType.Float64:
+                case DataType.Double:
                     return TryParseOrDefault<double>(originalValue, double.TryParse);
 
-                case DataType.Int32:
+                case DataType.SignedInteger:
                     return TryParseOrDefault<int>(originalValue, int.TryParse);
 
-                case DataType.UInt32:
+                case DataType.UnsignedInteger:
                     return TryParseOrDefault<uint>(originalValue, uint.TryParse);
 
-                case DataType.Int16:
+                case DataType.SignedShort:
                     return TryParseOrDefault<short>(originalValue, short.TryParse);
 
-                case DataType.UInt16:
+                case DataType.UnsignedShort:
                     return TryParseOrDefault<ushort>(originalValue, ushort.TryParse);
 
-                case DataType.Int64:
+                case DataType.SignedLong:
                     return TryParseOrDefault<long>(originalValue, long.TryParse);
 
-                case DataType.UInt64:
+                case DataType.UnsignedLong:
                     return TryParseOrDefault<ulong>(originalValue, ulong.TryParse);
 
-                case DataType.Float32:
+                case DataType.Single:
                     return TryParseOrDefault<float>(originalValue, float.TryParse);
 
-                case DataType.Int8:
+                case DataType.SignedByte:
                     return TryParseOrDefault<sbyte>(originalValue, sbyte.TryParse);
 
-                case DataType.UInt8:
+                case DataType.UnsignedByte:
                     return TryParseOrDefault<byte>(originalValue, byte.TryParse);
 
                 case DataType.Enumeration:

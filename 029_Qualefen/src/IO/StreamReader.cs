@@ -28,7 +28,7 @@ namespace Qualefen.IO
             : base(stream)
         {
             this.m_bitConverter  = bitConverter ?? throw new ArgumentNullException(nameof(bitConverter));
-            this.m_isSystemEndianness = isLittleEndian == BitConverter.IsLittleEndian;
+            this.m_isSystemEndianness = isLittleEndian == System.BitConverter.IsLittleEndian;
             this.IsLittleEndian = isLittleEndian;
         }
 

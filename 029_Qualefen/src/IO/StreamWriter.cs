@@ -38,7 +38,7 @@ namespace Qualefen.IO
             // True when the requested order matches the machine's order, so bytes can be copied
             // unchanged. For example, asking for big-endian on a little-endian machine gives
             // false, and every value is reversed.
-            m_isSystemEndianness = isLittleEndian == BitConverter.IsLittleEndian;
+            m_isSystemEndianness = isLittleEndian == System.BitConverter.IsLittleEndian;
 
             // Kept so callers can see the encoding in use. Writes rely on the flag above, not on
             // this property.

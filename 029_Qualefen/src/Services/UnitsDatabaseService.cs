@@ -138,7 +138,7 @@ namespace Qualefen.Services
                     if (!double.IsNaN(value))
                     {
                         var convertedValue = Convert(value, startUnit, endUnit);
-                        convertedMeasurement = m_measurementFactory.Create(convertedValue, measurement.InferenceType);
+                        convertedMeasurement = m_measurementFactory.Create<double>(convertedValue, measurement.InferenceType);
                     }
                     else
                     {

@@ -50,7 +50,7 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
     {
         ThrowIfDisposed();
 
-        Interlocked.Decrement(ref m_acquireCount);
+        System.Threading.Interlocked.Decrement(ref m_acquireCount);
 
         return m_semaphore!.Release();
     }
@@ -61,7 +61,7 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
 
         // The count is raised before waiting and lowered only if the wait throws, so it never
         // falls short of the slots actually held.
-        Interlocked.Increment(ref m_acquireCount);
+        System.Threading.Interlocked.Increment(ref m_acquireCount);
 
         try
         {
@@ -69,7 +69,7 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
         }
         catch (Exception)
         {
-            Interlocked.Decrement(ref m_acquireCount);
+            System.Threading.Interlocked.Decrement(ref m_acquireCount);
 
             throw;
         }
@@ -79,7 +79,7 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
     {
         ThrowIfDisposed();
 
-        Interlocked.Increment(ref m_acquireCount);
+        System.Threading.Interlocked.Increment(ref m_acquireCount);
 
         try
         {
@@ -89,7 +89,7 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
         }
         catch (Exception)
         {
-            Interlocked.Decrement(ref m_acquireCount);
+            System.Threading.Interlocked.Decrement(ref m_acquireCount);
 
             throw;
         }
@@ -99,7 +99,7 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
     {
         ThrowIfDisposed();
 
-        Interlocked.Increment(ref m_acquireCount);
+        System.Threading.Interlocked.Increment(ref m_acquireCount);
 
         try
         {
@@ -109,7 +109,7 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
         }
         catch (Exception)
         {
-            Interlocked.Decrement(ref m_acquireCount);
+            System.Threading.Interlocked.Decrement(ref m_acquireCount);
 
             throw;
         }
@@ -119,7 +119,7 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
     {
         ThrowIfDisposed();
 
-        Interlocked.Increment(ref m_acquireCount);
+        System.Threading.Interlocked.Increment(ref m_acquireCount);
 
         try
         {
@@ -129,7 +129,7 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
         }
         catch (Exception)
         {
-            Interlocked.Decrement(ref m_acquireCount);
+            System.Threading.Interlocked.Decrement(ref m_acquireCount);
 
             throw;
         }

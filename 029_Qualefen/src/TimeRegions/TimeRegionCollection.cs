@@ -46,10 +46,10 @@ namespace Qualefen.TimeRegions
         public ITimeRegion? GetTimeRegionAt(TimeSpan timeSpan)
             => this.FirstOrDefault(t => t.Start <= timeSpan && t.End >= timeSpan);
 
-        public (bool wasFound, IEnumerable<ITimeRegion>? laps) TryGetFastestLaps()
+        public (bool success, IEnumerable<ITimeRegion>? laps) TryGetFastestLaps()
             => TryGetFastest(TimeRegionType.Lap);
         
-        public (bool wasFound, IEnumerable<ITimeRegion>? laps) TryGetFastest(TimeRegionType type)
+        public (bool success, IEnumerable<ITimeRegion>? corners) TryGetFastest(TimeRegionType type)
         {
             TimeSpan Min(TimeSpan v0, TimeSpan v1)
                 => v0 < v1 ? v0 : v1;

@@ -17,7 +17,7 @@ namespace Qualefen.Connectivity
                 {
                     // Wired or WiFi counts only when internet connectivity is also reported, so a
                     // WiFi link without internet leaves HasWiredOrWifiConnectivity false.
-                    if(hasInternetConnectivity && (connectionType == global::Qualefen.Connectivity.ConnectionType.WiFi || connectionType == global::Qualefen.Connectivity.ConnectionType.Wired)) HasWiredOrWifiConnectivity = true;
+                    if(hasInternetConnectivity && (connectionType == global::Qualefen.Connectivity.ConnectionType.WiFi || connectionType == global::Qualefen.Connectivity.ConnectionType.Ethernet)) HasWiredOrWifiConnectivity = true;
                 }
             }
         }

@@ -63,6 +63,16 @@ namespace Qualefen.Data
         /// <summary>
         ///     A string
         /// </summary>
-        String
+        String,
+
+        /// <summary>
+        ///     The name of an enumeration member, kept as text
+        /// </summary>
+        Enumeration,
+
+        /// <summary>
+        ///     A boolean value
+        /// </summary>
+        Boolean
     }
 }

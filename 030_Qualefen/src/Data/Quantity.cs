@@ -41,6 +41,11 @@ namespace Qualefen.Data
         Velocity = 3,
         Voltage = 11,
         Volume = 2,
-        VolumetricFlowRate = 25
+        VolumetricFlowRate = 25,
+
+        /// <summary>
+        /// No quantity: the counterpart of the none quantity tag. Negative, so no stored code reads as it.
+        /// </summary>
+        None = -1
     }
 }

@@ -705,6 +705,12 @@ namespace Qualefen.Data
         /// Degrees per second squared: the gain is pi/180, so 90 deg/s² gives about 1.5708 rad/s².
         /// </summary>
         [Unit(Quantity.AngularAcceleration, 0.017453292519943295, 1)]
-        Degreeps_2
+        Degreeps_2,
+
+        /// <summary>
+        ///     No unit: the counterpart of the none unit tag. It has no storage value of its own.
+        /// </summary>
+        [Unit(-1)]
+        None
     }
 }

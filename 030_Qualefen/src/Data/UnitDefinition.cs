@@ -1,8 +1,6 @@
 using GalriRa.Tags.Schema;
 
 namespace Qualefen.Data {
-	using static UnitConversions;
-
 	/// <summary>
 	/// Left at their defaults, the gain of 1 and offset of 0 define a unit equal to SI.
 	/// </summary>

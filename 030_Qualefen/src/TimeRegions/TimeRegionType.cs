@@ -10,5 +10,6 @@ namespace Qualefen.TimeRegions
         CornerLeft,
         CornerRight,
         Straight,
+        Value,
     }
 }

@@ -44,7 +44,7 @@ namespace GalriRa.DataAccess.Documents.Collections
             return TryRemove(key, out _);
         }
         
-        public (bool success, TSubDocument value) TryGet(TKey key)
+        public (bool exists, TSubDocument subDocument) TryGet(TKey key)
         {
             TSubDocument value;
             var success = TryGetValue(key, out value);

@@ -30,7 +30,7 @@ namespace GalriRa.DataAccess.Documents.Repositories
         /// Results are cached forever per type, including negative ones, so reflection runs once
         /// per type.
         /// </summary>
-        public (bool success, DocumentType documentType) TryGetFor(Type type)
+        public (bool exists, DocumentType documentType) TryGetFor(Type type)
         {
             if (type == null)
             {

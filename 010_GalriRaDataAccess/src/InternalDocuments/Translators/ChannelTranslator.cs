@@ -40,14 +40,14 @@ namespace GalriRa.DataAccess.InternalDocuments.Translators
             var maybeUnitConversion = m_unitToStorageValueConverter.TryConvertToUnit(
                 internalDocumentComponent.Quantity, internalDocumentComponent.UnitStorageValue);
 
-            if(maybeUnitConversion.success)
+            if(maybeUnitConversion.found)
             {
                 // A missing or blank unit tag is derived from the resolved unit and quantity. A
                 // non-blank stored tag is used as it stands.
                 var unitTag = internalDocumentComponent.UnitTag switch
                 {
                     null or { } when string.IsNullOrWhiteSpace(internalDocumentComponent.UnitTag) =>
-                        UnitsDatabase.FromUnit(maybeUnitConversion.unit, internalDocumentComponent.Quantity),
+                        UnitsDatabase.FromUnit(maybeUnitConversion.matchingUnit, internalDocumentComponent.Quantity),
 
                     _ => new Tags.Schema.UnitTag(internalDocumentComponent.UnitTag)
                 };

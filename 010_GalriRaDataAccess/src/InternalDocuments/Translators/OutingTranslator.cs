@@ -199,7 +199,7 @@ namespace GalriRa.DataAccess.InternalDocuments.Translators
 				TimeSpan.FromTicks(internalDocument.UtcDifference),
 				internalDocument.TimeZoneName,
 				sourceTag,
-				internalDocument.Flags,
+				(Documents.OutingFlags)internalDocument.Flags,
 				internalDocument.TypeTag == null ? FromOutingTrackType((OutingTrackType)internalDocument.TrackType) : new OutingTypeTag(internalDocument.TypeTag),
 
 				videoImages,
@@ -258,7 +258,7 @@ namespace GalriRa.DataAccess.InternalDocuments.Translators
 				UtcDifference = document.UtcDifference.Ticks, 
 				TimeZoneName = document.TimezoneName,
 				SourceTag = document.SourceTag.Value,
-				Flags = document.Flags.Value, 
+				Flags = (OutingFlags)document.Flags.Value, 
 				TypeTag = document.TypeTag.Value, 
 				ApplicationInfo = document.ApplicationInfo == null ? null : m_versionInfoTranslator.TranslateTo(document.ApplicationInfo), 
 				SourceInfo = document.SourceInfo == null ? null : m_versionInfoTranslator.TranslateTo(document.SourceInfo), 

@@ -28,6 +28,6 @@ namespace GalriRa.DataAccess.Services.LapEvents
         /// <summary>
         /// Calculates lap/sector events from beacon timestamps.
         /// </summary>
-        IEnumerable<(TimeSpan timestamp, TimeSpan duration)> Calculate(IReadOnlyList<TimeSpan> beaconTimestamps);
+        IEnumerable<(TimeSpan Start, TimeSpan End)> Calculate(IReadOnlyList<TimeSpan> beaconTimestamps);
     }
 }

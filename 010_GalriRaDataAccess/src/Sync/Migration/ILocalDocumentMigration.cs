@@ -17,7 +17,7 @@ namespace GalriRa.DataAccess.Sync.Migration
 		/// by its version.
 		/// </summary>
 		[Browsable(false)]
-		void Register(IReadOnlyList<(int Version, System.Func<ILocalDocumentMigrator<TInternalDocument>> Migrator)> migratorSet);
+		void Register(IReadOnlyList<(int minVersion, System.Func<ILocalDocumentMigrator<TInternalDocument>> migratorFactory)> migratorSet);
 
 		/// <summary>
 		/// Brings the given documents up to latestDocumentVersion using the registered migrators.

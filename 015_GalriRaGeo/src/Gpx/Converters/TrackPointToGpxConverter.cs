@@ -43,7 +43,7 @@ namespace GalriRa.Geo.Gpx.Converters
 
             // Heading is held in radians and written in degrees; cumulativeDistance is the point's
             // running distance along the track.
-            await writer.WriteElementAsync("heading", trackPoint.Heading.RadiansToDegrees()).ConfigureAwait(false);
+            await writer.WriteElementAsync("heading", Qualefen.Data.Math.RadiansToDegrees(trackPoint.Heading)).ConfigureAwait(false);
             await writer.WriteElementAsync("cumulativeDistance", trackPoint.Distance).ConfigureAwait(false);
 
             await writer.WriteEndElementAsync().ConfigureAwait(false);

@@ -23,13 +23,13 @@ public sealed class GpxMetadataParser : GpxElementParser, IGpxMetadataParser
         TrackMetadataFactory trackMetadataFactory)
         : base(@"metadata")
     {
-        m_trackMetadataFactory = ThrowIfNull(trackMetadataFactory, nameof(trackMetadataFactory));
+        m_trackMetadataFactory = trackMetadataFactory.ThrowIfNull(nameof(trackMetadataFactory));
     }
 
     /// <inheritdoc/>
     public ITrackMetadata ReadContent(IXmlReader reader)
     {
-        ThrowIfNull(reader, nameof(reader));
+        reader.ThrowIfNull(nameof(reader));
 
         string name = default;
         DateTimeOffset timestamp = default;

@@ -29,14 +29,14 @@ public sealed class GpxTrackMarkersParser : GpxElementParser, IGpxTrackMarkersPa
         GpsPointWithoutAltitudeFactory gpsPointFactory)
         : base(@"marker")
     {
-        m_trackMarkerFactory = ThrowIfNull(trackMarkerFactory, nameof(trackMarkerFactory));
-        m_gpsPointFactory = ThrowIfNull(gpsPointFactory, nameof(gpsPointFactory));
+        m_trackMarkerFactory = trackMarkerFactory.ThrowIfNull(nameof(trackMarkerFactory));
+        m_gpsPointFactory = gpsPointFactory.ThrowIfNull(nameof(gpsPointFactory));
     }
 
     /// <inheritdoc/>
     public IReadOnlyList<ITrackMarker> ReadMarkers(IXmlReader reader)
     {
-        ThrowIfNull(reader, nameof(reader));
+        reader.ThrowIfNull(nameof(reader));
 
         List<ITrackMarker> markers = new();
 

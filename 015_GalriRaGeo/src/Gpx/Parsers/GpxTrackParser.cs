@@ -1,6 +1,5 @@
 using GalriRa.Geo.Geodetics;
 using GalriRa.Geo.Tracks;
-using GalriRa.Persistence.Operations;
 using GalriRa.Tags.Schema;
 using Qualefen.Extensions;
 using Qualefen.Xml;
@@ -149,7 +148,7 @@ namespace GalriRa.Geo.Gpx.Parsers
             if (minimumPoint.Equals(s_defaultPoint) || maximumPoint.Equals(s_defaultPoint) || centerPoint.Equals(s_defaultPoint) || double.IsNaN(trackLength))
             {
                 var result = m_trackDistanceCalculator.Value.CalculateDistanceMinMaxAndCenterPoints(trackSegments);
-                trackLength = result.totalDistance;
+                trackLength = result.length;
                 minimumPoint = result.minimumPoint;
                 maximumPoint = result.maximumPoint;
                 centerPoint = result.centerPoint;

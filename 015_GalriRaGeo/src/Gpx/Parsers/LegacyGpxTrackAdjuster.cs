@@ -178,7 +178,9 @@ namespace GalriRa.Geo.Gpx.Parsers
                     // When both headings have the same cosine the denominator is zero and the
                     // measure becomes infinite or NaN; on a straight this tends toward a very
                     // large value.
-                    var curvatureRadiusMeasure = (nextFlatpoint.X - previousFlatpoint.X) / (Math.Cos(nextPoint.Heading) - Math.Cos(previousPoint.Heading));
+                    // Relative X grows east, so the measure is taken west-ward to come out positive
+                    // on a right turn, which the segmenter reads as a right corner.
+                    var curvatureRadiusMeasure = (previousFlatpoint.X - nextFlatpoint.X) / (Math.Cos(nextPoint.Heading) - Math.Cos(previousPoint.Heading));
                     // The distance is taken from the earlier point of the pair.
                     yield return new SegmenterPoint(index, curvatureRadiusMeasure, previousPoint.Distance);
                     index++;

@@ -1,6 +1,7 @@
 using System;
 using GalriRa.Geo.Geodetics;
 using GalriRa.Geo.Persistence.InternalDocuments;
+using GpsPoint = GalriRa.Geo.Persistence.InternalDocuments.GpsPoint;
 
 namespace GalriRa.Geo.Persistence.Translators
 {

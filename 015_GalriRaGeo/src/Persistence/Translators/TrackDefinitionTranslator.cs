@@ -5,6 +5,7 @@ using GalriRa.Geo.Geodetics;
 using GalriRa.Geo.Persistence.InternalDocuments;
 using GalriRa.Tags;
 using GalriRa.Tags.Schema;
+using GpsPoint = GalriRa.Geo.Persistence.InternalDocuments.GpsPoint;
 
 namespace GalriRa.Geo.Persistence.Translators
 {

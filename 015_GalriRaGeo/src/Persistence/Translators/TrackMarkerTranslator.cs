@@ -7,6 +7,8 @@ using GalriRa.Tags.Schema;
 using Qualefen.Extensions;
 using System;
 using System.Collections.Generic;
+using GpsPoint = GalriRa.Geo.Persistence.InternalDocuments.GpsPoint;
+using TrackMarker = GalriRa.Geo.Persistence.InternalDocuments.TrackMarker;
 
 namespace GalriRa.Geo.Persistence.Translators
 {
@@ -29,9 +31,9 @@ namespace GalriRa.Geo.Persistence.Translators
             new Dictionary<TrackMarkerType, TrackMarkerTypeTag>
             {
                 { TrackMarkerType.Sector, TrackMarkerTypeTags.Sector },
-                { TrackMarkerType.StartLine, TrackMarkerTypeTags.StartLine },
-                { TrackMarkerType.FinishLine, TrackMarkerTypeTags.FinishLine },
-                { TrackMarkerType.StartFinishLine, TrackMarkerTypeTags.StartFinishLine },
+                { TrackMarkerType.Start, TrackMarkerTypeTags.StartLine },
+                { TrackMarkerType.Finish, TrackMarkerTypeTags.FinishLine },
+                { TrackMarkerType.StartFinish, TrackMarkerTypeTags.StartFinishLine },
             };
 
         public TrackMarkerTranslator(IGpsPointTranslator gpsPointTranslator,

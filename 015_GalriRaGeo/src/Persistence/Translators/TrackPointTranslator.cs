@@ -3,6 +3,8 @@ using GalriRa.Geo.Geodetics;
 using GalriRa.Geo.Persistence.InternalDocuments;
 using GalriRa.Geo.Tracks;
 using Qualefen.Extensions;
+using GpsPoint = GalriRa.Geo.Persistence.InternalDocuments.GpsPoint;
+using TrackPoint = GalriRa.Geo.Persistence.InternalDocuments.TrackPoint;
 
 namespace GalriRa.Geo.Persistence.Translators
 {

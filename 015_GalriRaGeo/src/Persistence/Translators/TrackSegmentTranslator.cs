@@ -7,6 +7,8 @@ using Qualefen.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using TrackPoint = GalriRa.Geo.Persistence.InternalDocuments.TrackPoint;
+using TrackSegment = GalriRa.Geo.Persistence.InternalDocuments.TrackSegment;
 
 namespace GalriRa.Geo.Persistence.Translators
 {

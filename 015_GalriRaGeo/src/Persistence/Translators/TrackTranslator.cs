@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
 using TrackSource = GalriRa.Geo.Persistence.InternalDocuments.TrackSource;
+using TrackDefinition = GalriRa.Geo.Persistence.InternalDocuments.TrackDefinition;
 
 namespace GalriRa.Geo.Persistence.Translators
 {

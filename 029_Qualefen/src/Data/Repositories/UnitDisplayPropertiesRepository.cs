@@ -8,7 +8,7 @@ namespace Qualefen.Data.Repositories
     using System.Collections.Generic;
 
     using Collections.Generic.Factories;
-    using Resources;
+    using LocalizedResource = Resources;
 
     /// <summary>
     /// Maps each UnitTag to its display properties: a short symbol and a long description, both

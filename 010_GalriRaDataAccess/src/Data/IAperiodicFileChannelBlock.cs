@@ -1,0 +1,6 @@
+namespace GalriRa.DataAccess.Data
+{
+    public interface IAperiodicFileChannelBlock : IFileChannelBlock, IAperiodicChannelBlock
+    {
+    }
+}

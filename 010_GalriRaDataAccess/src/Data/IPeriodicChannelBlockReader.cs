@@ -1,0 +1,6 @@
+namespace GalriRa.DataAccess.Data
+{
+    public interface IPeriodicChannelBlockReader : IChannelBlockReader<IPeriodicFileChannelBlock>
+    {
+    }
+}

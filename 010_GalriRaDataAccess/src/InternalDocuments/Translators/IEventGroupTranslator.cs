@@ -1,0 +1,8 @@
+using GalriRa.DataAccess.Documents;
+using GalriRa.Persistence.InternalDocuments.Translators;
+
+namespace GalriRa.DataAccess.InternalDocuments.Translators;
+
+public interface IEventGroupTranslator : IDocumentComponentTranslator<EventGroup, IEventGroup>
+{
+}

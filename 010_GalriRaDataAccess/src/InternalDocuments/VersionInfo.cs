@@ -1,0 +1,8 @@
+namespace GalriRa.DataAccess.InternalDocuments;
+
+public class VersionInfo
+{
+    public string Name { get; set; }
+
+    public string Version { get; set; }
+}

@@ -1,0 +1,8 @@
+namespace GalriRa.DataAccess.InternalDocuments;
+
+public class VideoImage
+{
+    public string FileName { get; set; }
+
+    public TimeSpan Position { get; set; }
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+
+namespace Qualefen.Data
+{
+    /// <summary>
+    /// Follows the item at one index of a collection as the collection changes.
+    /// </summary>
+    public interface INotifiableIndexedCollectionValue<TValue, TCollection> : IReadOnlyNotifiableValue<TValue>, IDisposable
+        where TCollection : class, INotifyCollectionChanged, IReadOnlyList<TValue>
+    {
+    }
+}

@@ -1,0 +1,5 @@
+namespace Qualefen {
+	public interface ILengthProvider {
+		long Length { get; }
+	}
+}

@@ -1,0 +1,5 @@
+namespace Qualefen.IO {
+	public interface IEndiannessProvider {
+		bool IsLittleEndian { get; }
+	}
+}

@@ -1,0 +1,5 @@
+namespace Qualefen {
+	public interface IPositionProvider {
+		long Position { get; set; }
+	}
+}
