@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using System.Globalization;
 
 namespace GalriRa.DataAccess
 {
@@ -6,6 +8,7 @@ namespace GalriRa.DataAccess
     /// Defines a unique identifier of the type of an outing property's value, such as
     /// com.qualefen.outingpropertytype.sivalue.
     /// </summary>
+    [TypeConverter(typeof(OutingPropertyTypeTagConverter))]
     public readonly struct OutingPropertyTypeTag : IEquatable<OutingPropertyTypeTag>
     {
         /// <summary>
@@ -41,10 +44,24 @@ namespace GalriRa.DataAccess
         public static bool operator ==(OutingPropertyTypeTag left, OutingPropertyTypeTag right) => left.Equals(right);
 
         public static bool operator !=(OutingPropertyTypeTag left, OutingPropertyTypeTag right) => !(left == right);
+    }
 
-        /// <summary>
-        /// Lets a stored (JSON) string value be read as a type tag.
-        /// </summary>
-        public static implicit operator OutingPropertyTypeTag(string value) => new OutingPropertyTypeTag(value);
+    /// <summary>
+    /// Converts a type tag to and from its string, so serializers (an exported outing's JSON)
+    /// write and read the tag as a plain string.
+    /// </summary>
+    public class OutingPropertyTypeTagConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
+            => sourceType == typeof(string) || base.CanConvertFrom(context, sourceType);
+
+        public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
+            => destinationType == typeof(string) || base.CanConvertTo(context, destinationType);
+
+        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
+            => value is string text ? new OutingPropertyTypeTag(text) : base.ConvertFrom(context, culture, value);
+
+        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
+            => destinationType == typeof(string) && value is OutingPropertyTypeTag tag ? tag.Value : base.ConvertTo(context, culture, value, destinationType);
     }
 }

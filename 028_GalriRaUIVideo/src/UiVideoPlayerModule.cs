@@ -13,7 +13,9 @@ public class UIVideoPlayerModule : Module
         builder.RegisterType<VideoSourceFactory>().As<IVideoSourceFactory>().SingleInstance();
         // Not a single instance, so each resolve gets its own controller with its own cancellation
         // state.
+#if WINDOWS
         builder.RegisterType<MediaPlayerSyncController>().As<IMediaPlayerSyncController>();
+#endif
     }
 
     /// <summary>
@@ -21,6 +23,8 @@ public class UIVideoPlayerModule : Module
     /// </summary>
     public static void ConfigureMauiHandlers(IMauiHandlersCollection handlers)
     {
+#if WINDOWS
         handlers.AddHandler(typeof(Controls.VideoPlayer), typeof(Controls.VideoPlayerHandler));
+#endif
     }
 }

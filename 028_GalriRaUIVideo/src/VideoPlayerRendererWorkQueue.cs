@@ -3,7 +3,9 @@ using Qualefen.Exceptions;
 using Qualefen.Extensions;
 using Qualefen.Threading;
 using Microsoft.Maui;
+#if WINDOWS
 using Windows.Media.Playback;
+#endif
 
 namespace GalriRa.UI.Video;
 

@@ -45,6 +45,14 @@ namespace GalriRa.DataAccess.Documents
         }
 
         /// <summary>
+        /// Initializes a new profile of the given user (see <see cref="UserProfileFactory"/>).
+        /// </summary>
+        public UserProfile(Guid userId, IAttachmentsCollectionFactory attachmentsFactory)
+            : base(userId, DocumentType.UserProfile, CurrentVersion, CurrentVersion, attachmentsFactory)
+        {
+        }
+
+        /// <summary>
         /// Gets or sets the name of the display.
         /// </summary>
         /// <value>

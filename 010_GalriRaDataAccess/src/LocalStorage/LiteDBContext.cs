@@ -28,10 +28,11 @@ public class LiteDBContext : ILiteDBContext
         // Sets a process-wide mapper option: empty strings are stored as empty strings, not turned
         // into null. It affects every LiteDB mapping in the process.
         BsonMapper.Global.EmptyStringToNull = false;
-        // Type tags are stored as their string; an unset tag is left out and reads back as default.
+        // Type tags are stored as their string. An unset tag (older records) is stored as an empty
+        // string, as LiteDB cannot set a struct from null, and reads back as unset.
         BsonMapper.Global.RegisterType<OutingPropertyTypeTag>(
-            tag => tag == default ? BsonValue.Null : tag.Value,
-            bson => bson.IsString ? new OutingPropertyTypeTag(bson.AsString) : default);
+            tag => tag == default ? string.Empty : tag.Value,
+            bson => string.IsNullOrEmpty(bson.AsString) ? default : new OutingPropertyTypeTag(bson.AsString));
         logger.ThrowIfNull(nameof(logger)).Log(LogSeverity.Debug, $"LiteDB connecting: {configuration}");
         m_liteDatabase = liteDatabaseFactory.Invoke(connectionString);
     }

@@ -158,7 +158,7 @@ namespace GalriRa.UI.Statistics
 			// the semaphore at a time, so results are written in order.
 			using (var cancellationTokenSource = await m_minCancellationSynchronizer.Value.AcquireAsync(cancellationToken).ConfigureAwait(false))
 			{
-				using (await m_minSemaphore.WaitAsync(cancellationTokenSource.Token).ConfigureAwait(false))
+				using (await m_minSemaphore.EnterAsync(cancellationTokenSource.Token).ConfigureAwait(false))
 				{
 					var cell = await m_highlightedMinimumCellCalculator.CalculateAsync(m_minimumCells, TimeRegions, cancellationTokenSource.Token).ConfigureAwait(false);
 
@@ -172,7 +172,7 @@ namespace GalriRa.UI.Statistics
 		{
 			using (var cancellationTokenSource = await m_maxCancellationSynchronizer.Value.AcquireAsync(cancellationToken).ConfigureAwait(false))
 			{
-				using (await m_maxSemaphore.WaitAsync(cancellationTokenSource.Token).ConfigureAwait(false))
+				using (await m_maxSemaphore.EnterAsync(cancellationTokenSource.Token).ConfigureAwait(false))
 				{
 					var cell = await m_highlightedMaximumCellCalculator.CalculateAsync(m_maximumCells, TimeRegions, cancellationTokenSource.Token).ConfigureAwait(false);
 

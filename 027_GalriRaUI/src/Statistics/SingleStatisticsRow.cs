@@ -114,7 +114,7 @@ namespace GalriRa.UI.Statistics
 			// highlighted cell is written in order.
 			using (var cancellationTokenSource = await m_cancellationSynchronizer.Value.AcquireAsync(cancellationToken).ConfigureAwait(false))
 			{
-				using (await m_semaphore.WaitAsync(cancellationTokenSource.Token).ConfigureAwait(false))
+				using (await m_semaphore.EnterAsync(cancellationTokenSource.Token).ConfigureAwait(false))
 				{
 					var cell = await m_highlightedCellCalculator.CalculateAsync(m_cells, TimeRegions, cancellationTokenSource.Token).ConfigureAwait(false);
 

@@ -48,7 +48,7 @@ namespace GalriRa.UI.Video.Controls
         /// Only normal speed is advertised, but Rate itself accepts any PlaybackRate value.
         /// </summary>
         private static readonly IReadOnlyList<PlaybackRate> s_supportedRates
-                                                                   = new[] { PlaybackRate.Normal };
+                                                                   = new[] { PlaybackRate.ForwardRealtime };
 
         private static readonly BindablePropertyKey ControllerPropertyKey
             = BindableProperty.CreateReadOnly("Controller", typeof(IPlayable), typeof(VideoPlayer), default(IPlayable));
@@ -91,7 +91,7 @@ namespace GalriRa.UI.Video.Controls
         public  static readonly BindableProperty IsPrimedProperty = IsPrimedPropertyKey.BindableProperty;
 
         public static readonly BindableProperty RateProperty
-                = BindableProperty.Create("Rate", typeof(PlaybackRate), typeof(VideoPlayer), PlaybackRate.Normal,
+                = BindableProperty.Create("Rate", typeof(PlaybackRate), typeof(VideoPlayer), PlaybackRate.ForwardRealtime,
                         BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) => ((VideoPlayer)bindable).OnRateChanged((PlaybackRate)newValue));
 
         /// <summary>

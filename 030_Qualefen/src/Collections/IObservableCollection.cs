@@ -13,6 +13,7 @@ namespace Qualefen.Collections
         INotifyPropertyChanged
     {
         /// <inheritdoc cref="System.Collections.Generic.ICollection&lt;T&gt;.Count"/>
+        new T this[int index] { get; set; }
         new int Count { get; }
         /// <inheritdoc cref="System.Collections.Generic.ICollection&lt;T&gt;.IsReadOnly"/>
         new bool IsReadOnly { get; }

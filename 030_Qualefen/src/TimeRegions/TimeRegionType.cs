@@ -11,5 +11,10 @@ namespace Qualefen.TimeRegions
         CornerRight,
         Straight,
         Value,
+        None,
+        OutLap,
+        Outing,
+        Normal,
+        User,
     }
 }

@@ -48,9 +48,22 @@ namespace GalriRa.DataAccess.InternalDocuments.Translators
                 _ => new QuantityTag(internalDocumentComponent.QuantityTag)
             };
 
-            return m_outingPropertyFactory.Create(
+            var value = m_outingPropertyValueTranslator.ParseToType(internalDocumentComponent);
+
+            // The value's run-time type closes the generic property (dynamic binding), so
+            // TryGet<T> finds it under the type it was saved with; a null value stays an object.
+            return value is null
+                ? m_outingPropertyFactory.Create(
                     internalDocumentComponent.Tag,
-                    m_outingPropertyValueTranslator.ParseToType(internalDocumentComponent),
+                    value,
+                    internalDocumentComponent.DataType,
+                    internalDocumentComponent.OutingPropertyTypeTag,
+                    quantityTag,
+                    internalDocumentComponent.Version,
+                    m_outingPropertyValueTranslator.GetParserToString(internalDocumentComponent.OutingPropertyTypeTag))
+                : (IOutingProperty)m_outingPropertyFactory.Create(
+                    internalDocumentComponent.Tag,
+                    (dynamic)value,
                     internalDocumentComponent.DataType,
                     internalDocumentComponent.OutingPropertyTypeTag,
                     quantityTag,
