@@ -15,6 +15,7 @@ using GalriRa.AnalysisEngine.Providers.Channels.Blocks;
 using GalriRa.AnalysisEngine.Providers.Channels.Blocks.File;
 using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math;
 using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math.GpsMatched;
+using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Neighbor;
 using GalriRa.AnalysisEngine.Providers.Events;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Providers.Outing.Datum;
@@ -25,6 +26,7 @@ using GalriRa.AnalysisEngine.TimeRegions;
 using GalriRa.AnalysisEngine.TimeRegions.Collections;
 using GalriRa.AnalysisEngine.Tracks;
 using GalriRa.Tags;
+using GalriRa.Tags.Schema;
 using Autofac;
 using Autofac.Builder;
 using Autofac.Core.Lifetime;
@@ -32,6 +34,7 @@ using Autofac.Core;
 using Autofac.Features.AttributeFilters;
 using Qualefen.Data;
 using Qualefen.Extensions;
+using Qualefen.Services;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -42,7 +45,7 @@ using System.Threading;
 namespace GalriRa.AnalysisEngine
 {
     [ExcludeFromCodeCoverage]
-    public class AnalysisEngineModule : Module
+    public class AnalysisEngineModule : Autofac.Module
     {
         public AnalysisEngineModule() 
         {
@@ -122,15 +125,15 @@ namespace GalriRa.AnalysisEngine
             // Interpolators are keyed by DataType. A data type with no keyed interpolator cannot
             // be resolved by key.
             builder.RegisterType<LinearInterpolatorDouble>().Keyed<IInterpolator>(DataType.Double).SingleInstance();
-            builder.RegisterType<LinearInterpolatorFloat>().Keyed<IInterpolator>(DataType.Float).SingleInstance();
+            builder.RegisterType<LinearInterpolatorFloat>().Keyed<IInterpolator>(DataType.Single).SingleInstance();
             builder.RegisterType<LinearInterpolatorSignedByte>().Keyed<IInterpolator>(DataType.SignedByte).SingleInstance();
-            builder.RegisterType<LinearInterpolatorSignedInteger>().Keyed<IInterpolator>(DataType.Integer32).SingleInstance();
-            builder.RegisterType<LinearInterpolatorSignedLong>().Keyed<IInterpolator>(DataType.Integer64).SingleInstance();
-            builder.RegisterType<LinearInterpolatorSignedShort>().Keyed<IInterpolator>(DataType.Integer16).SingleInstance();
+            builder.RegisterType<LinearInterpolatorSignedInteger>().Keyed<IInterpolator>(DataType.SignedInteger).SingleInstance();
+            builder.RegisterType<LinearInterpolatorSignedLong>().Keyed<IInterpolator>(DataType.SignedLong).SingleInstance();
+            builder.RegisterType<LinearInterpolatorSignedShort>().Keyed<IInterpolator>(DataType.SignedShort).SingleInstance();
             builder.RegisterType<LinearInterpolatorUnsignedByte>().Keyed<IInterpolator>(DataType.UnsignedByte).SingleInstance();
-            builder.RegisterType<LinearInterpolatorUnsignedInteger>().Keyed<IInterpolator>(DataType.UnsignedInteger32).SingleInstance();
-            builder.RegisterType<LinearInterpolatorUnsignedLong>().Keyed<IInterpolator>(DataType.UnsignedInteger64).SingleInstance();
-            builder.RegisterType<LinearInterpolatorUnsignedShort>().Keyed<IInterpolator>(DataType.UnsignedInteger16).SingleInstance();
+            builder.RegisterType<LinearInterpolatorUnsignedInteger>().Keyed<IInterpolator>(DataType.UnsignedInteger).SingleInstance();
+            builder.RegisterType<LinearInterpolatorUnsignedLong>().Keyed<IInterpolator>(DataType.UnsignedLong).SingleInstance();
+            builder.RegisterType<LinearInterpolatorUnsignedShort>().Keyed<IInterpolator>(DataType.UnsignedShort).SingleInstance();
             builder.RegisterType<LinearInterpolatorTimeSpan>().As<ILinearInterpolatorTimeSpan>().SingleInstance();
             builder.RegisterType<SampleAndHoldInterpolator>().As<ISampleAndHoldInterpolator>().SingleInstance();
             builder.RegisterType<ModuloInterpolator>().As<IModuloInterpolator>();
@@ -225,6 +228,21 @@ namespace GalriRa.AnalysisEngine
             builder.RegisterType<GpsMatchedIndexLookup>().As<IGpsMatchedIndexLookup>();
             builder.RegisterType<GpsDistanceComponentCalculator>().As<IGpsDistanceComponentCalculator>().SingleInstance();
             builder.RegisterType<ThresholdDetector>().As<IThresholdDetector>();
+            // Thresholds given in their own units are converted to the unit of the data before
+            // the detector is made.
+            builder.Register<ThresholdDetectorWithUnitsFactory>(context =>
+            {
+                var unitsDatabaseService = context.Resolve<IUnitsDatabaseService>();
+                var thresholdDetectorFactory = context.Resolve<ThresholdDetectorFactory>();
+                IEnumerable<(double, string)> Convert(IEnumerable<(UnitTag units, double value, string tag)> thresholds, UnitTag unitTag)
+                    => thresholds.Select(t => (unitsDatabaseService.Convert(t.value, t.units, unitTag), t.tag)).ToList();
+                return (unitTag, upThresholds, downThresholds, activationThreshold, activationTag, deactivationTag) => thresholdDetectorFactory(
+                    Convert(upThresholds, unitTag),
+                    Convert(downThresholds, unitTag),
+                    activationThreshold is { } activation ? unitsDatabaseService.Convert(activation.value, activation.units, unitTag) : null,
+                    activationTag,
+                    deactivationTag);
+            }).SingleInstance();
             builder.RegisterType<EventPattern>().As<IEventPattern>();
             builder.RegisterType<MathEventGroupStore>().As<IMathEventGroupStore>().SingleInstance();
             builder.RegisterType<MathEventGroupConfiguration>().As<IMathEventGroupConfiguration>();
@@ -290,18 +308,14 @@ namespace GalriRa.AnalysisEngine
                 selector.Register(channelTag, new Lazy<IMathChannelBlockDataProviderRepositoryAsyncFactory>(() => lifetimeScope.Resolve<TAsyncFactory>(), mode: LazyThreadSafetyMode.ExecutionAndPublication));
             }
 
-            Register<DatumScaledChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.Datum);
-            Register<TimeDeltaChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.TimeDelta);
-            // The lap and track distance tags share one region-relative factory type. Their
-            // percentage forms below use the region-proportional type instead.
-            Register<RegionRelativeMathChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.LapDistance);
-            Register<RegionRelativeMathChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.TrackDistance);
-            Register<RegionProportionalMathChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.LapDistance.AsPercentage());
-            Register<RegionProportionalMathChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.TrackDistance.AsPercentage());
-            // The GPS-matched track distance and its percentage form both use the GPS-matched
-            // factory.
-            Register<GpsMatchedChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.TrackDistanceGpsMatched);
-            Register<GpsMatchedChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.TrackDistanceGpsMatched.AsPercentage());
+            Register<IDatumScaledChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.DatumScaledGpsDistance.Value);
+            Register<ITimeDeltaChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.TimeDelta.Value);
+            // The GPS lap distance is relative to the start of each region; its percentage form
+            // (the primary region progress) uses the region-proportional type instead.
+            Register<IRegionRelativeMathChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.GpsLapDistance.Value);
+            Register<IRegionProportionalMathChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.PrimaryRegionProgress.Value);
+            // The GPS-matched lap distance uses the GPS-matched factory.
+            Register<IGpsMatchedChannelBlockDataProviderRepositoryAsyncFactory>(ChannelTags.MatchedGpsLapDistance.Value);
         }
 
         /// <summary>

@@ -367,7 +367,8 @@ namespace GalriRa.AnalysisEngine
                                 {
                                     // The mapped time is clamped so a span's cursor never leaves
                                     // that span's own range.
-                                    var clampedMappedTime = mappedTime.Clamp(
+                                    var clampedMappedTime = Qualefen.Data.Math.Clamp(
+                                        mappedTime,
                                         span.Range.Value.Start,
                                         span.Range.Value.End
                                     );
@@ -420,7 +421,8 @@ namespace GalriRa.AnalysisEngine
                 var offsetIntoRange = primarySpan.Cursor - primarySpan.Range.Value!.Start;
                 foreach (var span in MappedSpans.ToArray())
                 {
-                    var mappedCursor = (span.Range.Value!.Start + offsetIntoRange).Clamp(
+                    var mappedCursor = Qualefen.Data.Math.Clamp(
+                        span.Range.Value!.Start + offsetIntoRange,
                         span.Range.Value.Start,
                         span.Range.Value.End
                     );

@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 
 using Autofac;
+using Autofac.Builder;
 using Autofac.Core;
 
 using GalriRa.AnalysisEngine.Presenter.Contexts;

@@ -221,11 +221,11 @@ namespace GalriRa.AnalysisEngine.Presenter
             using (await m_semaphore.EnterAsync(cancellationToken).ConfigureAwait(false))
             {
                 // We only reload tracks for certain calculation modes.
-                if (TimeRegionCalculationMode.Value == AnalysisTimeRegionCalculationMode.TrackTime)
+                if (TimeRegionCalculationMode.Value == AnalysisTimeRegionCalculationMode.Track)
                 {
                     // Re-running the time region update in track time mode retries track lookup
                     // and refreshes the error states.
-                    await UpdateTimeRegionsInternalAsync(AnalysisTimeRegionCalculationMode.TrackTime, cancellationToken)
+                    await UpdateTimeRegionsInternalAsync(AnalysisTimeRegionCalculationMode.Track, cancellationToken)
                         .ConfigureAwait(false);
                 }
             }
@@ -411,7 +411,7 @@ namespace GalriRa.AnalysisEngine.Presenter
                     failedToFindPrimaryTrack = true;
                 }
 
-                m_logger.Log(LogSeverity.Info, $"Could not load {(exception.IsDatumOuting ? "datum" : "primary")} track.");
+                m_logger.Log(LogSeverity.Information, $"Could not load {(exception.IsDatumOuting ? "datum" : "primary")} track.");
             }
 
             // Outings come from the current spans, so a side with no span is passed as null.

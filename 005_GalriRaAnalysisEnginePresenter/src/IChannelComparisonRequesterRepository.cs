@@ -15,7 +15,7 @@ namespace GalriRa.AnalysisEngine.Presenter
     /// </summary>
     public interface IChannelComparisonRequesterRepository
     {
-        Task<(Boolean, IChannelComparisonValueRequester)> TryGetComparisonValueRequesterAsync(IChannelComparisonConfiguration channelComparisonConfiguration, 
+        Task<(Boolean success, IChannelComparisonValueRequester item)> TryGetComparisonValueRequesterAsync(IChannelComparisonConfiguration channelComparisonConfiguration, 
                                                                                               CancellationToken cancellationToken = default);
     }
 }

@@ -11,11 +11,18 @@ namespace GalriRa.DataAccess
             Timestamp = timestamp;
         }
 
-        public TimeSpan Timestamp { get; }
+        /// <summary>
+        /// For readings that read their value and timestamp from a stream after construction.
+        /// </summary>
+        protected ChannelReading()
+        {
+        }
+
+        public TimeSpan Timestamp { get; protected set; }
 
         public object BoxedValue => Value;
 
-        public T Value { get; }
+        public T Value { get; protected set; }
     }
 
     public class ChannelReadingFactory : IChannelReadingFactory

@@ -29,7 +29,7 @@ namespace GalriRa.DataAccess.Media.Thumbnails
         /// Every image this generator writes uses this format, so the quality below goes with PNG
         /// output.
         /// </summary>
-        private const ImageEncodingFormat s_format = ImageEncodingFormat.Png;
+        private const ImageEncodingFormat s_format = ImageEncodingFormat.PNG;
 
         private const int s_imageQuality = 80;
 

@@ -44,7 +44,7 @@ namespace GalriRa.Mp4
         /// <param name="cancellationToken">Cancellation token that will propagate an cancellation to the background worker.</param>
         /// <returns>A tuple of where the first item determines whether the file is valid, the second item being the file version,
         /// and the third an instance of <see cref="IMp4File"/> that should be shared instead of being re-read.</returns>
-        public (bool Result, Version? Version, IMp4File? Mp4File) TryParse(
+        public (bool Success, Version Version, IMp4File Mp4File) TryParse(
             [NotEmptyOrWhiteSpace] string filePath,
             CancellationToken cancellationToken = default)
         {
@@ -61,7 +61,7 @@ namespace GalriRa.Mp4
                 {
                     // The stream reader is owned per call and disposed at the end of the block,
                     // but the underlying MP4 file is left open for reuse.
-                    using var streamReaderOwner = m_streamReaderFactory(mp4File.FileStream);
+                    using var streamReaderOwner = m_streamReaderFactory(mp4File.FileStream, false);
                     var stream = streamReaderOwner.Value;
 
                     // Readers are tried in registration order and the first success wins, so order

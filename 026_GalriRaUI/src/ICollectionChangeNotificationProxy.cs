@@ -13,3 +13,10 @@ public interface ICollectionChangeNotificationProxy<T, TCollection> : IDisposabl
 {
     TCollection Collection { get; set; }
 }
+
+/// <summary>
+/// Raises collection change events on behalf of a wrapped sequence of <typeparamref name="T"/>.
+/// </summary>
+public interface ICollectionChangeNotificationProxy<T> : ICollectionChangeNotificationProxy<T, IEnumerable<T>>
+{
+}

@@ -14,3 +14,10 @@ public interface ICollectionElementChangeNotificationProxy<T, TCollection> : IDi
     event PropertyChangedEventHandler? CollectionElementChanged;
     TCollection? Collection { get; }
 }
+
+/// <summary>
+/// Reports property changes of the elements of a wrapped sequence of <typeparamref name="T"/>.
+/// </summary>
+public interface ICollectionElementChangeNotificationProxy<T> : ICollectionElementChangeNotificationProxy<T, IEnumerable<T>>
+{
+}

@@ -1,13 +1,16 @@
 using GalriRa.UI.Abstraction.Contexts;
 using GalriRa.UI.Abstraction.Selection;
 using GalriRa.UI.Abstraction.Services;
+using GalriRa.UI.Calculators;
 using GalriRa.UI.Contexts;
 using GalriRa.UI.Controls;
 using GalriRa.UI.Controls.Canvas;
 using GalriRa.UI.Dialogs;
 using GalriRa.UI.Grouping;
+#if WINDOWS
 using GalriRa.UI.Handlers.FeatureFrame;
 using GalriRa.UI.Handlers.ViewPager;
+#endif
 using GalriRa.UI.Input;
 using GalriRa.UI.Selection;
 using GalriRa.UI.Services;
@@ -56,9 +59,11 @@ public class UIModule : Module, IDependencyService
     {
         // Maps each custom control to the handler that builds its native view; a control without
         // an entry here has no platform rendering.
+#if WINDOWS
         handlers.AddHandler(typeof(FeatureFrame), typeof(FeatureFrameHandler));
         handlers.AddHandler(typeof(ViewPager), typeof(ViewPagerHandler));
         handlers.AddHandler<ModalWindow, ModalWindowHandler>();
+#endif
     }
 
     /// <summary>
@@ -79,6 +84,7 @@ public class UIModule : Module, IDependencyService
         builder.RegisterType<ModalTextDialog>().As<IModalTextDialog>();
         builder.RegisterType<ModalTextDialogOption>().As<IModalTextDialogOption>();
         builder.RegisterType<TrajectoryPlaybackRenderer>().As<ITrajectoryPlaybackRenderer>();
+        builder.RegisterType<TextRenderSizeCalculator>().As<ITextRenderSizeCalculator>().SingleInstance();
         builder.RegisterType<GroupDescriptor>().As<IGroupDescriptor>();
         // Command factory, notification service, device session and the highlight calculators are
         // container-wide singletons; the other registrations give a fresh instance per resolve.
@@ -99,8 +105,14 @@ public class UIModule : Module, IDependencyService
         builder.RegisterType<SingleStatisticsRow>().As<ISingleStatisticsRow>();
         builder.RegisterType<RangeStatisticsRow>().As<IRangeStatisticsRow>();
         // The lifetime scope exists only after the container is built, so it is captured here
-        // rather than during Load.
-        builder.RegisterBuildCallback(s => m_scope = s);
+        // rather than during Load. MAUI's DependencyService, which the controls' parameterless
+        // constructors call, resolves from the same scope until it ends.
+        builder.RegisterBuildCallback(s =>
+        {
+            m_scope = s;
+            Microsoft.Maui.Controls.Internals.DependencyResolver.ResolveUsing(type => s.ResolveOptional(type));
+            s.CurrentScopeEnding += (_, _) => Microsoft.Maui.Controls.Internals.DependencyResolver.ResolveUsing(_ => null);
+        });
 
         // Set while loading, before the container is built; calling Resolve in between returns
         // null because the scope is not yet captured.

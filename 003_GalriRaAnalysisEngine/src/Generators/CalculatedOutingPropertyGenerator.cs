@@ -10,6 +10,7 @@ namespace GalriRa.AnalysisEngine.Generators
     using GalriRa.DataAccess;
     using GalriRa.DataAccess.Documents;
     using GalriRa.DataAccess.InternalDocuments;
+    using Outing = GalriRa.DataAccess.InternalDocuments.Outing;
     using Qualefen.Extensions;
     using Qualefen.Threading;
     using static Qualefen.Extensions.StringExtensions;
@@ -84,7 +85,7 @@ namespace GalriRa.AnalysisEngine.Generators
         /// <param name="tag">The tag.</param>
         /// <param name="cancellationToken">The cancellation notification.</param>
         /// <returns>True when the <see cref="IOutingProperty"/> was created; otherwise False.</returns>
-        public async Task<(bool success, IOutingProperty result)> TryGetAndPersistForAsync(string tag, CancellationToken cancellationToken = default(CancellationToken))
+        public async Task<(bool success, IOutingProperty value)> TryGetAndPersistForAsync(string tag, CancellationToken cancellationToken = default(CancellationToken))
         {
             tag.ThrowIfNullOrWhiteSpace(nameof(tag));
 

@@ -60,7 +60,7 @@ namespace GalriRa.AnalysisEngine.Interpolation
         [Obsolete("This class should be instantiated via AutoFac.")]
         public InterpolatorSelector(
             [NotNull] [KeyFilter(DataType.Double)] Lazy<IInterpolator> doubleInterpolator,
-            [NotNull] [KeyFilter(DataType.Float)] Lazy<IInterpolator> floatInterpolator,
+            [NotNull] [KeyFilter(DataType.Single)] Lazy<IInterpolator> floatInterpolator,
             [NotNull] [KeyFilter(DataType.SignedByte)] Lazy<IInterpolator> signedByteInterpolator,
             [NotNull] [KeyFilter(DataType.SignedInteger)] Lazy<IInterpolator> signedIntegerInterpolator,
             [NotNull] [KeyFilter(DataType.SignedLong)] Lazy<IInterpolator> signedLongInterpolator,
@@ -150,7 +150,7 @@ namespace GalriRa.AnalysisEngine.Interpolation
                 case DataType.Double:
                     return m_doubleInterpolator.Value;
 
-                case DataType.Float:
+                case DataType.Single:
                     return m_floatInterpolator.Value;
 
                 case DataType.SignedByte:
@@ -177,8 +177,8 @@ namespace GalriRa.AnalysisEngine.Interpolation
                 case DataType.UnsignedShort:
                     return m_unsignedShortInterpolator.Value;
 
-                case DataType.Text:
-                case DataType.ByteArray:
+                case DataType.String:
+                case DataType.Json:
                     throw new NotSupportedException($"{dataType} is not numerical and cannot be interpolated.");
 
                 default:

@@ -122,7 +122,7 @@ namespace GalriRa.AnalysisEngine.MathChannels
 
                     if (inputChannel == null)
                     {
-                        m_logger.Error(@$"Outing is missing channel data ({desiredInputTag}) for math channel ({channelTag}).", nameof(GetChannel));
+                        m_logger.Log(LogSeverity.Error, @$"Outing is missing channel data ({desiredInputTag}) for math channel ({channelTag}).", nameof(GetChannel));
                         // Stops at the first missing input, leaving inputChannels short so the
                         // count check below fails and null is returned.
                         break;
@@ -329,7 +329,7 @@ namespace GalriRa.AnalysisEngine.MathChannels
                 }
                 else
                 {
-                    m_logger.Warning(@$"{mathChannelTag} cannot contain an input of itself.", nameof(Populate));
+                    m_logger.Log(LogSeverity.Warning, @$"{mathChannelTag} cannot contain an input of itself.", nameof(Populate));
                 }
             }
 

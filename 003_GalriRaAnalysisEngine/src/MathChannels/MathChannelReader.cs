@@ -36,7 +36,7 @@ namespace GalriRa.AnalysisEngine.MathChannels
 
             List<IEnumerable<IChannelBlock>> blocks = new List<IEnumerable<IChannelBlock>>(mathChannel.Inputs.Count);
 
-            foreach (IChannel channel in mathChannel.Inputs.Select(c => c.channel))
+            foreach (IChannel channel in mathChannel.Inputs.Select(c => c.Channel))
             {
                 cancellationToken.ThrowIfCancellationRequested();
 

@@ -108,7 +108,7 @@ namespace GalriRa.AnalysisEngine.MathChannels
         /// <summary>
         /// No interpolation so gear values stay whole numbers between samples.
         /// </summary>
-        [MathChannel(nameof(ChannelTags.GearNumber), nameof(UnitTags.None), InterpolationMode = Qualefen.Data.InterpolationMode.None)]
+        [MathChannel(nameof(ChannelTags.GearNumber), nameof(UnitTags.None), InterpolationMode = Qualefen.Data.InterpolationMode.SampleAndHold)]
         public static double GearNumber([Input(nameof(ChannelTags.Gear))] double gear)
         {
             // Raw codes 13 and 15 map to 0 and 14 to -1; every other value passes through
@@ -140,8 +140,8 @@ namespace GalriRa.AnalysisEngine.MathChannels
         /// one.
         /// </summary>
         [MathChannel(nameof(ChannelTags.GpsDistanceDelta), nameof(UnitTags.LengthSI))]
-        public double? GpsDistanceDelta([ValidatedNotNull, VectorInput(nameof(ChannelTags.GpsPosition), null)] double[] gps,
-            [ValidatedNotNull, VectorInput(nameof(ChannelTags.GpsPosition), null, IsNeighbor = true)] (TimeSpan offset, double value)[] previousGps)
+        public double? GpsDistanceDelta([ValidatedNotNull, VectorInput(nameof(VectorChannelTags.GpsPosition), null)] double[] gps,
+            [ValidatedNotNull, VectorInput(nameof(VectorChannelTags.GpsPosition), null, IsNeighbor = true)] (TimeSpan offset, double value)[] previousGps)
         {
             double? distance = null;
 
@@ -171,7 +171,7 @@ namespace GalriRa.AnalysisEngine.MathChannels
             return distanceDelta;
         }
 
-        [MathChannel(nameof(ChannelTags.GpsLapDistance), nameof(UnitTags.LengthSI), InterpolationMode = Qualefen.Data.InterpolationMode.None, IsRegionDependent = true)]
+        [MathChannel(nameof(ChannelTags.GpsLapDistance), nameof(UnitTags.LengthSI), InterpolationMode = Qualefen.Data.InterpolationMode.SampleAndHold, IsRegionDependent = true)]
         public static double GpsLapDistance([Input(nameof(ChannelTags.GpsDistance))] double gpsDistance)
         {
             throw new NotImplementedException("This is implemented by an IRegionRelativeMathChannelBlockDataProvider.");

@@ -159,7 +159,7 @@ namespace GalriRa.AnalysisEngine.MathEvents
 					object[] calculationInputs = inputProviders;
 					provider = m_mathEventsProviderFactory(
 						configuration.Description,
-						calculationAsync: cancellationToken => configuration.MathFunction(calculationInputs, cancellationToken),
+						calculation: cancellationToken => configuration.MathFunction(calculationInputs, cancellationToken),
 						calculationInputs.Select(parameter => parameter as IInvalidatable).Where(m => m is not null).ToArray()!);
 				}
 			}
@@ -196,7 +196,7 @@ namespace GalriRa.AnalysisEngine.MathEvents
 				{
 					provider = m_mathEventsProviderFactory(
 						description!,
-						calculationAsync: cancellationToken => GetEventsSubsetAsync(eventGroupTag, superTag!, outing, cancellationToken),
+						calculation: cancellationToken => GetEventsSubsetAsync(eventGroupTag, superTag!, outing, cancellationToken),
 						superProvider.CalculationInvalidators);
 				}
 			}
@@ -314,7 +314,7 @@ namespace GalriRa.AnalysisEngine.MathEvents
 							inputAttribute.Tag!.Value,
 							isNeighbor: false,
 							isVector: false,
-							componentTags: null);
+							vectorComponentTags: null);
 					}
 					else if (parameterType == typeof(IVectorChannelDataProvider)) // Multiple channels.
 					{
@@ -330,7 +330,7 @@ namespace GalriRa.AnalysisEngine.MathEvents
 							inputAttribute.Tag!.Value,
 							isNeighbor: false,
 							isVector: true,
-							componentTags: vectorInputAttribute.ComponentTags.Select(v => v.Value));
+							vectorComponentTags: vectorInputAttribute.ComponentTags.Select(v => v.Value));
 					}
 					else if (parameterType == typeof(IEventsProvider))
 					{
@@ -369,7 +369,7 @@ namespace GalriRa.AnalysisEngine.MathEvents
 					tag,
 					mathEventGroupConfigurationFactory(
 						inputs,
-						mathFunctionAsync: (providers, cancellationToken) => ApplyMathFunctionAsync(providers, method, cancellationToken),
+						function: (providers, cancellationToken) => ApplyMathFunctionAsync(providers, method, cancellationToken),
 						subGroups,
 						mathEventGroupAttribute.Description));
 			}

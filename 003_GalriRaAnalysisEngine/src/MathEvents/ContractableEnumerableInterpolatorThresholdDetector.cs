@@ -32,7 +32,7 @@ namespace GalriRa.AnalysisEngine.MathEvents
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
 		/// <remarks>If the supplied <paramref name="data"/> contains <c>null</c> data points,
 		/// they are ignored.</remarks>
-		public IAsyncEnumerable<(TimeSpan, string)> DetectAsync(
+		public IAsyncEnumerable<(TimeSpan time, string tag)> DetectAsync(
 			IAsyncEnumerable<(TimeSpan time, double value)> data,
 			CancellationToken cancellationToken = default);
 	}

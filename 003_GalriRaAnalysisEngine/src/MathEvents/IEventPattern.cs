@@ -9,5 +9,5 @@ public interface IEventPattern
     /// <summary>
     /// Returns index ranges into events; overlapping matches are allowed by default.
     /// </summary>
-    IEnumerable<(int start, int end)> Matches(IReadOnlyList<IEvent> events, bool overlap = true);
+    IEnumerable<(int index, int count)> Matches(IReadOnlyList<IEvent> events, bool overlap = true);
 }

@@ -99,7 +99,7 @@ public class MathEventGroupStore : BaseMathEventGroupStore, IMathEventGroupStore
 			// launch-to-halt run; the enumerator is shared across passes and resumes where the
 			// previous run stopped.
 			while (true)
-				if (!await speedEventEnumerator.MoveNextAsync(cancellationToken).ConfigureAwait(false))
+				if (!await speedEventEnumerator.MoveNextAsync().ConfigureAwait(false))
 				{
 					haltEvent = null;
 					break;
@@ -206,7 +206,7 @@ public class MathEventGroupStore : BaseMathEventGroupStore, IMathEventGroupStore
         m_unitsDatabaseService	= unitsDatabaseService	?? throw new ArgumentNullException(nameof(unitsDatabaseService));
         m_outingLapEventService	= outingLapEventService ?? throw new ArgumentNullException(nameof(outingLapEventService));
 
-        m_eventSource = (eventSourceFactory ?? throw new ArgumentNullException(nameof(eventSourceFactory))).Invoke("com.qualefen.eventsource.matheventgroupstore", 0, EventSourceType.MathEvents);
+        m_eventSource = (eventSourceFactory ?? throw new ArgumentNullException(nameof(eventSourceFactory))).Invoke("com.qualefen.eventsource.matheventgroupstore", 0, EventSourceType.Algorithm);
 
         PopulatePerformance(eventGroupMathInputConfigurationFactory, mathEventGroupConfigurationFactory);
     }
@@ -245,7 +245,7 @@ public class MathEventGroupStore : BaseMathEventGroupStore, IMathEventGroupStore
 	/// </summary>
 	private IAsyncEnumerable<IEvent> DetectAndCreateEventsAsync(IThresholdDetector detector, IAsyncEnumerable<(TimeSpan time, IMeasurement value)> data, double baseValue = 0)
 		=> detector.DetectAsync(data.Select(datum => (datum.time, value: datum.value.AsDouble() - baseValue)))
-				   .Select(result => CreateEvent(result.eventTag, result.time));
+				   .Select(result => CreateEvent(result.tag, result.time));
 
 	private IEnumerable<IEvent> MatchAndCreateEvents(IEventPattern pattern, IReadOnlyList<IEvent> events, string startTag, string endTag, string noun)
 	{

@@ -1,3 +1,15 @@
+using System.ComponentModel;
+using System.Threading;
+using GalriRa.AnalysisEngine.Providers.Outing;
+using GalriRa.DataAccess.Documents;
+using GalriRa.Geo.Tracks;
+using Qualefen;
+using Qualefen.Collections;
+using Qualefen.Data;
+using Qualefen.Extensions;
+using Qualefen.Logging;
+using Qualefen.Threading;
+
 namespace GalriRa.AnalysisEngine.Providers;
 
 /// <summary>
@@ -279,7 +291,7 @@ public class AnalysisDataProvider : IAnalysisDataProvider, IDisposable
         // to update the time region, even in the where mode matches the current mode.
         if (mode is AnalysisTimeRegionCalculationMode.Track || m_timeRegionCalculationMode.Value != mode)
         {
-            m_logger.Log(LogSeverity.MessageInformation, $"Updating analysis time regions. Calculation Mode: {mode}");
+            m_logger.Log(LogSeverity.Information, $"Updating analysis time regions. Calculation Mode: {mode}");
 
             var datumSpan = m_datumSpan.Value;
             if (datumSpan is not null)

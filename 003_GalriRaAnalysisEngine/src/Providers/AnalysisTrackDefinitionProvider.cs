@@ -1,3 +1,15 @@
+using System.Threading;
+using GalriRa.AnalysisEngine.Providers.Exceptions;
+using GalriRa.AnalysisEngine.Providers.Outing;
+using GalriRa.AnalysisEngine.Tracks;
+using GalriRa.DataAccess;
+using GalriRa.DataAccess.Documents;
+using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
+using GalriRa.Geo.Tracks;
+using Qualefen.Data;
+using Qualefen.Extensions;
+using Qualefen.Logging;
+
 namespace GalriRa.AnalysisEngine.Providers;
 
 /// <summary>
@@ -74,7 +86,7 @@ public class AnalysisTrackDefinitionProvider : IAnalysisTrackDefinitionProvider
             default:
                 // Every case ends here so each resolution is logged with whether a definition was
                 // found.
-                m_logger.Log(LogSeverity.MessageInformation, $"Resolved track definition for {(isForDatum ? "datum " : "")} outing \"{outing.Id}\" with mode {mode}? {trackDefinition is not null}.");
+                m_logger.Log(LogSeverity.Information, $"Resolved track definition for {(isForDatum ? "datum " : "")} outing \"{outing.Id}\" with mode {mode}? {trackDefinition is not null}.");
                 return trackDefinition;
         }
     }

@@ -2,7 +2,6 @@ using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Tracks;
 using GalriRa.Geo.Geodetics;
 using GalriRa.Geo.Tracks;
-using GalriRa.Geo.Transforms;
 using Qualefen.Data;
 
 namespace GalriRa.AnalysisEngine.Sessions;

@@ -14,7 +14,6 @@ using GalriRa.Tags.Schema;
 using Qualefen.Extensions;
 using Qualefen.Logging;
 using Qualefen.TimeRegions;
-using static GalriRa.AnalysisEngine.Diagnostics.AnalysisEngineEventSource;
 
 namespace GalriRa.AnalysisEngine.TimeRegions;
 
@@ -57,9 +56,9 @@ public class CircuitTrackTimeRegionCalculator : TrackTimeRegionCalculatorBase, I
             var (isValid, points) = await TryGetTimestampedGpsPoints(cancellationToken).ConfigureAwait(false);
             if (isValid)
             {
-                // The first region is open at its start because it runs from time zero, not from a
-                // crossing; every later region is closed.
-                var regionType = TimeRegionType.Open | TimeRegionType.Closed;
+                // The first region is the out-lap because it runs from time zero, not from a
+                // crossing; every later region is a lap between two crossings.
+                var regionType = TimeRegionType.OutLap;
 
                 var gate = (startFinishMarker.Left, startFinishMarker.Right);
                 var (foundAnyIntersections, intersections) = IntersectionDetector.DetectIntersections(gate, points);
@@ -74,7 +73,7 @@ public class CircuitTrackTimeRegionCalculator : TrackTimeRegionCalculatorBase, I
                         if (currentTime < timestamp)
                         {
                             timeRegions.Add(TimeRegionFactory(currentTime, timestamp, regionType));
-                            regionType = TimeRegionType.Closed;
+                            regionType = TimeRegionType.Lap;
                         }
                         // The next region starts one tick after the crossing so that adjacent
                         // regions never share a timestamp.

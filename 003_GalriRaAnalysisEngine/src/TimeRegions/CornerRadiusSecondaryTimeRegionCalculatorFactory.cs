@@ -14,3 +14,10 @@ namespace GalriRa.AnalysisEngine.TimeRegions;
 /// </summary>
 public delegate ICornerRadiusSecondaryTimeRegionCalculator CornerRadiusSecondaryTimeRegionCalculatorFactory(
     IOutingDataProvider outingDataProvider);
+
+/// <summary>
+/// Calculates corner regions from the corner radius.
+/// </summary>
+public interface ICornerRadiusSecondaryTimeRegionCalculator : ISecondaryTimeRegionCalculator
+{
+}

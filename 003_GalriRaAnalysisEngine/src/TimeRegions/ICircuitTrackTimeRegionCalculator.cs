@@ -1,6 +1,4 @@
-using GalriRa.AnalysisEngine.Converters.Geo;
 using GalriRa.AnalysisEngine.Providers.Channels;
-using GalriRa.AnalysisEngine.Providers.Events.Top;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.Geo.Geodetics;
 using Qualefen.Data;
@@ -14,3 +12,10 @@ namespace GalriRa.AnalysisEngine.TimeRegions;
 public delegate ICircuitTrackTimeRegionCalculator CircuitTrackTimeRegionCalculatorFactory(
     IOutingDataProvider outingDataProvider,
     IGpsVectorChannelDataProvider gpsVectorChannelDataProvider);
+
+/// <summary>
+/// Calculates laps from the GPS crossings of a circuit's start/finish line.
+/// </summary>
+public interface ICircuitTrackTimeRegionCalculator : ITimeRegionCalculator
+{
+}

@@ -1,8 +1,7 @@
-using GalriRa.AnalysisEngine.Converters.Geo;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Providers.Outing.Datum;
 using GalriRa.AnalysisEngine.Providers.Outing.Properties;
-using Qualefen.Abstraction.Logging;
+using Qualefen.Logging;
 using Qualefen.Data;
 using GalriRa.Geo.Tracks;
 
@@ -13,3 +12,10 @@ namespace GalriRa.AnalysisEngine.TimeRegions;
 /// </summary>
 public delegate IDefaultTimeRegionCalculator DefaultTimeRegionCalculatorFactory(
     IOutingDataProvider outingDataProvider);
+
+/// <summary>
+/// Calculates a single time region that spans the whole outing.
+/// </summary>
+public interface IDefaultTimeRegionCalculator : ITimeRegionCalculator
+{
+}

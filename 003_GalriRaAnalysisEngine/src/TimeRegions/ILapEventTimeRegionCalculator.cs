@@ -1,13 +1,9 @@
-using GalriRa.AnalysisEngine.Converters.Geo;
 using GalriRa.AnalysisEngine.Extensions;
 using GalriRa.AnalysisEngine.Providers.Channels;
 using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math;
-using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Top;
 using GalriRa.AnalysisEngine.Providers.Events;
-using GalriRa.AnalysisEngine.Providers.Events.Top;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.Geo.Geodetics;
-using GalriRa.Geo.Mathematics;
 using GalriRa.Geo.Tracks;
 using Qualefen.Data;
 
@@ -18,3 +14,10 @@ namespace GalriRa.AnalysisEngine.TimeRegions;
 /// </summary>
 public delegate ILapEventTimeRegionCalculator LapEventTimeRegionCalculatorFactory(
     IOutingDataProvider outingDataProvider);
+
+/// <summary>
+/// Calculates laps from the outing's lap events.
+/// </summary>
+public interface ILapEventTimeRegionCalculator : ITimeRegionCalculator
+{
+}

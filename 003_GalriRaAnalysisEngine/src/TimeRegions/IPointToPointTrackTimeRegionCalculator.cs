@@ -1,4 +1,3 @@
-using GalriRa.AnalysisEngine.Converters.Geo;
 using GalriRa.AnalysisEngine.Providers.Channels;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Tracks;
@@ -13,3 +12,10 @@ namespace GalriRa.AnalysisEngine.TimeRegions;
 public delegate IPointToPointTrackTimeRegionCalculator PointToPointTrackTimeRegionCalculatorFactory(
     IOutingDataProvider outingDataProvider,
     IGpsVectorChannelDataProvider gpsVectorChannelDataProvider);
+
+/// <summary>
+/// Calculates runs from the GPS crossings of a point-to-point track's start and finish lines.
+/// </summary>
+public interface IPointToPointTrackTimeRegionCalculator : ITimeRegionCalculator
+{
+}

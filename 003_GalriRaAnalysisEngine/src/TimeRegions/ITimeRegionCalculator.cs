@@ -1,6 +1,5 @@
 using System.Threading;
 using System.Threading.Tasks;
-using GalriRa.AnalysisEngine.Converters.Geo;
 using GalriRa.AnalysisEngine.Extensions;
 using GalriRa.AnalysisEngine.Interpolation;
 using GalriRa.AnalysisEngine.Providers.Channels;
@@ -8,13 +7,10 @@ using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Providers.Outing.Datum;
 using GalriRa.AnalysisEngine.Providers.Outing.Properties;
 using GalriRa.Geo.Geodetics;
-using GalriRa.Geo.Mathematics;
 using GalriRa.Geo.Tracks;
-using GalriRa.Geo.Transforms;
 using GalriRa.Tags;
-using Qualefen.Abstraction.Logging;
+using Qualefen.Logging;
 using Qualefen.Data;
-using Qualefen.Data.Storage;
 using Qualefen.TimeRegions;
 
 namespace GalriRa.AnalysisEngine.TimeRegions;

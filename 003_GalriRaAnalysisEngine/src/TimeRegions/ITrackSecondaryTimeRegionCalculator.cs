@@ -1,6 +1,4 @@
-using GalriRa.AnalysisEngine.Converters.Geo;
 using GalriRa.AnalysisEngine.Providers.Channels;
-using GalriRa.AnalysisEngine.Providers.Events.Top;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.Geo.Geodetics;
 using Qualefen.Data;
@@ -13,3 +11,10 @@ namespace GalriRa.AnalysisEngine.TimeRegions;
 public delegate ITrackSecondaryTimeRegionCalculator TrackSecondaryTimeRegionCalculatorFactory(
     IOutingDataProvider outingDataProvider,
     IGpsVectorChannelDataProvider gpsVectorChannelDataProvider);
+
+/// <summary>
+/// Calculates track segments from the GPS crossings of a track's segment lines.
+/// </summary>
+public interface ITrackSecondaryTimeRegionCalculator : ISecondaryTimeRegionCalculator
+{
+}

@@ -39,7 +39,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions
         /// and <paramref name="lapEndTag"/> will use the value found at <see cref="Qualefen.DataAccess.EventTags.LapEnd"/>.
         /// </remarks>
         public LapEventTimeRegionCalculator(IOutingDataProvider outingDataProvider, Func<IPointToPointLapTimeRegionNameProvider> pointToPointTimeRegionNameProviderFactory, Func<ICircuitLapTimeRegionNameProvider> circuitTimeRegionNameProviderFactory, TimeRegionFactory timeRegionFactory, TimeRegionCollectionFactory timeRegionCollectionFactory, ILogger logger, string lapStartTag = "com.qualefen.event.lap.start", string lapEndTag = "com.qualefen.event.lap.end")
-            : base(outingDataProvider, CreateTimeRegionNameProvider(outingDataProvider, pointToPointTimeRegionNameProviderFactory, circuitTimeRegionNameProviderFactory), timeRegionFactory, timeRegionCollectionFactory, logger)
+            : base(outingDataProvider, CreateTimeRegionNameProvider(outingDataProvider, pointToPointTimeRegionNameProviderFactory, circuitTimeRegionNameProviderFactory), timeRegionFactory, timeRegionCollectionFactory, logger, willApplyTrackDefinition: false)
         {
             m_lapStartTag = lapStartTag.ThrowIfNullOrWhiteSpace(nameof(lapStartTag));
             m_lapEndTag = lapEndTag.ThrowIfNullOrWhiteSpace(nameof(lapEndTag));
@@ -125,7 +125,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions
         private static ITimeRegionNameProvider CreateTimeRegionNameProvider(IOutingDataProvider outingDataProvider, Func<IPointToPointLapTimeRegionNameProvider> pointToPointTimeRegionNameProviderFactory, Func<ICircuitLapTimeRegionNameProvider> circuitTimeRegionNameProviderFactory)
         {
             var outingTypeTag = outingDataProvider.ThrowIfNull(nameof(outingDataProvider)).Outing.TypeTag;
-            if (outingTypeTag == Tags.CircuitRaceOutingType)
+            if (outingTypeTag == Tags.OutingTypeTags.Circuit)
             {
                 return circuitTimeRegionNameProviderFactory.ThrowIfNull(nameof(circuitTimeRegionNameProviderFactory)).Invoke();
             }

@@ -30,8 +30,8 @@ namespace GalriRa.AnalysisEngine.TimeRegions
         private const int s_finishIndex = 1;
         private static readonly IReadOnlyList<OutingTypeTag> s_supportedOutingTypeTags = new OutingTypeTag[]
         {
-            Tags.AutoCrossOutingType,
-            Tags.RallyOutingType
+            Tags.OutingTypeTags.Autocross,
+            Tags.OutingTypeTags.Rally
         };
 
         /// <summary>
@@ -52,7 +52,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions
         }
 
         /// <inheritdoc/>
-        protected override async Task<(ICollection<ITimeRegion> TimeRegions, TimeSpan CurrentTime)> CalculateTimeRegionsAsync(ITrackDefinition trackDefinition, CancellationToken cancellationToken = default)
+        protected override async Task<(ICollection<ITimeRegion> TimeRegions, TimeSpan LastRegionEnd)> CalculateTimeRegionsAsync(ITrackDefinition trackDefinition, CancellationToken cancellationToken = default)
         {
             trackDefinition.ThrowIfNull(nameof(trackDefinition));
 

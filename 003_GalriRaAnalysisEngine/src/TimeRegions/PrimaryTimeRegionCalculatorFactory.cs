@@ -62,14 +62,14 @@ namespace GalriRa.AnalysisEngine.TimeRegions
             var outingTypeTag = outingDataProvider.Outing.TypeTag;
             // Drag race is routed to the point-to-point calculator here, even though that
             // calculator's supported types list only auto-cross and rally.
-            if (outingTypeTag == Tags.AutoCrossOutingType || outingTypeTag == Tags.DragRaceOutingType || outingTypeTag == Tags.RallyOutingType)
+            if (outingTypeTag == Tags.OutingTypeTags.Autocross || outingTypeTag == Tags.OutingTypeTags.DragRace || outingTypeTag == Tags.OutingTypeTags.Rally)
             {
                 result = await CreateCalculatorAsync(outingDataProvider, trackDefinition,
                     (o, p) => m_pointToPointTrackTimeRegionCalculatorFactory(o, p),
                     o => m_lapEventTimeRegionCalculatorFactory(o),
                     cancellationToken).ConfigureAwait(false);
             }
-            else if (outingTypeTag == Tags.CircuitRaceOutingType)
+            else if (outingTypeTag == Tags.OutingTypeTags.Circuit)
             {
                 result = await CreateCalculatorAsync(outingDataProvider, trackDefinition,
                     (o, p) => m_circuitTrackTimeRegionCalculatorFactory(o, p),

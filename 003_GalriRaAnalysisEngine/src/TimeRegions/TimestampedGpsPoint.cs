@@ -80,7 +80,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions
         /// <summary>
         /// 180 / π, roughly 57.2958 degrees per radian.
         /// </summary>
-        private const double s_radiansToDegreesFactor = 180 / Math.PI;
+        private const double s_radiansToDegreesFactor = 180 / System.Math.PI;
 
         #endregion Static fields
     }

@@ -40,7 +40,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions
         timeRegionFactory,
         timeRegionCollectionFactory,
         logger,
-        canBeBaseConstructionMode: true,
+        willApplyTrackDefinition: true,
         outingTypeTags)
     {
       ThrowHelper.ThrowIfNull(intersectionDetectorFactory, nameof(intersectionDetectorFactory));
@@ -66,7 +66,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions
         throw new ArgumentException(message: "Must be initialized and contain all GPS components.", paramName: nameof(gpsVectorChannelDataProvider));
       }
 
-      IntersectionDetector = intersectionDetectorFactory(parameters: centerPoint);
+      IntersectionDetector = intersectionDetectorFactory(originGpsPoint: centerPoint);
     }
 
     protected IIntersectionDetector IntersectionDetector { get; }
@@ -84,20 +84,20 @@ namespace GalriRa.AnalysisEngine.TimeRegions
       var (timeRegions, lastTimeRegionEnd) = await CalculateTimeRegionsAsync(trackDefinition, cancellationToken)
         .ConfigureAwait(continueOnCapturedContext: false);
 
-      // Any time after the last detected region becomes one Secondary region. For example, a last
-      // end of 95 s in a 120 s outing adds 95–120 s. Nothing is added when the end already equals
-      // or passes the duration.
+      // Any time after the last detected region becomes one in-lap (an OutLap-typed region at the
+      // end). For example, a last end of 95 s in a 120 s outing adds 95–120 s. Nothing is added
+      // when the end already equals or passes the duration.
       if (lastTimeRegionEnd < OutingDataProvider.Duration)
       {
         timeRegions.Add(
           TimeRegionFactory(
             start: lastTimeRegionEnd,
             end: OutingDataProvider.Duration,
-            type: TimeRegionType.Secondary,
-            name: default));
+            type: TimeRegionType.OutLap,
+            displayName: default));
       }
 
-      var collection = TimeRegionCollectionFactory(regions: timeRegions);
+      var collection = TimeRegionCollectionFactory(list: timeRegions);
       TimeRegionNameProvider.NameRegions(collection);
 
       return collection;
@@ -125,7 +125,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions
       if (channelPoints is not null)
       {
         var pointList = await channelPoints
-          .Select(selector: (tuple) => m_timestampedGpsPointFactory(point: tuple.Point, timestamp: tuple.Stamp))
+          .Select(selector: (tuple) => m_timestampedGpsPointFactory(point: tuple.GpsPoint, timestamp: tuple.Time))
           .ToListAsync(cancellationToken: cancellationToken)
           .ConfigureAwait(continueOnCapturedContext: false);
 

@@ -11,7 +11,7 @@ public interface IOutingTrackDefinitionGenerator
     /// <summary>
     /// Returns false when no track can be made from the outing's data in the range.
     /// </summary>
-    Task<(bool, ITrackDefinition)> TryGenerateAsync(
+    Task<(bool isSuccess, ITrackDefinition definition)> TryGenerateAsync(
         IOutingDataProvider outingDataProvider,
         ITimeRange timeRange,
         CancellationToken cancellationToken = default);

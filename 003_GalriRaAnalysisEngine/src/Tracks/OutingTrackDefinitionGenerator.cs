@@ -53,7 +53,7 @@ namespace GalriRa.AnalysisEngine.Tracks
             // point-to-point. If the region list is null, the condition is false and the tag stays
             // unchanged.
             if (primaryTimeRegions?.Any(r => r.Type == TimeRegionType.Outing) == false &&
-                outingDataProvider.Outing.TypeTag == OutingTypeTag.None)
+                outingDataProvider.Outing.TypeTag == Tags.OutingTypeTags.None)
             {
                 // This mutates the outing before the track-type check below, so an untyped outing
                 // can still produce a definition.
@@ -79,21 +79,21 @@ namespace GalriRa.AnalysisEngine.Tracks
                                                                                     trackType == TrackTypeTags.Circuit,
                                                                                     cancellationToken)
                                                                           .ConfigureAwait(false);
-                    if (haveSegments.isSuccess)
+                    if (haveSegments.Generated)
                     {
-                        var haveMarkers = m_trackMarkerGenerator.Value.TryGenerate(haveSegments.segments,
+                        var haveMarkers = m_trackMarkerGenerator.Value.TryGenerate(haveSegments.TrackSegments,
                                                                                    trackType);
 
-                        if (haveMarkers.isSuccess)
+                        if (haveMarkers.successful)
                         {
                             // Direction is calculated over every GPS point of every segment,
                             // flattened in segment order.
                             var direction = m_trackDirectionCalculator.Value.Calculate(
-                                                                            haveSegments.segments
+                                                                            haveSegments.TrackSegments
                                                                                 .SelectMany(s => s.Points.Select(p => p.GpsPoint))
                                                                                 .ToList());
 
-                            var (defaultDistance, minDistancePoint, maxDistancePoint, centerPoint, trackSegments) = m_trackDistanceCalculator.Value.CalculateDistanceMinMaxAndCenterPoints(haveSegments.segments);
+                            var (defaultDistance, minDistancePoint, maxDistancePoint, centerPoint, trackSegments) = m_trackDistanceCalculator.Value.CalculateDistanceMinMaxAndCenterPoints(haveSegments.TrackSegments);
 
                             definition = m_trackDefinitionFactory(trackType,
                                                                   direction,
@@ -117,6 +117,6 @@ namespace GalriRa.AnalysisEngine.Tracks
         /// This is the override point for the tag given to untyped outings. By default it is
         /// Autocross, whatever the provider holds.
         /// </summary>
-        protected virtual OutingTypeTag GetPointToPointTypeTag(IOutingDataProvider outingDataProvider) => OutingTypeTag.Autocross;
+        protected virtual OutingTypeTag GetPointToPointTypeTag(IOutingDataProvider outingDataProvider) => Tags.OutingTypeTags.Autocross;
     }
 }

@@ -7,7 +7,6 @@ using GalriRa.DataAccess.Documents;
 using GalriRa.Geo.Geodetics;
 using GalriRa.Geo.Tracks;
 using GalriRa.Persistence;
-using GalriRa.Persistence.Query;
 using Qualefen.Caching;
 using Qualefen.Data;
 using Qualefen.Extensions;

@@ -6,7 +6,6 @@ using GalriRa.AnalysisEngine.Data;
 using GalriRa.AnalysisEngine.Extensions;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.Geo.Geodetics;
-using GalriRa.Geo.Coordinates;
 using GalriRa.Tags.Schema;
 using Qualefen.Data;
 using System.Collections.Generic;

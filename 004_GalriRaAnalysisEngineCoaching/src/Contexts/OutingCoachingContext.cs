@@ -7,7 +7,6 @@ namespace GalriRa.AnalysisEngine.Coaching.Contexts
 	using GalriRa.AnalysisEngine.Providers.Outing;
 	using Repositories;
 	using Qualefen.Extensions;
-	using Domain.Data;
 	using TimeRegions;
 
 	/// <summary>

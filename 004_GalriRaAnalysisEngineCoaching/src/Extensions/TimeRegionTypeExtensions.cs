@@ -19,7 +19,7 @@ namespace GalriRa.AnalysisEngine.Coaching.Extensions
       /// </returns>
       public static bool IsStraightOrCorner(this TimeRegionType timeRegionType)
          => timeRegionType == TimeRegionType.Straight
-            || timeRegionType == TimeRegionType.CornerComplex
-            || timeRegionType == TimeRegionType.Corner;
+            || timeRegionType == TimeRegionType.CornerLeft
+            || timeRegionType == TimeRegionType.CornerRight;
    }
 }

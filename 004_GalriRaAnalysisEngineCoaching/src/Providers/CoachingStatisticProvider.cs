@@ -10,7 +10,6 @@ using GalriRa.AnalysisEngine.Providers;
 using GalriRa.AnalysisEngine.Providers.Channels;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Providers.Statistics;
-using GalriRa.AnalysisEngine.Providers.Tags;
 using GalriRa.Geo.Extensions;
 using GalriRa.Geo.Geodetics;
 using GalriRa.Geo.Tracks;

@@ -9,6 +9,7 @@ using GalriRa.Geo.Persistence.InternalDocuments;
 using GalriRa.Geo.Tracks;
 using GalriRa.Persistence.Sync;
 using Qualefen.Extensions;
+using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
 namespace GalriRa.AnalysisEngine.Coaching.Providers
 { /// <inheritdoc cref="IOutingDataProviderAsyncFactory" />
    public class OutingDataProviderAsyncFactory : IOutingDataProviderAsyncFactory

@@ -11,6 +11,7 @@ using Qualefen.Logging;
 using Qualefen.Presentation;
 using Qualefen.Threading;
 using Qualefen.Attributes;
+using Interlocked = System.Threading.Interlocked;
 
 namespace GalriRa.AnalysisEngine.Coaching.ViewModels;
 

@@ -181,8 +181,8 @@ namespace GalriRa.AnalysisEngine.Coaching.ViewModels
             }
 
             protected override ValueTask OnUnitSchemeChangedAsync(
-                UnitSchemeTag? oldUnitSchemeTag,
-                UnitSchemeTag? newUnitSchemeTag,
+                UnitSchemeTag oldUnitSchemeTag,
+                UnitSchemeTag newUnitSchemeTag,
                 CancellationToken cancellationToken)
             {
                 return m_parent.OnUnitSchemeChangedAsync(oldUnitSchemeTag, newUnitSchemeTag, cancellationToken);

@@ -20,6 +20,13 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
     }
     
     /// <summary>
+    /// The context of one channel's single values.
+    /// </summary>
+    public interface IChannelDataContext : IChannelDataContext<IChannelValueRequester>
+    {
+    }
+
+    /// <summary>
     /// hasChannelData defaults to true, so callers must pass false explicitly for a channel with no
     /// data.
     /// </summary>

@@ -36,7 +36,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
         /// Returns false with the requester when no statistic can be loaded for the region; the
         /// trigger factory starts calculation on demand.
         /// </summary>
-        Task<(Boolean, IStatisticRequester)> TryLoadTimeRegionStatisticAsync(IStatisticDescriptor descriptor, 
+        Task<(Boolean Valid, IStatisticRequester Requester)> TryLoadTimeRegionStatisticAsync(IStatisticDescriptor descriptor, 
                                                                              StatisticCalculationTriggerFactory calculationTriggerFactory, 
                                                                              UnitTag unitTag, 
                                                                              ITimeRegion timeRegion, 
@@ -44,7 +44,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
         /// <summary>
         /// Same as the region variant but bounded by an explicit time range.
         /// </summary>
-        Task<(Boolean, IStatisticRequester)> TryLoadTimeRangeStatisticAsync(IStatisticDescriptor descriptor, 
+        Task<(Boolean Valid, IStatisticRequester Requester)> TryLoadTimeRangeStatisticAsync(IStatisticDescriptor descriptor, 
                                                                             StatisticCalculationTriggerFactory calculationTriggerFactory, 
                                                                             UnitTag unitTag, 
                                                                             Qualefen.Data.ITimeRange timeRange,

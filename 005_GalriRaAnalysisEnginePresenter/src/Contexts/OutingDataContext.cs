@@ -1,5 +1,4 @@
 using GalriRa.AnalysisEngine.Presenter.Requesters;
-using GalriRa.AnalysisEngine.Presenter.Requesters.Statistics.RegionStatistics;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Providers.Statistics;
 using GalriRa.DataAccess.Documents;

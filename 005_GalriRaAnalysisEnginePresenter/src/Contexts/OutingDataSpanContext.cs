@@ -53,8 +53,8 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
 
         private readonly Func<ISemaphoreSlim> m_semaphoreFactory;
 
-        private static readonly TimeSpan s_defaultInterval;
-        private static readonly IEnumerable<PlaybackRate> s_supportedRates;
+        private static readonly TimeSpan s_defaultInterval = TimeSpan.FromMilliseconds(100);
+        private static readonly IEnumerable<PlaybackRate> s_supportedRates = Enum.GetValues<PlaybackRate>();
 
         /// <summary>
         /// Initialises all of the fields.
@@ -213,7 +213,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
         }
 
         /// <inheritdoc />
-        public async Task<(bool isValid, IChannelTimeSeriesRequester<IMeasurement> requester)> TryLoadChannelTimeSeriesAsync(string tag,
+        public async Task<(bool IsLoaded, IChannelTimeSeriesRequester<IMeasurement>? Requester)> TryLoadChannelTimeSeriesAsync(string tag,
             Func<TimeSpan, TimeSpan> intervalCalculator,
             UnitTag unitTag,
             CancellationToken cancellationToken = default)
@@ -234,7 +234,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
         }
 
         /// <inheritdoc />
-        public Task<(bool isValid, IChannelTimeSeriesRequester<IMeasurement> requester)> TryLoadChannelTimeSeriesAsync(string tag,
+        public Task<(bool IsLoaded, IChannelTimeSeriesRequester<IMeasurement>? Requester)> TryLoadChannelTimeSeriesAsync(string tag,
             UnitTag unitTag,
             TimeSpan? interval = null, CancellationToken cancellationToken = default)
         {
@@ -258,7 +258,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
         }
 
         /// <inheritdoc />
-        public Task<(bool isValid, IChannelTimeSeriesRequester<IMeasurement> requester)> TryLoadSubRangeChannelTimeSeriesAsync(string tag,
+        public Task<(bool IsLoaded, IChannelTimeSeriesRequester<IMeasurement>? Requester)> TryLoadSubRangeChannelTimeSeriesAsync(string tag,
             UnitTag unitTag,
             TimeSpan? interval = null, CancellationToken cancellationToken = default)
         {
@@ -270,7 +270,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
         }
 
         /// <inheritdoc />
-        public Task<(bool isValid, IStatisticRequester)> TryLoadStatisticAsync(IStatisticDescriptor descriptor,
+        public Task<(bool IsLoaded, IStatisticRequester? Requester)> TryLoadStatisticAsync(IStatisticDescriptor descriptor,
             UnitTag unitTag,
             CancellationToken cancellationToken = default)
         {
@@ -278,7 +278,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
         }
 
         /// <inheritdoc />
-        public Task<(bool isValid, IStatisticRequester)> TryLoadSubRangeStatisticAsync(IStatisticDescriptor descriptor,
+        public Task<(bool IsLoaded, IStatisticRequester? Requester)> TryLoadSubRangeStatisticAsync(IStatisticDescriptor descriptor,
             UnitTag unitTag,
             CancellationToken cancellationToken = default)
         {
@@ -286,7 +286,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
         }
 
         /// <inheritdoc />
-        public Task<(bool isValid, IChannelTimeSeriesRequester<IVectorMeasurement> requester)> TryLoadVectorChannelTimeSeriesAsync(
+        public Task<(bool IsLoaded, IChannelTimeSeriesRequester<IVectorMeasurement>? Requester)> TryLoadVectorChannelTimeSeriesAsync(
             IVectorChannelUnitsConfiguration vectorChannelUnitsConfiguration, TimeSpan? interval = null,
             CancellationToken cancellationToken = default)
         {
@@ -296,7 +296,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Contexts
         }
 
         /// <inheritdoc />
-        public Task<(bool isValid, IChannelTimeSeriesRequester<IVectorMeasurement> requester)> TryLoadSubRangeVectorChannelTimeSeriesAsync(
+        public Task<(bool IsLoaded, IChannelTimeSeriesRequester<IVectorMeasurement>? Requester)> TryLoadSubRangeVectorChannelTimeSeriesAsync(
             IVectorChannelUnitsConfiguration vectorChannelUnitsConfiguration, TimeSpan? interval = null,
             CancellationToken cancellationToken = default)
         {

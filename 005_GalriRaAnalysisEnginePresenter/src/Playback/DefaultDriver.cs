@@ -8,6 +8,7 @@ using Qualefen.Exceptions;
 using Qualefen.Extensions;
 using Qualefen.Playback;
 using Qualefen.Threading;
+using ITimer = Qualefen.ITimer;
 
 namespace GalriRa.AnalysisEngine.Presenter.Playback
 {
@@ -34,7 +35,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Playback
 
         private System.TimeSpan m_positionStep;
 
-        private PlaybackRate m_playbackRate = PlaybackRate.OneX;
+        private PlaybackRate m_playbackRate = PlaybackRate.ForwardRealtime;
 
         /// <summary>
         /// TimeSpan.MaxValue stands for no scheduled pause, so the tick check newPosition &gt;=
@@ -84,7 +85,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Playback
             m_playbackPositionCalculator = playbackPositionCalculatorFactory(duration);
             SupportedRates = supportedRates;
             m_dispatcher = dispatcher ?? throw new System.ArgumentNullException(nameof(dispatcher));
-            // The initial step is computed for OneX, the default rate, without checking that OneX
+            // The initial step is computed for ForwardRealtime, the default rate, without checking that it
             // is among the supported rates.
             m_positionStep = m_playbackStepCalculator.CalculateAbsoluteInterval(Rate);
             // The timer is created stopped, so a new driver stays paused until Play or Resume.

@@ -30,7 +30,7 @@ public abstract class PlaybackControllerBase : IPlaybackController, IDisposable
     private PlaybackState m_state;
     private TimeSpan m_position = TimeSpan.Zero;
     private ITimeRange m_range;
-    private PlaybackRate m_rate = PlaybackRate.Normal;
+    private PlaybackRate m_rate = PlaybackRate.ForwardRealtime;
     /// <summary>
     /// Counts seek passes in progress across all playables. While it is non-zero, play and pause
     /// requests only record state, and driver position events are ignored.

@@ -25,32 +25,32 @@ public class PlaybackStepCalculator : IPlaybackStepCalculator
 
         switch (rate)
         {
-            case PlaybackRate.BackwardSeekFast:
-            case PlaybackRate.SeekFast:
+            case PlaybackRate.BackEightTimes:
+            case PlaybackRate.ForwardEightTimes:
                 time = s_factorOfEight;
                 break;
-            case PlaybackRate.BackwardSeek:
-            case PlaybackRate.Seek:
+            case PlaybackRate.BackFourTimes:
+            case PlaybackRate.ForwardFourTimes:
                 time = s_factorOfFour;
                 break;
-            case PlaybackRate.BackwardFast:
-            case PlaybackRate.Fast:
+            case PlaybackRate.BackTwoTimes:
+            case PlaybackRate.ForwardTwoTimes:
                 time = s_factorOfTwo;
                 break;
-            case PlaybackRate.BackwardNormal:
-            case PlaybackRate.Normal:
+            case PlaybackRate.BackRealtime:
+            case PlaybackRate.ForwardRealtime:
                 time = s_realTimeInterval;
                 break;
-            case PlaybackRate.BackwardSlow:
-            case PlaybackRate.Slow:
+            case PlaybackRate.BackHalf:
+            case PlaybackRate.ForwardHalf:
                 time = s_factorOfHalf;
                 break;
             default:
                 throw new UnexpectedEnumValueException(nameof(rate), (int)rate, typeof(PlaybackRate));
         }
 
-        // Scales the per-second amount by the timer interval. For example, at Fast (2s per second)
-        // with a 40ms timer, each tick advances 80ms.
+        // Scales the per-second amount by the timer interval. For example, at ForwardTwoTimes (2s per
+        // second) with a 40ms timer, each tick advances 80ms.
         long ticks = time.Ticks * m_timerInterval.Ticks / s_ticksPerSecond;
         return TimeSpan.FromTicks(ticks);
     }

@@ -152,10 +152,10 @@ namespace GalriRa.AnalysisEngine.Presenter.Requesters
             CancellationToken cancellationToken
         )
         {
-            // The reference channel is only read at the reference cursor while the span is
-            // Unsynced. In any other sync state the provider's NullMeasurement is returned and
+            // The reference channel is only read at the reference cursor while the span's cursor
+            // is synced (Valid). In any other sync state the provider's NullMeasurement is returned and
             // nothing is fetched.
-            if (outingDataSpan.CursorSyncState == CursorSyncState.Unsynced)
+            if (outingDataSpan.CursorSyncState == CursorSyncState.Valid)
             {
                 return channelDataProvider.GetValueAtAsync(
                     outingDataSpan.Cursor,

@@ -102,7 +102,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Requesters
                             range,
                             duration,
                             cancellationToken)
-                            .Select(value => (value.time, ConvertMeasurement(value.measurement)))
+                            .Select(value => (value.Time, ConvertMeasurement(value.Value)))
                             .ToListAsync(cancellationToken)
                             .ConfigureAwait(false);
 

@@ -12,4 +12,9 @@ public interface IOutingValueRequester<TMeasurement> : IUnitProvider, IDisposabl
     /// Occurs after the value is changed.
     /// </summary>
     event ValueChangedEventHandler<TMeasurement> ValueChanged;
+
+    /// <summary>
+    /// Gets the value last sent to the subscribers, or the default before the first one.
+    /// </summary>
+    TMeasurement Value { get; }
 }

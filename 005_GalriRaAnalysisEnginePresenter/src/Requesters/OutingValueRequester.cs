@@ -116,6 +116,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Requesters
                     // broadcast.
                     if (!updateCancellationToken.IsCancellationRequested)
                     {
+                        Value = value;
                         InternalValueChanged?.Invoke(
                             this,
                             value,
@@ -137,11 +138,14 @@ namespace GalriRa.AnalysisEngine.Presenter.Requesters
             var value = await RequestNewValueAsync(CancellationToken.None)
                 .ConfigureAwait(true);
 
+            Value = value;
             subscriber.Invoke(
                 this,
                 value,
                 CancellationToken.None);
         }
+
+        public TValue Value { get; private set; }
 
         public virtual UnitTag UnitTag { get; protected set; }
 

@@ -42,7 +42,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Tracks
             {
                 var trackStates = AnalysisTrackErrorStates.None;
 
-                if (analysisTimeRegionCalculationMode == AnalysisTimeRegionCalculationMode.AutomaticTrackDefinitionMatching)
+                if (analysisTimeRegionCalculationMode == AnalysisTimeRegionCalculationMode.Track)
                 {
                     var hasPrimaryOuting = primaryOuting is not null;
                     var hasDatumOuting = datumOuting is not null;
@@ -78,7 +78,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Tracks
                 var datumOuting = m_outingsTrackErrorStates.Value.DatumOuting;
                 var primaryOuting = outing;
 
-                if (analysisTimeRegionCalculationMode == AnalysisTimeRegionCalculationMode.AutomaticTrackDefinitionMatching)
+                if (analysisTimeRegionCalculationMode == AnalysisTimeRegionCalculationMode.Track)
                 {
                     // The mismatch flag is cleared as well and then set again below, so a stale
                     // mismatch never survives.
@@ -109,7 +109,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Tracks
                 var datumOuting = outing;
                 var primaryOuting = m_outingsTrackErrorStates.Value.PrimaryOuting;
 
-                if (analysisTimeRegionCalculationMode == AnalysisTimeRegionCalculationMode.AutomaticTrackDefinitionMatching)
+                if (analysisTimeRegionCalculationMode == AnalysisTimeRegionCalculationMode.Track)
                 {
                     trackStates = ClearDatumStates(m_outingsTrackErrorStates.Value.TrackErrorStates);
                     DetermineDatumStates(failedToFindDatumTrack, outingDataProvider, ref trackStates);
@@ -164,7 +164,7 @@ namespace GalriRa.AnalysisEngine.Presenter.Tracks
 
         private void UpdateTrackErrorStates(IOuting? primaryOuting, IOuting? datumOuting, AnalysisTrackErrorStates errorStates)
         {
-            m_logger.Log(LogSeverity.Verbose, $"Track Error States: {errorStates}", nameof(UpdateTrackErrorStates));
+            m_logger.Log(LogSeverity.Debug, $"Track Error States: {errorStates}", nameof(UpdateTrackErrorStates));
             // Each update publishes a new snapshot instead of changing the old one, so listeners
             // get a notification every time.
             m_outingsTrackErrorStates.Value = m_analysisOutingsTrackErrorStatesFactory.Invoke(primaryOuting, datumOuting, errorStates);

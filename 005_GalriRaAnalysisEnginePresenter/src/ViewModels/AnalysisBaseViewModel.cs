@@ -12,6 +12,7 @@ using Qualefen.Logging;
 using Qualefen.Presentation;
 using Qualefen.Threading;
 using Qualefen.ViewModels;
+using Interlocked = System.Threading.Interlocked;
 
 namespace GalriRa.AnalysisEngine.Presenter.ViewModels {
     /// <summary>
@@ -173,7 +174,7 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels {
         protected virtual ValueTask OnDatumChangedAsync(IOutingDataSpanContext? oldDatum, IOutingDataSpanContext? newDatum, CancellationToken cancellationToken)
             => default;
 
-        protected virtual ValueTask OnUnitSchemeChangedAsync(UnitSchemeTag? oldUnitSchemeTag, UnitSchemeTag? newUnitSchemeTag, CancellationToken cancellationToken)
+        protected virtual ValueTask OnUnitSchemeChangedAsync(UnitSchemeTag oldUnitSchemeTag, UnitSchemeTag newUnitSchemeTag, CancellationToken cancellationToken)
             => default;
 
         /// <summary>

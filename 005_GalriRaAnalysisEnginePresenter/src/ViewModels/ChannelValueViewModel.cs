@@ -13,8 +13,6 @@ using Qualefen.Logging;
 using Qualefen.Threading;
 
 namespace GalriRa.AnalysisEngine.Presenter.ViewModels {
-    public interface IChannelViewModel : IAnalysisBaseViewModel { }
-
     /// <summary>
     /// Shows the live value of one channel in the primary span. The requester is rebuilt whenever
     /// the primary span or the unit scheme changes.
@@ -62,7 +60,7 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels {
             await UpdateRequesterAsync(newPrimary, cancellationToken).ConfigureAwait(false);
         }
 
-        protected override async ValueTask OnUnitSchemeChangedAsync(UnitSchemeTag? oldUnitSchemeTag, UnitSchemeTag? newUnitSchemeTag, CancellationToken cancellationToken) {
+        protected override async ValueTask OnUnitSchemeChangedAsync(UnitSchemeTag oldUnitSchemeTag, UnitSchemeTag newUnitSchemeTag, CancellationToken cancellationToken) {
             await base.OnUnitSchemeChangedAsync(oldUnitSchemeTag, newUnitSchemeTag, cancellationToken).ConfigureAwait(false);
 
             // The base class does not store the unit scheme, so the primary span is read back from

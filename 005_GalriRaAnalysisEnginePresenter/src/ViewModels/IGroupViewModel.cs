@@ -3,6 +3,13 @@ using Qualefen.ViewModels;
 namespace GalriRa.AnalysisEngine.Presenter.ViewModels;
 
 /// <summary>
+/// A group of view models, whatever their type.
+/// </summary>
+public interface IGroupViewModel : IAnalysisBaseViewModel
+{
+}
+
+/// <summary>
 /// TViewModel is covariant, so a group of a derived view model type can be used as a group of its
 /// base type.
 /// </summary>

@@ -197,8 +197,8 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
         /// </summary>
         public PlaybackRate Rate
         {
-            // Without a controller, Normal is reported and setting the rate has no effect.
-            get => PlaybackController?.Rate ?? PlaybackRate.Normal;
+            // Without a controller, ForwardRealtime is reported and setting the rate has no effect.
+            get => PlaybackController?.Rate ?? PlaybackRate.ForwardRealtime;
             private set
             {
                 if (PlaybackController is not null)
@@ -216,7 +216,7 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
         /// <summary>
         /// Gets the current playback state.
         /// </summary>
-        public PlaybackState State => PlaybackController?.State ?? PlaybackState.Stopped;
+        public PlaybackState State => PlaybackController?.State ?? PlaybackState.Paused;
 
         #endregion
 
@@ -233,7 +233,7 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
         internal void Play()
         {
             // Make sure the playback resumes at normal speed.
-            Rate = PlaybackRate.Normal;
+            Rate = PlaybackRate.ForwardRealtime;
 
             // Play, if not already playing
             if (State is not PlaybackState.Playing)
@@ -253,7 +253,7 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
         internal void Stop()
         {
             PlaybackController?.Stop();
-            Rate = PlaybackRate.Normal;
+            Rate = PlaybackRate.ForwardRealtime;
         }
 
         /// <summary>
@@ -289,18 +289,17 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
         /// </summary>
         public ICommand FastForwardCommand { get; }
         /// <summary>
-        /// Steps the forward rate up to Quintuple and then wraps back to Normal. Any other rate,
-        /// including every reverse rate, also goes to Normal.
+        /// Steps the forward rate up to ForwardEightTimes and then wraps back to ForwardRealtime. Any
+        /// other rate, including every reverse rate, also goes to ForwardRealtime.
         /// </summary>
         internal void FastForward()
         {
             Rate = Rate switch
             {
-                PlaybackRate.Normal => PlaybackRate.Double,
-                PlaybackRate.Double => PlaybackRate.Triple,
-                PlaybackRate.Triple => PlaybackRate.Quadruple,
-                PlaybackRate.Quadruple => PlaybackRate.Quintuple,
-                _ => PlaybackRate.Normal,
+                PlaybackRate.ForwardRealtime => PlaybackRate.ForwardTwoTimes,
+                PlaybackRate.ForwardTwoTimes => PlaybackRate.ForwardFourTimes,
+                PlaybackRate.ForwardFourTimes => PlaybackRate.ForwardEightTimes,
+                _ => PlaybackRate.ForwardRealtime,
             };
         }
 
@@ -309,18 +308,17 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
         /// </summary>
         public ICommand RewindCommand { get; }
         /// <summary>
-        /// Steps the reverse rate from NNormal up to NQuintuple and then wraps back to NNormal. Any
-        /// forward rate jumps to NNormal.
+        /// Steps the reverse rate from BackRealtime up to BackEightTimes and then wraps back to
+        /// BackRealtime. Any forward rate jumps to BackRealtime.
         /// </summary>
         internal void Rewind()
         {
             Rate = Rate switch
             {
-                PlaybackRate.NNormal => PlaybackRate.NDouble,
-                PlaybackRate.NDouble => PlaybackRate.NTriple,
-                PlaybackRate.NTriple => PlaybackRate.NQuadruple,
-                PlaybackRate.NQuadruple => PlaybackRate.NQuintuple,
-                _ => PlaybackRate.NNormal,
+                PlaybackRate.BackRealtime => PlaybackRate.BackTwoTimes,
+                PlaybackRate.BackTwoTimes => PlaybackRate.BackFourTimes,
+                PlaybackRate.BackFourTimes => PlaybackRate.BackEightTimes,
+                _ => PlaybackRate.BackRealtime,
             };
         }
 

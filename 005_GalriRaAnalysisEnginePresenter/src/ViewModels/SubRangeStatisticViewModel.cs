@@ -114,7 +114,7 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
             // scheme is used at initialization.
             m_unitSchemeTag = AnalysisSession.UnitSchemeTag.Value;
             m_primarySpan = primary;
-            UpdateRequester(cancellationToken);
+            await InternalUpdateRequesterAsync(cancellationToken).ConfigureAwait(false);
         }
 
         /// <inheritdoc/>
@@ -124,7 +124,7 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
 
             m_unitSchemeTag = AnalysisSession.UnitSchemeTag.Value;
             m_primarySpan = newPrimary;
-            UpdateRequester(cancellationToken);
+            await InternalUpdateRequesterAsync(cancellationToken).ConfigureAwait(false);
         }
 
         /// <inheritdoc/>
@@ -135,7 +135,7 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
             // Only the scheme changes here; the stored primary span is kept and the requester is
             // rebuilt for the new unit.
             m_unitSchemeTag = newUnitSchemeTag;
-            UpdateRequester(cancellationToken);
+            await InternalUpdateRequesterAsync(cancellationToken).ConfigureAwait(false);
         }
 
         private async Task InternalUpdateRequesterAsync(CancellationToken cancellationToken)

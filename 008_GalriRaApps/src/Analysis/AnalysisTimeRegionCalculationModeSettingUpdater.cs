@@ -73,6 +73,21 @@ namespace GalriRa.Apps.Analysis
             {
             }
         }
+
+        /// <summary>
+        /// As AnalysisSettingUpdater: a newer update cancels one still waiting, so the latest mode
+        /// wins, and only one recalculation runs at a time.
+        /// </summary>
+        private async Task UpdateAnalysisSettingAsync(AnalysisTimeRegionCalculationMode mode, CancellationToken cancellationToken = default)
+        {
+            var cts = m_cancellationSynchronizer.CancelAndCreate();
+            _ = cancellationToken.Register(cts.Cancel);
+
+            using (await m_semaphore.EnterAsync(cts.Token).ConfigureAwait(false))
+            {
+                await m_analysisSession.UpdateTimeRegionsAsync(mode, cts.Token).ConfigureAwait(false);
+            }
+        }
     }
 
     public partial class AnalysisTimeRegionCalculationModeSettingUpdater

@@ -35,4 +35,16 @@ namespace GalriRa.Apps.Analysis
     {
         System.Threading.Tasks.Task InitializeAsync(CancellationToken cancellationToken = default);
     }
+
+    public interface IDistanceDomainChannelAnalysisSettingUpdater : IAnalysisSettingUpdater
+    {
+    }
+
+    public interface IDomainModeAnalysisSettingUpdater : IAnalysisSettingUpdater
+    {
+    }
+
+    public interface IUnitSchemeAnalysisSettingUpdater : IAnalysisSettingUpdater
+    {
+    }
 }

@@ -30,3 +30,7 @@ public class ReverseChronologicalOutingComparer : Comparer<IOuting>, IReverseChr
         return y.CreatedTime.CompareTo(x.CreatedTime);
     }
 }
+
+public interface IReverseChronologicalOutingComparer : IComparer<IOuting>
+{
+}

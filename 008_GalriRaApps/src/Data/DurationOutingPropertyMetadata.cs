@@ -66,3 +66,7 @@ public class DurationOutingPropertyMetadata : OutingPropertyMetadata, IDurationO
 
     #endregion
 }
+
+public interface IDurationOutingPropertyMetadata : IOutingPropertyMetadata
+{
+}

@@ -5,6 +5,6 @@ namespace GalriRa.Apps.Data
     /// </summary>
     public interface ITrackDataDisplayPropertiesRepository
     {
-        (bool, ITrackDataDisplayProperties) TryGet(string tag);
+        (bool Exists, ITrackDataDisplayProperties Metadata) TryGet(string tag);
     }
 }

@@ -27,3 +27,7 @@ public class TrackDataDisplayProperties : MetadataBase, ITrackDataDisplayPropert
 
     #endregion
 }
+
+public interface ITrackDataDisplayProperties : IMetadataBase
+{
+}

@@ -76,4 +76,8 @@ namespace GalriRa.Apps.Import
 			obj.Epoch.GetHashCode() ^
 			obj.SourceTag.GetHashCode();
 	}
+
+	public interface IImportOutingComparer : System.Collections.Generic.IEqualityComparer<IOuting>
+	{
+	}
 }

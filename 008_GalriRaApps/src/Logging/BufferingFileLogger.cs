@@ -5,6 +5,7 @@ using System;
 using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Threading;
+using Interlocked = System.Threading.Interlocked;
 
 namespace GalriRa.Apps.Logging
 {

@@ -40,7 +40,7 @@ namespace GalriRa.Apps.Logging
 		/// Lower severities are more severe: a message passes when severity &lt;= this level, so
 		/// Info passes Error and Warning but blocks Debug.
 		/// </summary>
-		private volatile LogSeverity m_maximumLogLevel = LogSeverity.Info;
+		private volatile LogSeverity m_maximumLogLevel = LogSeverity.Information;
 
 		private bool m_isDisposed;
 		private bool m_isInitialized;
@@ -105,11 +105,11 @@ namespace GalriRa.Apps.Logging
 			if (!m_isInitialized)
 			{
 				m_isInitialized = true;
-				m_maximumLogLevelSetting = m_appSettingsService.Value.GetEnum<LogSeverity>(nameof(IAppSettingsService.MaximumLogLevel));
+				m_maximumLogLevelSetting = m_appSettingsService.Value.GetEnum<LogSeverity>(nameof(AppSettings.MaximumLogLevel));
 				m_maximumLogLevel = m_maximumLogLevelSetting.Value;
 				m_maximumLogLevelSetting.ValueChanged += AppSetting_MaximumLogLevel_ValueChanged;
 
-				m_trackingConsentGivenSetting = m_appSettingsService.Value.GetBool(nameof(IAppSettingsService.TrackingConsentGiven));
+				m_trackingConsentGivenSetting = m_appSettingsService.Value.GetBool(nameof(AppSettings.TrackingConsentGiven));
 				m_trackingConsentGivenSetting.ValueChanged += AppSetting_TrackingConsentGiven_ValueChanged;
 
 				// Chooses buffered, persistent or no logging from the consent stored at startup.

@@ -119,7 +119,7 @@ namespace GalriRa.Apps.Logging
 		{
 			LogManager.Flush();
 
-			Log(LogSeverity.Info, "Logging paused.");
+			Log(LogSeverity.Information, "Logging paused.");
 			LogManager.DisableLogging();
 
 			LogManager.Flush();
@@ -127,7 +127,7 @@ namespace GalriRa.Apps.Logging
 			return m_releaserFactory.Create(() =>
 			{
 				LogManager.EnableLogging();
-				Log(LogSeverity.Info, "Logging restarted.");
+				Log(LogSeverity.Information, "Logging restarted.");
 			});
 		}
 		#endregion Methods

@@ -17,7 +17,7 @@ namespace GalriRa.Apps.Logging
 			{ LogSeverity.Critical, NLogLevel.Fatal },
 			{ LogSeverity.Error, NLogLevel.Error },
 			{ LogSeverity.Warning, NLogLevel.Warn },
-			{ LogSeverity.Info, NLogLevel.Info },
+			{ LogSeverity.Information, NLogLevel.Info },
 			{ LogSeverity.Debug, NLogLevel.Debug },
 		};
 

@@ -20,6 +20,7 @@ namespace GalriRa.Apps.Modules
             builder.RegisterType<TracksService>().As<ITracksService>().SingleInstance();
             builder.RegisterType<UserNotesService>().As<IUserNotesService>().SingleInstance();
             // Delete operations are per resolve, giving each delete its own instance.
+            builder.RegisterType<DeleteLocalOutingOperation>().As<IDeleteOutingOperation>();
             builder.RegisterType<DeleteLocalTrackOperation>().As<IDeleteTrackOperation>();
             builder.RegisterType<DeleteLocalUserNoteOperation>().As<IDeleteUserNoteOperation>();
             builder.RegisterType<LocalAttachmentsDeleter>().As<ILocalAttachmentsDeleter>().SingleInstance();

@@ -70,4 +70,11 @@ namespace GalriRa.Apps.Notifications
     /// Each builder is bound to one channel, which must be registered before posting.
     /// </summary>
     public delegate INotificationBuilder NotificationBuilderFactory(NotificationChannel channel);
+
+    /// <summary>
+    /// A notification built for the platform, ready to post through IPlatformNotificationService.
+    /// </summary>
+    public interface IPlatformNotification
+    {
+    }
 }

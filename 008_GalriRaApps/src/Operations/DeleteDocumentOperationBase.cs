@@ -33,7 +33,7 @@ namespace GalriRa.Apps.Operations
                                               Func<string> deletionFailedMessageFactory)
             : base(document, document is { Archived: true }
                                  ? DeletionState.Completed
-                                 : DeletionState.None)
+                                 : DeletionState.Undetermined)
         {
             m_notificationService =
                 notificationService.ThrowIfNull(nameof(notificationService));

@@ -10,6 +10,7 @@ using GalriRa.Geo.Tracks;
 using GalriRa.UI.Abstraction.Services;
 using Qualefen.Attributes;
 using Qualefen.Extensions;
+using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
 
 namespace GalriRa.Apps.Operations
 {

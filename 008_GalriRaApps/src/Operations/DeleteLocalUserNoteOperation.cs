@@ -7,6 +7,7 @@ using GalriRa.DataAccess.InternalDocuments;
 using GalriRa.UI.Abstraction.Services;
 using Qualefen.Attributes;
 using Qualefen.Extensions;
+using UserNote = GalriRa.DataAccess.InternalDocuments.UserNote;
 
 namespace GalriRa.Apps.Operations
 {

@@ -12,6 +12,7 @@ using GalriRa.Geo.Tracks;
 using GalriRa.UI.Abstraction.Services;
 using Qualefen.Attributes;
 using Qualefen.Extensions;
+using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
 
 namespace GalriRa.Apps.Operations
 {
@@ -73,20 +74,20 @@ namespace GalriRa.Apps.Operations
                     // handled stay detached if a later step throws.
                     m_localOutingRepository.Value.Update(outing, true);
 
-                    // Only RelevantOutings mode depends on the outings; a null primary or datum
+                    // Only Track mode depends on the outings' tracks; a null primary or datum
                     // span counts as not containing the outing.
                     if (m_analysisSession.Value.TimeRegionCalculationMode.Value ==
-                            AnalysisTimeRegionCalculationMode.RelevantOutings
+                            AnalysisTimeRegionCalculationMode.Track
                         && ((m_analysisSession.Value.PrimarySpan.Value?.ContainsOuting(outing) ?? false)
                             || (m_analysisSession.Value.DatumSpan.Value?.ContainsOuting(outing) ?? false)))
                     {
                         // The setting is stored before the regions are recomputed; after that the
-                        // mode is Automatic, so later outings in the loop do not run this again.
+                        // mode is Internal, so later outings in the loop do not run this again.
                         m_analysisTimeRegionCalculationModeSetting.Value
-                                                                  .Update(AnalysisTimeRegionCalculationMode.Automatic);
+                                                                  .Update(AnalysisTimeRegionCalculationMode.Internal);
 
                         await m_analysisSession.Value
-                                               .UpdateTimeRegionsAsync(AnalysisTimeRegionCalculationMode.Automatic)
+                                               .UpdateTimeRegionsAsync(AnalysisTimeRegionCalculationMode.Internal)
                                                .ConfigureAwait(false);
                     }
                 }

@@ -8,4 +8,8 @@ namespace GalriRa.Apps.Operations
     public delegate IDeleteOutingOperation DeleteOutingOperationFactory(IOuting outing);
 
     public delegate IDeleteOutingOperation DeleteOutingOperationMessageFactory(IOuting outing, System.Func<string> deletionFailedMessageFactory);
+
+    public interface IDeleteOutingOperation : IDeleteDocumentOperation<IOuting, GalriRa.DataAccess.InternalDocuments.Outing>
+    {
+    }
 }

@@ -8,4 +8,8 @@ namespace GalriRa.Apps.Operations
     public delegate IDeleteTrackOperation DeleteTrackOperationFactory(ITrack track);
 
     public delegate IDeleteTrackOperation DeleteTrackOperationMessageFactory(ITrack track, System.Func<string> failedMessageFactory);
+
+    public interface IDeleteTrackOperation : IDeleteDocumentOperation<ITrack, GalriRa.Geo.Persistence.InternalDocuments.Track>
+    {
+    }
 }

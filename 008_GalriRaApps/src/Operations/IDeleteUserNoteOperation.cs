@@ -8,4 +8,8 @@ namespace GalriRa.Apps.Operations
     public delegate IDeleteUserNoteOperation DeleteUserNoteOperationFactory(IUserNote userNote);
 
     public delegate IDeleteUserNoteOperation DeleteUserNoteOperationMessageFactory(IUserNote userNote, System.Func<string> deletionFailedMessageFactory);
+
+    public interface IDeleteUserNoteOperation : IDeleteDocumentOperation<IUserNote, GalriRa.DataAccess.InternalDocuments.UserNote>
+    {
+    }
 }

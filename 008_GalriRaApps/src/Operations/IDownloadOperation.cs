@@ -70,4 +70,20 @@ namespace GalriRa.Apps.Operations
     {
         IProgress<T> Progress { get; }
     }
+
+    public interface ICancellableOperation<TKey, TState> : IOperation<TKey, TState>, ICancellableOperation where TState : Enum
+    {
+    }
+
+    public interface IIndeterminateProgressOperation : IProgressOperation<string>
+    {
+    }
+
+    /// <summary>
+    /// Receives progress reports of type T.
+    /// </summary>
+    public interface IProgress<in T>
+    {
+        void Report(T value);
+    }
 }

@@ -47,7 +47,7 @@ namespace GalriRa.Apps.Services
             if (document is null) { throw new ArgumentNullException(nameof(document)); }
 
             // Every update through this service is logged as an event.
-            return LocalRepository.Update(document, logEvent: true);
+            return LocalRepository.Update(document, logOperation: true);
         }
 
         protected ILocalRepository<TDocument, TInternalDocument> LocalRepository { get; }

@@ -62,4 +62,11 @@ namespace GalriRa.Apps.Services
         [ExcludeFromCodeCoverage]
         internal virtual void CollectGarbage() => GC.Collect(GC.MaxGeneration, GCCollectionMode.Forced, blocking: true);
     }
+
+    /// <summary>
+    /// Collects garbage when the platform asks the app to trim its memory.
+    /// </summary>
+    public interface IGarbageCollectionService
+    {
+    }
 }

@@ -20,7 +20,7 @@ namespace GalriRa.Apps.Services
         UnitSchemeTag GetUnitSchemeTag(string settingTag);
         void SetEnum<T>(string settingTag, T value) where T : struct, System.Enum, System.IConvertible;
         T GetEnum<T>(string settingTag) where T : struct, System.Enum, System.IConvertible;
-        (object oldValue, object newValue) ResetToDefault(string settingTag);
+        (object Old, object New) ResetToDefault(string settingTag);
         /// <summary>
         /// Untyped read, for callers that do not know the type of the setting.
         /// </summary>

@@ -2,8 +2,6 @@ using GalriRa.Apps.Operations;
 using GalriRa.Apps.Services.Collections;
 using GalriRa.Persistence.InternalDocuments;
 using GalriRa.Persistence.Sync;
-using Qualefen.ComponentModel;
-using Qualefen.Logging.ValueIndexer;
 
 namespace GalriRa.Apps.Services
 {
@@ -23,5 +21,13 @@ namespace GalriRa.Apps.Services
         /// Expected to hand back the delete operation for that document.
         /// </summary>
         TDeleteOperation RequestDeleteOperation(TDocument document);
+    }
+
+    public interface IDocumentsService
+    {
+    }
+
+    public interface IOutingService : IDocumentsService<GalriRa.DataAccess.Documents.IOuting, GalriRa.DataAccess.InternalDocuments.Outing, IDeleteOutingOperation>
+    {
     }
 }

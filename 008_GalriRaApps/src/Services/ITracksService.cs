@@ -7,6 +7,8 @@ using Qualefen.Data;
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
+using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
+using TrackSource = GalriRa.Geo.Tracks.TrackSource;
 
 namespace GalriRa.Apps.Services
 {

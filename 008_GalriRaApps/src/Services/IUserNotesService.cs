@@ -4,6 +4,7 @@ using GalriRa.DataAccess.InternalDocuments;
 
 using System;
 using System.Collections.Generic;
+using UserNote = GalriRa.DataAccess.InternalDocuments.UserNote;
 
 namespace GalriRa.Apps.Services
 {

@@ -1,6 +1,5 @@
 namespace GalriRa.Apps.Services
 {
-    using GalriRa.Apps.Services.Abstractions;
     using Qualefen.Extensions;
     using Qualefen.Data;
     using Qualefen.Logging;
@@ -53,7 +52,7 @@ namespace GalriRa.Apps.Services
                     var result = await migration.MigrateAsync(cancellationToken).ConfigureAwait(false);
                     if (!result)
                     {
-                        m_logger.Value.Log(LogSeverity.Severe, $"{migration.GetType().Name} failed.");
+                        m_logger.Value.Log(LogSeverity.Critical, $"{migration.GetType().Name} failed.");
                     }
 
                     success &= result;

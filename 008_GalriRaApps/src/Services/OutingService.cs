@@ -2,12 +2,12 @@ namespace GalriRa.Apps.Services
 {
     using GalriRa.Apps.Operations;
     using GalriRa.Apps.Operations.Repositories;
-    using GalriRa.Apps.Services.Abstractions;
     using GalriRa.Apps.Services.Collections;
     using GalriRa.DataAccess;
     using GalriRa.DataAccess.Documents;
     using GalriRa.DataAccess.InternalDocuments;
     using System;
+    using Outing = GalriRa.DataAccess.InternalDocuments.Outing;
 
     /// <summary>
     /// All outing storage, live collection and deletion behaviour comes from DocumentsService; this

@@ -1,6 +1,5 @@
 namespace GalriRa.Apps.Services
 {
-    using GalriRa.Apps.Services.Abstractions;
     using Autofac;
     using Autofac.Features.OwnedInstances;
     using Qualefen;

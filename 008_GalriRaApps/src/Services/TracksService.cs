@@ -3,7 +3,6 @@ namespace GalriRa.Apps.Services
     using GalriRa.AnalysisEngine.Providers.Outing;
     using GalriRa.Apps.Operations;
     using GalriRa.Apps.Operations.Repositories;
-    using GalriRa.Apps.Services.Abstractions;
     using GalriRa.Apps.Services.Collections;
     using GalriRa.Apps.Tracks;
     using GalriRa.DataAccess;
@@ -18,6 +17,8 @@ namespace GalriRa.Apps.Services
     using System.Globalization;
     using System.Threading;
     using System.Threading.Tasks;
+    using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
+    using TrackSource = GalriRa.Geo.Tracks.TrackSource;
 
     public class TracksService : DocumentsService<ITrack, Track, IDeleteTrackOperation>, ITracksService
     {

@@ -2,13 +2,13 @@ namespace GalriRa.Apps.Services
 {
     using GalriRa.Apps.Operations;
     using GalriRa.Apps.Operations.Repositories;
-    using GalriRa.Apps.Services.Abstractions;
     using GalriRa.Apps.Services.Collections;
     using GalriRa.DataAccess.Documents;
     using GalriRa.DataAccess.InternalDocuments;
     using GalriRa.DataAccess.LocalStorage;
     using System;
     using System.Collections.Generic;
+    using UserNote = GalriRa.DataAccess.InternalDocuments.UserNote;
 
     public class UserNotesService : DocumentsService<IUserNote, UserNote, IDeleteUserNoteOperation>, IUserNotesService
     {
@@ -26,7 +26,7 @@ namespace GalriRa.Apps.Services
         {
             // A repository result with no notes becomes an empty sequence, so callers never get
             // null.
-            return LocalRepository.TryGetByDocumentId(documentId).notes ?? Array.Empty<IUserNote>();
+            return LocalRepository.TryGetByDocumentId(documentId).userNotes ?? Array.Empty<IUserNote>();
         }
 
         /// <summary>

@@ -85,7 +85,7 @@ namespace GalriRa.Apps.Settings
         /// <summary>
         /// Defines the logging severity inclusion
         /// </summary>
-        [AppSetting(typeof(LogSeverity), DefaultValue = LogSeverity.Info)]
+        [AppSetting(typeof(LogSeverity), DefaultValue = LogSeverity.Information)]
         public const string MaximumLogLevel = nameof(MaximumLogLevel);
 
         /// <summary>

@@ -1,6 +1,5 @@
 using GalriRa.Tags.Schema;
 using Qualefen.Logging;
-using Qualefen.Utilities;
 
 namespace GalriRa.Apps.Settings
 {

@@ -11,4 +11,12 @@ namespace GalriRa.Apps.Settings
         /// </summary>
         TValue SelectDefaultValue();
     }
+
+    public interface IUnitSchemeDefaultValueSelector : IDefaultValueSelector<GalriRa.Tags.Schema.UnitSchemeTag>
+    {
+    }
+
+    public interface ITimeRegionCalculationModeDefaultValueSelector : IDefaultValueSelector<int>
+    {
+    }
 }

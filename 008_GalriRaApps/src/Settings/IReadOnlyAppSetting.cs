@@ -6,7 +6,7 @@ namespace GalriRa.Apps.Settings
     /// Provides an abstraction for the types application settings that may be consumed from
     /// read-only sources such as default values
     /// </summary>
-    public interface IReadOnlyAppSetting<out T> : IReadOnlyNotifiableValue<T>
+    public interface IReadOnlyAppSetting<T> : IReadOnlyNotifiableValue<T>
     {
     }
 }

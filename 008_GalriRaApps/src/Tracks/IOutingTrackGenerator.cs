@@ -22,6 +22,6 @@ namespace GalriRa.Apps.Tracks
         /// <param name="trackSources"></param>
         /// <param name="cancellationToken"></param>
         /// <returns></returns>
-        Task<(bool success, ITrack track)> TryGenerateAsync(string name, IOutingDataProvider outingDataProvider, ITimeRange timeRange, IReadOnlyList<TrackSource> trackSources, CancellationToken cancellationToken = default);
+        Task<(bool Success, ITrack Track)> TryGenerateAsync(string name, IOutingDataProvider outingDataProvider, ITimeRange timeRange, IReadOnlyList<TrackSource> trackSources, CancellationToken cancellationToken = default);
     }
 }

@@ -1,5 +1,4 @@
 using GalriRa.DataAccess.Documents;
-using GalriRa.Geo.Map.Path;
 using GalriRa.Geo.Tracks;
 using Qualefen.Data;
 using Qualefen.Logging;

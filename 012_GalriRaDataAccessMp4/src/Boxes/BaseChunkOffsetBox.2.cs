@@ -9,14 +9,15 @@ namespace GalriRa.DataAccess.Mp4.Boxes
     /// list to the checks of the base type.
     /// </summary>
     [ExcludeFromCodeCoverage]
-    public abstract class BaseChunkOffsetBox<T> : BaseChunkOffsetBox, System.IEquatable<BaseChunkOffsetBox<T>> where T : struct
+    public abstract record BaseChunkOffsetBox<T> : BaseChunkOffsetBox where T : struct
     {
         private readonly System.Collections.Generic.IReadOnlyList<T> m_chunkOffsets;
 
-        /// <summary>
-        /// Still abstract so each concrete table type must supply its own copy.
-        /// </summary>
-        public abstract override Box Clone();
+        protected BaseChunkOffsetBox(string FourCC, System.Collections.Generic.IReadOnlyList<byte> Flags, byte Version, System.Collections.Generic.IReadOnlyList<T> ChunkOffsets) : base(FourCC, Flags, Version, (uint)ChunkOffsets.Count)
+        {
+            m_chunkOffsets = ChunkOffsets;
+        }
+
         /// <summary>
         /// Derived table types override this, so a box of one table type never equals one of
         /// another type even with the same list.
@@ -51,20 +52,12 @@ namespace GalriRa.DataAccess.Mp4.Boxes
             return true;
         }
 
-        public static bool operator !=(BaseChunkOffsetBox<T> left, BaseChunkOffsetBox<T> right) => !(left == right);
 
-        public static bool operator ==(BaseChunkOffsetBox<T> left, BaseChunkOffsetBox<T> right) => (object)left == (object)right || (object)left != null && left.Equals(right);
         /// <summary>
         /// Hashes the list object, not its entries, so this agrees with Equals below.
         /// </summary>
         public override int GetHashCode() => base.GetHashCode() * -1521134295 + System.Collections.Generic.EqualityComparer<System.Collections.Generic.IReadOnlyList<T>>.Default.GetHashCode(m_chunkOffsets);
-        public override bool Equals(object obj) => Equals(obj as BaseChunkOffsetBox<T>);
 
-        /// <summary>
-        /// Sealed so a comparison made through the base type always reaches the T-aware check
-        /// below.
-        /// </summary>
-        public sealed override bool Equals(BaseChunkOffsetBox other) => ((object)this).Equals((object)other);
 
         /// <summary>
         /// Lists are compared with their own Equals. Unless the list type overrides it, two boxes

@@ -8,7 +8,7 @@ namespace GalriRa.DataAccess.Mp4.Boxes
     /// unsigned 32-bit values.
     /// </summary>
     [ExcludeFromCodeCoverage]
-    public class BitRateBox : Box, System.IEquatable<BitRateBox>
+    public record BitRateBox : Box
     {
         private readonly uint m_bufferSizeDB;
         private readonly uint m_maxBitRate;
@@ -64,25 +64,16 @@ namespace GalriRa.DataAccess.Mp4.Boxes
             return true;
         }
 
-        public static bool operator !=(BitRateBox left, BitRateBox right) => !(left == right);
 
-        public static bool operator ==(BitRateBox left, BitRateBox right) => (object)left == (object)right || (object)left != null && left.Equals(right);
         /// <summary>
         /// Mixes the same fields that Equals compares, in the same order, so equal boxes hash
         /// alike.
         /// </summary>
         public override int GetHashCode() => ((base.GetHashCode() * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_bufferSizeDB)) * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_maxBitRate)) * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_avgBitRate);
-        public override bool Equals(object obj) => Equals(obj as BitRateBox);
 
-        /// <summary>
-        /// Sealed so a comparison typed as Box still checks the bit-rate fields and not just the
-        /// code.
-        /// </summary>
-        public sealed override bool Equals(Box other) => ((object)this).Equals((object)other);
 
         public virtual bool Equals(BitRateBox other) => (object)this == (object)other || (base.Equals((Box)other) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_bufferSizeDB, other.m_bufferSizeDB) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_maxBitRate, other.m_maxBitRate) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_avgBitRate, other.m_avgBitRate));
 
-        public override Box Clone() => new BitRateBox(this);
         /// <summary>
         /// Used by Clone, so a clone keeps the code and all three values.
         /// </summary>

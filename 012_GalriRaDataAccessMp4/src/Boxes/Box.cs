@@ -9,7 +9,7 @@ namespace GalriRa.DataAccess.Mp4.Boxes
     /// are by value, and subclasses extend each one.
     /// </summary>
     [ExcludeFromCodeCoverage]
-    public class Box : System.IEquatable<Box>
+    public record Box
     {
         private readonly string m_fourCC;
         public Box(string FourCC)
@@ -47,21 +47,17 @@ namespace GalriRa.DataAccess.Mp4.Boxes
             return true;
         }
 
-        public static bool operator !=(Box left, Box right) => !(left == right);
 
-        public static bool operator ==(Box left, Box right) => (object)left == (object)right || (object)left != null && left.Equals(right);
         /// <summary>
         /// A null code hashes through the default comparer without throwing.
         /// </summary>
         public override int GetHashCode() => System.Collections.Generic.EqualityComparer<System.Type>.Default.GetHashCode(EqualityContract) * -1521134295 + System.Collections.Generic.EqualityComparer<string>.Default.GetHashCode(m_fourCC);
-        public override bool Equals(object obj) => Equals(obj as Box);
 
         /// <summary>
         /// Codes are compared as ordinal strings; two boxes with null codes are equal.
         /// </summary>
         public virtual bool Equals(Box other) => (object)this == (object)other || ((object)other != null && EqualityContract == other.EqualityContract && System.Collections.Generic.EqualityComparer<string>.Default.Equals(m_fourCC, other.m_fourCC));
 
-        public virtual Box Clone() => new Box(this);
         /// <summary>
         /// Copy constructor behind Clone. Subclasses chain to it so the code is always copied.
         /// </summary>

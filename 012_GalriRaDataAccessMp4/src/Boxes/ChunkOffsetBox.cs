@@ -8,7 +8,7 @@ namespace GalriRa.DataAccess.Mp4.Boxes
     /// The "stco" table, with 32-bit entries.
     /// </summary>
     [ExcludeFromCodeCoverage]
-    public class ChunkOffsetBox : BaseChunkOffsetBox<uint>, System.IEquatable<ChunkOffsetBox>
+    public record ChunkOffsetBox : BaseChunkOffsetBox<uint>
     {
         /// <summary>
         /// Flags and Version are passed to the base type unchecked.
@@ -37,20 +37,12 @@ namespace GalriRa.DataAccess.Mp4.Boxes
         /// </summary>
         protected override bool PrintMembers(System.Text.StringBuilder builder) => base.PrintMembers(builder);
 
-        public static bool operator !=(ChunkOffsetBox left, ChunkOffsetBox right) => !(left == right);
 
-        public static bool operator ==(ChunkOffsetBox left, ChunkOffsetBox right) => (object)left == (object)right || (object)left != null && left.Equals(right);
         /// <summary>
         /// No fields of its own, so the base hash already matches this Equals.
         /// </summary>
         public override int GetHashCode() => base.GetHashCode();
-        public override bool Equals(object obj) => Equals(obj as ChunkOffsetBox);
 
-        /// <summary>
-        /// Sealed so a comparison typed as the generic base still requires the other box to be a
-        /// ChunkOffsetBox.
-        /// </summary>
-        public sealed override bool Equals(BaseChunkOffsetBox<uint> other) => ((object)this).Equals((object)other);
 
         /// <summary>
         /// The EqualityContract check in Box keeps a ChunkOffsetBox from ever equalling another
@@ -58,10 +50,6 @@ namespace GalriRa.DataAccess.Mp4.Boxes
         /// </summary>
         public virtual bool Equals(ChunkOffsetBox other) => (object)this == (object)other || base.Equals((BaseChunkOffsetBox<uint>)other);
 
-        /// <summary>
-        /// The clone shares its offset list with the original; see the base copy constructor.
-        /// </summary>
-        public override Box Clone() => new ChunkOffsetBox(this);
         protected ChunkOffsetBox(ChunkOffsetBox original) : base((BaseChunkOffsetBox<uint>)original)
         {
         }

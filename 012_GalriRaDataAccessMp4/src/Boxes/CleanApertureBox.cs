@@ -8,7 +8,7 @@ namespace GalriRa.DataAccess.Mp4.Boxes
     /// pair, so a width of 1920/1 means 1920.
     /// </summary>
     [ExcludeFromCodeCoverage]
-    public class CleanApertureBox : Box, System.IEquatable<CleanApertureBox>
+    public record CleanApertureBox : Box
     {
         private readonly uint m_cleanApertureWidthN;
         private readonly uint m_cleanApertureWidthD;
@@ -89,20 +89,13 @@ namespace GalriRa.DataAccess.Mp4.Boxes
             return true;
         }
 
-        public static bool operator !=(CleanApertureBox left, CleanApertureBox right) => !(left == right);
 
-        public static bool operator ==(CleanApertureBox left, CleanApertureBox right) => (object)left == (object)right || (object)left != null && left.Equals(right);
         /// <summary>
         /// Mixes all eight stored values, so pairs that are equal as fractions but written
         /// differently, such as 2/4 and 1/2, hash and compare differently.
         /// </summary>
         public override int GetHashCode() => (((((((base.GetHashCode() * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_cleanApertureWidthN)) * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_cleanApertureWidthD)) * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_cleanApertureHeightN)) * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_cleanApertureHeightD)) * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_horizOffN)) * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_horizOffD)) * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_vertOffN)) * -1521134295 + System.Collections.Generic.EqualityComparer<uint>.Default.GetHashCode(this.m_vertOffD);
-        public override bool Equals(object obj) => Equals(obj as CleanApertureBox);
 
-        /// <summary>
-        /// Sealed so a comparison typed as Box still compares all eight values.
-        /// </summary>
-        public sealed override bool Equals(Box other) => ((object)this).Equals((object)other);
 
         /// <summary>
         /// Compares numerators and denominators as raw integers, not as fractions: 1920/1 and
@@ -110,7 +103,6 @@ namespace GalriRa.DataAccess.Mp4.Boxes
         /// </summary>
         public virtual bool Equals(CleanApertureBox other) => (object)this == (object)other || (base.Equals((Box)other) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_cleanApertureWidthN, other.m_cleanApertureWidthN) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_cleanApertureWidthD, other.m_cleanApertureWidthD) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_cleanApertureHeightN, other.m_cleanApertureHeightN) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_cleanApertureHeightD, other.m_cleanApertureHeightD) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_horizOffN, other.m_horizOffN) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_horizOffD, other.m_horizOffD) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_vertOffN, other.m_vertOffN) && System.Collections.Generic.EqualityComparer<uint>.Default.Equals(this.m_vertOffD, other.m_vertOffD));
 
-        public override Box Clone() => new CleanApertureBox(this);
         /// <summary>
         /// Copies every pair unchanged, so a clone always compares equal to its source.
         /// </summary>

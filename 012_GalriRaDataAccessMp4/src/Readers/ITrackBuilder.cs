@@ -8,13 +8,13 @@ namespace GalriRa.DataAccess.Mp4.Readers
 	public interface ITrackBuilder
 	{
 		Track Build(
-			(BoxMetadata TrackBoxMetadata, HandlerReferenceBox HandlerReferenceBox) trackFound,
+			(BoxMetadata trackBoxMetadata, HandlerReferenceBox handlerReferenceBox) trackFound,
 			MovieHeaderBox movieHeaderBox,
 			IStreamReader streamReader);
 
 		[Obsolete("Use Build((BoxMetadata, HandlerReferenceBox), MovieHeaderBox, IStreamReader) instead.")]
 		Track Build(
-			(BoxMetadata TrackBoxMetadata, HandlerReferenceBox HandlerReferenceBox) trackFound,
+			(BoxMetadata trackBoxMetadata, HandlerReferenceBox handlerReferenceBox) trackFound,
 			IStreamReader streamReader);
 	}
 }

@@ -5,7 +5,7 @@ namespace GalriRa.DataAccess.Mp4.Readers
 {
 	public interface ITrackReader
 	{
-		(bool Success, Track Track) TryExtract(
+		(bool extracted, Track track) TryExtract(
 			IMp4File mp4File,
 			IStreamReader streamReader,
 			string handlerTypeFourCC,

@@ -15,8 +15,8 @@ using DataAccess.Mp4.Boxes.Readers;
 /// </summary>
 public class TrackBuilder : ITrackBuilder
 {
-    private static readonly string[] s_boxTypes = [BoxTypes.MediaHeader, BoxTypes.TimeToSample, BoxTypes.EditList,
-        BoxTypes.SampleSize, BoxTypes.ChunkOffset, BoxTypes.LargeChunkOffset, BoxTypes.SampleToChunk];
+    private static readonly string[] s_boxTypes = [FourCCs.MediaHeader, FourCCs.TimeToSample, FourCCs.EditList,
+        FourCCs.SampleSize, FourCCs.ChunkOffset, FourCCs.LargeChunkOffset, FourCCs.SampleToChunk];
     private readonly ITrackOffsetCalculator m_trackOffsetCalculator;
     private readonly IMediaHeaderBoxReader m_mediaHeaderBoxReader;
     private readonly IEditListBoxReader m_editListBoxReader;
@@ -89,19 +89,19 @@ public class TrackBuilder : ITrackBuilder
             {
                 // The media header, time-to-sample, sample size and sample-to-chunk boxes are
                 // required. The edit list is optional.
-                BoxMetadata mediaHeaderBoxMetadata = trackChildren[BoxTypes.MediaHeader] ?? throw new KeyNotFoundException(BoxTypes.MediaHeader);
-                BoxMetadata timeToSampleBoxMetadata = trackChildren[BoxTypes.TimeToSample] ?? throw new KeyNotFoundException(BoxTypes.TimeToSample);
-                BoxMetadata sampleSizeBoxMetadata = trackChildren[BoxTypes.SampleSize] ?? throw new KeyNotFoundException(BoxTypes.SampleSize);
-                BoxMetadata sampleToChunkBoxMetadata = trackChildren[BoxTypes.SampleToChunk] ?? throw new KeyNotFoundException(BoxTypes.SampleToChunk);
-                BoxMetadata? editListBoxMetadata = trackChildren[BoxTypes.EditList];
+                BoxMetadata mediaHeaderBoxMetadata = trackChildren[FourCCs.MediaHeader] ?? throw new KeyNotFoundException(FourCCs.MediaHeader);
+                BoxMetadata timeToSampleBoxMetadata = trackChildren[FourCCs.TimeToSample] ?? throw new KeyNotFoundException(FourCCs.TimeToSample);
+                BoxMetadata sampleSizeBoxMetadata = trackChildren[FourCCs.SampleSize] ?? throw new KeyNotFoundException(FourCCs.SampleSize);
+                BoxMetadata sampleToChunkBoxMetadata = trackChildren[FourCCs.SampleToChunk] ?? throw new KeyNotFoundException(FourCCs.SampleToChunk);
+                BoxMetadata? editListBoxMetadata = trackChildren[FourCCs.EditList];
                 BoxMetadata? chunkOffsetTestBoxMetadata = null;
                 BaseChunkOffsetBox? chunkOffsetBoxBase = null;
 
                 // The 32-bit chunk offset box is preferred. The 64-bit box is consulted only when
                 // the 32-bit box is absent or its reader returns null.
-                if (trackChildren.ContainsKey(BoxTypes.ChunkOffset))
+                if (trackChildren.ContainsKey(FourCCs.ChunkOffset))
                 {
-                    chunkOffsetTestBoxMetadata = trackChildren[BoxTypes.ChunkOffset];
+                    chunkOffsetTestBoxMetadata = trackChildren[FourCCs.ChunkOffset];
                     if (chunkOffsetTestBoxMetadata is not null)
                     {
                         chunkOffsetBoxBase = m_chunkOffsetBoxReader.Read(chunkOffsetTestBoxMetadata, streamReader);
@@ -112,7 +112,7 @@ public class TrackBuilder : ITrackBuilder
                 {
                     // The message names both types because either chunk offset box satisfies the
                     // requirement.
-                    chunkOffsetTestBoxMetadata = trackChildren[BoxTypes.LargeChunkOffset] ?? throw new KeyNotFoundException($"{BoxTypes.ChunkOffset} or {BoxTypes.LargeChunkOffset}");
+                    chunkOffsetTestBoxMetadata = trackChildren[FourCCs.LargeChunkOffset] ?? throw new KeyNotFoundException($"{FourCCs.ChunkOffset} or {FourCCs.LargeChunkOffset}");
                     chunkOffsetBoxBase = m_largeChunkOffsetBoxReader.Read(chunkOffsetTestBoxMetadata, streamReader);
                 }
 

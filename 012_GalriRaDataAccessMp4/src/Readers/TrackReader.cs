@@ -63,14 +63,14 @@ public class TrackReader : ITrackReader
         handlerTypeFourCC.ThrowIfNullOrWhiteSpace(nameof(handlerTypeFourCC));
 
         // Only the first root box of the movie type is searched.
-        Boxes.Metadata.BoxMetadata? movieBoxMetadata = mp4File.RootBoxes.GetFirstOrDefault(Boxes.BoxTypes.Movie);
+        Boxes.Metadata.BoxMetadata? movieBoxMetadata = mp4File.RootBoxes.GetFirstOrDefault(FourCCs.Movie);
         if (movieBoxMetadata is null)
         {
             return null;
         }
 
         // Children may be null here, and that case is treated the same as a missing movie header.
-        Boxes.Metadata.BoxMetadata? movieHeaderBoxMetadata = movieBoxMetadata.Children?.GetFirstOrDefault(Boxes.BoxTypes.MovieHeader);
+        Boxes.Metadata.BoxMetadata? movieHeaderBoxMetadata = movieBoxMetadata.Children?.GetFirstOrDefault(FourCCs.MovieHeader);
         if (movieHeaderBoxMetadata is null)
         {
             return null;
@@ -80,7 +80,7 @@ public class TrackReader : ITrackReader
         // up matching.
         Boxes.MovieHeaderBox movieHeaderBox = m_movieHeaderBoxReader.Read(movieHeaderBoxMetadata, streamReader);
         (Boxes.Metadata.BoxMetadata? trackBoxMetadata, Boxes.HandlerReferenceBox? handlerReferenceBox) trackFound = (null, null);
-        (bool found, IReadOnlyList<Boxes.Metadata.BoxMetadata>? trackBoxMetadata) trackChildren = movieBoxMetadata.Children!.TryGet(Boxes.BoxTypes.Track);
+        (bool found, IReadOnlyList<Boxes.Metadata.BoxMetadata>? trackBoxMetadata) trackChildren = movieBoxMetadata.Children!.TryGet(FourCCs.Track);
         if (trackChildren.found)
         {
             foreach (Boxes.Metadata.BoxMetadata boxMetadata in trackChildren.trackBoxMetadata!)
@@ -92,7 +92,7 @@ public class TrackReader : ITrackReader
                 {
                     // The handler box may sit at any depth under the track, and the first one
                     // found decides the track's media kind.
-                    Boxes.Metadata.BoxMetadata? handlerReferenceBoxMetadata = boxChildren.GetRecursiveFirstOrDefault(Boxes.BoxTypes.HandlerReference);
+                    Boxes.Metadata.BoxMetadata? handlerReferenceBoxMetadata = boxChildren.GetRecursiveFirstOrDefault(FourCCs.HandlerReference);
                     // The reader is handed a possibly null metadata value, and a null result
                     // simply skips the track.
                     Boxes.HandlerReferenceBox? handlerReferenceBox = m_handlerReferenceReader.Read(handlerReferenceBoxMetadata, streamReader);

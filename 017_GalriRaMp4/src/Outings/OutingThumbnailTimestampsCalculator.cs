@@ -10,7 +10,7 @@ namespace GalriRa.Mp4.Outings
   /// </summary>
   public class OutingThumbnailTimestampsCalculator : IOutingThumbnailTimestampsCalculator
   {
-    public (TimeSpan startTime, TimeSpan endTime) Calculate(
+    public (TimeSpan Start, TimeSpan End) Calculate(
       IOuting outing,
       IOutingUpdaterCache outingUpdaterCache)
     {

@@ -60,12 +60,11 @@ namespace GalriRa.Mp4.Outings
       }
 
       var totalDistanceProperty = m_outingPropertyFactory.Create(
-        outingPropertyTag: s_totalDistancePropertyTag,
+        tag: s_totalDistancePropertyTag,
         value: totalDistance,
-        valueDataType: DataType.Double,
-        outingPropertyTypeTag: m_outingPropertyTypeTag,
-        quantity: QuantityTags.Length,
-        decimalPlaces: 1);
+        dataType: DataType.Double,
+        propertyTypeTag: m_outingPropertyTypeTag,
+        quantityTag: QuantityTags.Length);
 
       // Replaces any earlier distance, so rerunning the update does not add duplicates.
       outing.OutingProperties.InsertOrUpdate(totalDistanceProperty);

@@ -2,7 +2,6 @@ namespace GalriRa.Mp4.v4
 {
     using Autofac;
     using GalriRa.DataAccess.Mp4.Boxes;
-    using GalriRa.DataAccess.Mp4.Boxes.Enums;
     using GalriRa.DataAccess.Mp4.Boxes.Metadata;
     using System.Diagnostics.CodeAnalysis;
     using GalriRa.Mp4.Outings;
@@ -41,7 +40,7 @@ namespace GalriRa.Mp4.v4
             {
                 var containerBoxFourCCs = s.Resolve<IContainerBoxFourCCRepository>();
                 // The return value of Add is discarded, so a duplicate add has no effect here.
-                _ = containerBoxFourCCs.Add(unknownBoxFourCC);
+                containerBoxFourCCs.Add(unknownBoxFourCC);
 
                 var sampleEntryBoxContentSkipper = s.Resolve<ISampleEntryBoxContentSkipper>();
                 var boxMetadataReader = s.Resolve<IBoxMetadataReader>();

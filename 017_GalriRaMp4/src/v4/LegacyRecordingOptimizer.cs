@@ -57,18 +57,18 @@ public class LegacyRecordingOptimizer : ILegacyRecordingOptimizer
 				// Appending at the end means the copied movie box becomes the last root box, which
 				// is the layout GetMovieBoxMetadata treats as already optimized.
 				writeStream.Seek(0, SeekOrigin.End);
-				readStream.Position = movieBoxMetadata.Offset;
+				readStream.Position = (long)movieBoxMetadata.Offset;
 
 				// The copy must finish before the old box is renamed to free, or an interrupted
 				// run leaves the file with no movie box.
-				await readStream.CopyToAsync(writeStream, movieBoxMetadata.Size, cancellationToken: cancellationToken).ConfigureAwait(false);
+				await readStream.CopyToAsync(writeStream, (long)movieBoxMetadata.Size, cancellationToken: cancellationToken).ConfigureAwait(false);
 
-				using (var ownedStreamWriter = m_streamWriterFactory(writeStream))
+				using (var ownedStreamWriter = m_streamWriterFactory(writeStream, false))
 				{
 					var streamWriter = ownedStreamWriter.Value;
 					// Offset + 4 skips the 32-bit box size, so only the type is rewritten and the
 					// old box keeps its size as a free box.
-					streamWriter.Position = movieBoxMetadata.Offset + 4; // start at the FourCC value, as specified
+					streamWriter.Position = (long)movieBoxMetadata.Offset + 4; // start at the FourCC value, as specified
 					streamWriter.WriteUnsignedInt(m_rawFreeFourCC);
 					optimized = true;
 				}

@@ -86,7 +86,7 @@ public class RecordingFileParser : IRecordingFileParser
 		{
 			cancellationToken.ThrowIfCancellationRequested();
 
-			using (var ownedReader = m_streamReaderFactory(mp4File.FileStream))
+			using (var ownedReader = m_streamReaderFactory(mp4File.FileStream, false))
 			{
 				var reader = ownedReader.Value;
 

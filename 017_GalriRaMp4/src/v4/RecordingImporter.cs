@@ -1,6 +1,7 @@
 using GalriRa.DataAccess;
 using GalriRa.DataAccess.Documents;
 using GalriRa.DataAccess.InternalDocuments;
+using Outing = GalriRa.DataAccess.InternalDocuments.Outing;
 using GalriRa.DataAccess.Services;
 using GalriRa.Mp4.Outings;
 using GalriRa.Mp4.v4.Channels;
@@ -88,12 +89,13 @@ public class RecordingImporter : IRecordingImporter
 	/// <inheritdoc />
 	public async Task<IOuting?> ImportAsync(
         IGalriRaV4File file,
-        IProgress<(long Completed, long Total)>? progress = null,
+        IProgress<(long Position, long Length)>? progress = null,
         CancellationToken cancellationToken = default)
     {
         file.ThrowIfNull(nameof(file));
 
-        if (m_fileConverter.Convert(file, out var channelTagsToIdentifierMap, cancellationToken) is { } outing &&
+        var outing = m_fileConverter.Convert(file, out var channelTagsToIdentifierMap, cancellationToken);
+        if (outing is not null &&
             !await TryImportAsync(file, outing, channelTagsToIdentifierMap, progress, cancellationToken).ConfigureAwait(false))
         {
 	        outing = null;
@@ -107,7 +109,7 @@ public class RecordingImporter : IRecordingImporter
 	    IGalriRaV4File file, 
 	    IOuting outing, 
 	    IReadOnlyDictionary<string, uint> channelTagsToIdentifierMap, 
-	    IProgress<(long Completed, long Total)>? progress = null, 
+	    IProgress<(long Position, long Length)>? progress = null, 
 	    CancellationToken cancellationToken = default)
     {
 	    file.ThrowIfNull(nameof(file));
@@ -127,7 +129,7 @@ public class RecordingImporter : IRecordingImporter
 
 	        var outingUpdaterCache = m_outingUpdaterCacheFactory();
 
-	        using (var ownedStreamReader = m_streamReaderFactory(file.Mp4File.FileStream))
+	        using (var ownedStreamReader = m_streamReaderFactory(file.Mp4File.FileStream, false))
 	        {
 		        var streamReader = ownedStreamReader.Value;
 
@@ -176,7 +178,7 @@ public class RecordingImporter : IRecordingImporter
 
 	        // The update runs after attachments are added and before naming, because the default
 	        // name uses LocalCreatedTime, which the leap-second offset may have changed.
-	        m_outingUpdater.Update(outing, OutingUpdateOptions.All | OutingUpdateOptions.Advanced, outingUpdaterCache);
+	        m_outingUpdater.Update(outing, file.Version.Major, outingUpdaterCache);
 
             var defaultName = m_outingNameService.Generate(outing.LocalCreatedTime);
 

@@ -2,7 +2,6 @@ using System;
 using System.Threading;
 using GalriRa.DataAccess.Mp4;
 using GalriRa.DataAccess.Mp4.Boxes;
-using GalriRa.DataAccess.Mp4.Boxes.Boxes;
 using GalriRa.DataAccess.Mp4.Boxes.Metadata;
 using GalriRa.DataAccess.Mp4.Readers;
 using GalriRa.Mp4.v5.Boxes;
@@ -93,7 +92,7 @@ namespace GalriRa.Mp4.v5
                 
                 // The stream reader is disposed on leaving the block; the MP4 file itself is not
                 // disposed by this method.
-                using var streamReaderOwner = m_streamReaderFactory(mp4File.FileStream);
+                using var streamReaderOwner = m_streamReaderFactory(mp4File.FileStream, false);
                 var stream = streamReaderOwner.Value;
 
                 cancellationToken.ThrowIfCancellationRequested();
@@ -184,7 +183,7 @@ namespace GalriRa.Mp4.v5
                     throw new Mp4ReadException($"The file {mp4File.FilePath ?? mp4File.Uri.ToString()} did not contain all expected boxes.");
                 }
                 
-                using var streamReaderOwner = m_streamReaderFactory(mp4File.FileStream);
+                using var streamReaderOwner = m_streamReaderFactory(mp4File.FileStream, false);
                 var stream = streamReaderOwner.Value;
 
                 // Read the GalriRa specific track box

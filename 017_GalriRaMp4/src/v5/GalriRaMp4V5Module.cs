@@ -250,8 +250,8 @@ namespace GalriRa.Mp4.v5 {
                 .As<IFormatVersionWriter>()
                 .SingleInstance();
 
-            builder.RegisterType<HandlerReferenceBoxWriter>()
-                .As<IHandlerReferenceBoxWriter>()
+            builder.RegisterType<Boxes.Writers.HandlerReferenceBoxWriter>()
+                .As<Boxes.Writers.IHandlerReferenceBoxWriter>()
                 .SingleInstance();
 
             builder.RegisterType<MediaBoxWriter>()

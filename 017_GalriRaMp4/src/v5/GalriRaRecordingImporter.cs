@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using GalriRa.DataAccess;
 using GalriRa.DataAccess.Documents;
 using GalriRa.DataAccess.InternalDocuments;
+using Outing = GalriRa.DataAccess.InternalDocuments.Outing;
 using GalriRa.DataAccess.Services;
 using GalriRa.Mp4.v5.Data;
 using GalriRa.Mp4.v5.Telemetry;
@@ -113,7 +114,7 @@ namespace GalriRa.Mp4.v5
 
         /// <inheritdoc />
         public async Task<IOuting> ImportAsync(IGalriRaV5File file,
-                                               IProgress<(long processedBytesCount, long totalBytesCount)>? progress = null,
+                                               IProgress<(long processed, long total)>? progress = null,
                                                CancellationToken cancellationToken = default)
         {
             file.ThrowIfNull(nameof(file));
@@ -158,7 +159,7 @@ namespace GalriRa.Mp4.v5
 
                     // Chunks are found by absolute offset, so each seek is independent of how far
                     // the previous chunk was read.
-                    streamReader.Seek(chunk.Offset, SeekOrigin.Begin);
+                    streamReader.Seek((long)chunk.Offset, SeekOrigin.Begin);
 
                     foreach (var dataBlock in dataBlockParser.ParseSequence(streamReader,
                                                                             chunk.Size,
@@ -198,7 +199,7 @@ namespace GalriRa.Mp4.v5
         {
             // With replaceIfExists set, importing an outing with an existing id overwrites the
             // stored copy instead of failing.
-            m_outingRepository.Insert(outing, replaceIfExists: true);
+            m_outingRepository.Upsert(outing);
             // The insert is synchronous, so a finished ValueTask is returned; overrides may do
             // real async work instead.
             return default;

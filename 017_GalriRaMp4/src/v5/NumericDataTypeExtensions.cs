@@ -137,14 +137,14 @@ namespace GalriRa.Mp4.v5
         private static readonly IReadOnlyDictionary<NumericDataType, DataType> s_dataTypeRepository
             = new Dictionary<NumericDataType, DataType>
             {
-                [NumericDataType.U8] = DataType.Byte,
-                [NumericDataType.S8] = DataType.SByte,
-                [NumericDataType.S16] = DataType.Int16,
-                [NumericDataType.U16] = DataType.Uint16,
-                [NumericDataType.S32] = DataType.Int32,
-                [NumericDataType.U32] = DataType.Uint32,
-                [NumericDataType.S64] = DataType.Int64,
-                [NumericDataType.U64] = DataType.Uint64,
+                [NumericDataType.U8] = DataType.UnsignedByte,
+                [NumericDataType.S8] = DataType.SignedByte,
+                [NumericDataType.S16] = DataType.SignedShort,
+                [NumericDataType.U16] = DataType.UnsignedShort,
+                [NumericDataType.S32] = DataType.SignedInteger,
+                [NumericDataType.U32] = DataType.UnsignedInteger,
+                [NumericDataType.S64] = DataType.SignedLong,
+                [NumericDataType.U64] = DataType.UnsignedLong,
                 [NumericDataType.F32] = DataType.Single,
                 [NumericDataType.F64] = DataType.Double
             };

@@ -24,14 +24,14 @@ namespace GalriRa.Mp4.v5
         private readonly IBoxOutingPropertiesConverter m_boxOutingPropertiesConverter;
         private readonly IOutingPropertyFactory m_outingPropertyFactory;
         private readonly IUserIdSession m_userIdSession;
-        private readonly OutingFactory m_outingFactory;
+        private readonly DataAccess.Documents.OutingFactory m_outingFactory;
         private readonly VersionInfoFactory m_versionInfoFactory;
         private readonly GpsPointSiFactory m_gpsPointFactory;
 
         private const string s_fileVersionName = "GalriRa";
 
         public OutingValuesExtractor(IUserIdSession userIdSession,
-                                     OutingFactory outingFactory,
+                                     DataAccess.Documents.OutingFactory outingFactory,
                                      IAssemblyInfoReader assemblyInfoReader,
                                      VersionInfoFactory versionInfoFactory,
                                      IBoxOutingPropertiesConverter boxOutingPropertiesConverter,

@@ -137,7 +137,7 @@ namespace GalriRa.Overlays.Layout
                     {
                         using ICanvas canvas = overlayBitmap.CreateCanvas();
                         
-                        Interlocked.Increment(ref m_renderCount);
+                        System.Threading.Interlocked.Increment(ref m_renderCount);
                         // Cleared before Render, so an update arriving during the draw marks the
                         // overlay dirty again instead of being lost.
                         m_isDirty = false;

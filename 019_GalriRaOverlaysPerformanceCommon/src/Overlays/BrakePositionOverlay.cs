@@ -22,7 +22,7 @@ namespace GalriRa.Overlays.Performance.Common.Overlays
         /// if <see langword="true" /> it is assumed that each sample and the datum value will come through <see cref="OnNewChannelValue(OverlayValue?, bool)" />.
         /// </param>
         public BrakePositionOverlay(IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider, bool readDatum)
-            : base(Tags.ChannelTags.BrakePosition.Value, overlaysUnitSchemeProvider, OverlayTags.BrakePosition, readDatum ? OverlayDataSource.Buffer : OverlayDataSource.LiveStream)
+            : base(Tags.ChannelTags.BrakePosition.Value, overlaysUnitSchemeProvider, OverlayTags.BrakePosition, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

@@ -53,7 +53,7 @@ namespace GalriRa.Overlays.Performance.Common.Overlays
             bool readDatum,
             TimeSpan? minimumInterval = null
         )
-            : base(new[] { ChannelTags.AccelerometerVehicleX.Value, ChannelTags.AccelerometerVehicleY.Value }, overlaysUnitSchemeProvider, OverlayTags.FrictionBubble, readDatum ? OverlayDataSource.Buffer : OverlayDataSource.LiveStream)
+            : base(new[] { ChannelTags.AccelerometerVehicleX.Value, ChannelTags.AccelerometerVehicleY.Value }, overlaysUnitSchemeProvider, OverlayTags.FrictionBubble, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             m_unitsDatabaseService = unitsDatabaseService.ThrowIfNull();
             // Only a positive interval enables rate limiting; null, zero or negative intervals

@@ -19,7 +19,7 @@ namespace GalriRa.Overlays.Performance.Common.Overlays
         /// if <see langword="true" /> it is assumed that each sample and the datum value will come through <see cref="OnNewChannelValue(OverlayValue?, bool)" />.
         /// </param>
         public GearOverlay(IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider, bool readDatum)
-            : base(Tags.ChannelTags.GearNumber.Value, overlaysUnitSchemeProvider, OverlayTags.Gear, readDatum ? OverlayDataSource.Buffer : OverlayDataSource.LiveStream)
+            : base(Tags.ChannelTags.GearNumber.Value, overlaysUnitSchemeProvider, OverlayTags.Gear, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

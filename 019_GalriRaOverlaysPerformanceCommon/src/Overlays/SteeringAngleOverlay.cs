@@ -27,7 +27,7 @@ namespace GalriRa.Overlays.Performance.Common.Overlays
         /// if <see langword="true" /> it is assumed that each sample and the datum value will come through <see cref="OnNewChannelValue(OverlayValue?, bool)" />.
         /// </param>
         public SteeringAngleOverlay(IUnitsDatabaseService unitsDatabaseService, IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider, bool readDatum)
-            : base(ChannelTags.SteeringAngle.Value, overlaysUnitSchemeProvider, OverlayTags.SteeringAngle, readDatum ? OverlayDataSource.Buffer : OverlayDataSource.LiveStream)
+            : base(ChannelTags.SteeringAngle.Value, overlaysUnitSchemeProvider, OverlayTags.SteeringAngle, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             m_unitsDatabaseService = unitsDatabaseService.ThrowIfNull();
         }

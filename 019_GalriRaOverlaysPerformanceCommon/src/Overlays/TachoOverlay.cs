@@ -26,7 +26,7 @@ namespace GalriRa.Overlays.Performance.Common.Overlays
         /// if <see langword="true" /> it is assumed that each sample and the datum value will come through <see cref="OnNewChannelValue(OverlayValue?, bool)" />.
         /// </param>
         public TachoOverlay(IUnitsDatabaseService unitsDatabaseService, IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider, bool readDatum)
-            : base(ChannelTags.EngineSpeed.Value, overlaysUnitSchemeProvider, OverlayTags.Tachometer, readDatum ? OverlayDataSource.Buffer : OverlayDataSource.LiveStream)
+            : base(ChannelTags.EngineSpeed.Value, overlaysUnitSchemeProvider, OverlayTags.Tachometer, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             m_unitsDatabaseService = unitsDatabaseService.ThrowIfNull();
         }

@@ -22,7 +22,7 @@ namespace GalriRa.Overlays.Performance.Common.Overlays
         /// if <see langword="true" /> it is assumed that each sample and the datum value will come through <see cref="OnNewChannelValue(OverlayValue?, bool)" />.
         /// </param>
         public ThrottlePositionOverlay(IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider, bool readDatum)
-            : base(Tags.ChannelTags.ThrottlePosition.Value, overlaysUnitSchemeProvider, OverlayTags.ThrottlePosition, readDatum ? OverlayDataSource.Buffer : OverlayDataSource.LiveStream)
+            : base(Tags.ChannelTags.ThrottlePosition.Value, overlaysUnitSchemeProvider, OverlayTags.ThrottlePosition, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

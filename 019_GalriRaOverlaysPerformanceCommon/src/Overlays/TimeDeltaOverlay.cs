@@ -20,7 +20,7 @@ namespace GalriRa.Overlays.Performance.Common.Overlays
         /// if <see langword="true" /> it is assumed that each sample and the datum value will come through <see cref="OnNewChannelValue(OverlayValue?, bool)" />.
         /// </param>
         public TimeDeltaOverlay(IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider, bool readDatum)
-            : base(Tags.ChannelTags.TimeDelta.Value, overlaysUnitSchemeProvider, OverlayTags.TimeDelta, readDatum ? OverlayDataSource.Buffer : OverlayDataSource.LiveStream)
+            : base(Tags.ChannelTags.TimeDelta.Value, overlaysUnitSchemeProvider, OverlayTags.TimeDelta, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

@@ -36,7 +36,7 @@ public class VehicleSpeedOverlay : SingleChannelOverlay, IVehicleSpeedOverlay
 			ChannelTags.Speed.Value,
 			overlaysUnitSchemeProvider,
 			OverlayTags.Speed,
-			readDatum ? OverlayDataSource.Datum : OverlayDataSource.Base)
+			readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
 	{
 		// Starts in the raw SI unit so ConvertSpeed is an identity conversion until UpdateUnit
 		// picks a scheme unit.

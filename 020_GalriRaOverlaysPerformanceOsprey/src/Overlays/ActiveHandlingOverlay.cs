@@ -16,7 +16,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
                 new List<string> { ChannelTags.ElectronicStabilityControl.Value, ChannelTags.TractionControlSystem.Value },
                 overlaysUnitSchemeProvider,
                 OverlayTags.ActiveHandling,
-                readDatum ? OverlayDataSource.DataSource : OverlayDataSource.Channel)
+                readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

@@ -33,7 +33,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
                 ChannelTags.OutsideAirTemperature.Value,
                 overlaysUnitSchemeProvider,
                 OverlayTags.AmbientAirTemperature,
-                readDatum ? OverlayDataSource.DataSource : OverlayDataSource.Channel
+                readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary
             )
         {
             Unit = s_rawTemperatureUnit;

@@ -18,7 +18,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         private bool m_useBitmapField;
 
         public ChargeIndicatorOverlay(IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider, bool readDatum)
-            : base(ChannelTags.DrivePerformanceMode.Value, overlaysUnitSchemeProvider, OverlayTags.ChargeIndicator, readDatum ? OverlayDataSource.DataSource : OverlayDataSource.Channel)
+            : base(ChannelTags.DrivePerformanceMode.Value, overlaysUnitSchemeProvider, OverlayTags.ChargeIndicator, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

@@ -21,7 +21,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         private bool m_isDisposed;
 
         public DateTimeOverlay(bool readDatum)
-            : base(OverlayTags.DateTime, readDatum ? OverlayDataSource.DataSource : OverlayDataSource.Channel)
+            : base(OverlayTags.DateTime, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

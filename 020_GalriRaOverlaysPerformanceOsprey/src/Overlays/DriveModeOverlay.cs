@@ -20,7 +20,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
 
         public DriveModeOverlay(IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider,
             bool readDatum)
-            : base(ChannelTags.DrivePerformanceMode.Value, overlaysUnitSchemeProvider, OverlayTags.DriveMode, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Live)
+            : base(ChannelTags.DrivePerformanceMode.Value, overlaysUnitSchemeProvider, OverlayTags.DriveMode, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

@@ -30,7 +30,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         public bool ClearCanvasOnRender { get; set; } = true;
 
         public ElapsedTimeOverlay(bool readDatum)
-            : base(OverlayTags.PerformanceTimerElapsedTime, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Live)
+            : base(OverlayTags.PerformanceTimerElapsedTime, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

@@ -9,7 +9,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
     {
         public ElectricVehiclePowerGaugeOverlay(IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider,
             bool readDatum)
-            : base(ChannelTags.BatteryPropulsionDisplayPowerLevel.Value, overlaysUnitSchemeProvider, OverlayTags.ElectricVehiclePower, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Live)
+            : base(ChannelTags.BatteryPropulsionDisplayPowerLevel.Value, overlaysUnitSchemeProvider, OverlayTags.ElectricVehiclePower, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
         }
 

@@ -19,7 +19,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
 
         public ForcesMagnitudeOverlay(IUnitsDatabaseService unitsDatabaseService, IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider,
             bool readDatum)
-            : base(new[] { ChannelTags.AccelerometerVehicleX.Value, ChannelTags.AccelerometerVehicleY.Value }, overlaysUnitSchemeProvider, OverlayTags.ForcesMagnitude, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Live)
+            : base(new[] { ChannelTags.AccelerometerVehicleX.Value, ChannelTags.AccelerometerVehicleY.Value }, overlaysUnitSchemeProvider, OverlayTags.ForcesMagnitude, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             m_unitsDatabaseService = ThrowIfNull(unitsDatabaseService, nameof(unitsDatabaseService));
         }

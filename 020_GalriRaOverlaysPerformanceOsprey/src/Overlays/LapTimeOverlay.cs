@@ -29,7 +29,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         public bool ClearCanvasOnRender { get; set; } = true;
 
         public LapTimeOverlay(IPrimaryTimeRegionProvider primaryTimeRegionProvider, ITaskRunner taskRunner, Lazy<ILogger> logger, bool readDatum)
-            : base(OverlayTags.CurrentLapTime, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Live)
+            : base(OverlayTags.CurrentLapTime, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             m_primaryTimeRegionProvider = ThrowIfNull(primaryTimeRegionProvider, nameof(primaryTimeRegionProvider));
             m_taskRunner = ThrowIfNull(taskRunner, nameof(taskRunner));

@@ -14,7 +14,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
 
         public LongitudinalGOverlay(IUnitsDatabaseService unitsDatabaseService, IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider,
             bool readDatum)
-            : base(ChannelTags.AccelerometerVehicleY.Value, overlaysUnitSchemeProvider, OverlayTags.LongitudinalG, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Live)
+            : base(ChannelTags.AccelerometerVehicleY.Value, overlaysUnitSchemeProvider, OverlayTags.LongitudinalG, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             m_unitsDatabaseService = ThrowIfNull(unitsDatabaseService, nameof(unitsDatabaseService));
         }

@@ -22,7 +22,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
 
         public OdometerOverlay(IUnitsDatabaseService unitsDatabaseService, IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider,
             bool readDatum)
-            : base(ChannelTags.Distance.Value, overlaysUnitSchemeProvider, OverlayTags.Odometer, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Live)
+            : base(ChannelTags.Distance.Value, overlaysUnitSchemeProvider, OverlayTags.Odometer, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             // Until a unit scheme is applied, Distance is shown in the raw SI unit.
             Unit = s_rawDistanceUnit;

@@ -39,7 +39,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
             UnitTag unit,
             bool readDatum,
             IEventTimeRegionCalculator eventTimeRegionCalculator)
-            : base(overlayTag, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Mock)
+            : base(overlayTag, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             m_startTag = startTag.ThrowIfNull(nameof(startTag));
             m_endTag = endTag.ThrowIfNull(nameof(endTag));

@@ -77,7 +77,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
             [ValidatedNotNull] IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider,
             bool readDatum
         )
-            : base(overlaysUnitSchemeProvider, OverlayTags.PerformanceTimers, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Telemetry)
+            : base(overlaysUnitSchemeProvider, OverlayTags.PerformanceTimers, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             m_ospreyOverlaysSettings = ospreyOverlaysSettings.ThrowIfNull(nameof(ospreyOverlaysSettings));
             m_performanceTimerOverlayFactory = performanceTimerOverlayFactory.ThrowIfNull(nameof(performanceTimerOverlayFactory));

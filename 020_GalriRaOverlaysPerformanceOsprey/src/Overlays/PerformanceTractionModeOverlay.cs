@@ -20,7 +20,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
             ChannelTags.PerformanceTractionManagement.Value,
             overlaysUnitSchemeProvider,
             OverlayTags.PerformanceTractionMode,
-            readDatum ? OverlayDataSource.Datum : OverlayDataSource.Telemetry
+            readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary
         )
         {
             // -1 means no value has been received yet, the same value a missing reading gives.

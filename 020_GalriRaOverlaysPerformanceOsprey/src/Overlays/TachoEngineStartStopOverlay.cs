@@ -73,7 +73,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         /// </exception>
         /// <exception cref="ArgumentNullException"><paramref name="overlaysUnitSchemeProvider"/> is <see langword="null"/>.</exception>
         public TachoEngineStartStopOverlay(ILogger logger,IUnitsDatabaseService unitsDatabaseService, IOverlaysUnitSchemeProvider overlaysUnitSchemeProvider, bool readDatum)
-            : base([ChannelTags.EngineSpeed.Value, ChannelTags.EngineStartStopState.Value], overlaysUnitSchemeProvider, OverlayTags.TachoEngineStartStop, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Telemetry)
+            : base([ChannelTags.EngineSpeed.Value, ChannelTags.EngineStartStopState.Value], overlaysUnitSchemeProvider, OverlayTags.TachoEngineStartStop, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
             m_logger = logger.ThrowIfNull(nameof(logger));
             m_unitsDatabaseService = unitsDatabaseService.ThrowIfNull(nameof(unitsDatabaseService));

@@ -1,7 +1,7 @@
 using System;
 using GalriRa.UI.Abstraction.Contexts;
 using Qualefen.Threading;
-using static Qualefen.Extensions.ThrowHelper;
+using Qualefen.Extensions;
 
 namespace GalriRa.UI.Contexts;
 
@@ -16,8 +16,8 @@ public class LoadingContext(IShowable showable, IDispatcher dispatcher) : ILoadi
     /// <summary>
     /// Both dependencies are required; null fails at construction rather than at dispose.
     /// </summary>
-    private readonly IShowable m_showable = ThrowIfNull(showable);
-    private readonly IDispatcher m_dispatcher = ThrowIfNull(dispatcher);
+    private readonly IShowable m_showable = showable.ThrowIfNull();
+    private readonly IDispatcher m_dispatcher = dispatcher.ThrowIfNull();
 
     #endregion
 

@@ -18,7 +18,7 @@ namespace GalriRa.UI.Controls;
 /// </summary>
 [ExcludeFromCodeCoverage]
 [ContentProperty(nameof(FrameContent))]
-public partial class FeatureFrame : ContentView, IButtonElement, ICommandElement
+public partial class FeatureFrame : ContentView, IButtonElement, ICommandElement, IChangableVisualStateElement
 {
     /// <summary>
     /// The content grid holds the content view and the stroke grid in the same cell, overlapping.

@@ -19,6 +19,7 @@ using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using ItemTappedEventArgs = Syncfusion.Maui.ListView.ItemTappedEventArgs;
 using ResetSwipeEventArgs = GalriRa.UI.Gestures.ResetSwipeEventArgs;
+using GroupDescriptor = Syncfusion.Maui.DataSource.GroupDescriptor;
 using ScrollToPosition = GalriRa.UI.Scrolling.ScrollToPosition;
 using SwipeEndedEventArgs = GalriRa.UI.Gestures.SwipeEndedEventArgs;
 using SwipeStartedEventArgs = GalriRa.UI.Gestures.SwipeStartedEventArgs;
@@ -223,6 +224,24 @@ namespace GalriRa.UI.Controls
         /// </summary>
         private bool m_loadMoreCommandCanExecute;
         #endregion
+
+        /// <summary>
+        /// Builds the list from the XAML, hands this control out as the scrollable and the filter
+        /// refresh as a command, and hooks the list view and search bar events that Dispose unhooks.
+        /// </summary>
+        public InfiniteListView()
+        {
+            InitializeComponent();
+            Scrollable = this;
+            RefreshFilterCommand = new GalriRa.UI.Input.Command(() => m_dataSource.RefreshFilter());
+            m_listView.ItemTapped += m_listView_ItemTapped;
+            m_listView.ItemLongPress += m_listView_ItemHolding;
+            m_listView.SwipeStarting += m_listView_SwipeStarted;
+            m_listView.SwipeEnded += m_listView_SwipeEnded;
+            m_listView.Swiping += m_listView_Swiping;
+            m_listView.SwipeReset += m_listView_SwipeReset;
+            m_searchBar.TextChanged += m_searchBar_TextChanged;
+        }
 
         #region IDisposable
 

@@ -4,6 +4,7 @@ using Qualefen.Sessions;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Devices;
+using Microsoft.Maui.Graphics;
 using Microsoft.Maui.Layouts;
 
 namespace GalriRa.UI.Controls;
@@ -201,10 +202,10 @@ public class StackedBar : AbsoluteLayout, IChart
             {
                 // Item views are inserted before the markers so markers are drawn on top.
                 Children.Insert(m_stackedBarItemViews.Count, stackedBarItemView);
-                SetLayoutFlags(stackedBarItemView, AbsoluteLayoutFlags.HeightProportional);
+                SetLayoutFlags((IView)stackedBarItemView, AbsoluteLayoutFlags.HeightProportional);
                 m_stackedBarItemViews.Add(stackedBarItemView);
             }
-            SetLayoutBounds(stackedBarItemView, new Rect(parentWidth - itemOffset, 0, itemSize, 1));
+            SetLayoutBounds((IView)stackedBarItemView, new Rect(parentWidth - itemOffset, 0, itemSize, 1));
             stackedBarItemView.WidthRequest = itemSize;
 
             parentWidth += itemSize;
@@ -227,11 +228,11 @@ public class StackedBar : AbsoluteLayout, IChart
             if (!isItemRemoval)
             {
                 Children.Add(markerView);
-                SetLayoutFlags(markerView, AbsoluteLayoutFlags.HeightProportional);
+                SetLayoutFlags((IView)markerView, AbsoluteLayoutFlags.HeightProportional);
                 m_markerViews.Add(markerView);
             }
             // Height = 0 isn't going to work with WidthRequest = -1
-            SetLayoutBounds(markerView, new Rect(left, 0, -1, 1));
+            SetLayoutBounds((IView)markerView, new Rect(left, 0, -1, 1));
         }
 
         // handle removed charts

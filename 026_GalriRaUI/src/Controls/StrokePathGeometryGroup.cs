@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using GalriRa.Geo.Abstraction;
 using GalriRa.UI.Converters;
 using GalriRa.UI.Shapes;
 using Microsoft.Maui.Controls;

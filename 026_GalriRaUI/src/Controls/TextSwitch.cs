@@ -1,3 +1,6 @@
+using System.ComponentModel;
+using Microsoft.Maui.Graphics;
+
 namespace GalriRa.UI.Controls;
 
 /// <summary>

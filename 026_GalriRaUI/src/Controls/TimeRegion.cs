@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using Microsoft.Maui.Graphics;
 using System.Diagnostics.CodeAnalysis;
 
 using Qualefen.TimeRegions;

@@ -5,11 +5,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Qualefen;
 using Qualefen.Data;
-using Qualefen.Sets;
 using System.Windows.Input;
 using Microsoft.Maui.Controls;
 using GalriRa.UI.Calculators;
+using GalriRa.UI.Converters;
 using GalriRa.UI.Scrolling;
+using ScrollToPosition = Microsoft.Maui.Controls.ScrollToPosition;
 using Qualefen.Extensions;
 using Qualefen.Threading;
 using System.Globalization;
@@ -30,6 +31,15 @@ namespace GalriRa.UI.Controls;
     /// </summary>
     public TimeRegionCollectionView() : this(UIModule.DependencyService?.Resolve<IDispatcher>())
     {
+        // The width estimates measure, once, the texts TimeSpanToStringConverter gives for each
+        // length of region.
+        if (EstimatedDefaultWeightedTimeRegionWidth is null && UIModule.DependencyService?.Resolve<ITextRenderSizeCalculator>() is { } calculator)
+        {
+            EstimatedDaysWeightedTimeRegionWidth = new(() => CalculateEstimatedWeightedTimeRegionWidth(calculator, TimeSpanToStringConverter.DaysFormat));
+            EstimatedHoursWeightedTimeRegionWidth = new(() => CalculateEstimatedWeightedTimeRegionWidth(calculator, TimeSpanToStringConverter.HoursFormat));
+            EstimatedDefaultWeightedTimeRegionWidth = new(() => CalculateEstimatedWeightedTimeRegionWidth(calculator, TimeSpanToStringConverter.DefaultFormat));
+        }
+
         // The SelectionChanged handler can only be attached after InitializeComponent has created
         // m_collectionView.
         InitializeComponent();

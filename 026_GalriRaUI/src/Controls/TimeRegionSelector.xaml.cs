@@ -335,8 +335,8 @@ namespace GalriRa.UI.Controls
             // The fade waits until 20% of the way through the hide, so the panel starts sliding
             // before it dims.
             parentAnimation.Add(
-                startingAt: s_opacityFadePercentage,
-                endingAt: 1.0,
+                beginAt: s_opacityFadePercentage,
+                finishAt: 1.0,
                 animation: new Animation(
                     v => m_stackLayout.Opacity = v,
                     m_stackLayout.Opacity,
@@ -344,8 +344,8 @@ namespace GalriRa.UI.Controls
                     Easing.CubicIn));
 
             parentAnimation.Add(
-                startingAt: 0.0,
-                endingAt: 1.0,
+                beginAt: 0.0,
+                finishAt: 1.0,
                 animation: new Animation(
                     v => m_stackLayout.TranslationY = v,
                     m_stackLayout.TranslationY,
@@ -360,8 +360,8 @@ namespace GalriRa.UI.Controls
         void AddShowSelectionAnimation(Animation parentAnimation)
         {
             parentAnimation.Add(
-               startingAt: 0.0,
-               endingAt: s_opacityFadePercentage,
+               beginAt: 0.0,
+               finishAt: s_opacityFadePercentage,
                animation: new Animation(
                    v => m_stackLayout.Opacity = v,
                    m_stackLayout.Opacity,
@@ -369,8 +369,8 @@ namespace GalriRa.UI.Controls
                    Easing.CubicOut));
 
             parentAnimation.Add(
-                startingAt: 0.0,
-                endingAt: 1.0,
+                beginAt: 0.0,
+                finishAt: 1.0,
                 animation: new Animation(
                     v => m_stackLayout.TranslationY = v,
                     m_stackLayout.TranslationY,

@@ -4,6 +4,7 @@ using System.Drawing;
 using GalriRa.Geo.Geodetics.Interpolation;
 using Qualefen.Extensions;
 using System.Collections.ObjectModel;
+using Style = GalriRa.Drawing.Style;
 
 namespace GalriRa.UI.Controls;
 
@@ -305,7 +306,7 @@ public class TrajectoryPlaybackRenderer : ITrajectoryPlaybackRenderer
     {
         if (markerPosition is not null)
         {
-            return ConvertWorldToScreen(markerPosition, origin, screenBounds, screenCenter).point;
+            return ConvertWorldToScreen(markerPosition, origin, screenBounds, screenCenter).screenPoint;
         }
         return null;
     }
@@ -332,7 +333,7 @@ public class TrajectoryPlaybackRenderer : ITrajectoryPlaybackRenderer
     /// <summary>
     /// Converts a world point to screen coordinates
     /// </summary>
-    public (CartesianPoint point, bool isInBounds) ConvertWorldToScreen(
+    public (CartesianPoint screenPoint, bool validScreenPoint) ConvertWorldToScreen(
         IGpsPoint2D point2D,
         IOriginPoint origin,
         RectangleF screenBounds,

@@ -86,10 +86,9 @@ namespace GalriRa.UI.Dialogs
         public TimeSpan? Timeout { get => (TimeSpan?)GetValue(TimeoutProperty); set => SetValue(TimeoutProperty, value); }
 
         /// <summary>
-        /// Explicit, set-only implementation: callers holding only the interface can assign the
-        /// visual style, which goes to the inherited ContentView.Style, but they cannot read it
-        /// back through the interface.
+        /// Explicit implementation: callers holding only the interface read and assign the
+        /// inherited ContentView.Style.
         /// </summary>
-        Style IModalDialogBase.Style { set => base.Style = value; }
+        Style IModalDialogBase.Style { get => base.Style; set => base.Style = value; }
     }
 }

@@ -2,7 +2,7 @@ namespace GalriRa.UI.Dialogs;
 
 [global::System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
 [global::Microsoft.Maui.Controls.Xaml.XamlCompilationAttribute(global::Microsoft.Maui.Controls.Xaml.XamlCompilationOptions.Compile)]
-public partial class ModalTextDialog : global::GalriRa.UI.Dialogs.ModalDialogBase, global::GalriRa.UI.Abstraction.Dialogs.IModalTextDialog
+public partial class ModalTextDialog : global::GalriRa.UI.Dialogs.ModalDialogBase, global::GalriRa.UI.Dialogs.IModalTextDialog
 {
     /// <summary>
     /// Builds the tree from ModalTextDialog.xaml. Its labels and buttons bind to this instance

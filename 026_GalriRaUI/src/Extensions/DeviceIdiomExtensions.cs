@@ -16,14 +16,14 @@ public static class DeviceIdiomExtensions
     };
 
     /// <summary>
-    /// Any idiom outside the five mapped ones, including Unknown and custom idioms, maps to Unknown
+    /// Any idiom outside the five mapped ones, including Unknown and custom idioms, maps to Unsupported
     /// instead of throwing.
     /// </summary>
     public static QualefenDeviceIdiom ToGalriRaIdiom(this SystemDeviceIdiom deviceIdiom)
     {
         if (!s_idiomMap.TryGetValue(deviceIdiom, out var qualefenIdiom))
         {
-            return QualefenDeviceIdiom.Unknown;
+            return QualefenDeviceIdiom.Unsupported;
         }
         return qualefenIdiom;
     }

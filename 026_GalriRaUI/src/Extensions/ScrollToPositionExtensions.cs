@@ -1,4 +1,5 @@
 using GalriRa.UI.Scrolling;
+using ScrollToPosition = GalriRa.UI.Scrolling.ScrollToPosition;
 using Qualefen.Exceptions;
 using UIFusion = Microsoft.Maui;
 
@@ -15,7 +16,7 @@ public static class ScrollToPositionExtensions
         {
             ScrollToPosition.Start => UIFusion.Controls.ScrollToPosition.Start,
             ScrollToPosition.End => UIFusion.Controls.ScrollToPosition.End,
-            ScrollToPosition.Center => UIFusion.Controls.ScrollToPosition.Center,
+            ScrollToPosition.Centred => UIFusion.Controls.ScrollToPosition.Center,
             ScrollToPosition.MakeVisible => UIFusion.Controls.ScrollToPosition.MakeVisible,
             _ => throw new UnexpectedEnumValueException(nameof(scrollToPosition), (int)scrollToPosition, typeof(ScrollToPosition)),
         };

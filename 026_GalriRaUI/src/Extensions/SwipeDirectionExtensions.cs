@@ -1,4 +1,5 @@
 using GalriRa.UI.Gestures;
+using SwipeDirection = GalriRa.UI.Gestures.SwipeDirection;
 using Qualefen.Exceptions;
 
 namespace GalriRa.UI.Extensions;

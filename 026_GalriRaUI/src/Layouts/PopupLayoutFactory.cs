@@ -12,7 +12,7 @@ public delegate IPopupLayout PopupLayoutFactory
 (
     DataTemplate contentTemplate,
     IPopupDisplayable bindingContext,
-    PopupDisplayMode popupDisplayMode = PopupDisplayMode.Custom,
+    PopupDisplayMode popupDisplayMode = PopupDisplayMode.HideFooter,
     string? headerText = null,
     DataTemplate? footerTemplate = null,
     PopupAnimationMode animationMode = PopupAnimationMode.None,

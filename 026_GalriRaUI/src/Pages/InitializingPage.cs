@@ -3,6 +3,7 @@ using Qualefen.Attributes;
 using Qualefen.Extensions;
 using Qualefen.Initialization;
 using Qualefen.Threading;
+using Interlocked = System.Threading.Interlocked;
 using Qualefen.ViewModels;
 using Microsoft.Maui.Hosting;
 using System.Diagnostics.CodeAnalysis;

@@ -1,5 +1,6 @@
 using System.Diagnostics.CodeAnalysis;
 using GalriRa.UI.Abstraction.Selection;
+using SelectionChangedEventArgs = GalriRa.UI.Abstraction.Selection.SelectionChangedEventArgs;
 
 namespace GalriRa.UI.Selection;
 

@@ -6,6 +6,7 @@ using GalriRa.UI.Styles.Controls;
 using GalriRa.UI.Styles.Dialogs;
 using Qualefen.Extensions;
 using Qualefen.Threading;
+using Interlocked = System.Threading.Interlocked;
 
 namespace GalriRa.UI.Services;
 

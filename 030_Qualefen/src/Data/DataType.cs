@@ -73,6 +73,10 @@ namespace Qualefen.Data
         /// <summary>
         ///     A boolean value
         /// </summary>
-        Boolean
+        Boolean,
+
+        Object,
+
+        Guid
     }
 }

@@ -16,5 +16,6 @@ namespace Qualefen.TimeRegions
         Outing,
         Normal,
         User,
+        Reference,
     }
 }

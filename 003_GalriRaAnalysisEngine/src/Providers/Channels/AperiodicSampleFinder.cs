@@ -37,7 +37,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 
             var c_sampleIndex         = -1;
             var c_previousSampleIndex = -1;
-            var c_mode                = MeasurementInferenceType.Invalid;
+            var c_mode                = MeasurementInferenceType.None;
 
             var c_left  = 0;
             var c_right = samples.Count - 1;
@@ -90,24 +90,24 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
         {
             if (sample.Timestamp == time)
             {
-                return (Equal, MeasurementInferenceType.RequiredExists);
+                return (Equal, MeasurementInferenceType.Exact);
             }
 
             if (hasPreviousSample
              && previousSample.Timestamp < time
              && sample.Timestamp         > time)
             {
-                return (Equal, MeasurementInferenceType.InterpolationRequired);
+                return (Equal, MeasurementInferenceType.Interpolated);
             }
 
             // Times beyond the last sample keep moving right until the range is empty, so
             // extrapolation is never reported.
             if (time > sample.Timestamp)
             {
-                return (After, MeasurementInferenceType.Invalid);
+                return (After, MeasurementInferenceType.None);
             }
             
-            return (Before, MeasurementInferenceType.Invalid);
+            return (Before, MeasurementInferenceType.None);
         }
     }
 }

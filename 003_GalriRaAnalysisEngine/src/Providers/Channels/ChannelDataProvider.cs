@@ -34,7 +34,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
             m_channel = channel.ThrowIfNull(nameof(channel));
             m_channelBlockDataProviderRepository = repository.ThrowIfNull(nameof(repository));
             m_analysisDataProvider = analysisDataProvider;
-            m_nullValue = measurementFactory.ThrowIfNull(nameof(measurementFactory)).Create(default(TCalibratedValue?), MeasurementInferenceType.NullValue);
+            m_nullValue = measurementFactory.ThrowIfNull(nameof(measurementFactory)).Create(default(TCalibratedValue?), MeasurementInferenceType.None);
             Interval = m_channel.Interval;
             UnitTag = channel.UnitTag;
 
@@ -253,7 +253,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 
                 // SkipWhile/TakeWhile stop at the first sample past the range, which relies on
                 // each block's samples being in time order.
-                foreach (var measurement in dataProvider.Data.SkipWhile(d => !range.IsWithinRange(d.Time)).TakeWhile(d => range.IsWithinRange(d.Time)))
+                foreach (var measurement in dataProvider.Data.SkipWhile(d => !range.IsWithinRange(d.time)).TakeWhile(d => range.IsWithinRange(d.time)))
                 {
                     cancellationToken.ThrowIfCancellationRequested();
                     yield return measurement;
@@ -298,7 +298,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
                 cancellationToken.ThrowIfCancellationRequested();
                 await dataProvider.LoadSamplesAsync(cancellationToken).ConfigureAwait(false);
 
-                foreach (var (time, value) in dataProvider.Data.SkipWhile(d => !range.IsWithinRange(d.Time)).TakeWhile(d => range.IsWithinRange(d.Time)))
+                foreach (var (time, value) in dataProvider.Data.SkipWhile(d => !range.IsWithinRange(d.time)).TakeWhile(d => range.IsWithinRange(d.time)))
                 {
                     cancellationToken.ThrowIfCancellationRequested();
                     lastTime = time;

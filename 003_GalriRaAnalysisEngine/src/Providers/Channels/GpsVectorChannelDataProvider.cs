@@ -3,9 +3,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels;
 using GalriRa.AnalysisEngine.Aliasing;
 using GalriRa.AnalysisEngine.Data;
 using GalriRa.AnalysisEngine.Providers.Outing;
-using GalriRa.DataAccess.Abstraction.Queries;
 using GalriRa.DataAccess.Documents;
-using GalriRa.DataAccess.Operators;
 using GalriRa.Geo.Geodetics;
 using GalriRa.Tags;
 using GalriRa.Tags.Schema;
@@ -188,7 +186,7 @@ public class GpsVectorChannelDataProvider : IGpsVectorChannelDataProvider
                            this.m_interval,
                            cancellationToken).WithCancellation(cancellationToken).ConfigureAwait(false))
         {
-            var fixQualityMeasurement = item.Measurement[ChannelTags.GpsFixQuality.Value];
+            var fixQualityMeasurement = item.Value[ChannelTags.GpsFixQuality.Value];
             var fixQualityValue = fixQualityMeasurement.AsDouble();
 
             // Fix quality 0 and NaN both fail this test, because any comparison with NaN is false.

@@ -21,7 +21,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// <param name="time">The time to find in the samples.</param>
 		/// <param name="samples">The samples to search.</param>
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
-		(int, int, MeasurementInferenceType) TryFindSamples<TCalibratedValue>(
+		(int SampleIndex, int PreviousSampleIndex, MeasurementInferenceType Mode) TryFindSamples<TCalibratedValue>(
 			TimeSpan time,
 			IReadOnlyList<IAperiodicSample<TCalibratedValue>> samples,
 			CancellationToken cancellationToken = default)

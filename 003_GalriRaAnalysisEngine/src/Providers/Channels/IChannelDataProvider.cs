@@ -109,7 +109,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// </summary>
 		/// <param name="range">The time range to return data for.</param>
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
-		new IAsyncEnumerable<(TimeSpan, IMeasurement<TValue>)> GetDataInRangeAsync(
+		new IAsyncEnumerable<(TimeSpan Time, IMeasurement<TValue> Value)> GetDataInRangeAsync(
 			ITimeRange range,
 			CancellationToken cancellationToken = default);
 
@@ -128,7 +128,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// <param name="range">The time range to return data for.</param>
 		/// <param name="interval">The interval between values.</param>
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
-		IAsyncEnumerable<(TimeSpan, IMeasurement<TValue>)> GetValuesInRangeAsync(
+		IAsyncEnumerable<(TimeSpan Time, IMeasurement<TValue> Value)> GetValuesInRangeAsync(
 			ITimeRange range,
 			TimeSpan interval,
 			CancellationToken cancellationToken = default);

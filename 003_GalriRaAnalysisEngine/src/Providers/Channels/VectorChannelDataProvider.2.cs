@@ -60,7 +60,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
 		/// <remarks>The total data set is determined from the <see cref="IChannelDataProvider"/> instances in this
 		/// class.</remarks>
-		public IAsyncEnumerable<(TimeSpan, IVectorMeasurement)> GetOutingValuesAsync(
+		public IAsyncEnumerable<(TimeSpan Time, IVectorMeasurement Measurement)> GetOutingValuesAsync(
 			CancellationToken cancellationToken = default);
 
 		/// <summary>
@@ -69,7 +69,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
 		/// <remarks>The total data set is determined from the <see cref="IChannelDataProvider"/> instances in this
 		/// class.</remarks>
-		public IAsyncEnumerable<(TimeSpan, IGpsPoint)> GetOutingGpsPointsAsync(
+		public IAsyncEnumerable<(TimeSpan Time, IGpsPoint GpsPoint)> GetOutingGpsPointsAsync(
 			CancellationToken cancellationToken = default);
 
 		/// <summary>
@@ -80,7 +80,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
 		/// <remarks>The total data set is determined by adjusting the data from
 		/// <see cref="GetOutingValuesAsync"/> for the supplied time range.</remarks>
-		public IAsyncEnumerable<(TimeSpan, IVectorMeasurement)> GetValuesInRangeAsync(
+		public IAsyncEnumerable<(TimeSpan Time, IVectorMeasurement Measurement)> GetValuesInRangeAsync(
 			ITimeRange timeRange,
 			CancellationToken cancellationToken = default);
 
@@ -92,7 +92,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
 		/// <remarks>The total data set is determined by adjusting the data from
 		/// <see cref="GetOutingGpsPointsAsync"/> for the supplied time range.</remarks>
-		public IAsyncEnumerable<(TimeSpan, IGpsPoint)> GetGpsPointsInRangeAsync(
+		public IAsyncEnumerable<(TimeSpan Time, IGpsPoint GpsPoint)> GetGpsPointsInRangeAsync(
 			ITimeRange timeRange,
 			CancellationToken cancellationToken = default);
 
@@ -104,7 +104,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
 		/// <remarks>The total data set is determined by adjusting the data from
 		/// <see cref="GetOutingGpsPointsAsync"/> for the supplied time range.</remarks>
-		public IAsyncEnumerable<(TimeSpan, IGpsPoint, double)> GetGpsPointsWithHeadingInRangeAsync(
+		public IAsyncEnumerable<(TimeSpan Time, IGpsPoint GpsPoint, double Heading)> GetGpsPointsWithHeadingInRangeAsync(
 			ITimeRange timeRange,
 			CancellationToken cancellationToken = default);
 
@@ -135,7 +135,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
 		/// <remarks>The datum is determined via <see cref="GetOutingGpsPointsAsync"/>, and various spatiotemporal
 		/// matching methods may be applied to determine any applicable values.</remarks>
-		public Task<(bool, IGpsPoint, double)> TryGetGpsPointWithHeadingAtAsync(
+		public Task<(bool Success, IGpsPoint GpsPoint, double Heading)> TryGetGpsPointWithHeadingAtAsync(
 			TimeSpan time,
 			CancellationToken cancellationToken = default);
 
@@ -160,7 +160,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
 		/// </summary>
 		/// <param name="outingDataProvider">The outing data provider.</param>
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
-		Task<(bool, IGpsVectorChannelDataProvider)> TryGetAsync(
+		Task<(bool hasComponents, IGpsVectorChannelDataProvider dataProvider)> TryGetAsync(
 			IOutingDataProvider outingDataProvider,
 			CancellationToken cancellationToken = default);
 	}

@@ -127,7 +127,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels
         }
 
         /// <inheritdoc />
-        public async IAsyncEnumerable<(TimeSpan time, IVectorMeasurement measurement)> GetValuesInRangeAsync(ITimeRange range, TimeSpan interval, [EnumeratorCancellation] CancellationToken cancellationToken = default)
+        public async IAsyncEnumerable<(TimeSpan Time, IVectorMeasurement Value)> GetValuesInRangeAsync(ITimeRange range, TimeSpan interval, [EnumeratorCancellation] CancellationToken cancellationToken = default)
         {
             if (range == null)
             {

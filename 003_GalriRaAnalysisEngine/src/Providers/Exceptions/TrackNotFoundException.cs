@@ -1,3 +1,5 @@
+using GalriRa.DataAccess.Documents;
+
 namespace GalriRa.AnalysisEngine.Providers.Exceptions;
 
 /// <summary>

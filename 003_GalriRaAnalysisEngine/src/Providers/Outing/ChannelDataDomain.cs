@@ -44,7 +44,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
 
         private readonly INotifiableValue<DataDomainValidityState> m_validityState;
 
-        private static readonly IRange s_invalidRange = new Range(double.NaN, double.NaN);
+        private static readonly IRange s_invalidRange = new Qualefen.Data.Range(double.NaN, double.NaN);
 
         private const double s_monotonicGraceDelta = 10.0;
         private const int s_monotonicGraceConsecutiveValues = 2;
@@ -195,7 +195,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
             }
         }
 
-        public override async Task<(bool Success, TimeSpan Timestamp)> TryGetTimestampForAsync(double domainValue, CancellationToken cancellationToken = default)
+        public override async Task<(bool hasTimestamp, TimeSpan timestamp)> TryGetTimestampForAsync(double domainValue, CancellationToken cancellationToken = default)
         {
             TimeSpan timeStamp = TimeSpan.MinValue;
 
@@ -375,7 +375,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
                                 {
                                     monotonicFailedValues++;
                                     monotonicFailedConsecutiveValues++;
-                                    monontonicMaxFailedConsecutiveValues = Math.Max(monontonicMaxFailedConsecutiveValues, monotonicFailedConsecutiveValues);
+                                    monontonicMaxFailedConsecutiveValues = System.Math.Max(monontonicMaxFailedConsecutiveValues, monotonicFailedConsecutiveValues);
 
                                     //  Do we meet criteria to ignore this failure?
                                     double delta = previousValue.Value - value;
@@ -457,7 +457,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
                 }
 
                 IsValid = isValidTagDataInRange;
-                UpdateValidityState(isValidTagDataInRange ? DataDomainValidityState.Ok : DataDomainValidityState.NotOk);
+                UpdateValidityState(isValidTagDataInRange ? DataDomainValidityState.Valid : DataDomainValidityState.Invalid);
 
                 // New lists are built locally and swapped in whole, so the previous mapping stays
                 // intact until the load completes, including if enumeration is cancelled and

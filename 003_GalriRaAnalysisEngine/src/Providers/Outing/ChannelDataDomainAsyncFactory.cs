@@ -101,11 +101,11 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
                         if (await outingDataProvider.LoadChannelAsync(channelTag, aliasedTag, cancellationToken)
                             .ConfigureAwait(false) is {} channelDataProvider)
                         {
-                            // The interpolator works over DateTime values across the full TimeSpan
-                            // tick range, so no timestamp is clamped.
+                            // The interpolator maps the channel's double values to timestamps
+                            // across the full TimeSpan tick range, so no timestamp is clamped.
                             var interpolator = m_interpolatorSelector
                                 .Value
-                                .Select(channel.InterpolationMode, DataType.DateTime, 
+                                .Select(channel.InterpolationMode, DataType.Double, 
                                     TimeSpan.MinValue.Ticks, TimeSpan.MaxValue.Ticks);
 
                             dataDomain = m_channelDataDomainFactory.Invoke(

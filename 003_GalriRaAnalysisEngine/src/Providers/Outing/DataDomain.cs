@@ -66,7 +66,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
         public abstract IAsyncEnumerable<(TimeSpan, TValue)> GetDomainValuesForAsync(ITimeRange timeRange,
             CancellationToken cancellationToken = default);
 
-        public abstract Task<(bool success, TimeSpan timestamp)> TryGetTimestampForAsync(TValue domainValue,
+        public abstract Task<(bool hasTimestamp, TimeSpan timestamp)> TryGetTimestampForAsync(TValue domainValue,
             CancellationToken cancellationToken = default);
     }
 }

@@ -9,7 +9,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing;
 /// </summary>
 public interface IChannelDataDomainAsyncFactory
 {
-    Task<(bool, IChannelDataDomain)> TryCreateAsync(
+    Task<(bool success, IChannelDataDomain dataDomain)> TryCreateAsync(
         IOutingDataSpan outingDataSpan,
         IChannelDataDomainConfiguration configuration,
         bool isDatum = false,

@@ -9,6 +9,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
     using GalriRa.DataAccess;
     using GalriRa.DataAccess.Documents;
     using GalriRa.DataAccess.InternalDocuments;
+    using Outing = GalriRa.DataAccess.InternalDocuments.Outing;
     using GalriRa.Geo.Geodetics;
     using GalriRa.Tags;
     using Qualefen;
@@ -129,8 +130,8 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
             // and spoil the bounds.
             if (!double.IsNaN(value))
             {
-                minimum = Math.Min(minimum, value);
-                maximum = Math.Max(maximum, value);
+                minimum = System.Math.Min(minimum, value);
+                maximum = System.Math.Max(maximum, value);
             }
         }
 

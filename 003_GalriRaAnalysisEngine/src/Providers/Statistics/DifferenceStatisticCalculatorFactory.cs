@@ -1,10 +1,9 @@
 using System;
-using GalriRa.AnalysisEngine.Indexing;
 using GalriRa.AnalysisEngine.Interpolation;
 using GalriRa.AnalysisEngine.Providers.Channels;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Providers.Outing.Datum;
-using Qualefen.Abstraction.Logging;
+using Qualefen.Logging;
 using Qualefen.Data;
 
 namespace GalriRa.AnalysisEngine.Providers.Statistics;

@@ -11,3 +11,10 @@ public delegate ITimePercentageAtAndAboveThresholdStatisticDescriptor
     TimePercentageAtAndAboveThresholdStatisticDescriptorFactory(
         string channelTag,
         (UnitTag unitTag, double value) threshold);
+
+/// <summary>
+/// Describes the percentage of time that a channel is at and above a threshold.
+/// </summary>
+public interface ITimePercentageAtAndAboveThresholdStatisticDescriptor : ITimePercentageThresholdStatisticDescriptor
+{
+}

@@ -11,3 +11,10 @@ public delegate ITimePercentageAtAndBelowThresholdStatisticDescriptor
     TimePercentageAtAndBelowThresholdStatisticDescriptorFactory(
         string channelTag,
         (UnitTag unitTag, double value) threshold);
+
+/// <summary>
+/// Describes the percentage of time that a channel is at and below a threshold.
+/// </summary>
+public interface ITimePercentageAtAndBelowThresholdStatisticDescriptor : ITimePercentageThresholdStatisticDescriptor
+{
+}

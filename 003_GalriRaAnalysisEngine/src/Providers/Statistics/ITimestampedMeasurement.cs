@@ -3,7 +3,12 @@ using System;
 
 namespace GalriRa.AnalysisEngine.Providers.Statistics {
 
-    public interface ITimestampedMeasurement {
+    public interface ITimestampedMeasurement : IMeasurement {
+        /// <summary>
+        /// Null when the measurement has no single time, such as an average.
+        /// </summary>
+        TimeSpan? OccurredAt { get; }
+
         bool HasValue { get; }
 
         object BoxedValue { get; }

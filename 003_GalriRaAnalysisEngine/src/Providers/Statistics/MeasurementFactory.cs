@@ -17,7 +17,7 @@ namespace GalriRa.AnalysisEngine.Providers.Statistics {
         /// Only this constructor lets the caller choose the inference type; the other keeps the
         /// wrapped measurement's.
         /// </summary>
-        public TimestampedMeasurement(TValue? value, TimeSpan? occurredAt, MeasurementInferenceType inferenceType = MeasurementInferenceType.Measured) {
+        public TimestampedMeasurement(TValue? value, TimeSpan? occurredAt, MeasurementInferenceType inferenceType = MeasurementInferenceType.Exact) {
             m_measurement = new Measurement<TValue>(value, inferenceType);
             m_occurredAt = occurredAt;
         }
@@ -83,7 +83,7 @@ namespace GalriRa.AnalysisEngine.Providers.Statistics {
 
     public class TimestampedMeasurementFactory : ITimestampedMeasurementFactory {
 
-        public ITimestampedMeasurement<TValue> Create<TValue>(TValue? value, TimeSpan? occurredAt, MeasurementInferenceType inferenceType = MeasurementInferenceType.Measured) where TValue : struct, IEquatable<TValue> => new TimestampedMeasurement<TValue>(value, occurredAt, inferenceType);
+        public ITimestampedMeasurement<TValue> Create<TValue>(TValue? value, TimeSpan? occurredAt, MeasurementInferenceType inferenceType = MeasurementInferenceType.Exact) where TValue : struct, IEquatable<TValue> => new TimestampedMeasurement<TValue>(value, occurredAt, inferenceType);
 
         public ITimestampedMeasurement<TValue> Create<TValue>(IMeasurement<TValue> measurement, TimeSpan? occurredAt) where TValue : struct, IEquatable<TValue> => new TimestampedMeasurement<TValue>(measurement, occurredAt);
     }

@@ -145,7 +145,7 @@ namespace GalriRa.AnalysisEngine.Providers.Statistics
                                                 .Concat(GetSampleAndHoldTrailingData().ToAsyncEnumerable())
                                                 .GetAsyncEnumerator(cancellationToken);
 
-            while (await iterator.MoveNextAsync(cancellationToken)
+            while (await iterator.MoveNextAsync()
                                  .ConfigureAwait(false))
             {
                 var previous = nextTime;

@@ -12,7 +12,7 @@ namespace GalriRa.AnalysisEngine.Providers.Statistics
     /// Two descriptors are equal only when threshold unit, threshold value, direction and source
     /// channel all match; the equality is used as the provider cache key.
     /// </summary>
-    public abstract class TimePercentageAtAndAboveOrBelowThresholdStatisticDescriptor : SingleChannelStatisticDescriptor
+    public abstract class TimePercentageAtAndAboveOrBelowThresholdStatisticDescriptor : SingleChannelStatisticDescriptor, ITimePercentageThresholdStatisticDescriptor
     {
         private static readonly UnitTag s_unitTag = UnitTags.Percent;
 

@@ -4,9 +4,8 @@ using System.Threading.Tasks;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Geo.Tracks;
-using Qualefen.Abstraction.Logging;
+using Qualefen.Logging;
 using Qualefen.Data;
-using Qualefen.Data.Storage;
 using Qualefen.TimeRegions;
 using ITimeRegion = Qualefen.TimeRegions.ITimeRegion;
 

@@ -1,8 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
-using Qualefen.Abstraction.Collections.ImplicitIsRemovable;
 using Qualefen.Data;
-using Qualefen.Data.Storage;
 using Qualefen.TimeRegions;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.Geo.Tracks;

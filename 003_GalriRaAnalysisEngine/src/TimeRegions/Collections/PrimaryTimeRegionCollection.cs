@@ -1,4 +1,5 @@
 using System;
+using GalriRa.AnalysisEngine.Extensions;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -41,8 +42,8 @@ namespace GalriRa.AnalysisEngine.TimeRegions.Collections
       m_trackPrimaryTimeRegionsCache = trackPrimaryTimeRegionsCache ?? throw new ArgumentNullException(nameof(trackPrimaryTimeRegionsCache));
       m_primaryTimeRegionsRecordFactory = primaryTimeRegionsRecordFactory ?? throw new ArgumentNullException(nameof(primaryTimeRegionsRecordFactory));
 
-      m_activeTimeRegions = notifiableValueFactory.Create(value: default(ITimeRegionCollection?));
-      m_hasAppliedTrack = notifiableValueFactory.Create(value: false);
+      m_activeTimeRegions = notifiableValueFactory.Create(initialValue: default(ITimeRegionCollection?));
+      m_hasAppliedTrack = notifiableValueFactory.Create(initialValue: false);
     }
 
     public IReadOnlyNotifiableValue<ITimeRegionCollection?> ActiveTimeRegions => m_activeTimeRegions;
@@ -70,7 +71,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions.Collections
         .ConfigureAwait(continueOnCapturedContext: false);
     }
 
-    public async Task<(bool HasAppliedTrack, ITimeRange? NewRange)> UpdateAsync(
+    public async Task<(bool didApply, ITimeRange? timeRange)> UpdateAsync(
       ITrackDefinition? trackDefinition,
       ITimeRange? previousRange = default,
       CancellationToken cancellationToken = default)
@@ -87,13 +88,13 @@ namespace GalriRa.AnalysisEngine.TimeRegions.Collections
       }
       else
       {
-        // Results are cached per track definition. With cacheIfInvalid false, a result the cache
-        // judges invalid is not stored. The factory captures this call's cancellation token.
+        // Results are cached per track definition. A null result is not stored. The factory
+        // captures this call's cancellation token.
         var record = await m_trackPrimaryTimeRegionsCache
           .Value
           .GetOrAddAsync(
             key: trackDefinition,
-            valueFactory: async () =>
+            factory: async () =>
             {
               var timeRegionCalculator = await m_primaryTimeRegionCalculatorFactory
                 .CreateAsync(
@@ -112,7 +113,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions.Collections
                 timeRegions: regions,
                 trackApplied: timeRegionCalculator.WillApplyTrackDefinition);
             },
-            cacheIfInvalid: false)
+            treatNullValueAsAddition: false)
           .ConfigureAwait(continueOnCapturedContext: false);
 
         timeRegions = record.TimeRegions;

@@ -1,4 +1,5 @@
 using System;
+using GalriRa.AnalysisEngine.Extensions;
 using System.Threading;
 using System.Threading.Tasks;
 using GalriRa.AnalysisEngine.Providers.Outing;
@@ -50,7 +51,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions.Collections
         .Value
         .GetOrAddAsync(
           key: record,
-          valueFactory: async () =>
+          factory: async () =>
           {
             var secondaryTimeRegionCalculator = await m_secondaryTimeRegionCalculatorFactory
               .CreateAsync(
@@ -68,7 +69,7 @@ namespace GalriRa.AnalysisEngine.TimeRegions.Collections
 
             return timeRegions;
           },
-          cacheIfInvalid: false)
+          treatNullValueAsAddition: false)
         .ConfigureAwait(continueOnCapturedContext: false);
 
       return regions;

@@ -1,9 +1,6 @@
 using GalriRa.AnalysisEngine.Providers.Outing;
-using Qualefen.Abstraction.Logging;
+using Qualefen.Logging;
 using Qualefen.Data;
-using Qualefen.Data.Serialisation;
-using Qualefen.Data.Storage;
-using Qualefen.Data.Storage.Streams;
 using Qualefen.TimeRegions;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Geo.Tracks;

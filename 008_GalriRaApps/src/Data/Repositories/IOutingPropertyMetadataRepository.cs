@@ -5,6 +5,6 @@ namespace GalriRa.Apps.Data.Repositories
     /// </summary>
     public interface IOutingPropertyMetadataRepository
     {
-        (bool, IOutingPropertyMetadata) TryGet(string tag);
+        (bool Exists, IOutingPropertyMetadata Metadata) TryGet(string tag);
     }
 }

@@ -36,4 +36,8 @@ namespace GalriRa.Apps.Operations.Repositories
 
 		#endregion Methods
 	}
+
+	public interface IDocumentIdComparer<TDocument> : IEqualityComparer<TDocument> where TDocument : class, ISyncable
+	{
+	}
 }

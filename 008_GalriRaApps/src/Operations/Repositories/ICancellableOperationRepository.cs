@@ -1,5 +1,4 @@
 using System;
-using Qualefen.ComponentModel;
 
 namespace GalriRa.Apps.Operations.Repositories
 {

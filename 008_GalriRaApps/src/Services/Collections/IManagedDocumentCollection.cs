@@ -53,4 +53,12 @@ namespace GalriRa.Apps.Services.Collections
         [Obsolete("Use GetDocuments() instead.")]
         Task<IReadOnlyObservableCollection<TDocument>> GetDocumentsAsync(CancellationToken cancellationToken = default);
     }
+
+    /// <summary>
+    /// The managed collection backed by the local repository of <typeparamref name="TInternalDocument"/>.
+    /// </summary>
+    public interface IManagedDocumentCollection<TDocument, TInternalDocument> : IManagedDocumentCollection<TDocument>, IDisposable
+        where TDocument : class, ISyncable<TDocument>
+    {
+    }
 }

@@ -1,6 +1,7 @@
 using GalriRa.Geo.Persistence.InternalDocuments;
 using GalriRa.Geo.Tracks;
 using System;
+using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
 
 namespace GalriRa.Apps.Services.Collections
 {

@@ -170,7 +170,7 @@ namespace GalriRa.Apps.Services.Collections
                         DocumentUpdated?.Invoke(this, updatedEvent);
                     }
                     break;
-                case DataAccess.RepositoryAction.Create:
+                case DataAccess.RepositoryAction.Insert:
                     // A create for an id already cached is dropped, so the list holds no
                     // duplicates.
                     if (DocumentsById.TryAdd(document.Id, document))

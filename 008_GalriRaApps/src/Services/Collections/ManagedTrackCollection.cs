@@ -8,6 +8,7 @@ using Autofac.Features.OwnedInstances;
 using Qualefen.Caching;
 using Qualefen.Collections;
 using Qualefen.Threading;
+using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
 
 namespace GalriRa.Apps.Services.Collections
 {

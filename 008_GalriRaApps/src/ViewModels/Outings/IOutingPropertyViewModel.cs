@@ -27,4 +27,16 @@ namespace GalriRa.Apps.ViewModels.Outings
         /// </summary>
         UnitTag UnitTag { get; }
     }
+
+    public interface IDefaultOutingPropertyViewModel : IOutingPropertyViewModel
+    {
+    }
+
+    public interface ITimeOutingPropertyViewModel : IOutingPropertyViewModel
+    {
+    }
+
+    public interface INumericalOutingPropertyViewModel : IOutingPropertyViewModel
+    {
+    }
 }

@@ -5,7 +5,7 @@ namespace GalriRa.DataAccess.Mp4.Boxes.Metadata
 {
 	public interface IReadOnlyBoxMetadataCollection : IReadOnlyList<BoxMetadata>
 	{
-		(bool Success, IReadOnlyList<BoxMetadata> Boxes) TryGet(string fourCC);
+		(bool found, IReadOnlyList<BoxMetadata> boxes) TryGet(string fourCC);
 
 		BoxMetadata GetFirstOrDefault(string fourCC);
 

@@ -6,6 +6,6 @@ namespace GalriRa.DataAccess.Mp4.Boxes.Readers
 {
 	public interface IFullBoxComponentsReader
 	{
-		(byte Version, IReadOnlyList<byte> Flags) Read(IStreamReader streamReader);
+		(byte version, IReadOnlyList<byte> flags) Read(IStreamReader streamReader);
 	}
 }

@@ -43,7 +43,7 @@ public abstract class BoxWriter<TBox> : IBoxWriter<TBox>  where TBox : Box
 
         streamWriter.Seek(startPosition, SeekOrigin.Begin);
         // The cast truncates boxes of 4 GiB or more.
-        m_standardHeaderWriter.Write(fourCc: box.FourCC, totalBoxSize: (uint)size, streamWriter);
+        m_standardHeaderWriter.Write(fourCC: box.FourCC, boxSize: (uint)size, streamWriter);
 
         // Leaves the stream after the box so the next write appends to it.
         streamWriter.Seek(endPosition, SeekOrigin.Begin);

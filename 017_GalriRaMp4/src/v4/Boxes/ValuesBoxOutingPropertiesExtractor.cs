@@ -9,11 +9,8 @@ namespace GalriRa.Mp4.v4.Boxes
     using GalriRa.DataAccess.Documents;
     using GalriRa.DataAccess.Documents.Collections;
     using GalriRa.DataAccess.Converters;
-    using GalriRa.DataAccess.Documents.Schema;
-    using GalriRa.DataAccess.Json;
     using GalriRa.DataAccess.Mp4.Boxes;
     using GalriRa.DataAccess.Services;
-    using GalriRa.DataAccess.Transformers;
     using GalriRa.Mp4.v4.Outings;
     using GalriRa.Tags.Schema;
     using Qualefen.Data;

@@ -12,9 +12,9 @@ namespace GalriRa.Mp4.v4.Channels
     public class ChannelPropertiesConverter : IChannelPropertiesConverter
     {
         private const string s_unnamedChannel = "UnnamedChannel";
-        private const DataType s_rawDataType = DataType.Integer32;
+        private const DataType s_rawDataType = DataType.SignedInteger;
         private const DataType s_returnedDataType = DataType.Double;
-        private const ChannelType s_channelType = ChannelType.Periodic;
+        private const ChannelType s_channelType = ChannelType.Raw;
         private const string s_headingChannel = "heading";
 
         private readonly ChannelFactory m_channelFactory;
@@ -61,18 +61,18 @@ namespace GalriRa.Mp4.v4.Channels
             // way between values near both ends of the range.
             if (name.Equals(s_headingChannel, StringComparison.OrdinalIgnoreCase))
             {
-                interpolationMode = InterpolationMode.Circular;
+                interpolationMode = InterpolationMode.Modulo;
             }
 
             return m_channelFactory.Invoke(
                 Constants.CreatePrefixedChannel(name),
                 s_rawDataType,
                 s_returnedDataType,
-                multiplier: channelProperties.Multiplier,
+                gain: channelProperties.Multiplier,
                 offset: channelProperties.Offset,
                 s_channelType,
                 quantitySIUnitTag,
-                tickRate: TimeSpan.FromTicks((long)channelProperties.Interval),
+                interval: TimeSpan.FromTicks((long)channelProperties.Interval),
                 interpolationMode);
         }
     }

@@ -88,8 +88,8 @@ namespace GalriRa.Mp4.v4.Channels
 
                     // Interpolation is enabled only by the InterpolationPermitted flag.
                     InterpolationMode interpolationMode = channelFlags.Any(f => f == ChannelFlags.InterpolationPermitted)
-                        ? InterpolationMode.Enabled
-                        : InterpolationMode.Disabled;
+                        ? InterpolationMode.Linear
+                        : InterpolationMode.SampleAndHold;
 
                     // First throws if the quantity is missing from the units database, which ends
                     // the whole read.

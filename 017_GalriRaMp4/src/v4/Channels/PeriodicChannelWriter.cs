@@ -35,7 +35,7 @@ namespace GalriRa.Mp4.v4.Channels
             int maxDroppedSamples,
             Func<int, int> leadingFillValueCalculator,
             IBitConverter bitconverter,
-            IChannelReadingFactory channelReadingFactory,
+            GalriRa.DataAccess.IChannelReadingFactory channelReadingFactory,
             PeriodicFileChannelBlockFactory periodicChannelBlockFactory,
             IPeriodicChannelBlockWriter channelBlockWriter,
             ILogger logger,

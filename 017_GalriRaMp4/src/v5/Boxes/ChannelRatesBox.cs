@@ -1,5 +1,4 @@
 using GalriRa.DataAccess.Mp4.Boxes;
-using GalriRa.DataAccess.Mp4.Boxes.Dtos.Static;
 using GalriRa.Mp4.v5.Telemetry;
 using Qualefen.Extensions;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using GalriRa.DataAccess.Mp4.Boxes.Dtos.Static;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 

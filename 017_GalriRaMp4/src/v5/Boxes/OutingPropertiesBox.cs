@@ -1,5 +1,4 @@
 using GalriRa.DataAccess.Mp4.Boxes;
-using GalriRa.DataAccess.Mp4.Boxes.Dtos.Static;
 using Qualefen.Extensions;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

@@ -9,7 +9,6 @@ using GalriRa.Mp4.v5.Data;
 using GalriRa.Tags;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Mp4.v5.Telemetry;
-using GalriRa.Mp4.Data;
 
 namespace GalriRa.Mp4.v5.Converters
 {
@@ -47,7 +46,7 @@ namespace GalriRa.Mp4.v5.Converters
 		/// Returned when conversion cannot proceed; both members are null, so callers must check
 		/// before use.
 		/// </summary>
-		private static readonly ChannelBundle s_emptyChannelBundle = new ChannelBundle(channel: null, bitFieldChannel: null);
+		private static readonly ChannelBundle s_emptyChannelBundle = new ChannelBundle(Channel: null, BitFieldChannel: null);
 
 		public ChannelBundle Convert(IChannelProperties channelProperties, ITelemetryDataDefinition telemetryDataDefinition)
 		{
@@ -83,8 +82,8 @@ namespace GalriRa.Mp4.v5.Converters
 				offset: s_offset,
 				channelType: ChannelType.BitField,
 				unitTag: s_unitTag,
-				nominalInterval: interval,
-				interpolationMode: InterpolationMode.None,
+				interval: interval,
+				interpolationMode: InterpolationMode.SampleAndHold,
 				version: 1);
 
 			var bitFieldChannel = m_bitFieldChannelFactory.Invoke(

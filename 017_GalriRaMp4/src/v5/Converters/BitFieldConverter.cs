@@ -4,6 +4,7 @@ using Qualefen.Logging;
 using System;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Mp4.v5.Telemetry;
+using BitFieldFactory = GalriRa.DataAccess.Documents.BitFieldFactory;
 
 namespace GalriRa.Mp4.v5.Converters
 {
@@ -47,7 +48,7 @@ namespace GalriRa.Mp4.v5.Converters
 			return m_bitFieldDocumentFactory.Invoke(
 				tag: bitFieldTag,
 				defaultEntry: converter.Convert(bitFieldTag, bitField.DefaultEntry),
-				entries: bitField.Entries.Select(entry => converter.Convert(bitFieldTag, entry)).ToList());
+				bitFieldEntries: bitField.Entries.Select(entry => converter.Convert(bitFieldTag, entry)).ToList());
 		}
 	}
 }

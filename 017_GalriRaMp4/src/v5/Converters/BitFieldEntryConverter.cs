@@ -2,6 +2,7 @@ using System;
 using Qualefen.Extensions;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Mp4.v5.Telemetry;
+using IBitFieldEntryFactory = GalriRa.DataAccess.Documents.IBitFieldEntryFactory;
 
 namespace GalriRa.Mp4.v5.Converters
 {

@@ -41,31 +41,31 @@ namespace GalriRa.Mp4.v5.Converters
 
             // The two tables below must hold the same ten storage types; a storage type in this
             // table but not in the data type table fails inside Convert<T>.
-            m_convertersCache.TryAdd(NumericDataType.Byte8, Convert<byte>);
-            m_convertersCache.TryAdd(NumericDataType.SByte8, Convert<sbyte>);
-            m_convertersCache.TryAdd(NumericDataType.UShort16, Convert<ushort>);
-            m_convertersCache.TryAdd(NumericDataType.Short16, Convert<short>);
-            m_convertersCache.TryAdd(NumericDataType.UInt32, Convert<uint>);
-            m_convertersCache.TryAdd(NumericDataType.Int32, Convert<int>);
-            m_convertersCache.TryAdd(NumericDataType.ULong64, Convert<ulong>);
-            m_convertersCache.TryAdd(NumericDataType.Long64, Convert<long>);
-            m_convertersCache.TryAdd(NumericDataType.Float32, Convert<float>);
-            m_convertersCache.TryAdd(NumericDataType.Double64, Convert<double>);
+            m_convertersCache.TryAdd(NumericDataType.U8, Convert<byte>);
+            m_convertersCache.TryAdd(NumericDataType.S8, Convert<sbyte>);
+            m_convertersCache.TryAdd(NumericDataType.U16, Convert<ushort>);
+            m_convertersCache.TryAdd(NumericDataType.S16, Convert<short>);
+            m_convertersCache.TryAdd(NumericDataType.U32, Convert<uint>);
+            m_convertersCache.TryAdd(NumericDataType.S32, Convert<int>);
+            m_convertersCache.TryAdd(NumericDataType.U64, Convert<ulong>);
+            m_convertersCache.TryAdd(NumericDataType.S64, Convert<long>);
+            m_convertersCache.TryAdd(NumericDataType.F32, Convert<float>);
+            m_convertersCache.TryAdd(NumericDataType.F64, Convert<double>);
 
             // TryAdd keeps entries already in an injected cache, so a shared cache keeps its first
             // mapping.
             m_dataTypeCache = dataTypeCache.ThrowIfNull(nameof(dataTypeCache));
 
-            m_dataTypeCache.TryAdd(NumericDataType.Byte8, DataType.Byte);
-            m_dataTypeCache.TryAdd(NumericDataType.SByte8, DataType.SByte);
-            m_dataTypeCache.TryAdd(NumericDataType.UShort16, DataType.UShort);
-            m_dataTypeCache.TryAdd(NumericDataType.Short16, DataType.Short);
-            m_dataTypeCache.TryAdd(NumericDataType.UInt32, DataType.UInt);
-            m_dataTypeCache.TryAdd(NumericDataType.Int32, DataType.Int);
-            m_dataTypeCache.TryAdd(NumericDataType.ULong64, DataType.ULong);
-            m_dataTypeCache.TryAdd(NumericDataType.Long64, DataType.Long);
-            m_dataTypeCache.TryAdd(NumericDataType.Float32, DataType.Float);
-            m_dataTypeCache.TryAdd(NumericDataType.Double64, DataType.Double);
+            m_dataTypeCache.TryAdd(NumericDataType.U8, DataType.UnsignedByte);
+            m_dataTypeCache.TryAdd(NumericDataType.S8, DataType.SignedByte);
+            m_dataTypeCache.TryAdd(NumericDataType.U16, DataType.UnsignedShort);
+            m_dataTypeCache.TryAdd(NumericDataType.S16, DataType.SignedShort);
+            m_dataTypeCache.TryAdd(NumericDataType.U32, DataType.UnsignedInteger);
+            m_dataTypeCache.TryAdd(NumericDataType.S32, DataType.SignedInteger);
+            m_dataTypeCache.TryAdd(NumericDataType.U64, DataType.UnsignedLong);
+            m_dataTypeCache.TryAdd(NumericDataType.S64, DataType.SignedLong);
+            m_dataTypeCache.TryAdd(NumericDataType.F32, DataType.Single);
+            m_dataTypeCache.TryAdd(NumericDataType.F64, DataType.Double);
         }
         /// <summary>
         /// Converts a <see cref="IBoxOutingProperty"/> into an <see cref="IOutingProperty"/>.

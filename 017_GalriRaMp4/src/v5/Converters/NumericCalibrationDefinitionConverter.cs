@@ -51,7 +51,7 @@ namespace GalriRa.Mp4.v5.Converters
             }
 
             var quantityTag = channelProperties.GetQuantityTag(telemetryDataDefinition);
-            var unitTag = Tags.Schema.UnitTag.Undefined;
+            var unitTag = Tags.UnitTags.None;
             try
             {
                 // A quantity with no SI unit throws NotSupportedException, which is turned into a
@@ -87,15 +87,15 @@ namespace GalriRa.Mp4.v5.Converters
             if (!m_channelInterpolationModeRepository.TryGet(channelProperties.Tag, out var channelInterpolationMode))
                 channelInterpolationMode = InterpolationMode.Linear;
 
-            // Every channel built here is typed as Aliveness, whatever its tag.
+            // Every channel built here is typed as Raw, whatever its tag.
             return m_channelFactory.Invoke(
-                id: channelProperties.Tag,
-                recordedDataType: numericCalibration.RawDataType.ToDataType(),
-                dataType: numericCalibration.CalibratedDataType.ToDataType(),
+                tag: channelProperties.Tag,
+                rawDataType: numericCalibration.RawDataType.ToDataType(),
+                calibratedDataType: numericCalibration.CalibratedDataType.ToDataType(),
                 gain: numericCalibration.Gain,
                 offset: numericCalibration.Offset,
-                channelType: DataAccess.ChannelType.Aliveness,
-                units: unitTag,
+                channelType: DataAccess.ChannelType.Raw,
+                unitTag: unitTag,
                 interval: interval,
                 interpolationMode: channelInterpolationMode);
         }

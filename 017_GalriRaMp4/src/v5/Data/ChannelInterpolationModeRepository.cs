@@ -40,7 +40,7 @@ namespace GalriRa.Mp4.v5.Data
         private void PopulateBaseInterpolationModeOverrides()
         {
             // Heading wraps around, so it is interpolated as an angle rather than linearly.
-            m_interpolationModeOverrides[ChannelTags.GpsHeading.Value] = InterpolationMode.Angle;
+            m_interpolationModeOverrides[ChannelTags.GpsHeading.Value] = InterpolationMode.Modulo;
         }
     }
 }

@@ -23,16 +23,16 @@ namespace GalriRa.Mp4.v5.Data
         private static readonly IReadOnlyDictionary<NumericDataType, Func<IStreamReader, CreateChannelReading>>
             s_dataTypeInfoLookup = new Dictionary<NumericDataType, Func<IStreamReader, CreateChannelReading>>
             {
-                { NumericDataType.SignedInt8, streamReader => GetCreateChannelReadingMethod(streamReader.ReadSignedByte()) },
-                { NumericDataType.UnsignedInt8, streamReader => GetCreateChannelReadingMethod(streamReader.ReadByte()) },
-                { NumericDataType.SignedInt16, streamReader => GetCreateChannelReadingMethod(streamReader.ReadShort()) },
-                { NumericDataType.UnsignedInt16, streamReader => GetCreateChannelReadingMethod(streamReader.ReadUnsignedShort()) },
-                { NumericDataType.SignedInt32, streamReader => GetCreateChannelReadingMethod(streamReader.ReadInt()) },
-                { NumericDataType.UnsignedInt32, streamReader => GetCreateChannelReadingMethod(streamReader.ReadUnsignedInt()) },
-                { NumericDataType.Float32, streamReader => GetCreateChannelReadingMethod(streamReader.ReadFloat()) },
-                { NumericDataType.SignedInt64, streamReader => GetCreateChannelReadingMethod(streamReader.ReadLong()) },
-                { NumericDataType.UnsignedInt64, streamReader => GetCreateChannelReadingMethod(streamReader.ReadUnsignedLong()) },
-                { NumericDataType.Float64, streamReader => GetCreateChannelReadingMethod(streamReader.ReadDouble()) }
+                { NumericDataType.S8, streamReader => GetCreateChannelReadingMethod(streamReader.ReadSignedByte()) },
+                { NumericDataType.U8, streamReader => GetCreateChannelReadingMethod(streamReader.ReadByte()) },
+                { NumericDataType.S16, streamReader => GetCreateChannelReadingMethod(streamReader.ReadShort()) },
+                { NumericDataType.U16, streamReader => GetCreateChannelReadingMethod(streamReader.ReadUnsignedShort()) },
+                { NumericDataType.S32, streamReader => GetCreateChannelReadingMethod(streamReader.ReadInt()) },
+                { NumericDataType.U32, streamReader => GetCreateChannelReadingMethod(streamReader.ReadUnsignedInt()) },
+                { NumericDataType.F32, streamReader => GetCreateChannelReadingMethod(streamReader.ReadFloat()) },
+                { NumericDataType.S64, streamReader => GetCreateChannelReadingMethod(streamReader.ReadLong()) },
+                { NumericDataType.U64, streamReader => GetCreateChannelReadingMethod(streamReader.ReadUnsignedLong()) },
+                { NumericDataType.F64, streamReader => GetCreateChannelReadingMethod(streamReader.ReadDouble()) }
             };
 
         private readonly ITelemetryDataDefinition m_telemetryDataDefinition;

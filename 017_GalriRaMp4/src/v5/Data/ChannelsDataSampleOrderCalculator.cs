@@ -37,7 +37,7 @@ namespace GalriRa.Mp4.v5.Data
             }
         }
 
-        public IEnumerable<(TimeSpan startTick, IRateDefinition rateDefinition)> GetSampleOrder(TimeSpan startTick, IReadOnlyList<IRateDefinition> rateDefinitions, TimeSpan? endTick = null)
+        public IEnumerable<(TimeSpan timestamp, IRateDefinition rate)> GetSampleOrder(TimeSpan startTick, IReadOnlyList<IRateDefinition> rateDefinitions, TimeSpan? endTick = null)
         {
             _ = rateDefinitions.ThrowIfNull();
 

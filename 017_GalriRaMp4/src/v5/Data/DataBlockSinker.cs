@@ -20,7 +20,7 @@ public class DataBlockSinker : IDataBlockSinker
     /// </summary>
     private static readonly Dictionary<DataBlockType, Action<DataBlock, IDataBlockSink, CancellationToken>> s_sinkMethods = new()
     {
-        { DataBlockType.Channels, Sink<ChannelsDataBlock> },
+        { DataBlockType.Channel, Sink<ChannelsDataBlock> },
         { DataBlockType.Event, Sink<EventDataBlock> },
     };
 

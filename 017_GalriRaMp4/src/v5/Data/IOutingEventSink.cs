@@ -6,3 +6,10 @@ namespace GalriRa.Mp4.v5.Data;
 /// Creates an event sink bound to an outing.
 /// </summary>
 public delegate IOutingEventSink OutingEventSinkFactory(IOuting outing);
+
+/// <summary>
+/// Service interface of <see cref="OutingEventSink"/>.
+/// </summary>
+public interface IOutingEventSink : IDataBlockSink<EventDataBlock>
+{
+}

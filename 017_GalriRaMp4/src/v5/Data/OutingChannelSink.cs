@@ -4,7 +4,6 @@ using Qualefen.Extensions;
 using System.Threading;
 using System.Threading.Tasks;
 using GalriRa.DataAccess;
-using GalriRa.Mp4.Data;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Mp4.v5.Telemetry;
 using GalriRa.Persistence;
@@ -68,16 +67,16 @@ namespace GalriRa.Mp4.v5.Data
 
 		private static readonly Dictionary<NumericDataType, SinkSampleMethod> s_typedSinkMethods = new Dictionary<NumericDataType, SinkSampleMethod>
 		{
-			[NumericDataType.Int8] = SinkSample<sbyte>,
-			[NumericDataType.UInt8] = SinkSample<byte>,
-			[NumericDataType.Int16] = SinkSample<short>,
-			[NumericDataType.UInt16] = SinkSample<ushort>,
-			[NumericDataType.Int32] = SinkSample<int>,
-			[NumericDataType.UInt32] = SinkSample<uint>,
-			[NumericDataType.Float] = SinkSample<float>,
-			[NumericDataType.Int64] = SinkSample<long>,
-			[NumericDataType.UInt64] = SinkSample<ulong>,
-			[NumericDataType.Double] = SinkSample<double>,
+			[NumericDataType.S8] = SinkSample<sbyte>,
+			[NumericDataType.U8] = SinkSample<byte>,
+			[NumericDataType.S16] = SinkSample<short>,
+			[NumericDataType.U16] = SinkSample<ushort>,
+			[NumericDataType.S32] = SinkSample<int>,
+			[NumericDataType.U32] = SinkSample<uint>,
+			[NumericDataType.F32] = SinkSample<float>,
+			[NumericDataType.S64] = SinkSample<long>,
+			[NumericDataType.U64] = SinkSample<ulong>,
+			[NumericDataType.F64] = SinkSample<double>,
 		};
 
 		/// <summary>

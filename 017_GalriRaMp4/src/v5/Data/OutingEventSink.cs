@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using Qualefen.Extensions;
-using GalriRa.Mp4.Data;
 using GalriRa.DataAccess;
 using GalriRa.DataAccess.Documents;
 using GalriRa.DataAccess.Documents.Collections;
@@ -47,7 +46,8 @@ namespace GalriRa.Mp4.v5.Data
 			var eventRecord = m_eventRecordFactory.Invoke(
 				m_eventSource.Value,
 				EventSeverity.Information,
-				dataBlock.Timestamp);
+				dataBlock.Timestamp,
+				0);
 
 			// The first event for a tag creates the group already holding its record; later events
 			// are appended to the existing group.
@@ -56,7 +56,9 @@ namespace GalriRa.Mp4.v5.Data
 			{
 				eventGroup = m_eventGroupFactory.Invoke(
 					dataBlock.EventGroup.Tag,
-					entries: new List<IEventRecord> { eventRecord });
+					dataBlock.EventGroup.Id,
+					null,
+					events: new List<IEventRecord> { eventRecord });
 
 				// A failed add means another writer inserted the same tag between TryGet and
 				// TryAdd; the record would be lost, so it throws.

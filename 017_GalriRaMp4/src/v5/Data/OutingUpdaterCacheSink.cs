@@ -1,7 +1,6 @@
 using System.Threading;
 using System.Threading.Tasks;
 using Qualefen.Extensions;
-using GalriRa.Mp4.Data;
 using GalriRa.DataAccess;
 using GalriRa.Tags;
 using GalriRa.Mp4.Outings;

@@ -1,6 +1,7 @@
 using Qualefen.Extensions;
 using System.IO;
 using Qualefen.IO;
+using StreamReader = System.IO.StreamReader;
 
 namespace GalriRa.Mp4.v5.Telemetry
 {

@@ -3,7 +3,9 @@ using System.Diagnostics.CodeAnalysis;
 using GalriRa.Drawing;
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
+#if WINDOWS
 using Microsoft.UI.Xaml.Input;
+#endif
 using SkiaSharp;
 using SkiaSharp.Views.Maui;
 using SkiaSharp.Views.Maui.Controls;
@@ -196,9 +198,9 @@ public class CanvasView : ContentView, IDisposable
                 newView = view;
             }
 
-            if (newView is SKCanvasViewWrapper @view)
+            if (newView is SKCanvasViewWrapper @newWrapper)
             {
-                @view.HandlerChanged += SkCanvasView_HandlerChanged;
+                @newWrapper.HandlerChanged += SkCanvasView_HandlerChanged;
             }
 
             // The new view copies the current setting, so IgnorePixelScaling survives an
@@ -213,6 +215,7 @@ public class CanvasView : ContentView, IDisposable
         // The wheel hook needs the native Windows SKXamlCanvas, which only exists after the
         // handler is attached, so this is the earliest point to subscribe. Only the CPU wrapper
         // reaches here.
+#if WINDOWS
         if (Content is SKCanvasViewWrapper @skCanvasView && @skCanvasView.Handler?.PlatformView is SkiaSharp.Views.Windows.SKXamlCanvas view)
         {
             view.PointerWheelChanged += (s, a) =>
@@ -222,6 +225,7 @@ public class CanvasView : ContentView, IDisposable
                 MouseWheelScrolled?.Invoke(sender, new MouseScrollEventArgs(wheelDelta));
             };
         }
+#endif
     }
 
     private void Content_PaintSurface(object sender, SkiaSharp.Views.Maui.SKPaintSurfaceEventArgs e) => InvokePaint(e.Surface);
@@ -285,6 +289,7 @@ internal class SKCanvasViewWrapper : SKCanvasView, ISKCanvasView
 
     bool ISKView.IgnorePixelScaling
     {
+        get => base.IgnorePixelScaling;
         set => base.IgnorePixelScaling = value;
     }
 

@@ -11,7 +11,7 @@ namespace GalriRa.UI.Controls.Gauges
     /// <summary>
     /// A <see cref="ValueComparisonGauge"/> displays a numeric value, its unit as well as a reference value and delta.
     /// </summary>
-    public class ValueComparisonGauge : ValueGauge
+    public partial class ValueComparisonGauge : ValueGauge
     {
         #region Fields
         /// <summary>

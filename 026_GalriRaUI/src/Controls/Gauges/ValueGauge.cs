@@ -1,6 +1,5 @@
 using GalriRa.Tags;
 using GalriRa.Tags.Schema;
-using GalriRa.UI.Abstraction.Converters;
 using GalriRa.UI.Converters;
 using Qualefen.Input;
 using Microsoft.Maui;

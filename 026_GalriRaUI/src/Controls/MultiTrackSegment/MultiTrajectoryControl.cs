@@ -8,6 +8,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Drawing;
+using Colors = Microsoft.Maui.Graphics.Colors;
 
 namespace GalriRa.UI.Controls.MultiTrackSegment;
 
@@ -113,17 +114,17 @@ public class MultiTrajectoryControl : TrajectoryControlBase
         {
             // Reference visibility affects only drawing. The reference points still count towards
             // the scale and centre computed above.
-            _ = e.Canvas.DrawPath(referenceSegmentPoints, CreateStrokeStyle(ReferenceLineColor, (float)LineWidth, true), gradient: null);
+            e.Canvas.DrawPath(referenceSegmentPoints, CreateStrokeStyle(ReferenceLineColor, (float)LineWidth, true), gradientBrush: null);
         }
 
         if (primarySegmentPoints != null)
         {
-            _ = e.Canvas.DrawPath(primarySegmentPoints, CreateStrokeStyle(PrimaryLineColor, (float)LineWidth, true), gradient: null);
+            e.Canvas.DrawPath(primarySegmentPoints, CreateStrokeStyle(PrimaryLineColor, (float)LineWidth, true), gradientBrush: null);
         }
 
         if (secondarySegmentPoints != null)
         {
-            _ = e.Canvas.DrawPath(secondarySegmentPoints, CreateStrokeStyle(SecondaryLineColor, (float)LineWidth, true), gradient: null);
+            e.Canvas.DrawPath(secondarySegmentPoints, CreateStrokeStyle(SecondaryLineColor, (float)LineWidth, true), gradientBrush: null);
         }
 
         var center = GetCenterOfBounds(bounds);
@@ -231,7 +232,7 @@ public class MultiTrajectoryControl : TrajectoryControlBase
             // The distance between the min and max points spans the pooled area corner to corner.
             // This distance drives the pixels-per-kilometre scale, so every point fits within the
             // bounds.
-            var lineDistanceInKm = DistanceCalculator.CalculateDistance(minMaxCenter.minPoint, minMaxCenter.maxPoint);
+            var lineDistanceInKm = DistanceCalculator.CalculateDistance(minMaxCenter.minimumPoint, minMaxCenter.maximumPoint);
 
             // The pooled centre becomes the projection origin, so the tracks are centred on the
             // canvas.

@@ -1,3 +1,4 @@
+using Microsoft.Maui.Graphics;
 using Autofac.Features.OwnedInstances;
 using Qualefen.Data;
 using Qualefen.Extensions;
@@ -357,7 +358,7 @@ public partial class StatisticsGrid : ContentView, IDisposable
         }
         else
         {
-            var (fastestOnTrack, onTrack) = timeRegions.TryGetFastest(TimeRegionType.OnTrack);
+            var (fastestOnTrack, onTrack) = timeRegions.TryGetFastest(TimeRegionType.Lap);
             if (fastestOnTrack)
             {
                 highlightedLapTime = onTrack.First().Duration.ToMinutesAndSecondsString();
@@ -549,7 +550,7 @@ public partial class StatisticsGrid : ContentView, IDisposable
         scrollableGrid.Children.Add(statLabel);
     }
 
-    private static bool ShouldDisplayTimeRegion(ITimeRegion timeRegion) => timeRegion.Type is TimeRegionType.OnTrack or TimeRegionType.OffTrack;
+    private static bool ShouldDisplayTimeRegion(ITimeRegion timeRegion) => timeRegion.Type is TimeRegionType.Lap or TimeRegionType.OffTrack;
 
     [ExcludeFromCodeCoverage]
     private abstract class StatLabel : Label

@@ -1,3 +1,5 @@
+using Microsoft.Maui.Graphics;
+
 namespace GalriRa.UI.Controls.Statistics;
 
 /// <summary>

@@ -19,7 +19,7 @@ public class RegularFlexLayout : FlexLayout
     /// Gives every non-null child the largest main-axis size found, so tiles come out equal: sizes
     /// 40, 60 and 50 all become 60. Cross-axis sizes are left as they are.
     /// </summary>
-    protected override void AdjustChildSizes(float[][] childSelfSizes, uint mainAxisIndex, uint crossAxisIndex)
+    protected virtual void AdjustChildSizes(float[][] childSelfSizes, uint mainAxisIndex, uint crossAxisIndex)
     {
         childSelfSizes.ThrowIfNull();
 

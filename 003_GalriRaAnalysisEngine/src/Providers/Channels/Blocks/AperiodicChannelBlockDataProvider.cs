@@ -122,7 +122,7 @@ public abstract class AperiodicChannelBlockDataProvider<TRawValue, TCalibratedVa
             IAperiodicSample<TCalibratedValue> sample = m_samples[index];
             closestTime = sample.Timestamp;
 
-            value = MeasurementFactory.Create(sample.Value, MeasurementInferenceType.Direct);
+            value = MeasurementFactory.Create<TCalibratedValue>(sample.Value, MeasurementInferenceType.Exact);
 
             // With no earlier sample in this block, the previous block's last sample is used, so
             // the first sample of a block still has a predecessor.
@@ -137,7 +137,7 @@ public abstract class AperiodicChannelBlockDataProvider<TRawValue, TCalibratedVa
 
             if (previousSample != null)
             {
-                previousValue = MeasurementFactory.Create(previousSample.Value, MeasurementInferenceType.Direct);
+                previousValue = MeasurementFactory.Create<TCalibratedValue>(previousSample.Value, MeasurementInferenceType.Exact);
                 previousTime = previousSample.Timestamp;
             }
         }
@@ -176,7 +176,7 @@ public abstract class AperiodicChannelBlockDataProvider<TRawValue, TCalibratedVa
 
                 switch (indexInference)
                 {
-                    case MeasurementInferenceType.Direct:
+                    case MeasurementInferenceType.Exact:
                         calibratedValue = sample.Value;
                         break;
 
@@ -232,7 +232,7 @@ public abstract class AperiodicChannelBlockDataProvider<TRawValue, TCalibratedVa
             {
                 foreach (var sample in m_samples)
                 {
-                    var measurement = MeasurementFactory.Create(sample.Value, MeasurementInferenceType.Direct);
+                    var measurement = MeasurementFactory.Create<TCalibratedValue>(sample.Value, MeasurementInferenceType.Exact);
                     yield return (sample.Timestamp, measurement);
                 }
             }
@@ -280,7 +280,7 @@ public abstract class AperiodicChannelBlockDataProvider<TRawValue, TCalibratedVa
 
             switch (inference)
             {
-                case MeasurementInferenceType.Direct:
+                case MeasurementInferenceType.Exact:
                     time = m_samples[index].Timestamp;
                     break;
 
@@ -345,7 +345,7 @@ public abstract class AperiodicChannelBlockDataProvider<TRawValue, TCalibratedVa
 
             switch (inference)
             {
-                case MeasurementInferenceType.Direct:
+                case MeasurementInferenceType.Exact:
                     time = m_samples[index + samplesBeforeStartCount].Timestamp;
                     break;
 

@@ -38,13 +38,13 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks
 
         protected ChannelBlockDataProviderFactory(IInterpolatorSelector interpolatorSelector, ICalibrator calibrator, IMeasurementFactory measurementFactory, CalibrationRecordFactoryWithUnit calibrationRecordFactory, Func<ISemaphoreSlim> semaphoreFactory, MonotonicSampleFinderFactory monotonicSampleFinderFactory, ICalibrationConstraintCalculator calibrationConstraintCalculator)
         {
-            m_interpolatorSelector = ThrowIfNull(interpolatorSelector, nameof(interpolatorSelector));
-            Calibrator = ThrowIfNull(calibrator, nameof(calibrator));
-            MeasurementFactory = ThrowIfNull(measurementFactory, nameof(measurementFactory));
-            m_calibrationRecordFactory = ThrowIfNull(calibrationRecordFactory, nameof(calibrationRecordFactory));
-            SemaphoreFactory = ThrowIfNull(semaphoreFactory, nameof(semaphoreFactory));
-            this.MonotonicSampleFinderFactory = ThrowIfNull(monotonicSampleFinderFactory, nameof(monotonicSampleFinderFactory));
-            m_calibrationConstraintCalculator = ThrowIfNull(calibrationConstraintCalculator, nameof(calibrationConstraintCalculator));
+            m_interpolatorSelector = interpolatorSelector.ThrowIfNull(nameof(interpolatorSelector));
+            Calibrator = calibrator.ThrowIfNull(nameof(calibrator));
+            MeasurementFactory = measurementFactory.ThrowIfNull(nameof(measurementFactory));
+            m_calibrationRecordFactory = calibrationRecordFactory.ThrowIfNull(nameof(calibrationRecordFactory));
+            SemaphoreFactory = semaphoreFactory.ThrowIfNull(nameof(semaphoreFactory));
+            this.MonotonicSampleFinderFactory = monotonicSampleFinderFactory.ThrowIfNull(nameof(monotonicSampleFinderFactory));
+            m_calibrationConstraintCalculator = calibrationConstraintCalculator.ThrowIfNull(nameof(calibrationConstraintCalculator));
         }
 
 		#endregion // Constructors
@@ -57,9 +57,9 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks
 		/// </summary>
 		public IChannelBlockDataProvider Create(TChannelBlockType channelBlock, TChannelBlockType previousBlock, IChannel channel, IChannelReader channelReader)
 		{
-            ThrowIfNull(channelBlock, nameof(channelBlock));
-            ThrowIfNull(channel, nameof(channel));
-            ThrowIfNull(channelReader, nameof(channelReader));
+            channelBlock.ThrowIfNull(nameof(channelBlock));
+            channel.ThrowIfNull(nameof(channel));
+            channelReader.ThrowIfNull(nameof(channelReader));
 
             // The constraint range is computed first because both the calibration record and the
             // interpolator depend on its min and max.

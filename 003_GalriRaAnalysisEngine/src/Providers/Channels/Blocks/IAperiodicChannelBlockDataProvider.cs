@@ -26,7 +26,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks
 		/// </summary>
 		/// <param name="time">Defines the value to obtain bounding values for.</param>
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
-		ValueTask<(IMeasurement<TValue> highValue, TimeSpan highTime, IMeasurement<TValue> lowValue, TimeSpan lowTime)>
+		ValueTask<(IMeasurement<TValue> previousValue, TimeSpan previousTime, IMeasurement<TValue> closestValue, TimeSpan closestTime)>
 			TryGetClosestValuesAsync(
 			TimeSpan time,
 			CancellationToken cancellationToken = default);

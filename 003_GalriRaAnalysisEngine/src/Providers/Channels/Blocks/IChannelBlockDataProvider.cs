@@ -148,7 +148,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks
 		/// <param name="blocks">The collection of <see cref="IPeriodicChannelBlock"/> instances for the telemetry channel
 		/// this lookup should apply to.</param>
 		/// <exception cref="InvalidOperationException">The supplied blocks collection was empty.</exception>
-		(TBlock, int, TBlock) TryFindBlocks<TBlock>(
+		(TBlock Block, int Index, TBlock PreviousBlock) TryFindBlocks<TBlock>(
 			TimeSpan time,
 			IReadOnlyList<TBlock> blocks)
 			where TBlock : IChannelBlock;

@@ -10,6 +10,13 @@ using Qualefen.Data;
 namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks
 {
 	/// <summary>
+	/// Finds the samples around a value in monotonic data; see <see cref="IMonotonicSampleFinder{TSampleValue}"/>.
+	/// </summary>
+	public interface IMonotonicSampleFinder
+	{
+	}
+
+	/// <summary>
 	/// Defines an interface for a constant closest-point search algorithm for monotonic data.
 	/// </summary>
 	/// <remarks>Monotonic data consists of values that either always increase or decrease, or steadily remain flat.</remarks>
@@ -25,7 +32,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks
 		/// <param name="value">Defines the value to find in the samples.</param>
 		/// <param name="samples">The monotonic samples to search.</param>
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
-		(int lowIndex, int highIndex, MeasurementInferenceType queryType) TryFindSample(
+		(int Index, int PreviousIndex, MeasurementInferenceType InferenceType) TryFindSample(
 			TSampleValue value,
 			IReadOnlyList<IAperiodicSample<TSampleValue>> samples,
 			CancellationToken cancellationToken = default);
@@ -38,7 +45,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks
 		/// <param name="value">Defines the value to find in the samples.</param>
 		/// <param name="samples">The monotonic samples to search.</param>
 		/// <param name="cancellationToken">The cancellation token used to communicate cancellation requests.</param>
-		(int lowIndex, int highIndex, MeasurementInferenceType queryType) TryFindSample(
+		(int Index, int PreviousIndex, MeasurementInferenceType InferenceType) TryFindSample(
 			TSampleValue value,
 			IReadOnlyList<TSampleValue> samples,
 			CancellationToken cancellationToken = default);

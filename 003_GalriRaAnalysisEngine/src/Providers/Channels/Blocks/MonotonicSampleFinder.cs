@@ -61,7 +61,7 @@ public class MonotonicSampleFinder<TSampleValue> : BinarySearchFinderBase,
     {
         int sampleIndex = -1;
         int previousSampleIndex = -1;
-        MeasurementInferenceType inferenceType = MeasurementInferenceType.Unknown;
+        MeasurementInferenceType inferenceType = MeasurementInferenceType.None;
 
         // Binary search..
         int firstIndex = 0;
@@ -127,7 +127,7 @@ public class MonotonicSampleFinder<TSampleValue> : BinarySearchFinderBase,
         // miss an exact match.
         if (desiredValue.Equals(sampleValue))
         {
-            return (Equal, MeasurementInferenceType.Measured);
+            return (Equal, MeasurementInferenceType.Exact);
         }
 
         // A strict bracket prev < desired < sample ends the search as Interpolated, with the found
@@ -140,7 +140,7 @@ public class MonotonicSampleFinder<TSampleValue> : BinarySearchFinderBase,
             return (Equal, MeasurementInferenceType.Interpolated);
         }
 
-        return (desiredValue.CompareTo(sampleValue) > 0) ? (After, MeasurementInferenceType.Unknown)
-                                                         : (Before, MeasurementInferenceType.Unknown);
+        return (desiredValue.CompareTo(sampleValue) > 0) ? (After, MeasurementInferenceType.None)
+                                                         : (Before, MeasurementInferenceType.None);
     }
 }

@@ -79,7 +79,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
     /// Yields nothing until the samples are loaded. Sample i is reported at ChannelBlock.StartTime
     /// + i * Channel.Interval.
     /// </summary>
-    public override IEnumerable<(TimeSpan Time, IMeasurement<TCalibratedValue> CalibratedValue)> Data
+    public override IEnumerable<(TimeSpan time, IMeasurement<TCalibratedValue> value)> Data
     {
         get
         {
@@ -91,7 +91,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
             for (int index = 0; index < m_samples.Count; index++)
             {
                 IMeasurement<TCalibratedValue> calibratedValue =
-                    MeasurementFactory.Create(m_samples[index], MeasurementInferenceType.Measured);
+                    MeasurementFactory.Create<TCalibratedValue>(m_samples[index], MeasurementInferenceType.Exact);
                 yield return (GetTimeAtIndex(index), calibratedValue);
             }
         }
@@ -117,7 +117,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
         }
 
         TCalibratedValue? calibratedValue = default;
-        MeasurementInferenceType calibratedInferenceType = MeasurementInferenceType.Unknown;
+        MeasurementInferenceType calibratedInferenceType = MeasurementInferenceType.None;
 
         // An index past the last sample leaves the value null with an Unknown inference, rather
         // than throwing.
@@ -136,7 +136,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
                 if (hasSampleExplicitly)
                 {
                     calibratedValue = m_samples[index];
-                    calibratedInferenceType = MeasurementInferenceType.Measured;
+                    calibratedInferenceType = MeasurementInferenceType.Exact;
                 }
                 else
                 {
@@ -163,7 +163,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
         CancellationToken cancellationToken)
     {
         TCalibratedValue? calibratedValue = default;
-        MeasurementInferenceType calibratedInferenceType = MeasurementInferenceType.Unknown;
+        MeasurementInferenceType calibratedInferenceType = MeasurementInferenceType.None;
 
         // Bridging needs a previous sample and at least one sample in this block; otherwise the
         // result stays null and Unknown.
@@ -191,7 +191,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
 
                 calibratedInferenceType = ChannelBlock.IsContinuous
                         ? MeasurementInferenceType.Interpolated
-                        : MeasurementInferenceType.Extrapolated;
+                        : MeasurementInferenceType.InterpolatedDiscontinuous;
             }
         }
 
@@ -205,7 +205,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
         CancellationToken cancellationToken)
     {
         TCalibratedValue? calibratedValue = default;
-        MeasurementInferenceType calibratedInferenceType = MeasurementInferenceType.Unknown;
+        MeasurementInferenceType calibratedInferenceType = MeasurementInferenceType.None;
 
         int nextIndex = index + 1;
 
@@ -324,7 +324,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
 
             switch (inferenceType)
             {
-                case MeasurementInferenceType.Measured:
+                case MeasurementInferenceType.Exact:
                     // Uses StartTime and Interval, whereas other times use ChannelBlock.StartTime
                     // and Channel.Interval; the two agree only if those properties do.
                     time = StartTime + (Interval * sampleIndex);
@@ -405,7 +405,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
         {
             // Math.Max makes this at least NumberOfSamples, so the search window still reaches the
             // block end; Take clips any excess.
-            endIndex = Math.Max(GetIndexAtTime(timeRange.End) + 1, NumberOfSamples);
+            endIndex = System.Math.Max(GetIndexAtTime(timeRange.End) + 1, NumberOfSamples);
         }
 
         TimeSpan time = TimeSpan.Zero;
@@ -429,7 +429,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
 
             switch (inferenceType)
             {
-                case MeasurementInferenceType.Measured:
+                case MeasurementInferenceType.Exact:
                     time = StartTime + (Interval * (sampleIndex + startIndex));
                     break;
 

@@ -1,5 +1,3 @@
-using GalriRa.AnalysisEngine.Exceptions;
-using GalriRa.AnalysisEngine.Indexing;
 using GalriRa.AnalysisEngine.Providers.Channels;
 using GalriRa.DataAccess.Documents;
 

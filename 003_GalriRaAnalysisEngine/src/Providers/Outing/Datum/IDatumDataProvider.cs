@@ -1,8 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using GalriRa.AnalysisEngine.Exceptions;
-using GalriRa.AnalysisEngine.Indexing;
 using GalriRa.AnalysisEngine.Providers.Channels;
 using GalriRa.DataAccess.Documents;
 using Qualefen.Data;

@@ -2,7 +2,7 @@ using System;
 using System.Threading;
 using System.Threading.Tasks;
 using GalriRa.AnalysisEngine.Providers.Channels;
-using Qualefen.Abstraction.Logging;
+using Qualefen.Logging;
 using Qualefen.Data;
 
 namespace GalriRa.AnalysisEngine.Providers.Outing.Datum;

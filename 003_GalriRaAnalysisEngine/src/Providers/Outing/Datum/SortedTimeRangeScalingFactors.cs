@@ -274,7 +274,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Datum
                 if (endValue.HasValue)
                 {
                     // Get the difference between the spans values, and its associated start and end adjusted value
-                    var calculatedDifference = Math.Abs(endValue.Value - startValue.Value);
+                    var calculatedDifference = System.Math.Abs(endValue.Value - startValue.Value);
 
                     if (calculatedDifference != 0)
                     {

@@ -45,7 +45,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Properties
         private readonly IChannelTagAliaser m_channelTagAliaser;
 
         public PowertrainTypeOutingPropertyFactory(DataAccess.Documents.IOutingPropertyFactory outingPropertyFactory, IChannelTagAliaser channelTagAliaser)
-            : base(OutingPropertyTags.PowertrainType, outingPropertyFactory)
+            : base(OutingPropertyTags.VehiclePowertrainType, outingPropertyFactory)
         {
             m_channelTagAliaser = channelTagAliaser.ThrowIfNull(nameof(channelTagAliaser));
         }
@@ -93,9 +93,9 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Properties
             // The result is always a completed task; nothing here awaits, so callers get the value
             // at once.
             return Task.FromResult<IOutingProperty>(OutingPropertyFactory.Create(
-                OutingPropertyTags.PowertrainType,
+                OutingPropertyTags.VehiclePowertrainType,
                 powertrainType.Value,
-                DataType.NullTerminatedString,
+                DataType.String,
                 new OutingPropertyTypeTag("com.qualefen.outingpropertytype.nullterminatedstring"),
                 QuantityTags.None,
                 1,

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using GalriRa.DataAccess.Mp4.Boxes;
-using Qualefen.Abstraction.Base;
 using Qualefen.Attributes;
 using Qualefen.IO;
 

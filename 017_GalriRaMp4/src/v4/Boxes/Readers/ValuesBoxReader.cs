@@ -52,7 +52,7 @@ namespace GalriRa.Mp4.v4.Boxes.Readers
 
       // Values start at the content offset, so anything left from earlier reads must not affect
       // where parsing begins.
-      streamReader.Position = valuesBoxMetadata.ContentOffset;
+      streamReader.Position = (long)valuesBoxMetadata.ContentOffset;
 
       string carName = null;
       string utcTime = null;

@@ -1,5 +1,4 @@
 using System;
-using GalriRa.Mp4.v5.Boxes.Outings;
 using Qualefen.Caching;
 using Qualefen.Extensions;
 

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using GalriRa.Mp4.v5.Boxes.Outings;
 using Qualefen.Attributes;
 
 namespace GalriRa.Mp4.v5.Boxes.Readers

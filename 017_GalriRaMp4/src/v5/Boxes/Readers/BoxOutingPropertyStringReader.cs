@@ -1,5 +1,4 @@
 using System.IO;
-using GalriRa.Mp4.v5.Boxes.Outings;
 using Qualefen.Attributes;
 using Qualefen.Extensions;
 using Qualefen.IO;

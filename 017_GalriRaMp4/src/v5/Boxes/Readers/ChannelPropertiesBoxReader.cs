@@ -38,7 +38,7 @@ namespace GalriRa.Mp4.v5.Boxes.Readers
             var channelProperties = new List<IChannelProperties>();
             // Entries are read until the stream reaches the box end. An empty box gives an empty
             // list.
-            while (streamReader.Position < channelPropertiesBoxMetadata.End)
+            while (streamReader.Position < (long)channelPropertiesBoxMetadata.End)
             {
                 channelProperties.Add(m_channelPropertiesReader.Read(rawDataTypes, streamReader));
             }

@@ -32,7 +32,7 @@ namespace GalriRa.Mp4.v5.Boxes.Readers
 
             // The loop counts bytes instead of comparing the stream position. This only stays
             // correct if the size added below matches exactly what the string read consumed.
-            while (bytesRead < boxMetadata.ContentSize)
+            while (bytesRead < (long)boxMetadata.ContentSize)
             {
                 var id = streamReader.ReadUnsignedShort();
                 var tag = streamReader.ReadNullTerminatedUtf8String();

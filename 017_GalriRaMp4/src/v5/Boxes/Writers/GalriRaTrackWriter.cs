@@ -1,3 +1,4 @@
+using System.IO;
 using GalriRa.DataAccess.Extensions;
 using GalriRa.DataAccess.Mp4;
 using GalriRa.DataAccess.Mp4.Boxes;
@@ -144,10 +145,9 @@ namespace GalriRa.Mp4.v5.Boxes.Writers
                 streamWriter.Seek(writeOffset, SeekOrigin.Begin);
                 m_standardHeaderWriter.Write("trak", (uint) trackSize, streamWriter);
 
-                // This formula is correct only when the new trak replaces the last one and udta
-                // stays the same size. An appended trak that keeps the old one is not counted.
-                // Example: 1000 - 300 + 500 = 1200.
-                var expectedMoovBoxSize = moovBox.Size - lastTrakBox.Size + trackSize;
+                // A replaced "ctbx" placeholder trak no longer counts, an appended trak is added
+                // to the existing ones; udta keeps its size. Example: 1000 - 300 + 500 = 1200.
+                var expectedMoovBoxSize = moovBox.Size - (isPartitionedMp4 ? lastTrakBox.Size : 0ul) + trackSize;
 
                 streamWriter.Seek(moovBox.Offset, SeekOrigin.Begin);
                 // With an extended header the 64-bit size follows the size and type fields. With a

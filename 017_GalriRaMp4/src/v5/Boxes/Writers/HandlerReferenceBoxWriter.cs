@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using System.Diagnostics.CodeAnalysis;
 using GalriRa.DataAccess.Mp4.Boxes;
 using GalriRa.DataAccess.Mp4.Boxes.Writers;
@@ -15,7 +16,7 @@ namespace GalriRa.Mp4.v5.Boxes.Writers
     public class HandlerReferenceBoxWriter : FullBoxWriter<HandlerReferenceBox>, IHandlerReferenceBoxWriter
     {
         [ExcludeFromCodeCoverage]
-        [UsedImplicitly(ImplicitUseTargetFlags.WithImplicitUseTargetFlags)]
+        [UsedImplicitly(ImplicitUseTargetFlags.Itself)]
         public HandlerReferenceBoxWriter(
             IStandardHeaderWriter standardHeaderWriter,
             IFullBoxComponentsWriter fullBoxComponentsWriter,

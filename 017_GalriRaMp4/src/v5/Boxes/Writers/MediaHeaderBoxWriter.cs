@@ -1,3 +1,4 @@
+using JetBrains.Annotations;
 using System;
 using System.Diagnostics.CodeAnalysis;
 using GalriRa.DataAccess.Mp4.Boxes;
@@ -16,7 +17,7 @@ namespace GalriRa.Mp4.v5.Boxes.Writers
     {
         /// <inheritdoc/>
         [ExcludeFromCodeCoverage]
-        [UsedImplicitly(ImplicitUseTargetFlags.WithImplicitUseTargetFlags)]
+        [UsedImplicitly(ImplicitUseTargetFlags.Itself)]
         public MediaHeaderBoxWriter(
             IStandardHeaderWriter standardHeaderWriter,
             IFullBoxComponentsWriter fullBoxComponentsWriter

@@ -5,12 +5,10 @@ using Qualefen.Logging;
 using Qualefen.Extensions;
 using System.Threading;
 using GalriRa.DataAccess;
-using GalriRa.Mp4.Data;
 using GalriRa.DataAccess.Data;
 using GalriRa.DataAccess.Storage;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Mp4.v5.Telemetry;
-using FileAccess = GalriRa.DataAccess.Storage.FileAccess;
 
 namespace GalriRa.Mp4.v5.Data.Writers
 {

@@ -3,12 +3,10 @@ using Qualefen.Data;
 using Qualefen.IO;
 using Qualefen.Logging;
 using GalriRa.DataAccess;
-using GalriRa.Mp4.Data;
 using GalriRa.DataAccess.Data;
 using GalriRa.DataAccess.Storage;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Mp4.v5.Telemetry;
-using FileAccess = GalriRa.DataAccess.Storage.FileAccess;
 using Qualefen.Extensions;
 
 namespace GalriRa.Mp4.v5.Data.Writers

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Collections.Generic;
-using GalriRa.Mp4.Data;
 using Qualefen.Caching;
 using GalriRa.Mp4.v5.Telemetry;
 using GalriRa.DataAccess.Documents;
@@ -41,7 +40,7 @@ namespace GalriRa.Mp4.v5.Data.Writers
 
 			// The interval and properties are used only when the writer is first created; later
 			// calls with other values get the existing writer.
-			return (IGalriRaChannelWriter<T>)m_cache.GetOrAdd(channelDefinition.Id, createValue:() => m_galriRaChannelWriterFactory.Create<T>(channelProperties, interval, m_outing, m_bufferSize));
+			return (IGalriRaChannelWriter<T>)m_cache.GetOrAdd(channelDefinition.Id, factory:() => m_galriRaChannelWriterFactory.Create<T>(channelProperties, interval, m_outing, m_bufferSize));
 		}
 
 		public async Task<IEnumerable<string>> StopWritersAsync(CancellationToken cancellationToken = default)

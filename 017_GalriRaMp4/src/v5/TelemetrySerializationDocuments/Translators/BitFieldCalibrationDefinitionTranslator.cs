@@ -74,7 +74,7 @@ namespace GalriRa.Mp4.v5.TelemetrySerializationDocuments.Translators
       // Gain, offset and limits stay null because a bit field calibration does not use them.
       return new CalibrationDefinition
       {
-        Type = (byte)CalibrationDataType.BitField,
+        Type = (byte)CalibrationDefinitionType.BitField,
         DataType = (byte)obj.CalibratedDataType,
         BitFields = obj.BitFields.Select(e => m_bitFieldTranslator.TranslateTo(e))
       };

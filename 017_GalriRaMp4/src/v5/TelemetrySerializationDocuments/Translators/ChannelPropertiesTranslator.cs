@@ -1,9 +1,9 @@
+using GalriRa.Mp4.v5.Telemetry;
+
 namespace GalriRa.Mp4.v5.TelemetrySerializationDocuments.Translators
 {
     using System;
     using System.Collections.Generic;
-
-    using Telemetry;
 
     using QuantityTag = Tags.Schema.QuantityTag;
 

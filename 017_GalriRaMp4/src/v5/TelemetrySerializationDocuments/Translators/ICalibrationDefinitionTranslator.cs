@@ -1,7 +1,7 @@
+using GalriRa.Mp4.v5.Telemetry;
+
 namespace GalriRa.Mp4.v5.TelemetrySerializationDocuments.Translators
 {
-    using GalriRa.Mp4.v5.Telemetry;
-
     /// <summary>
     /// Base calibration definition translator.
     /// </summary>

@@ -1,7 +1,8 @@
+using GalriRa.Mp4.v5.Telemetry;
+
 namespace GalriRa.Mp4.v5.TelemetrySerializationDocuments.Translators
 {
     using System.Collections.Generic;
-    using GalriRa.Mp4.v5.Telemetry;
     using GalriRa.Tags.Schema;
 
     /// <summary>

@@ -30,7 +30,7 @@ public class DefaultLabelStylesResourceDictionary : global::Microsoft.Maui.Contr
 		global::Microsoft.Maui.Controls.Xaml.DynamicResourceExtension __MarkupExtension3 = __MarkupExtension2;
 		global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __mext3_serviceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider();
 		__mext3_serviceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), (object)new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(8, 32)));
-		global::Microsoft.Maui.Controls.Internals.DynamicResource __mext3 = __MarkupExtension3.ProvideValue((global::System.IServiceProvider)__mext3_serviceProvider);
+		global::Microsoft.Maui.Controls.Internals.DynamicResource __mext3 = (global::Microsoft.Maui.Controls.Internals.DynamicResource)__MarkupExtension3.ProvideValue((global::System.IServiceProvider)__mext3_serviceProvider);
 		__Setter1.Value = __mext3;
 		__Style1.Setters.Add(__Setter1);
 		Add(__Style1);
@@ -61,7 +61,7 @@ public class DefaultLabelStylesResourceDictionary : global::Microsoft.Maui.Contr
 		global::Microsoft.Maui.Controls.Xaml.DynamicResourceExtension __MarkupExtension5 = __MarkupExtension4;
 		global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider __mext5_serviceProvider = new global::Microsoft.Maui.Controls.Xaml.Internals.XamlServiceProvider();
 		__mext5_serviceProvider.Add(typeof(global::Microsoft.Maui.Controls.Xaml.IXmlLineInfoProvider), (object)new global::Microsoft.Maui.Controls.Xaml.Internals.XmlLineInfoProvider((global::System.Xml.IXmlLineInfo)new global::Microsoft.Maui.Controls.Xaml.XmlLineInfo(24, 32)));
-		global::Microsoft.Maui.Controls.Internals.DynamicResource __mext5 = __MarkupExtension5.ProvideValue((global::System.IServiceProvider)__mext5_serviceProvider);
+		global::Microsoft.Maui.Controls.Internals.DynamicResource __mext5 = (global::Microsoft.Maui.Controls.Internals.DynamicResource)__MarkupExtension5.ProvideValue((global::System.IServiceProvider)__mext5_serviceProvider);
 		__Setter8.Value = __mext5;
 		__Style7.Setters.Add(__Setter8);
 		Add("SuppressedLabelStyle", __Style7);

@@ -6,6 +6,10 @@ using GalriRa.UI.Controls.Gauges;
 
 namespace GalriRa.UI.Styles.Controls.ValueGauges {
     public partial class ValueComparisonGaugeStylesDictionary : ResourceDictionary {
+        public ValueComparisonGaugeStylesDictionary() {
+            InitializeComponent();
+        }
+
         /// <summary>
         /// Order matters: styles read templates and base styles by key, so those must be added
         /// first.

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using GalriRa.AnalysisEngine.Calculators;
-using GalriRa.AnalysisEngine.Caching;
 using GalriRa.AnalysisEngine.Interpolation;
 using GalriRa.AnalysisEngine.MathChannels;
 using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math.GpsMatched;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Providers.Outing.Datum;
 using GalriRa.DataAccess.Data;
-using GalriRa.Geo.Abstraction;
 using GalriRa.Tags;
 using Qualefen;
 using Qualefen.Caching;

@@ -18,6 +18,17 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math
 	}
 
 	/// <summary>
+	/// An <see cref="IMeasurement{TValue}"/> that also has information about the offset used to access it.
+	/// </summary>
+	/// <typeparam name="TValue">The type of the measured value.</typeparam>
+	public interface INeighborMeasurement<TValue>
+		: INeighborMeasurement,
+		  IMeasurement<TValue>
+		where TValue : struct, IEquatable<TValue>
+	{
+	}
+
+	/// <summary>
 	/// An interface for creating instances of implementations of the <see cref="INeighborMeasurement"/>
 	/// interface.
 	/// </summary>

@@ -49,4 +49,25 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math
 			IMathChannel channel,
 			IReadOnlyDictionary<string, IChannelBlockDataProviderRepository> inputRepositories,
 			IOutingDataProvider outingDataProvider);
+
+	/// <summary>
+	/// Defines the block data provider of a math channel as a proportion of each time region (e.g. lap distance in percent).
+	/// </summary>
+	public interface IRegionProportionalMathChannelBlockDataProvider : IPeriodicMathChannelBlockDataProviderBase
+	{
+	}
+
+	/// <summary>
+	/// Defines the repository of the block data providers of a math channel as a proportion of each time region (e.g. lap distance in percent).
+	/// </summary>
+	public interface IRegionProportionalMathChannelBlockDataProviderRepository : IPeriodicMathChannelBlockDataProviderRepository
+	{
+	}
+
+	/// <summary>
+	/// Creates the repository of the block data providers of a math channel as a proportion of each time region (e.g. lap distance in percent).
+	/// </summary>
+	public interface IRegionProportionalMathChannelBlockDataProviderRepositoryAsyncFactory : IMathChannelBlockDataProviderRepositoryAsyncFactory
+	{
+	}
 }

@@ -5,7 +5,7 @@ using GalriRa.AnalysisEngine.MathChannels;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.DataAccess.Data;
 using Autofac;
-using Qualefen.Abstraction.Logging;
+using Qualefen.Logging;
 using Qualefen.Data;
 
 namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math;
@@ -32,3 +32,24 @@ public delegate IRegionRelativeMathChannelBlockDataProviderRepository RegionRela
     [NotNull] IMathChannel channel,
     [NotNull] IReadOnlyDictionary<string, IChannelBlockDataProviderRepository> inputRepositories,
     [NotNull] IOutingDataProvider outingDataProvider);
+
+/// <summary>
+/// Defines the block data provider of a math channel relative to the start of each time region (e.g. lap distance).
+/// </summary>
+public interface IRegionRelativeMathChannelBlockDataProvider : IPeriodicMathChannelBlockDataProviderBase
+{
+}
+
+/// <summary>
+/// Defines the repository of the block data providers of a math channel relative to the start of each time region (e.g. lap distance).
+/// </summary>
+public interface IRegionRelativeMathChannelBlockDataProviderRepository : IPeriodicMathChannelBlockDataProviderRepository
+{
+}
+
+/// <summary>
+/// Creates the repository of the block data providers of a math channel relative to the start of each time region (e.g. lap distance).
+/// </summary>
+public interface IRegionRelativeMathChannelBlockDataProviderRepositoryAsyncFactory : IMathChannelBlockDataProviderRepositoryAsyncFactory
+{
+}

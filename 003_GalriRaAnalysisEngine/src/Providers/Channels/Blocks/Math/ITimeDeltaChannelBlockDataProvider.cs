@@ -6,7 +6,7 @@ using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Providers.Outing.Datum;
 using GalriRa.DataAccess.Data;
 using Autofac;
-using Qualefen.Abstraction.Logging;
+using Qualefen.Logging;
 
 namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math;
 
@@ -34,3 +34,24 @@ public delegate ITimeDeltaChannelBlockDataProviderRepository TimeDeltaChannelBlo
     [NotNull] IReadOnlyDictionary<string, IChannelBlockDataProviderRepository> inputRepositories,
     [NotNull] IDatumChannelDataProvider datumChannelDataProvider,
     [NotNull] IOutingDataProvider outingDataProvider);
+
+/// <summary>
+/// Defines the block data provider of the time delta math channel (time gained or lost against the datum).
+/// </summary>
+public interface ITimeDeltaChannelBlockDataProvider : IPeriodicMathChannelBlockDataProviderBase
+{
+}
+
+/// <summary>
+/// Defines the repository of the block data providers of the time delta math channel (time gained or lost against the datum).
+/// </summary>
+public interface ITimeDeltaChannelBlockDataProviderRepository : IPeriodicMathChannelBlockDataProviderRepository
+{
+}
+
+/// <summary>
+/// Creates the repository of the block data providers of the time delta math channel (time gained or lost against the datum).
+/// </summary>
+public interface ITimeDeltaChannelBlockDataProviderRepositoryAsyncFactory : IMathChannelBlockDataProviderRepositoryAsyncFactory
+{
+}

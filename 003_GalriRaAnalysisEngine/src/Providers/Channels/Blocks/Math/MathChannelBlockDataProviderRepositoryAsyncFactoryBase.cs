@@ -61,7 +61,7 @@ public abstract class MathChannelBlockDataProviderRepositoryAsyncFactoryBase : I
                 .ToConcurrentDictionaryAsync
                 (
                     keySelector: c => c.Tag,
-                    valueSelectorAsync: c => providerRepositoryCache.GetOrCreateAsync(c, cancellationToken).AsTask()
+                    asyncValueSelector: c => providerRepositoryCache.GetOrCreateAsync(c, cancellationToken).AsTask()
                 )
                 .ConfigureAwait(false);
         }

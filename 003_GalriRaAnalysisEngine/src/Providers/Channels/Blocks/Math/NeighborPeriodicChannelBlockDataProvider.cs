@@ -1,8 +1,8 @@
 using Qualefen;
 using Qualefen.Data;
 using Qualefen.Extensions;
+using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Neighbor;
 using GalriRa.DataAccess.Data;
-using GalriRa.Providers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,19 +40,19 @@ public class NeighborPeriodicChannelBlockDataProvider<TCalibratedValue>
     public int NumberOfSamples => m_valueProvider.NumberOfSamples;
     public TimeSpan Interval => m_valueProvider.Interval;
 
-    public IEnumerable<(TimeSpan time, IMeasurement<TCalibratedValue> measurement)> Data
+    public IEnumerable<(TimeSpan time, IMeasurement<TCalibratedValue> value)> Data
         => ((IChannelBlockDataProvider<TCalibratedValue>)m_valueProvider).Data.Select(d =>
         {
             // Block data items are reported with a zero distance, since each sits on its own
             // sample time.
-            IMeasurement<TCalibratedValue> measurement = m_measurementFactory.Create<TCalibratedValue>(TimeSpan.Zero, d.measurement.Value ?? default, default(MeasurementInferenceType));
+            IMeasurement<TCalibratedValue> measurement = m_measurementFactory.Create<TCalibratedValue>(TimeSpan.Zero, d.value.Value ?? default, default(MeasurementInferenceType));
             return (d.time, measurement);
         });
 
-    IEnumerable<(TimeSpan time, IMeasurement measurement)> IChannelBlockDataProvider.Data 
+    IEnumerable<(TimeSpan time, IMeasurement value)> IChannelBlockDataProvider.Data 
         => ((IChannelBlockDataProvider<TCalibratedValue>)this).Data.Select(d =>
     {
-        return (d.time, (IMeasurement)d.measurement);
+        return (d.time, (IMeasurement)d.value);
     });
 
     public TCalibratedValue StartValue => ((IChannelBlockDataProvider<TCalibratedValue>)m_valueProvider).StartValue;

@@ -6,7 +6,6 @@ using Qualefen.Threading;
 using GalriRa.AnalysisEngine.Interpolation;
 using GalriRa.AnalysisEngine.MathChannels;
 using GalriRa.DataAccess.Data;
-using GalriRa.Providers;
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -244,7 +244,7 @@ public abstract class PeriodicMathChannelBlockDataProviderBase
 	{
 		// Neighbor inputs use a provider that can serve samples beyond the requesting block. Other
 		// inputs use the provider whose block contains the time.
-		var providers = MathChannel.Inputs.Select(input => input.Config.IsNeighbor
+		var providers = MathChannel.Inputs.Select(input => input.Configuration.IsNeighbor
 			// Neighbor samples can be outside the neighbor channel block
 			? GetInputChannelRepository(input.Channel.Tag).GetNeighborDataProvider(time)
 			: GetInputChannelRepository(input.Channel.Tag).GetDataProvider(time)).ToList();
@@ -269,7 +269,7 @@ public abstract class PeriodicMathChannelBlockDataProviderBase
 		IMeasurement[]? measurement = null;
 		if (PreviousChannelBlock != null)
 		{
-			var providers = MathChannel.Inputs.Select(input => input.Config.IsNeighbor
+			var providers = MathChannel.Inputs.Select(input => input.Configuration.IsNeighbor
 				? GetInputChannelRepository(input.Channel.Tag).GetNeighborDataProvider(PreviousChannelBlock.EndTime)
 				: GetInputChannelRepository(input.Channel.Tag).GetDataProvider(PreviousChannelBlock.EndTime)).ToList();
 
@@ -306,16 +306,18 @@ public abstract class PeriodicMathChannelBlockDataProviderBase
 			(var result, var conversion) = UnitsDatabaseService.TryConvert(measurements[index], MathChannel.Inputs[index].Channel.UnitTag, PseudoUnitTags.Si);
 
 			// If a conversion fails, the original measurement stays in place, so the formula
-			// receives that input unconverted.
+			// receives that input unconverted. A neighbor input keeps its offset.
 			if (result)
 			{
-				measurements[index] = conversion;
+				measurements[index] = measurements[index] is INeighborMeasurement neighbor
+					? new Neighbor.NeighborMeasurement<double>(neighbor.Offset, conversion.HasValue ? conversion.AsDouble() : null, conversion.InferenceType)
+					: conversion;
 			}
 		}
 	}
 
 	/// <inheritdoc />
-	protected override async ValueTask<(double? value, MeasurementInferenceType inferenceType)> CalculateOutsideBlockCalibratedValueAsync(bool interpolateDiscontinuous, TimeSpan time, CancellationToken cancellationToken)
+	protected override async ValueTask<(double? CalibratedValue, MeasurementInferenceType InferenceType)> CalculateOutsideBlockCalibratedValueAsync(bool interpolateDiscontinuous, TimeSpan time, CancellationToken cancellationToken)
 	{
 		// Handles a request before this block's first sample, when the time falls in a region that
 		// doesn't contain the previous block's end time. Instead of interpolating from the
@@ -340,7 +342,7 @@ public abstract class PeriodicMathChannelBlockDataProviderBase
 	}
 
 	/// <inheritdoc />
-	protected override async ValueTask<(double? value, MeasurementInferenceType inferenceType)> CalculateWithinBlockCalibratedValueAsync(int index, TimeSpan time, CancellationToken cancellationToken)
+	protected override async ValueTask<(double? CalibratedValue, MeasurementInferenceType InferenceType)> CalculateWithinBlockCalibratedValueAsync(int index, TimeSpan time, CancellationToken cancellationToken)
 	{
 		// Handles a sample whose time region doesn't also contain both bracketing sample times
 		// (index and index + 1). Interpolating across a region boundary would blend values from
@@ -350,7 +352,7 @@ public abstract class PeriodicMathChannelBlockDataProviderBase
 		{
 			var value = await GetExactCalculatedSampleAtAsync(time, cancellationToken).ConfigureAwait(false);
 
-			return (value, MeasurementInferenceType.Directly);
+			return (value, MeasurementInferenceType.Exact);
 		}
 
 		return await base.CalculateWithinBlockCalibratedValueAsync(index, time, cancellationToken).ConfigureAwait(false);

@@ -12,24 +12,6 @@ using GalriRa.DataAccess.Data;
 
 namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math
 {
-	/// <summary>
-	/// The <see cref="RegionProportionalMathChannelBlockDataProvider"/> factory.
-	/// </summary>
-	/// <param name="currentBlock"> The current <see cref="IPeriodicMathChannelBlock"/> being provided. </param>
-	/// <param name="previousBlock"> The previous <see cref="IPeriodicMathChannelBlock"/>. </param>
-	/// <param name="channel"> The associated <see cref="IMathChannel"/>. </param>
-	/// <param name="calibratedValueInterpolator"> The <see cref="IInterpolator"/> for the provider. </param>
-	/// <param name="calibrationRecord"> The preceding <see cref="ICalibrationRecord"/>. </param>
-	/// <param name="inputProviders"> The available <see cref="IChannelBlockDataProviderRepository"/> objects that provide data for this mathematical block. </param>
-	/// <param name="outingDataProvider"> The <see cref="IOutingDataProvider"/> instance. </param>
-	public delegate RegionProportionalMathChannelBlockDataProvider RegionProportionalMathChannelBlockDataProviderFactory(IPeriodicMathChannelBlock currentBlock,
-                                                                                                                         IPeriodicMathChannelBlock previousBlock,
-                                                                                                                         ISingleInputCodedMathChannel channel,
-                                                                                                                         IInterpolator calibratedValueInterpolator,
-                                                                                                                         ICalibrationRecord calibrationRecord,
-                                                                                                                         IReadOnlyDictionary<string, IChannelBlockDataProviderRepository> inputProviders,
-                                                                                                                         IOutingDataProvider outingDataProvider);
-
     /// <summary>
     /// Provides access to <see cref="IChannelBlockDataProviderRepository"/> objects that provide data
     /// for a <see cref="RegionProportionalMathChannelBlockDataProvider"/>.

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using GalriRa.AnalysisEngine.Calculators;
-using GalriRa.AnalysisEngine.Data.Blocks;
 using GalriRa.AnalysisEngine.Interpolation;
 using GalriRa.AnalysisEngine.MathChannels;
-using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Cache;
 using GalriRa.AnalysisEngine.Providers.Outing;
 using GalriRa.AnalysisEngine.Providers.Outing.Datum;
 using GalriRa.AnalysisEngine.Sessions;

@@ -1,4 +1,5 @@
 using System;
+using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
@@ -59,10 +60,10 @@ public class NeighborAperiodicChannelBlockDataProvider<TCalibratedValue> : INeig
     public bool IsMonotonic => m_valueProvider.IsMonotonic;
 
     /// <inheritdoc />
-    public IEnumerable<(TimeSpan Time, IMeasurement<TCalibratedValue> Value)> Data => m_valueProvider.Data.Select(d => (d.Time, (IMeasurement<TCalibratedValue>)m_measurementFactory.Create(TimeSpan.Zero, d.Value.Value.GetValueOrDefault())));
+    public IEnumerable<(TimeSpan time, IMeasurement<TCalibratedValue> value)> Data => m_valueProvider.Data.Select(d => (d.time, (IMeasurement<TCalibratedValue>)m_measurementFactory.Create<TCalibratedValue>(TimeSpan.Zero, d.value.Value.GetValueOrDefault())));
 
     /// <inheritdoc />
-    IEnumerable<(TimeSpan Time, IMeasurement Value)> IChannelBlockDataProvider.Data => Data.Select(d => (d.Time, (IMeasurement)d.Value));
+    IEnumerable<(TimeSpan time, IMeasurement value)> IChannelBlockDataProvider.Data => Data.Select(d => (d.time, (IMeasurement)d.value));
 
     /// <inheritdoc />
     public async ValueTask<IMeasurement<TCalibratedValue>> GetValueAtAsync(TimeSpan time, bool interpolateDiscontinuous = true, CancellationToken cancellationToken = default)
@@ -73,7 +74,7 @@ public class NeighborAperiodicChannelBlockDataProvider<TCalibratedValue> : INeig
         // The offset is how far back the preceding real sample lies, e.g. a request at 2.5 s with
         // the previous sample at 2.0 s gives 0.5 s. The interpolateDiscontinuous flag is not used
         // here.
-        return value.Value.HasValue ? m_measurementFactory.Create(time - prevTime, value.Value.Value, MeasurementInferenceType.Interpolated) : m_nullMeasurement;
+        return value.Value.HasValue ? m_measurementFactory.Create<TCalibratedValue>(time - prevTime, value.Value.Value, MeasurementInferenceType.Interpolated) : m_nullMeasurement;
     }
 
     /// <inheritdoc />
@@ -89,7 +90,7 @@ public class NeighborAperiodicChannelBlockDataProvider<TCalibratedValue> : INeig
     }
 
     /// <inheritdoc />
-    public ValueTask<(IMeasurement<TCalibratedValue> Value, TimeSpan Time, IMeasurement<TCalibratedValue> NextValue, TimeSpan NextTime)> TryGetClosestValuesAsync(TimeSpan time, CancellationToken cancellationToken = default)
+    public ValueTask<(IMeasurement<TCalibratedValue> previousValue, TimeSpan previousTime, IMeasurement<TCalibratedValue> closestValue, TimeSpan closestTime)> TryGetClosestValuesAsync(TimeSpan time, CancellationToken cancellationToken = default)
     {
         // This provider reports neighbour offsets rather than raw neighbouring samples, so these
         // lookups are not offered.

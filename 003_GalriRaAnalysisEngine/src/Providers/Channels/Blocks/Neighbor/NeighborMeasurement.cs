@@ -1,4 +1,5 @@
 using System;
+using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math;
 using System.Runtime.InteropServices;
 using Qualefen.Data;
 

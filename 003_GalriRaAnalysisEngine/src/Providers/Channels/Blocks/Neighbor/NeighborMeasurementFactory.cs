@@ -1,4 +1,5 @@
 using System;
+using GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math;
 using Qualefen.Data;
 
 namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Neighbor;

@@ -37,7 +37,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math.GpsMatched
         /// <param name="originHeading">The forward heading of the object at the origin point, in radians.</param>
         /// <param name="gpsPoint">The comparison <see cref="IGpsPoint"/>.</param>
         /// <returns>The distance components.</returns>
-        public (double XDistance, double YDistance) GetComponentsOfDistanceBetween(
+        public (double longitudinalDistanceComponent, double lateralDistanceComponent) GetComponentsOfDistanceBetween(
             IGpsPoint originGpsPoint,
             double originHeading,
             IGpsPoint gpsPoint)

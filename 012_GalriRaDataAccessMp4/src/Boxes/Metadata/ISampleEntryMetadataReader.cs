@@ -1,0 +1,6 @@
+namespace GalriRa.DataAccess.Mp4.Boxes.Metadata
+{
+	public interface ISampleEntryMetadataReader : IContainerBoxMetadataReader
+	{
+	}
+}

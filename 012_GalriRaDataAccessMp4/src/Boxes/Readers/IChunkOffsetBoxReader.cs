@@ -1,0 +1,6 @@
+namespace GalriRa.DataAccess.Mp4.Boxes.Readers
+{
+	public interface IChunkOffsetBoxReader : IFullBoxReader<ChunkOffsetBox>
+	{
+	}
+}

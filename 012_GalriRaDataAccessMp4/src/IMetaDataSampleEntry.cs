@@ -1,0 +1,6 @@
+namespace GalriRa.DataAccess.Mp4
+{
+	public interface IMetaDataSampleEntry : ISampleEntry
+	{
+	}
+}

@@ -1,0 +1,25 @@
+// Stand-in for Microsoft.AppCenter.Crashes (package not served; the service it reported to is
+// retired). Only the members AppCenterWrapper uses: the attachments callback that a crash report
+// would ask for its files, the report it is handed, and a binary attachment. Nothing is sent.
+namespace Microsoft.AppCenter.Crashes;
+
+public static class Crashes
+{
+    public static Func<ErrorReport, IEnumerable<ErrorAttachmentLog>> GetErrorAttachments { get; set; }
+}
+
+public class ErrorReport
+{
+}
+
+public class ErrorAttachmentLog
+{
+    public byte[] Data { get; private init; }
+
+    public string FileName { get; private init; }
+
+    public string ContentType { get; private init; }
+
+    public static ErrorAttachmentLog AttachmentWithBinary(byte[] data, string fileName, string contentType)
+        => new() { Data = data, FileName = fileName, ContentType = contentType };
+}
