@@ -7,7 +7,7 @@ namespace GalriRa.Apps.Operations
     /// Cancellation source is replaced after each cancel, so the operation can be run again later
     /// with a fresh token.
     /// </summary>
-    public abstract class CancellableOperation<TKey, TState> : Operation<TKey, TState>, IOperation<TKey, TState>
+    public abstract class CancellableOperation<TKey, TState> : Operation<TKey, TState>, ICancellableOperation<TKey, TState>
         where TState : Enum
     {
         #region Fields
