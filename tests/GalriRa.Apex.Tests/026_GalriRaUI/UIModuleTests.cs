@@ -1,0 +1,199 @@
+using System.Drawing;
+using Autofac;
+using GalriRa.Drawing;
+using GalriRa.Geo;
+using GalriRa.Geo.Geodetics;
+using GalriRa.Persistence;
+using GalriRa.UI;
+using GalriRa.UI.Abstraction.Services;
+using GalriRa.UI.Controls;
+using GalriRa.UI.Controls.Statistics;
+using GalriRa.UI.Statistics;
+using Microsoft.Maui.Controls;
+using GalriRa.UI.Dialogs;
+using GalriRa.Apex.Tests.UIAbstraction;
+using Qualefen;
+using Qualefen.Data;
+using Qualefen.Services;
+using Qualefen.Input;
+using Qualefen.Threading;
+using Qualefen.TimeRegions;
+using Qualefen.Xml;
+
+namespace GalriRa.Apex.Tests.UI;
+
+[Collection(MauiStaticsCollection.Name)]
+public class UIModuleTests
+{
+    public UIModuleTests() => MauiTestPlatform.Install();
+
+    private static IContainer Build(Action<ContainerBuilder> configure = null)
+    {
+        var builder = new ContainerBuilder();
+        builder.RegisterModule<QualefenModule>();
+        builder.RegisterModule<QualefenXmlModule>();
+        builder.RegisterModule<PersistenceModule>();
+        builder.RegisterModule<GalriRaGeoModule>();
+        builder.RegisterModule<DrawingModule>();
+        builder.RegisterModule<UIModule>();
+        configure?.Invoke(builder);
+        return builder.Build();
+    }
+
+    private static async Task WaitUntil(Func<bool> condition)
+    {
+        for (var i = 0; i < 300 && !condition(); i++)
+            await Task.Delay(10);
+        Assert.True(condition());
+    }
+
+    [Fact]
+    public void TrajectoryRendererDrawsTheRunsOntoABitmap()
+    {
+        using var container = Build();
+        var renderer = container.Resolve<ITrajectoryPlaybackRenderer>();
+        IStyle Stroke(Color color)
+        {
+            var style = container.Resolve<IStyle>();
+            (style.Color, style.FillStyle, style.StrokeWidth) = (color, FillStyle.Stroke, 6);
+            return style;
+        }
+        (renderer.DefaultLineStyle, renderer.ReferenceLineStyle, renderer.PrimaryLineStyle) = (Stroke(Color.White), Stroke(Color.Red), Stroke(Color.Lime));
+        renderer.ReferenceFillStyle = renderer.PrimaryFillStyle = Stroke(Color.Blue);
+        renderer.MarkerRadius = 3;
+        renderer.PxPerKm = 1000;
+
+        // A straight line 100 m long heading east, drawn 100 px long through the bitmap's centre.
+        var degrees = container.Resolve<GpsPoint2DDegreesFactory>();
+        var line = Enumerable.Range(0, 11).Select(i => degrees(51.0, i * 0.1434 / 1000)).ToList();
+        var origin = container.Resolve<OriginPointFactory>()(container.Resolve<GpsPointSiFactory>()(line[5].Latitude, line[5].Longitude));
+        var bounds = new RectangleF(0, 0, 120, 40);
+        var centre = new CartesianPoint(60, 20);
+        var points = renderer.ConvertLineToScreenCoordinates(line, origin, bounds, centre);
+        var distances = Enumerable.Range(0, 11).Select(i => i * 10.0).ToList();
+        Assert.InRange(points[10].X - points[0].X, 98, 102);
+
+        using var bitmap = container.Resolve<BitmapFactory>()(120, 40);
+        using (var canvas = bitmap.CreateCanvas())
+        {
+            canvas.Clear(Color.Black);
+            renderer.Draw(canvas, 0.3, 0.7, points, bounds, centre, origin, distances, line);
+        }
+
+        // The rear run's style (reference) up to its marker at 30 m, the front run's (primary) up
+        // to its marker at 70 m, then the default line.
+        Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixelAt(20, 20).ToArgb());
+        Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixelAt(60, 20).ToArgb());
+        Assert.Equal(Color.White.ToArgb(), bitmap.GetPixelAt(100, 20).ToArgb());
+        Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixelAt(60, 5).ToArgb());
+    }
+
+    [Fact]
+    public async Task ConfirmAnswersWithTheFirstOptionChosenAndClosesTheDialog()
+    {
+        var dialogs = new List<IModalTextDialog>();
+        // MainThread, which UIModule's dispatcher uses, has no implementation on plain net10.0:
+        // the platform head registers its own dispatcher, as this test does.
+        using var container = Build(b =>
+        {
+            b.RegisterInstance(new ImmediateDispatcher()).As<IDispatcher>();
+            b.RegisterType<ModalTextDialog>().As<IModalTextDialog>().OnActivated(e => dialogs.Add(e.Instance));
+        });
+        var notifications = container.Resolve<INotificationService>();
+
+        var answer = notifications.ConfirmAsync("Delete the outing?", "Delete", "Yes", "No");
+        var dialog = Assert.Single(dialogs);
+        Assert.True(dialog.Show);
+        Assert.Equal(("Delete", "Delete the outing?"), (dialog.Title, dialog.ContentText));
+        Assert.Equal(new[] { "No", "Yes" }, dialog.DialogOptions.Select(o => o.Title));
+
+        dialog.DialogOptions.Last().Command.Execute(null);
+        dialog.DialogOptions.First().Command.Execute(null);
+        Assert.True(await answer);
+        Assert.False(dialog.Show);
+
+        var refused = notifications.ConfirmAsync("Overwrite?");
+        dialogs[1].DialogOptions.First().Command.Execute(null);
+        Assert.False(await refused);
+    }
+
+    [Fact]
+    public async Task ModalDialogClosesItselfAfterItsTimeout()
+    {
+        var dialog = new ModalTextDialog { Timeout = TimeSpan.FromMilliseconds(100), ContentText = "Saved" };
+        dialog.Show = true;
+        Assert.True(dialog.Show);
+        await WaitUntil(() => !dialog.Show);
+
+        dialog.Timeout = null;
+        dialog.Show = true;
+        await Task.Delay(200);
+        Assert.True(dialog.Show);
+    }
+
+    private sealed class Region : IWeightedTimeRegion
+    {
+        public ITimeRegion TimeRegion => null;
+        public double Weight => 1;
+        public bool IsBest => false;
+        public bool IsSelected { get; set; }
+    }
+
+    [Fact]
+    public void TimeRegionViewSelectsOneRegionAtATimeAndReportsIt()
+    {
+        using var container = Build(b => b.RegisterInstance(new ImmediateDispatcher()).As<IDispatcher>());
+        var regions = new[] { new Region(), new Region(), new Region() };
+        var reported = new List<IWeightedTimeRegion>();
+        var view = new TimeRegionCollectionView
+        {
+            TimeRegions = regions,
+            SelectedTimeRegionChangedCommand = container.Resolve<ICommandFactory>().Create<IWeightedTimeRegion>(reported.Add),
+        };
+
+        view.SelectedTimeRegion = regions[1];
+        view.SelectedTimeRegion = regions[2];
+        Assert.Equal(new[] { false, false, true }, regions.Select(r => r.IsSelected));
+        Assert.Equal(new IWeightedTimeRegion[] { regions[1], regions[2] }, reported);
+    }
+
+    [Fact]
+    public async Task StatisticsGridShowsEachRowsHighlightedValueAndBoldsItsCell()
+    {
+        using var container = Build(b =>
+        {
+            b.RegisterInstance(new ImmediateDispatcher()).As<IDispatcher>();
+            b.Register(c => c.Resolve<IProxyingLifecycleService>()).As<ILifecycleService>().SingleInstance();
+        });
+        var region = container.Resolve<TimeRegionFactory>();
+        var laps = container.Resolve<TimeRegionCollectionFactory>()(
+            Enumerable.Range(0, 3).Select(i => region(TimeSpan.FromMinutes(i), TimeSpan.FromMinutes(i + 0.5), TimeRegionType.Lap, null)).ToList());
+        async Task<IStatisticsRow> Row(IHighlightedCellCalculator calculator, string format, params double[] values)
+        {
+            var cells = values.Select(v =>
+            {
+                var cell = container.Resolve<ISingleStatisticCell>();
+                cell.Value = container.Resolve<IMeasurementFactory>().Create<double>(v);
+                return cell;
+            }).ToArray();
+            var row = container.Resolve<SingleStatisticsRowFactory>()("Row", cells, calculator, laps, format);
+            await row.InitializeAsync();
+            return row;
+        }
+        var rows = new[]
+        {
+            await Row(container.Resolve<IHighlightedMaximumCellCalculator>(), "0.0", 3, 7, 5),
+            await Row(container.Resolve<IHighlightedMinimumCellCalculator>(), "0", 30, 70, 50),
+        };
+
+        var grid = new StatisticsGrid { Statistics = container.Resolve<StatisticsCollectionFactory>()(laps, rows) };
+        await WaitUntil(() => grid.Content is Grid);
+
+        var views = Microsoft.Maui.VisualTreeElementExtensions.GetVisualTreeDescendants(grid.Content).ToList();
+        Assert.Equal(new[] { "7.0", "30" }, views.OfType<HighlightedSingleStatisticCell>().Select(c => c.CurrentValue));
+        // The lap cells sit in the scrolling part of the grid.
+        var cellLabels = views.OfType<Label>().Where(l => l.Parent?.Parent is ScrollView).ToList();
+        Assert.Equal(new[] { "3.0", "7.0", "5.0", "30", "70", "50" }, cellLabels.Select(l => l.Text));
+        Assert.Equal(new[] { "7.0", "30" }, cellLabels.Where(l => l.FontAttributes == FontAttributes.Bold).Select(l => l.Text));
+    }
+}
