@@ -1,3 +1,6 @@
+using GalriRa.Drawing;
+using GalriRa.Overlays.Layout;
+using GalriRa.Overlays.Windows.Layout;
 using GalriRa.Overlays.Windows.Pipeline;
 using Autofac;
 
@@ -13,6 +16,14 @@ namespace GalriRa.Overlays.Windows
             // clip offset.
             builder.RegisterType<VideoOverlayer>()
                 .As<IVideoOverlayer>()
+                .WithParameter(
+                    (p, c) => p.ParameterType == typeof(OverlayCompositorFactory<ICanvas>),
+                    (p, c) =>
+                    {
+                        // Frames are composed by WindowsExportCompositor (WindowsOverlaysModule).
+                        var exportCompositorFactory = c.Resolve<Func<IOverlayLayoutContainer, WindowsExportCompositor>>();
+                        return new OverlayCompositorFactory<ICanvas>(container => exportCompositorFactory(container));
+                    })
                 .SingleInstance();
         }
     }

@@ -15,6 +15,10 @@ namespace GalriRa.Overlays.Windows
             builder.RegisterType<RenderedOverlayFactory>()
                 .As<IRenderedOverlayFactory>()
                 .InstancePerLifetimeScope();
+
+            // The export's compositor: unlike the preview's OverlayCompositor it never clears the
+            // video frame under an overlay.
+            builder.RegisterType<WindowsExportCompositor>();
         }
     }
 }

@@ -34,7 +34,7 @@ namespace GalriRa.Overlays.Performance.Common
             var container = overlayLayoutContainerFactory();
             // A null overlays array adds nothing and still returns an empty container; overlays
             // are added in array order.
-            overlays?.ForEach(container.Add);
+            if (overlays is not null) Array.ForEach(overlays, container.Add);
             return container;
         }
     }

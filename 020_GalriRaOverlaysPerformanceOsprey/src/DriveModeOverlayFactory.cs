@@ -2,7 +2,6 @@ using GalriRa.Drawing;
 using GalriRa.Overlays.Layout;
 
 
-using GalriRa.GuiElement;
 
 namespace GalriRa.Overlays.Performance.Osprey
 {

@@ -1,4 +1,3 @@
-using GalriRa.Overlays.Performance.Osprey.Libraries.Common;
 
 using Qualefen.Data;
 

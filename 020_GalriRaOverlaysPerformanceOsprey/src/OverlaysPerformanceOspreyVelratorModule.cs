@@ -26,85 +26,85 @@ namespace GalriRa.Overlays.Performance.Osprey
         {
             base.Load(builder);
 
-            builder.RegisterType<ActiveHandlingIndicator.ActiveHandlingIndicatorOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.ActiveHandlingIndicator.ActiveHandlingIndicatorOverlayRenderer>().
                 As<IOverlayRenderer<IActiveHandlingOverlay>>();
-            builder.RegisterType<AmbientAirTemperature.AmbientAirTemperatureOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.AmbientAirTemperature.AmbientAirTemperatureOverlayRenderer>().
                 As<IOverlayRenderer<IAmbientAirTemperatureOverlay>>();
-            builder.RegisterType<DateTime.DateTimeOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.DateTime.DateTimeOverlayRenderer>().
                 As<IOverlayRenderer<IDateTimeOverlay>>();
             // Both speed renderers share one interface and differ only by key. A caller must name
             // the key, because neither is the unkeyed default.
-            builder.RegisterType<SportDigitalVehicleSpeed.SportDigitalVehicleSpeedOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.SportDigitalVehicleSpeed.SportDigitalVehicleSpeedOverlayRenderer>().
                 Keyed<IOverlayRenderer<IVehicleSpeedOverlay>>(OverlayRendererKeys.GMDigitalVehicleSpeedSport);
-            builder.RegisterType<TimingDigitalVehicleSpeed.TimingDigitalVehicleSpeedOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.TimingDigitalVehicleSpeed.TimingDigitalVehicleSpeedOverlayRenderer>().
                 Keyed<IOverlayRenderer<IVehicleSpeedOverlay>>(OverlayRendererKeys.GMDigitalVehicleSpeedTiming);
-            builder.RegisterType<ElapsedTime.ElapsedTimeOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.ElapsedTime.ElapsedTimeOverlayRenderer>().
                 As<IOverlayRenderer<IElapsedTimeOverlay>>();
             // This is the unkeyed default for this interface. The keyed variant below does not
             // replace it, because keyed and unkeyed lookups are kept apart.
-            builder.RegisterType<ForcesBrakeAndThrottle.ForcesBrakeAndThrottleOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.ForcesBrakeAndThrottle.ForcesBrakeAndThrottleOverlayRenderer>().
                 As<IOverlayRenderer<IForcesBrakeAndThrottleOverlay>>().
                 WithAttributeFiltering();
-            builder.RegisterType<OnTrackPassengerForcesBrakeAndThrottle.OnTrackPassengerForcesBrakeAndThrottleOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.OnTrackPassengerForcesBrakeAndThrottle.OnTrackPassengerForcesBrakeAndThrottleOverlayRenderer>().
                 Keyed<IOverlayRenderer<IForcesBrakeAndThrottleOverlay>>(OverlayRendererKeys.GMForcesBrakeAndThrottleOnTrackPassenger).
                 WithAttributeFiltering();
-            builder.RegisterType<FrictionBubble.FrictionBubbleOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.FrictionBubble.FrictionBubbleOverlayRenderer>().
                 As<IOverlayRenderer<IFrictionBubbleOverlay>>();
-            builder.RegisterType<Gear.GearOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.Gear.GearOverlayRenderer>().
                 As<IOverlayRenderer<IGearOverlay>>();
-            builder.RegisterType<LapTime.LapTimeOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.LapTime.LapTimeOverlayRenderer>().
                 As<IOverlayRenderer<ILapTimeOverlay>>();
-            builder.RegisterType<PerformanceTimers.PerformanceTimersOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.PerformanceTimers.PerformanceTimersOverlayRenderer>().
                 As<IOverlayRenderer<IPerformanceTimersOverlay>>();
-            builder.RegisterType<PerformanceTimersComposite.PerformanceTimersCompositeOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.PerformanceTimersComposite.PerformanceTimersCompositeOverlayRenderer>().
                 As<IOverlayRenderer<IPerformanceTimersCompositeOverlay>>();
-            builder.RegisterType<PerformanceTractionMode.PerformanceTractionModeOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.PerformanceTractionMode.PerformanceTractionModeOverlayRenderer>().
                 As<IOverlayRenderer<IPerformanceTractionModeOverlay>>();
-            builder.RegisterType<Tacho.TachoOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.Tacho.TachoOverlayRenderer>().
                 As<IOverlayRenderer<ITachoEngineStartStopOverlay>>();
-            builder.RegisterType<TextualG.TextualGOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.TextualG.TextualGOverlayRenderer>().
                 As<IOverlayRenderer<IForcesMagnitudeOverlay>>();
-            builder.RegisterType<SteeringAngle.SteeringAngleOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.SteeringAngle.SteeringAngleOverlayRenderer>().
                 As<IOverlayRenderer<ISteeringAngleOverlay>>();
             // The two time-delta renderers, like the brake and throttle pairs below, are told
             // apart only by key. Adding an As registration here would create a default that these
             // keys do not give.
-            builder.RegisterType<TimeDeltaIndicator.TimeDeltaIndicatorRenderer>().
+            builder.RegisterType<Renderers.Velrator.TimeDeltaIndicator.TimeDeltaIndicatorRenderer>().
                 Keyed<IOverlayRenderer<ITimeDeltaOverlay>>(OverlayRendererKeys.GMTimeDeltaIndicator);
-            builder.RegisterType<TimeDeltaTextual.TimeDeltaTextualRenderer>().
+            builder.RegisterType<Renderers.Velrator.TimeDeltaTextual.TimeDeltaTextualRenderer>().
                 Keyed<IOverlayRenderer<ITimeDeltaOverlay>>(OverlayRendererKeys.GMTimeDeltaTextual);
-            builder.RegisterType<TimingBrake.TimingBrakeOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.TimingBrake.TimingBrakeOverlayRenderer>().
                 Keyed<IOverlayRenderer<IBrakePositionOverlay>>(OverlayRendererKeys.GMBrakeTiming);
-            builder.RegisterType<SportBrake.SportBrakeOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.SportBrake.SportBrakeOverlayRenderer>().
                 Keyed<IOverlayRenderer<IBrakePositionOverlay>>(OverlayRendererKeys.GMBrakeSport);
-            builder.RegisterType<TimingThrottle.TimingThrottleOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.TimingThrottle.TimingThrottleOverlayRenderer>().
                 Keyed<IOverlayRenderer<IThrottlePositionOverlay>>(OverlayRendererKeys.GMThrottleTiming);
-            builder.RegisterType<SportThrottle.SportThrottleOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.SportThrottle.SportThrottleOverlayRenderer>().
                 Keyed<IOverlayRenderer<IThrottlePositionOverlay>>(OverlayRendererKeys.GMThrottleSport);
-            builder.RegisterType<Odometer.OdometerOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.Odometer.OdometerOverlayRenderer>().
                 As<IOverlayRenderer<IOdometerOverlay>>();
-            builder.RegisterType<PerformanceTimer.PerformanceTimerOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.PerformanceTimer.PerformanceTimerOverlayRenderer>().
                 As<IOverlayRenderer<IPerformanceTimerOverlay>>();
-            builder.RegisterType<TrackMap.TrackMapOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.TrackMap.TrackMapOverlayRenderer>().
                 As<IOverlayRenderer<ITrackMapOverlay>>();
-            builder.RegisterType<DriveMode.DriveModeOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.DriveMode.DriveModeOverlayRenderer>().
                 As<IOverlayRenderer<IDriveModeOverlay>>();
 
             // These composite renderers are built from other keyed renderers, so each needs
             // attribute filtering to receive the right variant of each part.
-            builder.RegisterType<SportTop.SportTopOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.SportTop.SportTopOverlayRenderer>().
                 As<IOverlayRenderer<ISportTopOverlay>>().
                 WithAttributeFiltering();
-            builder.RegisterType<TimingBottom.TimingBottomOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.TimingBottom.TimingBottomOverlayRenderer>().
                 As<IOverlayRenderer<ITimingBottomOverlay>>().
                 WithAttributeFiltering();
-            builder.RegisterType<TimingTop.TimingTopOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.TimingTop.TimingTopOverlayRenderer>().
                 As<IOverlayRenderer<ITimingTopOverlay>>().
                 WithAttributeFiltering();
-            builder.RegisterType<TrackSportBottom.TrackSportBottomOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.TrackSportBottom.TrackSportBottomOverlayRenderer>().
                 As<IOverlayRenderer<IVelratorTrackSportBottomOverlay>>().
                 WithAttributeFiltering();
-            builder.RegisterType<TrackTop.TrackTopOverlayRenderer>().
+            builder.RegisterType<Renderers.Velrator.TrackTop.TrackTopOverlayRenderer>().
                 As<IOverlayRenderer<ITrackTopOverlay>>().
                 WithAttributeFiltering();
         }

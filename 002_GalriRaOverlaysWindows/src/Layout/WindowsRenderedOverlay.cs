@@ -89,7 +89,7 @@ namespace GalriRa.Overlays.Windows.Layout
 
             // Pinning keeps the address handed to the bitmap valid when the GC moves objects.
             m_bufferHandle = GCHandle.Alloc(PixelBuffer, GCHandleType.Pinned);
-            m_bitmap = m_bitmapFactory(Width, Height, ColorEncoding.Bgra8888, m_bufferHandle.AddrOfPinnedObject());
+            m_bitmap = m_bitmapFactory(Width, Height, ColorEncoding.BGRA8888, m_bufferHandle.AddrOfPinnedObject());
             ProtectedBitmap = m_disposableProtectedResourceFactory(m_bitmap);
         }
     }

@@ -1,6 +1,13 @@
 namespace GalriRa.Overlays.Performance.Common.Overlays;
 
 /// <summary>
+/// Abstraction over a throttle position overlay.
+/// </summary>
+public interface IThrottlePositionOverlay : IGradientPositionOverlay
+{
+}
+
+/// <summary>
 /// <see cref="IThrottlePositionOverlay"/> factory.
 /// </summary>
 /// <param name="readDatum">Defines overlay context.</param>

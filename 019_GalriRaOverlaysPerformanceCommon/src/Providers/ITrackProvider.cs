@@ -13,5 +13,5 @@ public interface ITrackProvider
 	/// Tuple containing a value indicating if the value was got and the <see cref="ITrack"/>
 	/// instance.
 	/// </returns>
-	(bool, ITrack?) TryGetTrackFor(IOuting outing);
+	(bool Success, ITrack? Track) TryGetTrackFor(IOuting outing);
 }

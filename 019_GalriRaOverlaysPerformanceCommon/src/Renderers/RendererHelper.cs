@@ -28,14 +28,14 @@ namespace GalriRa.Overlays.Performance.Common.Renderers
         /// <param name="text">The text to measure.</param>
         /// <param name="style">The style the text is drawn with.</param>
         /// <returns>The width and the height of the text.</returns>
-        public static (float Width, float Height) MeasureText(string text, ITextStyle style)
+        public static (float Width, float Height) MeasureText(this string text, ITextStyle style)
         {
             _ = text.ThrowIfNull();
             _ = style.ThrowIfNull();
             // MeasureText fills these bounds by reference; the height comes from the bounds while
             // the width is the return value.
             var bounds = default(RectangleF);
-            var width = (float)style.MeasureText(text, ref bounds);
+            var width = (float)style.MeasureText(text, out bounds);
             return (width, bounds.Height);
         }
 
@@ -50,7 +50,7 @@ namespace GalriRa.Overlays.Performance.Common.Renderers
             _ = text.ThrowIfNull();
             _ = style.ThrowIfNull();
             var bounds = default(RectangleF);
-            return (float)style.MeasureText(text, ref bounds);
+            return (float)style.MeasureText(text, out bounds);
         }
 
         /// <summary>
@@ -64,7 +64,7 @@ namespace GalriRa.Overlays.Performance.Common.Renderers
             _ = text.ThrowIfNull();
             _ = style.ThrowIfNull();
             var bounds = default(RectangleF);
-            _ = style.MeasureText(text, ref bounds);
+            _ = style.MeasureText(text, out bounds);
             return bounds.Height;
         }
 
@@ -76,7 +76,7 @@ namespace GalriRa.Overlays.Performance.Common.Renderers
         /// <param name="x">The X coordinate of the text.</param>
         /// <param name="y">The Y coordinate of the text's baseline.</param>
         /// <param name="style">The style the text is drawn with.</param>
-        public static void ClipAndDrawText([ValidatedNotNull] ICanvas canvas, string text, float x, float y, ITextStyle style)
+        public static void ClipAndDrawText([ValidatedNotNull] this ICanvas canvas, string text, float x, float y, ITextStyle style)
         {
             // Text is measured before the canvas state is saved, so a null text or style throws
             // before Save and leaves no unmatched Save.

@@ -1,12 +1,7 @@
-using GalriRa.AnalysisEngine.Binding;
 using GalriRa.Overlays.Layout;
-using GalriRa.Overlays.Layout.ViewModels;
 
 using GalriRa.Tags.Schema;
-using Qualefen.Abstraction;
-using GalriRa.Overlays.Performance.Osprey.Overlays.Views;
 using GalriRa.Tags.Overlays;
-using GalriRa.UI.Abstraction.Input;
 using Autofac;
 using GalriRa.Overlays.Performance.Common;
 using Qualefen.Extensions;

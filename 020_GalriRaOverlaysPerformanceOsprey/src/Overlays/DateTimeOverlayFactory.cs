@@ -1,15 +1,8 @@
 using GalriRa.Drawing;
 using GalriRa.Overlays.Layout;
 
-using GalriRa.GuiElement;
 using Autofac;
-using GalriRa.Drawing.Elements.Textual;
-using GalriRa.Overlays.Layout.ViewModels;
-using GalriRa.Overlays.Performance.Osprey.Overlays.Views;
 using GalriRa.Tags.Overlays;
-using GalriRa.UI.Abstraction.Input;
-using GalriRa.AnalysisEngine.Binding;
-using Qualefen.Abstraction;
 using Qualefen.Extensions;
 using GalriRa.Tags.Schema;
 

@@ -21,7 +21,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
             bool readDatum)
             : base(new[] { ChannelTags.AccelerometerVehicleX.Value, ChannelTags.AccelerometerVehicleY.Value }, overlaysUnitSchemeProvider, OverlayTags.ForcesMagnitude, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
-            m_unitsDatabaseService = ThrowIfNull(unitsDatabaseService, nameof(unitsDatabaseService));
+            m_unitsDatabaseService = unitsDatabaseService.ThrowIfNull(nameof(unitsDatabaseService));
         }
 
         /// <summary>

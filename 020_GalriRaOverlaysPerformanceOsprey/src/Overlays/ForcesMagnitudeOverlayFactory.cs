@@ -1,10 +1,5 @@
-using GalriRa.AnalysisEngine.Binding;
 using GalriRa.Overlays.Layout;
-using GalriRa.Overlays.Layout.ViewModels;
 using GalriRa.Tags.Overlays.Schema;
-using Qualefen.Abstraction;
-using GalriRa.Overlays.Performance.Osprey.Overlays.Views;
-using GalriRa.UI.Abstraction.Input;
 using Autofac;
 using GalriRa.Overlays.Performance.Common;
 using Qualefen.Extensions;

@@ -1,6 +1,5 @@
 using GalriRa.Overlays.Layout;
 using GalriRa.Overlays.Performance.Common.Overlays;
-using GalriRa.Tags.Carinfo.Schema;
 using GalriRa.Tags.Overlays;
 using GalriRa.Tags.Overlays.Schema;
 using GalriRa.Tags.Schema;

@@ -31,9 +31,9 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         public LapTimeOverlay(IPrimaryTimeRegionProvider primaryTimeRegionProvider, ITaskRunner taskRunner, Lazy<ILogger> logger, bool readDatum)
             : base(OverlayTags.CurrentLapTime, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
-            m_primaryTimeRegionProvider = ThrowIfNull(primaryTimeRegionProvider, nameof(primaryTimeRegionProvider));
-            m_taskRunner = ThrowIfNull(taskRunner, nameof(taskRunner));
-            m_logger = ThrowIfNull(logger, nameof(logger));
+            m_primaryTimeRegionProvider = primaryTimeRegionProvider.ThrowIfNull(nameof(primaryTimeRegionProvider));
+            m_taskRunner = taskRunner.ThrowIfNull(nameof(taskRunner));
+            m_logger = logger.ThrowIfNull(nameof(logger));
         }
 
         public override void Connect(IOverlayDataProviderRepository providerRepository)
@@ -51,7 +51,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
                     try
                     {
                         var primaryTimeRegions = await m_primaryTimeRegionProvider.CalculateAync(ctx.Outing).ConfigureAwait(false);
-                        m_realLaps = primaryTimeRegions.Where(l => l.Type == TimeRegionType.RealLap).ToList();
+                        m_realLaps = primaryTimeRegions.Where(l => l.Type == TimeRegionType.Lap).ToList();
                     }
                     catch (Common.Providers.PrimaryTimeRegionProviderException)
                     {

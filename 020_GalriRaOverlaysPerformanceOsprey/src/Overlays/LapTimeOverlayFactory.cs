@@ -1,14 +1,8 @@
-using GalriRa.Drawing.Elements.Textual;
 using GalriRa.Overlays.Layout;
-using GalriRa.Overlays.Layout.ViewModels;
 using GalriRa.Tags.Overlays.Schema;
-using GalriRa.Overlays.Performance.Osprey.Overlays.Views;
 using GalriRa.Tags.Overlays;
-using GalriRa.UI.Abstraction.Input;
 using Autofac;
-using GalriRa.AnalysisEngine.Binding;
 using Qualefen.Extensions;
-using Qualefen.Abstraction;
 using GalriRa.Tags.Schema;
 
 namespace GalriRa.Overlays.Performance.Osprey.Overlays

@@ -16,7 +16,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
             bool readDatum)
             : base(ChannelTags.AccelerometerVehicleY.Value, overlaysUnitSchemeProvider, OverlayTags.LongitudinalG, readDatum ? OverlayDataSource.Datum : OverlayDataSource.Primary)
         {
-            m_unitsDatabaseService = ThrowIfNull(unitsDatabaseService, nameof(unitsDatabaseService));
+            m_unitsDatabaseService = unitsDatabaseService.ThrowIfNull(nameof(unitsDatabaseService));
         }
 
         /// <summary>

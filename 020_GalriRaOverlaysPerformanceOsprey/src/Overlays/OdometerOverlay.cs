@@ -26,7 +26,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         {
             // Until a unit scheme is applied, Distance is shown in the raw SI unit.
             Unit = s_rawDistanceUnit;
-            m_unitsDatabaseService = ThrowIfNull(unitsDatabaseService, nameof(unitsDatabaseService));
+            m_unitsDatabaseService = unitsDatabaseService.ThrowIfNull(nameof(unitsDatabaseService));
         }
 
         public UnitTag Unit { get; private set; }

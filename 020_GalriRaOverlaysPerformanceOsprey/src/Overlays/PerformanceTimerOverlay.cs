@@ -124,12 +124,12 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
                         {
                             // A region belongs to the run that contains its start timestamp, even
                             // if its end falls in a later run.
-                            if (m_dragRuns[i].RunTimeRange.IsWithinRange(region.Start.Timestamp))
+                            if (m_dragRuns[i].RunTimeRange.IsWithinRange(region.startEvent.Timestamp))
                             {
                                 // Only a strictly shorter region replaces the stored one, so among
                                 // equal durations the first region seen is kept.
                                 if (m_dragRuns[i].Duration != null
-                                    && region.Duration >= m_dragRuns[i].Duration)
+                                    && region.regionTime >= m_dragRuns[i].Duration)
                                 {
                                     // If we already have a faster drag run, don't bother updating this
                                     continue;
@@ -137,8 +137,8 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
 
                                 m_dragRuns[i] = m_dragRuns[i] with
                                 {
-                                    LastCompletedEvent = region.End.Timestamp,
-                                    Duration = region.Duration
+                                    LastCompletedEvent = region.endEvent.Timestamp,
+                                    Duration = region.regionTime
                                 };
                                 // Runs do not overlap, so once the owning run is found no other
                                 // run needs checking.

@@ -1,12 +1,8 @@
 #nullable enable
 
 using GalriRa.DataAccess.Documents;
-using GalriRa.DataAccess.Session;
-using GalriRa.DataAccess.SQLite.DocumentProviderServices;
-using GalriRa.Overlays.Abstraction;
 using GalriRa.Overlays.Performance.Common.Overlays;
 using GalriRa.Overlays.Providers;
-using GalriRa.Overlays.Settings.Abstraction;
 using GalriRa.Tags;
 using GalriRa.Tags.Overlays;
 using GalriRa.Tags.Schema;
@@ -14,11 +10,8 @@ using Qualefen;
 using Qualefen.Attributes;
 using Qualefen.Data;
 using Qualefen.Extensions;
-using Qualefen.Extensions.Attributes;
 using Qualefen.Logging;
-using Qualefen.Mathematics;
 using Qualefen.Services;
-using Qualefen.Tags.Units;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -321,7 +314,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         /// Math.Round uses banker's rounding, so an exact midpoint goes to the even multiple: 12.5
         /// / 5 = 2.5 gives 10, and 17.5 / 5 = 3.5 gives 20.
         /// </summary>
-        private static double SnapToNearest(double resolution, double value) => Math.Round(value / resolution) * resolution;
+        private static double SnapToNearest(double resolution, double value) => System.Math.Round(value / resolution) * resolution;
         #endregion
         private void RemoveXToXOverlay(List<(INotifiableValue<bool> enabledSetting, IPerformanceTimerOverlay overlay)> overlays)
         {

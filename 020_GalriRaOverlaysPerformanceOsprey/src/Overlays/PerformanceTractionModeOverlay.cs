@@ -1,5 +1,3 @@
-using GalriRa.DataAccess.Session;
-using GalriRa.Overlays.Abstraction;
 using GalriRa.Overlays.Providers;
 using GalriRa.Tags;
 using GalriRa.Tags.Overlays;

@@ -1,14 +1,9 @@
 using GalriRa.Overlays.Layout;
-using GalriRa.Overlays.Layout.ViewModels;
 using GalriRa.Tags.Overlays.Schema;
-using GalriRa.Overlays.Performance.Osprey.Overlays.Views;
-using GalriRa.UI.Abstraction.Input;
 using Autofac;
-using GalriRa.AnalysisEngine.Binding;
 using GalriRa.Tags.Overlays;
 using GalriRa.Overlays.Performance.Common;
 using Qualefen.Extensions;
-using Qualefen.Abstraction;
 using GalriRa.Tags.Schema;
 
 namespace GalriRa.Overlays.Performance.Osprey.Overlays

@@ -1,9 +1,6 @@
 #nullable enable
 
 using GalriRa.DataAccess.Documents;
-using GalriRa.DataAccess.Session;
-using GalriRa.DataAccess.SQLite.DocumentProviderServices;
-using GalriRa.Overlays.Abstraction;
 using GalriRa.Overlays.Performance.Common.Overlays;
 using GalriRa.Overlays.Providers;
 using GalriRa.Tags;
@@ -13,10 +10,8 @@ using Qualefen;
 using Qualefen.Attributes;
 using Qualefen.Data;
 using Qualefen.Extensions;
-using Qualefen.Extensions.Attributes;
 using Qualefen.Logging;
 using Qualefen.Services;
-using Qualefen.Tags.Units;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -79,7 +79,7 @@ public abstract class AmbientAirTemperatureOverlayRendererBase : OverlayRenderer
         m_timeTextFillStyle.Color = s_textColor;
         m_timeTextFillStyle.AntiAlias = true;
         m_timeTextFillStyle.TextSize = fontSize;
-        m_timeTextFillStyle.FontStyle = FontStyle.Normal;
+        m_timeTextFillStyle.FontStyle = FontStyle.None;
         m_timeTextFillStyle.FillStyle = FillStyle.Fill;
         m_timeTextFillStyle.FontFamily = fontFamily;
         m_timeTextFillStyle.ImageFilter = dropShadowFilter;
@@ -90,7 +90,7 @@ public abstract class AmbientAirTemperatureOverlayRendererBase : OverlayRenderer
             m_timeTextStrokeStyle.AntiAlias = true;
             m_timeTextStrokeStyle.TextSize = fontSize;
             m_timeTextStrokeStyle.Color = Color.Black;
-            m_timeTextStrokeStyle.FontStyle = FontStyle.Normal;
+            m_timeTextStrokeStyle.FontStyle = FontStyle.None;
             m_timeTextStrokeStyle.FillStyle = FillStyle.Stroke;
             m_timeTextStrokeStyle.StrokeWidth = (float) strokeWidth.Value;
             m_timeTextStrokeStyle.FontFamily = fontFamily;

@@ -90,7 +90,7 @@ public abstract class DigitalVehicleSpeedOverlayRendererBase : OverlayRendererBa
         m_speedTextFillStyle = new TextStyle(fontRegistrar)
         {
             FontFamily = valueFontFamily,
-            FontStyle = FontStyle.Normal,
+            FontStyle = FontStyle.None,
             FillStyle = FillStyle.Fill,
             Color = Color.White,
             TextSize = speedTextSize
@@ -99,7 +99,7 @@ public abstract class DigitalVehicleSpeedOverlayRendererBase : OverlayRendererBa
         m_speedTextStrokeStyle = new TextStyle(fontRegistrar)
         {
             FontFamily = valueFontFamily,
-            FontStyle = FontStyle.Normal,
+            FontStyle = FontStyle.None,
             FillStyle = FillStyle.Stroke,
             StrokeWidth = strokeWidth,
             Color = Color.Black,
@@ -110,7 +110,7 @@ public abstract class DigitalVehicleSpeedOverlayRendererBase : OverlayRendererBa
         m_unitsTextFillStyle = new TextStyle(fontRegistrar)
         {
             FontFamily = unitsFontFamily,
-            FontStyle = FontStyle.Normal,
+            FontStyle = FontStyle.None,
             FillStyle = FillStyle.Fill,
             Color = Color.White,
             TextSize = unitTextSize,
@@ -119,7 +119,7 @@ public abstract class DigitalVehicleSpeedOverlayRendererBase : OverlayRendererBa
         m_unitsTextStrokeStyle = new TextStyle(fontRegistrar)
         {
             FontFamily = unitsFontFamily,
-            FontStyle = FontStyle.Normal,
+            FontStyle = FontStyle.None,
             FillStyle = FillStyle.Stroke,
             StrokeWidth = strokeWidth,
             Color = Color.Black,

@@ -10,6 +10,7 @@ using GalriRa.Overlays.Performance.Osprey.Overlays;
 using GalriRa.Tags;
 using GalriRa.Tags.Overlays;
 using GalriRa.Tags.Overlays.Schema;
+using OverlayTag = GalriRa.Tags.Overlays.Schema.OverlayTag;
 using Qualefen.Extensions;
 using Qualefen.Services;
 
@@ -76,7 +77,7 @@ public abstract class PerformanceTimerOverlayRendererBase : OverlayRendererBase<
         m_textFillStyle.Color = Color.White;
         m_textFillStyle.AntiAlias = true;
         m_textFillStyle.TextSize = fontSize;
-        m_textFillStyle.FontStyle = FontStyle.Normal;
+        m_textFillStyle.FontStyle = FontStyle.None;
         m_textFillStyle.FillStyle = FillStyle.Fill;
         m_textFillStyle.FontFamily = fontFamily;
         m_textFillStyle.ImageFilter = dropShadowFilter;
@@ -88,7 +89,7 @@ public abstract class PerformanceTimerOverlayRendererBase : OverlayRendererBase<
             m_textStrokeStyle.AntiAlias = true;
             m_textStrokeStyle.TextSize = fontSize;
             m_textStrokeStyle.Color = Color.Black;
-            m_textStrokeStyle.FontStyle = FontStyle.Normal;
+            m_textStrokeStyle.FontStyle = FontStyle.None;
             m_textStrokeStyle.FillStyle = FillStyle.Stroke;
             m_textStrokeStyle.StrokeWidth = strokeWidth!.Value;
             m_textStrokeStyle.FontFamily = fontFamily;

@@ -5,8 +5,6 @@ using System.Drawing;
 using GalriRa.Overlays.Layout;
 using GalriRa.Overlays.Performance.Common.Containers;
 using GalriRa.Overlays.Performance.Osprey.Containers;
-using GalriRa.Overlays.Performance.Osprey.Libraries.Common;
-using GalriRa.Tags.Types;
 
 using Qualefen.Extensions;
 

@@ -1,5 +1,4 @@
 using GalriRa.Overlays.Performance.Common.Containers;
-using GalriRa.Overlays.Performance.Common.Containers.Repositories;
 using GalriRa.Tags.Overlays;
 using Qualefen.Caching;
 using Qualefen.Extensions;

@@ -222,8 +222,8 @@ public abstract class GradientBarOverlayRendererBase<TOverlay> : OverlayRenderer
 
 			// The gradient runs from 7.17 units above the box to 7.17 units below it, so the fade
 			// points fall relative to that extended span and not to the box itself.
-			recordingCanvas.DrawLinearGradient(path, new PointF(0, -s_borderGradientBuffer), new PointF(0, s_height + s_borderGradientBuffer), borderGradient, fractionalPositions, TileMode.Clamp, CreateStyle(FillStyle.StrokeOnly, Color.Pink, s_borderWidth, true));
-			recordingCanvas.DrawLinearGradient(path, new PointF(0, -s_borderGradientBuffer), new PointF(0, s_height + s_borderGradientBuffer), borderGradient, fractionalPositions, TileMode.Clamp, CreateStyle(FillStyle.StrokeOnly, Color.Pink, s_borderWidth, true));
+			recordingCanvas.DrawLinearGradient(path, new PointF(0, -s_borderGradientBuffer), new PointF(0, s_height + s_borderGradientBuffer), borderGradient, fractionalPositions, TileMode.Clamp, CreateStyle(FillStyle.Stroke, Color.Pink, s_borderWidth, true));
+			recordingCanvas.DrawLinearGradient(path, new PointF(0, -s_borderGradientBuffer), new PointF(0, s_height + s_borderGradientBuffer), borderGradient, fractionalPositions, TileMode.Clamp, CreateStyle(FillStyle.Stroke, Color.Pink, s_borderWidth, true));
 
 			return m_pictureRecorder.Value.EndRecording();
 		}
@@ -235,7 +235,7 @@ public abstract class GradientBarOverlayRendererBase<TOverlay> : OverlayRenderer
 
 		RectangleF gradientBounds = new(s_borderWidth, yValue - s_halfHorizontalBarHeight, s_width - s_borderWidth, s_horizontalBarHeight);
 
-		canvas.DrawRectangle(gradientBounds, CreateStyle(FillStyle.StrokeAndFill, s_horizontalBar, 0, true));
+		canvas.DrawRectangle(gradientBounds, CreateStyle(FillStyle.Fill | FillStyle.Stroke, s_horizontalBar, 0, true));
 	}
 
 	private void DrawPosition(double position, ICanvas canvas)
@@ -253,7 +253,7 @@ public abstract class GradientBarOverlayRendererBase<TOverlay> : OverlayRenderer
 			0,
 			s_gradientPoint,
 			1
-		});
+		}, TileMode.Clamp);
 	}
 
 	private IStyle CreateStyle(FillStyle fillStyle, Color color, float strokeWidth, bool antiAlias = true)

@@ -55,17 +55,17 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays.CompositeOverlays.Common
             // An explicit powertrain type wins; when it is present the engine type is never
             // consulted, even if it would suggest otherwise.
             var type = outingProperties.TryGet<string>("com.qualefen.outingproperty.powertrain.type");
-            if (type.hasValue)
+            if (type.exists)
             {
-                IsHybrid = type.value.Value == VehiclePowertrainTypeTags.Hybrid.Value;
+                IsHybrid = type.outingProperty.Value == VehiclePowertrainTypeTags.Hybrid.Value;
             }
             else
             {
                 // Fallback for sessions without a powertrain type: case-sensitive substring match
                 // on the engine type, so missing or differently cased text gives false.
                 var engineType = outingProperties.TryGet<string>("com.qualefen.outingproperty.vehicle.enginetype");
-                IsHybrid = engineType.hasValue &&
-                           engineType.value.Value.Contains(s_hybridVehicleEngineType, StringComparison.InvariantCulture);
+                IsHybrid = engineType.exists &&
+                           engineType.outingProperty.Value.Contains(s_hybridVehicleEngineType, StringComparison.InvariantCulture);
             }
         }
 

@@ -1,4 +1,3 @@
-using GalriRa.DataAccess.Tags;
 using GalriRa.Overlays.Layout;
 
 namespace GalriRa.Overlays.Performance.Osprey.Overlays.CompositeOverlays.Common

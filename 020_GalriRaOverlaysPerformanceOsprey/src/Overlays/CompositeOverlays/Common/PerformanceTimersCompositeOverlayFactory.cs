@@ -1,6 +1,5 @@
 using GalriRa.Overlays.Layout;
 using GalriRa.Tags.Overlays;
-using GalriRa.UI.Abstraction.Input;
 
 namespace GalriRa.Overlays.Performance.Osprey.Overlays.CompositeOverlays.Common
 {

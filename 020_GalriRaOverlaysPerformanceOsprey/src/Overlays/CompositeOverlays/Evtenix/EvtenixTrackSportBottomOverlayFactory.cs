@@ -1,7 +1,6 @@
 using GalriRa.Overlays.Layout;
 using GalriRa.Overlays.Performance.Common.Overlays;
 using GalriRa.Tags.Overlays;
-using GalriRa.UI.Abstraction.Input;
 
 namespace GalriRa.Overlays.Performance.Osprey.Overlays.CompositeOverlays.Evtenix
 {

@@ -1,5 +1,4 @@
 using GalriRa.Overlays.Performance.Common.Overlays;
-using GalriRa.Overlays.Performance.Common.Overlays.Common;
 using GalriRa.Overlays.Performance.Osprey.Overlays.CompositeOverlays.Common;
 
 namespace GalriRa.Overlays.Performance.Osprey.Overlays.CompositeOverlays.Evtenix

@@ -76,8 +76,8 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.DateTime
             m_dateTimeTextFillStyle.Color = textColor;
             m_dateTimeTextFillStyle.AntiAlias = true;
             m_dateTimeTextFillStyle.TextSize = s_textSize;
-            m_dateTimeTextFillStyle.FontStyle = FontStyle.Normal;
-            m_dateTimeTextFillStyle.FillStyle = FillStyle.FillOnly;
+            m_dateTimeTextFillStyle.FontStyle = FontStyle.None;
+            m_dateTimeTextFillStyle.FillStyle = FillStyle.Fill;
             m_dateTimeTextFillStyle.FontFamily = s_fontFamily;
 
             // The stroke style carries the drop shadow and is drawn under the fill to give an
@@ -86,8 +86,8 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.DateTime
             m_dateTimeTextStrokeStyle.Color = Color.Black;
             m_dateTimeTextStrokeStyle.AntiAlias = true;
             m_dateTimeTextStrokeStyle.TextSize = s_textSize;
-            m_dateTimeTextStrokeStyle.FontStyle = FontStyle.Normal;
-            m_dateTimeTextStrokeStyle.FillStyle = FillStyle.StrokeOnly;
+            m_dateTimeTextStrokeStyle.FontStyle = FontStyle.None;
+            m_dateTimeTextStrokeStyle.FillStyle = FillStyle.Stroke;
             m_dateTimeTextStrokeStyle.StrokeWidth = s_strokeWidth;
             m_dateTimeTextStrokeStyle.FontFamily = s_fontFamily;
             m_dateTimeTextStrokeStyle.ImageFilter = imageFilter;

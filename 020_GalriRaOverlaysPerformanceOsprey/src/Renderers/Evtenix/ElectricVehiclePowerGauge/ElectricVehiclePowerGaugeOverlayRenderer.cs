@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using GalriRa.Drawing;
 using GalriRa.Overlays.Layout;
-using GalriRa.Overlays.Performance.Common.Extensions;
 using GalriRa.Overlays.Performance.Common.Overlays;
 using Autofac.Features.OwnedInstances;
 using Autofac.Util;

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using GalriRa.Drawing;
-using Qualefen.Abstraction;
 using Qualefen.Extensions;
 
 namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.FrictionBubble;

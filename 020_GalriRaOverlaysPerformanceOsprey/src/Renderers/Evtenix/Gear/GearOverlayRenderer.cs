@@ -50,7 +50,7 @@ public class GearOverlayRenderer
 
         m_gearTextFillStyle = new TextStyle(fontRegistrar)
         {
-            FontStyle = FontStyle.Regular,
+            FontStyle = FontStyle.None,
             FontFamily = s_fontFamily,
             FillStyle = FillStyle.Fill,
             Color = Color.White,
@@ -58,7 +58,7 @@ public class GearOverlayRenderer
         };
         m_gearTextStrokeStyle = new TextStyle(fontRegistrar)
         {
-            FontStyle = FontStyle.Regular,
+            FontStyle = FontStyle.None,
             FontFamily = s_fontFamily,
             FillStyle = FillStyle.Stroke,
             StrokeWidth = s_strokeWidth,

@@ -63,7 +63,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.OnTrackPassenger
 
       m_brakeThrottleTextStyle = new TextStyle(fontRegistrar)
       {
-        FontStyle = IGDTDrawing.FontStyle.Normal,
+        FontStyle = IGDTDrawing.FontStyle.None,
         FontFamily = s_fontFamily,
         FillStyle = IGDTDrawing.FillStyle.Fill,
         Color = Color.White,

@@ -31,6 +31,24 @@ public class PerformanceTimersCompositeOverlayRenderer : PerformanceTimersCompos
     private const float s_temperaturePadding = 1.7f;
     private const float s_temperatureHeight = 13;
 
+    public PerformanceTimersCompositeOverlayRenderer(
+        IOverlayRenderer<IPerformanceTimersOverlay> performanceTimersRenderer,
+        IOverlayRenderer<IElapsedTimeOverlay> elapsedTimeRenderer,
+        IOverlayRenderer<IAmbientAirTemperatureOverlay> ambientAirTemperatureRenderer,
+        Func<IStyle> styleFactory,
+        Func<Owned<IPathBuilder>> pathBuilderFactory)
+        : base(performanceTimersRenderer, elapsedTimeRenderer, ambientAirTemperatureRenderer, styleFactory,
+            pathBuilderFactory, width: s_width, singleTimerHeight: s_singleTimerHeight, timersSpacing: s_timersSpacing,
+            timersStartPadding: s_timersStartPadding, bottomPadding: s_bottomPadding,
+            elapsedTimeHeight: s_elapsedTimeHeight, elapsedTimeTopPadding: s_elapsedTimeTopPadding,
+            borderWidth: s_borderWidth, leftPadding: s_leftPadding,
+            backgroundColor: s_backgroundColor, borderGradientColorStops: new[] { s_blueOpaque, s_blue40 },
+            borderGradientStops: s_gradientStops,
+            temperaturePadding: s_temperaturePadding,
+            temperatureHeight: s_temperatureHeight)
+    {
+    }
+
     protected override void DrawBackground(ICanvas canvas, float x, float y, float height, float width)
     {
         // The base background is drawn first, and the blue tint is laid over it.
@@ -41,7 +59,7 @@ public class PerformanceTimersCompositeOverlayRenderer : PerformanceTimersCompos
                                   new[] { s_blue20, s_blue0 }, s_gradientStops, TileMode.Clamp);
     }
 
-    protected override (PointF StartPosition, PointF EndPosition) GetGradientBorderPositions(float x, float y, float height, float width, float borderWidth,
+    protected override (PointF Start, PointF End) GetGradientBorderPositions(float x, float y, float height, float width, float borderWidth,
         float offset = 0)
     {
         // X is 0 at both ends so the gradient runs vertically. It starts below the top border, and

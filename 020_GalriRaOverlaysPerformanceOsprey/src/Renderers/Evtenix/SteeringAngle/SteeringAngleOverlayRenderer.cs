@@ -221,7 +221,7 @@ public class SteeringAngleOverlayRenderer : SteeringAngleOverlayRendererBase, ID
         m_pathBuilderFactory = ThrowHelper.ThrowIfNull(pathBuilderFactory, nameof(pathBuilderFactory));
 
         IMaskFilter maskFilter =
-            ThrowHelper.ThrowIfNull(maskFilterFactory, nameof(maskFilterFactory)).CreateBlur(BlurStyle.Normal,
+            ThrowHelper.ThrowIfNull(maskFilterFactory, nameof(maskFilterFactory)).CreateBlur(BlurStyle.None,
                                                                                              s_needleBlurFactor);
 
         m_needleStyle = CreateStyle(FillStyle.Stroke, Color.White, s_needleStrokeWidth);

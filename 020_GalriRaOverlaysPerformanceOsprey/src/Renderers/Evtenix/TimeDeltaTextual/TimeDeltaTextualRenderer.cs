@@ -52,14 +52,14 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimeDeltaTextual
 
         public TimeDeltaTextualRenderer(IFontRegistrar fontRegistrar, IImageFilterFactory imageFilterFactory)
         {
-            ThrowIfNull(fontRegistrar, nameof(fontRegistrar));
-            ThrowIfNull(imageFilterFactory, nameof(imageFilterFactory));
+            fontRegistrar.ThrowIfNull(nameof(fontRegistrar));
+            imageFilterFactory.ThrowIfNull(nameof(imageFilterFactory));
 
             var imageFilter = imageFilterFactory.CreateDropShadow(s_dropShadowDX, s_dropShadowDY, s_dropShadowSigmaX, s_dropShadowSigmaY, Colors.Black);
 
             m_positiveTextFillStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Regular,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Fill,
                 Color = s_positiveColor,
@@ -68,7 +68,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimeDeltaTextual
 
             m_negativeTextFillStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Regular,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Fill,
                 Color = s_negativeColor,
@@ -78,7 +78,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimeDeltaTextual
 
             m_positiveTextStrokeStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Regular,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Stroke,
                 Color = Colors.Black,
@@ -89,7 +89,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimeDeltaTextual
 
             m_negativeTextStrokeStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Regular,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Stroke,
                 Color = Colors.Black,
@@ -98,13 +98,13 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimeDeltaTextual
                 ImageFilter = imageFilter,
             };
 
-            (m_maxWidth, m_textY) = MeasureText(s_widestTime, m_positiveTextStrokeStyle);
+            (m_maxWidth, m_textY) = s_widestTime.MeasureText(m_positiveTextStrokeStyle);
         }
 
         protected override void RenderOverlay(ITimeDeltaOverlay overlay, ICanvas canvas)
         {
-            ThrowIfNull(overlay, nameof(overlay));
-            ThrowIfNull(canvas, nameof(canvas));
+            overlay.ThrowIfNull(nameof(overlay));
+            canvas.ThrowIfNull(nameof(canvas));
 
             // With no delta, nothing is drawn and the canvas is left untouched.
             if (overlay.Delta.HasValue)
@@ -136,8 +136,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimeDeltaTextual
             {
                 // The black outline with its drop shadow is drawn first, and the fill goes on top;
                 // swapping the two would let the outline cover the glyph fill.
-                ClipAndDrawText(
-                    canvas,
+                canvas.ClipAndDrawText(
                     string.Format(CultureInfo.InvariantCulture, s_positiveFormat, maxAbsoluteDelta),
                     0,
                     m_textY,
@@ -151,8 +150,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimeDeltaTextual
             }
             else
             {
-                ClipAndDrawText(
-                    canvas,
+                canvas.ClipAndDrawText(
                     string.Format(CultureInfo.InvariantCulture, s_negativeFormat, maxAbsoluteDelta),
                     0,
                     m_textY,

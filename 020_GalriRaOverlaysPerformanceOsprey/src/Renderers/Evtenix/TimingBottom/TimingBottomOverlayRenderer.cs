@@ -45,19 +45,19 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimingBottom
             IOverlayRenderer<IGearOverlay> gearRenderer,
             IOverlayRenderer<IForcesMagnitudeOverlay> forcesMagnitudeRenderer)
         {
-            m_brakePositionRenderer = ThrowIfNull(brakePositionRenderer, nameof(brakePositionRenderer));
-            m_throttlePositionRenderer = ThrowIfNull(throttlePositionRenderer, nameof(throttlePositionRenderer));
-            m_hybridPowertrainRenderer = ThrowIfNull(hybridPowertrainRenderer, nameof(hybridPowertrainRenderer));
-            m_chargeIndicatorRenderer = ThrowIfNull(chargeIndicatorRenderer, nameof(chargeIndicatorRenderer));
-            m_gearRenderer = ThrowIfNull(gearRenderer, nameof(gearRenderer));
-            m_forcesMagnitudeRenderer = ThrowIfNull(forcesMagnitudeRenderer, nameof(forcesMagnitudeRenderer));
+            m_brakePositionRenderer = brakePositionRenderer.ThrowIfNull(nameof(brakePositionRenderer));
+            m_throttlePositionRenderer = throttlePositionRenderer.ThrowIfNull(nameof(throttlePositionRenderer));
+            m_hybridPowertrainRenderer = hybridPowertrainRenderer.ThrowIfNull(nameof(hybridPowertrainRenderer));
+            m_chargeIndicatorRenderer = chargeIndicatorRenderer.ThrowIfNull(nameof(chargeIndicatorRenderer));
+            m_gearRenderer = gearRenderer.ThrowIfNull(nameof(gearRenderer));
+            m_forcesMagnitudeRenderer = forcesMagnitudeRenderer.ThrowIfNull(nameof(forcesMagnitudeRenderer));
         }
 
         /// <inheritdoc />
         protected override void RenderOverlay(IEvtenixTimingBottomOverlay overlay, ICanvas canvas)
         {
-            ThrowIfNull(overlay, nameof(overlay));
-            ThrowIfNull(canvas, nameof(canvas));
+            overlay.ThrowIfNull(nameof(overlay));
+            canvas.ThrowIfNull(nameof(canvas));
 
             var clipBounds = canvas.GetDeviceClipBounds();
             // The same aspect-keeping scale as the top strip. Example: a 375.4x135.04 clip gives

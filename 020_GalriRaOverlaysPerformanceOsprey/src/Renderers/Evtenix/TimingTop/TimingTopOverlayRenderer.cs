@@ -41,18 +41,18 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimingTop
             IOverlayRenderer<IDriveModeOverlay> driveModeRenderer,
             IOverlayRenderer<IPerformanceTimersCompositeOverlay> performanceTimersRenderer)
         {
-            m_vehicleSpeedRenderer = ThrowIfNull(vehicleSpeedRenderer, nameof(vehicleSpeedRenderer));
-            m_activeHandlingRenderer = ThrowIfNull(activeHandlingRenderer, nameof(activeHandlingRenderer));
-            m_performanceTractionModeRenderer = ThrowIfNull(performanceTractionModeRenderer, nameof(performanceTractionModeRenderer));
-            m_driveModeRenderer = ThrowIfNull(driveModeRenderer, nameof(driveModeRenderer));
-            m_performanceTimersRenderer = ThrowIfNull(performanceTimersRenderer, nameof(performanceTimersRenderer));
+            m_vehicleSpeedRenderer = vehicleSpeedRenderer.ThrowIfNull(nameof(vehicleSpeedRenderer));
+            m_activeHandlingRenderer = activeHandlingRenderer.ThrowIfNull(nameof(activeHandlingRenderer));
+            m_performanceTractionModeRenderer = performanceTractionModeRenderer.ThrowIfNull(nameof(performanceTractionModeRenderer));
+            m_driveModeRenderer = driveModeRenderer.ThrowIfNull(nameof(driveModeRenderer));
+            m_performanceTimersRenderer = performanceTimersRenderer.ThrowIfNull(nameof(performanceTimersRenderer));
         }
 
         /// <inheritdoc />
         protected override void RenderOverlay(ITimingTopOverlay overlay, ICanvas canvas)
         {
-            ThrowIfNull(overlay, nameof(overlay));
-            ThrowIfNull(canvas, nameof(canvas));
+            overlay.ThrowIfNull(nameof(overlay));
+            canvas.ThrowIfNull(nameof(canvas));
 
             var clipBounds = canvas.GetDeviceClipBounds();
             // Taking the smaller of the two ratios keeps the aspect ratio, so a canvas wider than

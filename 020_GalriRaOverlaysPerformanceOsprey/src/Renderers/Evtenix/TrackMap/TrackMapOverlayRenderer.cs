@@ -124,7 +124,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TrackMap
 
                     // The cached points were built against localBounds, so drawing is shifted to
                     // its location here.
-                    canvas.NormalizeBounds(localBounds.Location);
+                    canvas.NormalizeBounds(localBounds.Location, 1f);
 
                     double? progress = overlay.Progress;
                     double? referenceProgress = overlay.ReferenceProgress;

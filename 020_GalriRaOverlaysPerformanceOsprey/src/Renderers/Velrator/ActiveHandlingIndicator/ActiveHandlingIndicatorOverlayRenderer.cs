@@ -19,14 +19,14 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.ActiveHandlingI
         private const float s_iconSize = 22.0f;
         private const int s_fadeDuration = 250;
         private const int s_maxOpacity = 255;
-        private static readonly DateTime s_defaultDateTime = DateTimeOffset.UnixEpoch.DateTime;
+        private static readonly System.DateTime s_defaultDateTime = DateTimeOffset.UnixEpoch.DateTime;
         private readonly Owned<IPicture> m_icon;
         private readonly Func<IStyle> m_styleFactory;
         /// <summary>
         /// The Unix epoch serves as a sentinel meaning the icon was never shown, so no fade runs
         /// before the first activation.
         /// </summary>
-        private DateTime m_iconLastDrawn = s_defaultDateTime;
+        private System.DateTime m_iconLastDrawn = s_defaultDateTime;
 
         public ActiveHandlingIndicatorOverlayRenderer(PictureFactory pictureFactory, Func<IStyle> styleFactory)
         {
@@ -50,11 +50,11 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.ActiveHandlingI
                 DrawIcon(canvas, s_maxOpacity);
                 // Wall-clock time, not playback time, drives the fade. Seeking or pausing does not
                 // affect it.
-                m_iconLastDrawn = DateTime.Now;
+                m_iconLastDrawn = System.DateTime.Now;
             }
             else if (m_iconLastDrawn != s_defaultDateTime)
             {
-                var msSinceOff = (int)DateTime.Now.Subtract(m_iconLastDrawn).TotalMilliseconds;
+                var msSinceOff = (int)System.DateTime.Now.Subtract(m_iconLastDrawn).TotalMilliseconds;
                 // The clamp guards against a negative elapsed time if the clock moves backwards.
                 // Once 250 ms has passed, nothing is drawn.
                 msSinceOff = Math.Clamp(msSinceOff, 0, s_fadeDuration);

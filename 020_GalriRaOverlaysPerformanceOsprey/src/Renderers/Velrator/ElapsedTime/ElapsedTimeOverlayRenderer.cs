@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using GalriRa.Drawing;
-using GalriRa.Overlays.Performance.Osprey.Renderers.Common;
 
 namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.ElapsedTime
 {
@@ -50,11 +49,11 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.ElapsedTime
                 textStyleFactory,
                 fontFamily: s_fontFamily,
                 fontSize: s_fontSize,
-                boxHeight: s_height,
-                textBottomPadding: s_bottomTextPadding,
+                height: s_height,
+                bottomTextPadding: s_bottomTextPadding,
                 dropShadowFilter: imageFilterFactory.CreateDropShadowOrThrow(
-                    dx: s_dropShadowDX,
-                    dy: s_dropShadowDY,
+                    dX: s_dropShadowDX,
+                    dY: s_dropShadowDY,
                     sigmaX: s_dropShadowSigmaX,
                     sigmaY: s_dropShadowSigmaY,
                     Color.Black),

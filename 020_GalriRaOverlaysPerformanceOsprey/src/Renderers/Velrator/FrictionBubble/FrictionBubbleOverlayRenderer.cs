@@ -6,7 +6,6 @@ using Autofac.Features.AttributeFilters;
 using Autofac.Features.OwnedInstances;
 using GalriRa.Overlays.Layout;
 using GalriRa.Overlays.Performance.Common.Overlays;
-using GalriRa.Overlays.Performance.Osprey.Renderers.Common;
 using GalriRa.Drawing;
 using Qualefen.Extensions;
 
@@ -192,9 +191,9 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.FrictionBubble
                 indicatorDotRadius: s_indicatorDotRadius,
 				width: s_width,
 				availableRadius: s_availableRadius, 
-				indicatorDotColor: s_indicatorDotColor,
-				maxDotOpacity: s_maxHistoryDotOpacity,
-				indicatorDotHistoryStyles: new[] { s_indicatorDotStyle })
+				historyDotColor: s_indicatorDotColor,
+				maxHistoryDotOpacity: s_maxHistoryDotOpacity,
+				indicatorDotStyles: new[] { s_indicatorDotStyle })
         {
 			// Fails at construction rather than on first draw if a dependency is missing.
 			m_styleFactory = styleFactory.ThrowIfNull(nameof(styleFactory));

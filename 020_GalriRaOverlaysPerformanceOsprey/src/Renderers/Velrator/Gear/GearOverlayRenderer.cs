@@ -9,7 +9,7 @@ using Qualefen.Extensions;
 
 namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.Gear
 {
-    public class GearOverlayRenderer : OverlayRendererBase<Overlays.Performance.Common.Overlays.IGearOverlay>
+    public class GearOverlayRenderer : OverlayRendererBase<IGearOverlay>
 
     {
         #region Implementation
@@ -53,7 +53,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.Gear
             //text style - fill
             m_gearTextFillStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Normal,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Fill,
                 Color = Color.White,
@@ -62,7 +62,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.Gear
             //text style - stroke
             m_gearTextStrokeStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Normal,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Stroke,
                 StrokeWidth = s_strokeWidth,

@@ -50,7 +50,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.LapTime
             m_timeTextFillStyle.Color = s_textColor;
             m_timeTextFillStyle.AntiAlias = true;
             m_timeTextFillStyle.TextSize = s_textSize;
-            m_timeTextFillStyle.FontStyle = FontStyle.Normal;
+            m_timeTextFillStyle.FontStyle = FontStyle.None;
             m_timeTextFillStyle.FillStyle = FillStyle.Fill;
             m_timeTextFillStyle.FontFamily = s_fontFamily;
 
@@ -58,7 +58,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.LapTime
             m_timeTextStrokeStyle.Color = Color.Black;
             m_timeTextStrokeStyle.AntiAlias = true;
             m_timeTextStrokeStyle.TextSize = s_textSize;
-            m_timeTextStrokeStyle.FontStyle = FontStyle.Normal;
+            m_timeTextStrokeStyle.FontStyle = FontStyle.None;
             m_timeTextStrokeStyle.FillStyle = FillStyle.Stroke;
             m_timeTextStrokeStyle.StrokeWidth = s_strokeWidth;
             m_timeTextStrokeStyle.ImageFilter = imageFilter;

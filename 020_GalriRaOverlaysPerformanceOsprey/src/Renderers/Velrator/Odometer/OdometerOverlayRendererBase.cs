@@ -59,14 +59,14 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.Odometer
             m_textFillStyle.Color = textColor;
             m_textFillStyle.AntiAlias = true;
             m_textFillStyle.TextSize = s_textSize;
-            m_textFillStyle.FontStyle = FontStyle.Normal;
+            m_textFillStyle.FontStyle = FontStyle.None;
             m_textFillStyle.FillStyle = FillStyle.Fill;
             m_textFillStyle.FontFamily = s_fontFamily;
 
             m_textStrokeStyle.Color = Color.Black;
             m_textStrokeStyle.AntiAlias = true;
             m_textStrokeStyle.TextSize = s_textSize;
-            m_textStrokeStyle.FontStyle = FontStyle.Normal;
+            m_textStrokeStyle.FontStyle = FontStyle.None;
             m_textStrokeStyle.FillStyle = FillStyle.Stroke;
             m_textStrokeStyle.FontFamily = s_fontFamily;
             m_textStrokeStyle.StrokeWidth = s_strokeWidth;

@@ -65,7 +65,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.OnTrackPassenge
             fontRegistrar.ThrowIfNull(nameof(fontRegistrar));
             m_gForceTextStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Normal,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Fill,
                 Color = Color.White,
@@ -73,7 +73,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.OnTrackPassenge
             };
             m_brakeThrottleTextStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Normal,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Fill,
                 Color = s_brakeThrottleTextColor,

@@ -50,7 +50,7 @@ public class PerformanceTimersCompositeOverlayRenderer : PerformanceTimersCompos
             timersStartPadding: s_timersStartPadding, bottomPadding: s_bottomPadding,
             elapsedTimeHeight: s_elapsedTimeHeight, elapsedTimeTopPadding: s_elapsedTimeTopPadding,
             borderWidth: s_borderWidth, leftPadding: s_leftPadding,
-            backgroundColor: s_backgroundColor, strokeColor:
+            backgroundColor: s_backgroundColor, borderGradientColorStops:
             new[]
             {
                 s_transparentStrokeColor,
@@ -69,7 +69,7 @@ public class PerformanceTimersCompositeOverlayRenderer : PerformanceTimersCompos
     /// Runs the gradient diagonally from the bottom-left corner to the top-right corner, each moved
     /// by offset, so the faded ends fall at opposite corners.
     /// </summary>
-    protected override (PointF start, PointF end) GetGradientBorderPositions(float x, float y, float height, float width,
+    protected override (PointF Start, PointF End) GetGradientBorderPositions(float x, float y, float height, float width,
         float borderWidth, float offset = 0)
     {
         return (new PointF(0, height + offset), new PointF(width + x + offset, borderWidth + y + offset));

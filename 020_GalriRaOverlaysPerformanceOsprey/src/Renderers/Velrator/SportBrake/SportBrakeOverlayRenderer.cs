@@ -28,7 +28,7 @@ public class SportBrakeOverlayRenderer : GradientArcOverlayRenderer<IBrakePositi
     public SportBrakeOverlayRenderer(PictureFactory pictureFactory,
         Func<Owned<IPathBuilder>> pathBuilderFactory,
         IPictureRecorder pictureRecorder) :
-        base(pictureFactory, pathBuilderFactory, pictureRecorder, shouldScaleUpPosition: false)
+        base(pictureFactory, pathBuilderFactory, pictureRecorder, arcRight: false)
     {
     }
 

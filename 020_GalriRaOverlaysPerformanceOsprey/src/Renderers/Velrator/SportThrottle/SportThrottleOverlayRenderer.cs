@@ -28,7 +28,7 @@ public class SportThrottleOverlayRenderer : GradientArcOverlayRenderer<IThrottle
     public SportThrottleOverlayRenderer(PictureFactory pictureFactory,
         Func<Owned<IPathBuilder>> pathBuilderFactory,
         IPictureRecorder pictureRecorder) :
-        base(pictureFactory, pathBuilderFactory, pictureRecorder, shouldScaleUpPosition: true)
+        base(pictureFactory, pathBuilderFactory, pictureRecorder, arcRight: true)
     {
     }
 

@@ -53,7 +53,7 @@ public class SteeringAngleOverlayRenderer : SteeringAngleOverlayRendererBase, ID
         m_styleFactory = styleFactory.ThrowIfNull();
         m_pictureRecorder = pictureRecorder.ThrowIfNull();
         m_pathBuilderFactory = pathBuilderFactory.ThrowIfNull();
-        m_needleStyle = CreateStyle(FillStyle.Stroke, s_needleColor, 1f, isAntialias: true);
+        m_needleStyle = CreateStyle(FillStyle.Stroke, s_needleColor, 1f, antiAlias: true);
     }
 
     public void Dispose()
@@ -134,10 +134,10 @@ public class SteeringAngleOverlayRenderer : SteeringAngleOverlayRendererBase, ID
         // The same path is filled with translucent grey, then stroked in white to give it a
         // border.
         canvas.DrawPath(path,
-            CreateStyle(FillStyle.Fill, s_backgroundGrey, s_strokeWidth, isAntialias: true));
+            CreateStyle(FillStyle.Fill, s_backgroundGrey, s_strokeWidth, antiAlias: true));
 
         canvas.DrawPath(path,
-            CreateStyle(FillStyle.Stroke, s_white, s_borderShapeStrokeWidth, isAntialias: true));
+            CreateStyle(FillStyle.Stroke, s_white, s_borderShapeStrokeWidth, antiAlias: true));
     }
 
     private void DrawNeedle(ICanvas canvas, double degrees)

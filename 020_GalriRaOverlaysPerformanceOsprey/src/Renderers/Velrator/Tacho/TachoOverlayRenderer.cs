@@ -5,7 +5,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 
 using static Qualefen.Extensions.ThrowHelper;
-using static GalriRa.Overlays.Performance.Osprey.OspreyRendererHelper;
+using static GalriRa.Overlays.Performance.Osprey.Renderers.OspreyRendererHelper;
 
 namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.Tacho
 {
@@ -37,8 +37,8 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.Tacho
                                     IMaskFilterFactory maskFilterFactory,
                                     Func<IStyle> styleFactory,
                                     Func<Owned<IPathBuilder>> pathBuilderFactory,
-                                    IImageFilterFactory imageFilterFactory) : base(CreatePicture(ThrowIfNull(pictureFactory, nameof(pictureFactory)), s_emptyVelratorImageResourceName),
-                                                                                   CreatePicture(pictureFactory, s_autoStopImageResourceName),
+                                    IImageFilterFactory imageFilterFactory) : base(OspreyRendererHelper.CreatePicture(pictureFactory.ThrowIfNull(nameof(pictureFactory)), s_emptyVelratorImageResourceName),
+                                                                                   OspreyRendererHelper.CreatePicture(pictureFactory, s_autoStopImageResourceName),
                                                                                    fontRegistrar,
                                                                                    pictureRecorder,
                                                                                    maskFilterFactory,

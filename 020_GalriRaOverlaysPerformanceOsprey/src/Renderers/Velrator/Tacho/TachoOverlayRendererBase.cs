@@ -223,7 +223,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.Tacho
             // One drop shadow filter is shared by both text stroke styles. It shifts the shadow
             // 1.5 units down.
             var imageBasedStrokeFilter = imageFilterFactory.ThrowIfNull(nameof(imageFilterFactory)).CreateDropShadow(s_dropShadowDX, s_dropShadowDY, s_dropShadowSigmaX, s_dropShadowSigmaY, Color.Black);
-            m_blurEffect = maskFilterFactory.ThrowIfNull(nameof(maskFilterFactory)).CreateBlur(BlurStyle.Normal, s_blurEffectSigma);
+            m_blurEffect = maskFilterFactory.ThrowIfNull(nameof(maskFilterFactory)).CreateBlur(BlurStyle.None, s_blurEffectSigma);
             m_gradientPathStyle = CreateStyle(Color.White);
 
             m_rpmTextFillStyle = new TextStyle(fontRegistrar)

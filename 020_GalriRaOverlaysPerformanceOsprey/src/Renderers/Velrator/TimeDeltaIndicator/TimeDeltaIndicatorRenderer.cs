@@ -25,8 +25,8 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.TimeDeltaIndica
 
         protected override void RenderOverlay(ITimeDeltaOverlay overlay, ICanvas canvas)
         {
-            ThrowIfNull(overlay, nameof(overlay));
-            ThrowIfNull(canvas, nameof(canvas));
+            overlay.ThrowIfNull(nameof(overlay));
+            canvas.ThrowIfNull(nameof(canvas));
 
             if (!overlay.Delta.HasValue)
             {

@@ -50,13 +50,13 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.TimeDeltaTextua
 
         public TimeDeltaTextualRenderer(IFontRegistrar fontRegistrar, IImageFilterFactory imageFilterFactory)
         {
-            ThrowIfNull(fontRegistrar, nameof(fontRegistrar));
+            fontRegistrar.ThrowIfNull(nameof(fontRegistrar));
 
-            IImageFilter dropShadow = ThrowIfNull(imageFilterFactory, nameof(imageFilterFactory)).CreateDropShadow(s_dropShadowDX, s_dropShadowDY, s_dropShadowSigmaX, s_dropShadowSigmaY, Color.Black);
+            IImageFilter dropShadow = imageFilterFactory.ThrowIfNull(nameof(imageFilterFactory)).CreateDropShadow(s_dropShadowDX, s_dropShadowDY, s_dropShadowSigmaX, s_dropShadowSigmaY, Color.Black);
 
             m_positiveTextFillStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Normal,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Fill,
                 Color = s_positiveColor,
@@ -65,7 +65,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.TimeDeltaTextua
 
             m_negativeTextFillStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Normal,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Fill,
                 Color = s_negativeColor,
@@ -74,7 +74,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.TimeDeltaTextua
 
             m_positiveTextStrokeStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Normal,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Stroke,
                 Color = Color.Black,
@@ -85,7 +85,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.TimeDeltaTextua
 
             m_negativeTextStrokeStyle = new TextStyle(fontRegistrar)
             {
-                FontStyle = FontStyle.Normal,
+                FontStyle = FontStyle.None,
                 FontFamily = s_fontFamily,
                 FillStyle = FillStyle.Stroke,
                 Color = Color.Black,
@@ -99,8 +99,8 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.TimeDeltaTextua
 
         protected override void RenderOverlay(ITimeDeltaOverlay overlay, ICanvas canvas)
         {
-            ThrowIfNull(overlay, nameof(overlay));
-            ThrowIfNull(canvas, nameof(canvas));
+            overlay.ThrowIfNull(nameof(overlay));
+            canvas.ThrowIfNull(nameof(canvas));
 
             if (!overlay.Delta.HasValue)
             {

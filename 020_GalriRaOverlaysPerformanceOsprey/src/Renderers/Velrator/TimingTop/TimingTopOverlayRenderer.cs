@@ -4,7 +4,6 @@ using Autofac.Features.AttributeFilters;
 using GalriRa.Drawing;
 using GalriRa.Overlays.Layout;
 using GalriRa.Overlays.Performance.Common.Overlays;
-using GalriRa.Overlays.Performance.Osprey.Layout;
 using GalriRa.Overlays.Performance.Osprey.Overlays;
 using GalriRa.Overlays.Performance.Osprey.Overlays.CompositeOverlays.Common;
 using Qualefen.Extensions;

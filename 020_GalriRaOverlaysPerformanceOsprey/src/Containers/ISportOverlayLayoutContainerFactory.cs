@@ -1,0 +1,10 @@
+using GalriRa.Overlays.Performance.Common.Containers;
+
+namespace GalriRa.Overlays.Performance.Osprey.Containers;
+
+/// <summary>
+/// Abstraction over the factory of the sport layout's <see cref="IOverlayLayoutContainer"/>.
+/// </summary>
+public interface ISportOverlayLayoutContainerFactory : IOverlayLayoutContainerFactory
+{
+}
