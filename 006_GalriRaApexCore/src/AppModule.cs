@@ -32,6 +32,10 @@ using System.Diagnostics.CodeAnalysis;
 using Qualefen.Logging;
 using Microsoft.Maui.ApplicationModel;
 
+using VideoAnalysisViewModel = GalriRa.Apex.Core.ViewModels.VideoAnalysisViewModel;
+using SentryLog = GalriRa.Apex.Core.Logging.SentryLog;
+using FileLog = GalriRa.Apps.Logging.FileLog;
+
 namespace GalriRa.Apex.Core
 {
     /// <summary>
@@ -247,8 +251,13 @@ namespace GalriRa.Apex.Core
             builder.RegisterType<ExportSizeCalculator>()
                 .As<IExportSizeCalculator>();
 
+#if WINDOWS
             builder.RegisterType<WindowsWindowSizePersistor>()
                 .As<IWindowSizePersistor>();
+#else
+            builder.RegisterType<WindowSizePersistor>()
+                .As<IWindowSizePersistor>();
+#endif
 
             builder.RegisterType<RemainingTimeEstimator>()
                 .As<IRemainingTimeEstimator>();
@@ -312,6 +321,10 @@ namespace GalriRa.Apex.Core
             builder.RegisterType<FileLogger>()
                 .As<IFileLogger>()
                 .SingleInstance();
+
+            // The shared FileLog buffers entries until the file logger is initialised.
+            builder.RegisterType<BufferingFileLogger>()
+                .As<IBufferingFileLogger>();
 
             // Registered after FileLog, so this becomes the default ILog.
             builder.RegisterType<SentryLog>()

@@ -10,9 +10,11 @@ using GalriRa.Apex.Core.Menus.Application.Options;
 using GalriRa.Apex.Core.Pages;
 using GalriRa.Apex.Core.Services;
 using GalriRa.Apex.Core.ViewModels;
+#if WINDOWS
 using Microsoft.Maui.Platform;
 using Microsoft.Maui.Controls.Platform;
 using Grid = Microsoft.UI.Xaml.Controls.Grid;
+#endif
 
 namespace GalriRa.Apex.Core;
 
@@ -46,13 +48,13 @@ public partial class AppShell : IMenuBarProvider
         FileMenu = fileMenuFactory(this);
         // These bindings resolve against the menu's own BindingContext, which
         // OnBindingContextChanged points at the workspace view model, not the shell's.
-        FileMenu.SetBinding(IFileMenu.OpenOutingCommandProperty, nameof(IMainViewModel.OpenOutingCommand));
-        FileMenu.SetBinding(IFileMenu.CloseOutingCommandProperty, nameof(IMainViewModel.CloseOutingCommand));
+        FileMenu.SetBinding(IFileMenu.OpenOutingCommandProperty, new Binding(nameof(IWorkspaceViewModel.OpenOutingCommand)));
+        FileMenu.SetBinding(IFileMenu.CloseOutingCommandProperty, new Binding(nameof(IWorkspaceViewModel.CloseOutingCommand)));
 
         OptionsMenu = optionsMenuFactory(this);
         
         ExportMenu = exportMenuFactory(this);
-        ExportMenu.SetBinding(IExportMenu.ExportVideoCommandProperty, nameof(IMainViewModel.ExportVideoCommand));
+        ExportMenu.SetBinding(IExportMenu.ExportVideoCommandProperty, new Binding(nameof(IWorkspaceViewModel.ExportVideoCommand)));
 
         HelpMenu = helpMenuFactory(this);
 
@@ -92,6 +94,7 @@ public partial class AppShell : IMenuBarProvider
 
     private void HideBackgroundOnWindows()
     {
+#if WINDOWS
         Loaded += (_, _) => {
             // Reads the non-public ContentGrid by reflection once loaded; if the handler, view
             // types or property differ, the background is left as it is.
@@ -102,6 +105,7 @@ public partial class AppShell : IMenuBarProvider
                 contentGrid.Background.Opacity = 0;
             }
         };
+#endif
     }
     
     IList<MenuBarItem> IMenuBarProvider.MenuBarItems => MenuBarItems;

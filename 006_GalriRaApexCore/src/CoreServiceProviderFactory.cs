@@ -3,6 +3,7 @@ using Autofac;
 using Autofac.Extensions.DependencyInjection;
 using Autofac.Features.AttributeFilters;
 using GalriRa.AnalysisEngine;
+using GalriRa.AnalysisEngine.Coaching.Modules;
 using GalriRa.AnalysisEngine.Presenter;
 using GalriRa.Apex.Core.Database;
 using GalriRa.Apex.Core.Extensions;
@@ -25,8 +26,12 @@ using GalriRa.Persistence;
 using GalriRa.UI;
 using GalriRa.UI.Video;
 using Qualefen;
+using Qualefen.Json;
 using Qualefen.Services;
+using Qualefen.Xml;
+using Qualefen.Yaml;
 using Microsoft.Extensions.DependencyInjection;
+using DependencyService = GalriRa.Apps.Services.DependencyService;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Storage;
 
@@ -57,10 +62,14 @@ public abstract class CoreServiceProviderFactory : IServiceProviderFactory<Conta
         // nothing asks for it.
         builder.RegisterBuildCallback(s => s.Resolve<IGarbageCollectionService>());
         builder.RegisterModule<QualefenModule>();
+        builder.RegisterModule<QualefenJsonModule>();
+        builder.RegisterModule<QualefenXmlModule>();
+        builder.RegisterModule<QualefenYamlModule>();
         builder.RegisterModule<UIModule>();
         builder.RegisterModule<UIVideoPlayerModule>();
         builder.RegisterModule<AnalysisEngineModule>();
         builder.RegisterModule<AnalysisEnginePresenterModule>();
+        builder.RegisterModule<CoachingModule>();
         builder.RegisterModule<GalriRaDataAccessModule>();
         builder.RegisterModule<GalriRaDataAccessMp4Module>();
         builder.RegisterModule<GalriRaDataAccessMediaModule>();
@@ -95,6 +104,15 @@ public abstract class CoreServiceProviderFactory : IServiceProviderFactory<Conta
         builder.RegisterType<OverlayScope>().As<IOverlayScope>();
         
         return builder;
+    }
+
+    /// <summary>
+    /// Builds the container once; the provider is the AutofacServiceProvider whose lifetime scope
+    /// UseSharedMauiApp resolves the application from.
+    /// </summary>
+    public IServiceProvider CreateServiceProvider(ContainerBuilder containerBuilder)
+    {
+        return new AutofacServiceProvider(containerBuilder.Build());
     }
 
     static void ConfigureLogging(ILifetimeScope scope)

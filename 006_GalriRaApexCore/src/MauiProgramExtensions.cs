@@ -12,6 +12,7 @@ using GalriRa.UI;
 using GalriRa.UI.Video;
 using CommunityToolkit.Maui;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Maui.Controls.Hosting;
 using Microsoft.Maui.Hosting;
 using Microsoft.Maui.Platform;
 using Sharpnado.Tabs;
@@ -55,7 +56,9 @@ public static class MauiProgramExtensions
 
         // Runs after the builder chain is configured, replacing the system font mapping for the
         // whole process.
+#if WINDOWS
         SystemFontMapper.ReplaceSystemFontMapping();
+#endif
 
         return builder;
     }

@@ -68,8 +68,24 @@ public class PopupService(IServiceProvider serviceProvider) : IPopupService
         if (options.Shadow is not null)
             popup.Shadow = options.Shadow;
         var page = new PopupPage(popup, options);
-        await navigation.PushModalAsync(page, false);
-        return await page.Result.Task.WaitAsync(token);
+        var application = Application.Current;
+        void OnModalPopped(object? sender, ModalPoppedEventArgs e)
+        {
+            if (e.Modal == page)
+                page.Result.TrySetResult(new PopupResult(false));
+        }
+        if (application is not null)
+            application.ModalPopped += OnModalPopped;
+        try
+        {
+            await navigation.PushModalAsync(page, false);
+            return await page.Result.Task.WaitAsync(token);
+        }
+        finally
+        {
+            if (application is not null)
+                application.ModalPopped -= OnModalPopped;
+        }
     }
 }
 
@@ -85,12 +101,11 @@ public class PopupPage : ContentPage
         Content = popup;
         BackgroundColor = options.PageOverlayColor;
         popup.CanBeDismissedByTappingOutsideOfPopup &= options.CanBeDismissedByTappingOutsideOfPopup;
-        NavigatedFrom += (_, _) => Result.TrySetResult(new PopupResult(false));
     }
 
     public Popup Popup { get; }
 
     internal TaskCompletionSource<IPopupResult> Result { get; } = new(TaskCreationOptions.RunContinuationsAsynchronously);
-
-    sealed record PopupResult(bool WasDismissedByTappingOutsideOfPopup) : IPopupResult;
 }
+
+sealed record PopupResult(bool WasDismissedByTappingOutsideOfPopup) : IPopupResult;

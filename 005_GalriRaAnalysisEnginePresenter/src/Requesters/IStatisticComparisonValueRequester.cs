@@ -1,5 +1,3 @@
-using GalriRa.AnalysisEngine.Providers.Statistics;
-
 namespace GalriRa.AnalysisEngine.Presenter.Requesters;
 
 /// <summary>
@@ -7,7 +5,4 @@ namespace GalriRa.AnalysisEngine.Presenter.Requesters;
 /// </summary>
 public interface IStatisticComparisonValueRequester : IComparisonValueRequester
 {
-	IStatisticProvider PrimaryStatisticProvider { get; }
-
-	IStatisticProvider ReferenceStatisticProvider { get; }
 }

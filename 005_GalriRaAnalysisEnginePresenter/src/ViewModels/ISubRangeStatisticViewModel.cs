@@ -1,6 +1,3 @@
-using GalriRa.Tags.Schema;
-using Qualefen.Data;
-
 namespace GalriRa.AnalysisEngine.Presenter.ViewModels;
 
 /// <summary>
@@ -8,9 +5,4 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels;
 /// </summary>
 public interface ISubRangeStatisticViewModel : IAnalysisBaseViewModel
 {
-	string Tag { get; }
-
-	IMeasurement? Value { get; }
-
-	UnitTag UnitTag { get; }
 }

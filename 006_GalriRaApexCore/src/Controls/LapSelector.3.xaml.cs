@@ -5,21 +5,14 @@ using GalriRa.Apex.Core.Configuration;
 using GalriRa.Apex.Core.DataModels;
 using GalriRa.Apex.Core.Extensions;
 using GalriRa.Apex.Core.Resources;
+using Microsoft.Maui;
+using Microsoft.Maui.Devices;
+using Microsoft.Maui.Graphics;
 
 namespace GalriRa.Apex.Core.Controls;
 
-[System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
 public partial class LapSelector : ContentView
 {
-    public LapSelector()
-    {
-        InitializeComponent();
-
-        // The application theme is loaded at construction time. Application.Current must therefore
-        // already exist when this control is created.
-        Application.Current!.LoadApplicationTheme();
-    }
-
     private DataTemplate CreateLapItemTemplate() => new DataTemplate(CreateLapItemView);
 
     private View CreateLapItemView()

@@ -1,3 +1,4 @@
+using GalriRa.Apex.Core.Configuration;
 using GalriRa.Apex.Core.DataModels;
 using Qualefen;
 using Qualefen.Extensions;
@@ -57,8 +58,15 @@ public partial class LapSelector : ContentView
 	{
 		InitializeComponent();
 
+		// The application theme is loaded at construction time. Application.Current must therefore
+		// already exist when this control is created.
+		Application.Current!.LoadApplicationTheme();
+
 		var factory = DependencyService.Resolve<ICommandFactory>();
 		SetSelectedItemCommand = factory.Create<LapItem>(SetSelectedItem);
+
+		// The rows are built in code: each row binds its lap and taps select it.
+		lapItemsView.ItemTemplate = CreateLapItemTemplate();
 	}
 
 	public ICommand<LapItem> SetSelectedItemCommand { get; }
@@ -114,7 +122,7 @@ public partial class LapSelector : ContentView
 	{
 		// Tapping the already selected lap again is ignored when its region is a single point, so
 		// such a lap cannot be deselected by a second tap.
-		if (SelectedItem is { SourceTimeRegion.Type: TimeRegionType.Point } && SelectedItem == i) return;
+		if (SelectedItem is { SourceTimeRegion.Duration.Ticks: 0 } && SelectedItem == i) return;
 		switch (SelectionMode)
 		{
 			case SelectionMode.Single:

@@ -11,6 +11,7 @@ using System.Drawing;
 using System.Threading;
 using System.Threading.Tasks;
 
+using Interlocked = System.Threading.Interlocked;
 namespace GalriRa.Apex.Core.Controls;
 
 public class OverlaysView : CanvasView

@@ -84,13 +84,13 @@ public class FileLog(
 
         // cancel this new sync task when the application token is cancelled to unwind
         // this routine
-        _ = cancellationToken.Register(CancellationTokenSource.Cancel);
+        cancellationToken.Register(CancellationTokenSource.Cancel);
 
         // The flag is set before the write lock and logger setup, so if setup throws, a later call
         // will not retry it.
         m_isInitialized = true;
 
-        using IReaderWriterLockSlimScope _ = m_fileLoggerLock.Value.EnterWrite();
+        using IReleaser _ = m_fileLoggerLock.Value.EnterWrite();
 
         // The write lock keeps readers in Log out while the logger starts. IsEnabled flips only
         // after Initialize succeeds.
@@ -117,7 +117,7 @@ public class FileLog(
             return;
         }
 
-        using IReaderWriterLockSlimScope _ = m_fileLoggerLock.Value.EnterRead();
+        using IReleaser _ = m_fileLoggerLock.Value.EnterRead();
 
         // Logging writes under the read lock, so several calls can run at once but never during
         // initialization.
@@ -141,7 +141,7 @@ public class FileLog(
             return;
         }
 
-        using IReaderWriterLockSlimScope _ = m_fileLoggerLock.Value.EnterRead();
+        using IReleaser _ = m_fileLoggerLock.Value.EnterRead();
 
         m_fileLogger.Value.LogError(exception);
     }
@@ -156,7 +156,7 @@ public class FileLog(
             return;
         }
 
-        using IReaderWriterLockSlimScope _ = m_fileLoggerLock.Value.EnterRead();
+        using IReleaser _ = m_fileLoggerLock.Value.EnterRead();
 
         m_fileLogger.Value.LogFatal(exception);
     }

@@ -14,7 +14,7 @@ public class SentryLog(IHub sentryHub) : ILog
     private readonly IHub m_sentryHub = sentryHub.ThrowIfNull();
 
     /// <summary>
-    /// LogSeverity.Always maps to Critical. A severity missing from this map throws
+    /// LogSeverity.Critical maps to Fatal. A severity missing from this map throws
     /// KeyNotFoundException in Log.
     /// </summary>
     private readonly IReadOnlyDictionary<LogSeverity, BreadcrumbLevel> m_severityMap =
@@ -24,7 +24,7 @@ public class SentryLog(IHub sentryHub) : ILog
             { LogSeverity.Information, BreadcrumbLevel.Info },
             { LogSeverity.Warning, BreadcrumbLevel.Warning },
             { LogSeverity.Error, BreadcrumbLevel.Error },
-            { LogSeverity.Always, BreadcrumbLevel.Critical },
+            { LogSeverity.Critical, BreadcrumbLevel.Fatal },
         };
 
     /// <inheritdoc />

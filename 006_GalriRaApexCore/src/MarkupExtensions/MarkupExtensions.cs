@@ -406,7 +406,7 @@ public class ResourceBindingExtension : Microsoft.Maui.Controls.Xaml.IMarkupExte
     /// Gets or sets the ResourceManager to lookup resource values in.  The current
     /// app ResourceManager is used by default.
     /// </summary>
-    public System.Resources.ResourceManager? Source { get; set; } = Resources.Strings.ResourceManager;
+    public System.Resources.ResourceManager? Source { get; set; } = GalriRa.Apex.Core.Resources.Strings.ResourceManager;
 
     /// <summary>
     /// Gets or sets the name of the resource to lookup in the Source ResourceManager.
@@ -467,7 +467,7 @@ public class StringFormatResourceBindingExtension : Microsoft.Maui.Controls.Xaml
     /// Gets or sets the ResourceManager to lookup resource values in.  The current
     /// app ResourceManager is used by default.
     /// </summary>
-    public System.Resources.ResourceManager? ResourceManager { get; set; } = Resources.Strings.ResourceManager;
+    public System.Resources.ResourceManager? ResourceManager { get; set; } = GalriRa.Apex.Core.Resources.Strings.ResourceManager;
 
     /// <summary>
     /// Gets or sets the name of the resource to lookup in the Source ResourceManager.

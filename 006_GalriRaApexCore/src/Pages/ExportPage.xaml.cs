@@ -1,7 +1,12 @@
+using System.Globalization;
+using GalriRa.Apex.Core.BindingHelpers;
 using GalriRa.Apex.Core.Enums;
 using GalriRa.Apex.Core.Resources;
 using GalriRa.Apex.Core.ViewModels.Pages;
+using GalriRa.Tags.Overlays;
 using GalriRa.Tags.Overlays.Schema;
+using CommunityToolkit.Maui.Converters;
+using Qualefen.Playback;
 using Microsoft.Maui.Controls.Xaml;
 using System.Diagnostics.CodeAnalysis;
 
@@ -15,7 +20,11 @@ public partial class ExportPage : ContentPage
 {
     public ExportPage():base()
     {
+        // InitializeComponent must run first because it creates the named elements that
+        // ApplyBindings binds; without it they are null.
         InitializeComponent();
+
+        ApplyBindings();
     }
 
     /// <summary>
@@ -59,5 +68,149 @@ public partial class ExportPage : ContentPage
             default:
                 break;
         }
+    }
+
+    private void ApplyBindings()
+    {
+        loadingView.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.IsInitialised), converter: new InvertedBoolConverter()));
+
+        // Bound to loadingView rather than the view model, so the main view shows exactly when the
+        // loading view is hidden and the two never show together.
+        mainView.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IsVisible), converter: new InvertedBoolConverter(), source: loadingView));
+
+        exportingView.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.IsExporting)));
+
+        bufferingOverlay.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.IsExporting)));
+
+        pausedOverlay.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.IsExporting)));
+
+        // The path resolves against the label's own binding context, so text appears only where
+        // that context has a Value property.
+        pausedProgressLabel.SetBinding(Label.TextProperty,
+            new Binding(nameof(BindableInt.Value)));
+
+        pausePlaybackButton.SetBinding(Button.CommandProperty,
+            new Binding(nameof(IExportViewModel.PausePreviewPlaybackCommand)));
+
+        pausePlaybackButton.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.IsExporting)));
+
+        progressLabel.SetBinding(Label.TextProperty,
+            new Binding(nameof(BindableInt.Value)));
+
+        resetExportCommand.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.IsExporting)));
+
+        copyToClipboardCommand.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.IsComplete)));
+
+        // Each options view matches one ClipRegion value, so only the view for the current region
+        // is visible.
+        fastestLapClipRegionOptionsView.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.ClipRegion), converter: new IsEqualConverter(),
+                converterParameter: ClipRegion.FastestLap));
+
+        entireOutingClipRegionOptionsView.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.ClipRegion), converter: new IsEqualConverter(),
+                converterParameter: ClipRegion.EntireOuting));
+
+        selectedLapsClipRegionOptionsView.SetBinding(VisualElement.IsVisibleProperty,
+            new Binding(nameof(IExportViewModel.ClipRegion), converter: new IsEqualConverter(),
+                converterParameter: ClipRegion.SelectedLaps));
+
+        // The source is the radio button rather than the view model, so lap selection is disabled
+        // whenever the default clip region is checked.
+        lapsSelection.SetBinding(VisualElement.IsEnabledProperty,
+            new Binding(nameof(RadioButton.IsChecked), converter: new InvertedBoolConverter(),
+                source: defaultClipRegionRadioButton));
+
+        lapsSelection.SetBinding(ItemsView.ItemsSourceProperty,
+            new Binding(nameof(IExportViewModel.OutingLaps)));
+
+        // TwoWay lets the user's selections flow back into SelectedLaps.
+        lapsSelection.SetBinding(SelectableItemsView.SelectedItemsProperty,
+            new Binding(nameof(IExportViewModel.SelectedLaps), BindingMode.TwoWay));
+
+        sportRadioButton.SetBinding(RadioButton.IsCheckedProperty,
+            new Binding(nameof(IExportViewModel.OverlayType), converter: new IsEqualConverter(),
+                converterParameter: OverlayGroupTags.Sport));
+
+        trackRadioButton.SetBinding(RadioButton.IsCheckedProperty,
+            new Binding(nameof(IExportViewModel.OverlayType), converter: new IsEqualConverter(),
+                converterParameter: OverlayGroupTags.Track));
+
+        timingRadioButton.SetBinding(RadioButton.IsCheckedProperty,
+            new Binding(nameof(IExportViewModel.OverlayType), converter: new IsEqualConverter(),
+                converterParameter: OverlayGroupTags.Timing));
+
+        noneRadioButton.SetBinding(RadioButton.IsCheckedProperty,
+            new Binding(nameof(IExportViewModel.OverlayType), converter: new IsEqualConverter(),
+                converterParameter: OverlayGroupTags.None));
+
+        // String paths are used for nested view models, so a renamed property is not caught at
+        // compile time, unlike the nameof paths above.
+        previewOverlayView.SetBinding(BindingContextProperty,
+            new Binding("VideoAnalysisViewModel.PrimaryAnalysisOverlayViewModel.OverlayLayoutContainer"));
+
+        offsetPreviewOverlayContainer.SetBinding(BindingContextProperty,
+            new Binding("VideoAnalysisViewModel.PrimaryVideoViewModel"));
+
+        playPausePlaybackButton.SetBinding(Button.CommandProperty,
+            new Binding("VideoAnalysisViewModel.PlaybackViewModel.PlayPauseCommand"));
+
+        // For states other than Paused or Playing, neither trigger applies and the button keeps
+        // its base text.
+        playPausePlaybackButton.Triggers.Add(new DataTrigger(typeof(Button))
+        {
+            Binding = new Binding("VideoAnalysisViewModel.PlaybackViewModel.State"),
+            Value = PlaybackState.Paused,
+            Setters =
+            {
+                new Setter
+                {
+                    Property = Button.TextProperty,
+                    Value = GalriRa.Apex.Core.Resources.Strings.VideoAnalysisPageTemplateStrings.PlayText
+                }
+            }
+        });
+
+        playPausePlaybackButton.Triggers.Add(new DataTrigger(typeof(Button))
+        {
+            Binding = new Binding("VideoAnalysisViewModel.PlaybackViewModel.State"),
+            Value = PlaybackState.Playing,
+            Setters =
+            {
+                new Setter
+                {
+                    Property = Button.TextProperty,
+                    Value = GalriRa.Apex.Core.Resources.Strings.VideoAnalysisPageTemplateStrings.PauseText
+                }
+            }
+        });
+
+        // A null or read-only controller converts to false, which disables the scrubber.
+        playbackScrubberSlider.SetBinding(VisualElement.IsEnabledProperty,
+            new Binding("VideoAnalysisViewModel.PlaybackViewModel.PlaybackController",
+                converter: new ReadWritePlaybackControllerConverter()));
+
+        playbackPositionLabel.SetBinding(Label.TextProperty,
+            new Binding("VideoAnalysisViewModel.PlaybackViewModel.RelativePosition"));
+    }
+
+    private sealed class ReadWritePlaybackControllerConverter : IValueConverter
+    {
+        public object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture)
+            => value is IPlaybackController;
+
+        /// <summary>
+        /// The bindings that use this converter only convert one way, so no value is written back.
+        /// </summary>
+        public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
+            => Binding.DoNothing;
     }
 }

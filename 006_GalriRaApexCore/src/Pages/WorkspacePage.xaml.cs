@@ -26,7 +26,7 @@ namespace GalriRa.Apex.Core.Pages
             m_mp4FileDragDropBehaviour = mp4FileDragDropBehaviourFactory.Invoke(m_dockLayout);
             // The binding path is relative, so the behaviour gets no command until
             // OnBindingContextChanged copies the page's BindingContext onto it.
-            m_mp4FileDragDropBehaviour.SetBinding(Mp4FileDragDropBehaviour.Mp4FileDroppedCommandProperty, nameof(WorkspaceViewModel.OpenOutingCommand));
+            m_mp4FileDragDropBehaviour.SetBinding(Mp4FileDragDropBehaviour.Mp4FileDroppedCommandProperty, new Binding(nameof(WorkspaceViewModel.OpenOutingCommand)));
         }
 
         public void Dispose()

@@ -1,7 +1,6 @@
 using GalriRa.Persistence;
 using MauiSecureStorage = Microsoft.Maui.Storage.SecureStorage;
 using MauiPreferences = Microsoft.Maui.Storage.Preferences;
-using Microsoft.Maui.Storage;
 using GalriRa.Apps.Persistence;
 
 namespace GalriRa.Apex.Core.Persistence;

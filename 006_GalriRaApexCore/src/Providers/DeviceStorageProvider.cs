@@ -1,5 +1,7 @@
 using GalriRa.DataAccess;
 
+using Microsoft.Maui.Storage;
+
 namespace GalriRa.Apex.Core.Providers;
 [ExcludeFromCodeCoverage]
 public class DeviceStorageProvider : IDeviceStorageProvider

@@ -9,7 +9,7 @@ namespace GalriRa.Apex.Core.Resources {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class Strings {
+    public partial class Strings {
         
         /// <summary>
         /// Created on first access to ResourceManager and then reused. Hand edits here are lost

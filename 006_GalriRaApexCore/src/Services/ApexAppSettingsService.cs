@@ -1,3 +1,5 @@
+using GalriRa.Apps.Services;
+
 namespace GalriRa.Apex.Core.Services;
 
 /// <summary>

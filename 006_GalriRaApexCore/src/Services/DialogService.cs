@@ -1,3 +1,7 @@
+using Color = Microsoft.Maui.Graphics.Color;
+using Sentry;
+using Qualefen.Threading;
+
 namespace GalriRa.Apex.Core.Services;
 
 /// <summary>

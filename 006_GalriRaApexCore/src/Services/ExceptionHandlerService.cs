@@ -1,3 +1,9 @@
+using GalriRa.UI.Windowing;
+using Microsoft.Maui.ApplicationModel;
+using Sentry;
+using Sentry.Protocol;
+using Microsoft.Maui.Dispatching;
+
 namespace GalriRa.Apex.Core.Services;
 
 /// <summary>
@@ -51,6 +57,7 @@ public class ExceptionHandlerService : IExceptionHandlerService
         AppDomain.CurrentDomain.UnhandledException += OnDomainUnhandledException;
         TaskScheduler.UnobservedTaskException += OnUnobservedTaskException;
 
+#if WINDOWS
         if (WinUIApplication.Current is not null)
         {
             // WinUI exceptions are only caught when a WinUI application exists; otherwise just a
@@ -61,6 +68,7 @@ public class ExceptionHandlerService : IExceptionHandlerService
         {
             m_logger.Value.Log(LogSeverity.Warning, $"Failed to register Microsoft.UI.Xaml.Application.UnhandledException event to {nameof(ExceptionHandlerService)}");
         }
+#endif
     }
 
     /// <inheritdoc />
@@ -69,10 +77,12 @@ public class ExceptionHandlerService : IExceptionHandlerService
         AppDomain.CurrentDomain.UnhandledException -= OnDomainUnhandledException;
         TaskScheduler.UnobservedTaskException -= OnUnobservedTaskException;
 
+#if WINDOWS
         if (WinUIApplication.Current is not null)
         {
             WinUIApplication.Current.UnhandledException -= OnWinUIUnhandledException;
         }
+#endif
     }
 
     private void HandleException(Exception exception)
@@ -116,7 +126,7 @@ public class ExceptionHandlerService : IExceptionHandlerService
         }
         catch (Exception ex)
         {
-            m_logger.Value.Log(LogSeverity.Fatal, "Failed to handle an unhandled exception.");
+            m_logger.Value.Log(LogSeverity.Critical, "Failed to handle an unhandled exception.");
             m_logger.Value.LogCriticalException(ex);
             // Rethrown after logging so that a failure during handling is not silently lost.
             throw;
@@ -140,6 +150,7 @@ public class ExceptionHandlerService : IExceptionHandlerService
         HandleException(args.Exception);
     }
 
+#if WINDOWS
     private void OnWinUIUnhandledException(object sender, Microsoft.UI.Xaml.UnhandledExceptionEventArgs args)
     {
         // Mark the exception as handled, so the process doesn't crash unexpectedly.
@@ -147,4 +158,5 @@ public class ExceptionHandlerService : IExceptionHandlerService
 
         HandleException(args.Exception);
     }
+#endif
 }

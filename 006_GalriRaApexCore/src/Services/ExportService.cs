@@ -1,3 +1,7 @@
+using GalriRa.Apps.Services;
+using GalriRa.UI.Video;
+using GalriRa.Apps.Sessions;
+
 namespace GalriRa.Apex.Core.Services;
 
 /// <summary>

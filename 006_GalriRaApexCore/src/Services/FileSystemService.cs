@@ -31,7 +31,7 @@ namespace GalriRa.Apex.Core.Services
                 filePath = await m_dispatcher.InvokeAsync(
                     () => InvokeFilePicker(fileTypes ?? s_videoFileTypes));
                 // Logs every outcome, including a null path when nothing was picked.
-                m_logger.Log(LogSeverity.Info, $"Selected file path: {filePath}");
+                m_logger.Log(LogSeverity.Information, $"Selected file path: {filePath}");
             }
             catch (TaskCanceledException)
             {

@@ -35,8 +35,8 @@ namespace GalriRa.Apex.Core.Services
             // The setting objects are fetched once and reused, so later reads see their current
             // values.
             m_acceptedLicenseAgreementTimestampSetting = appSettingsService.GetString(nameof(AcceptedLicenseAgreementTimestamp));
-            m_persistedLicenseAgreementTimestampSetting = appSettingsService.GetString(nameof(PersistedLicenseAgreementTimestamp));
-            m_trackingConsentGivenSetting = appSettingsService.GetBool(nameof(AnalysisEngine.Settings.TrackingConsentGiven));
+            m_persistedLicenseAgreementTimestampSetting = appSettingsService.GetString(nameof(ApexSettings.PersistedLicenseAgreementTimestamp));
+            m_trackingConsentGivenSetting = appSettingsService.GetBool(nameof(GalriRa.Apps.Settings.AppSettings.TrackingConsentGiven));
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace GalriRa.Apex.Core.Services
             using var licenseAgreementStream = m_files.Exists(filePath)
                 ? m_files.OpenWrite(filePath)
                 : m_files.Create(filePath);
-            using var licenseAgreementStreamWriter = m_streamWriterFactory(licenseAgreementStream);
+            using var licenseAgreementStreamWriter = m_streamWriterFactory(licenseAgreementStream, System.BitConverter.IsLittleEndian);
             licenseAgreementStreamWriter.Value.WriteRawBytes(licenseAgreement);
 
             // If we don't have consent for this license agreement, we set it to false when updating

@@ -2,7 +2,6 @@ using GalriRa.Apex.Core.Exceptions;
 using GalriRa.Apex.Core.Extensions;
 using GalriRa.Apex.Core.Services;
 using GalriRa.DataAccess.Documents;
-using GalriRa.Persistence.Events;
 using GalriRa.UI.Video;
 using Qualefen.Data;
 using Qualefen.IO;

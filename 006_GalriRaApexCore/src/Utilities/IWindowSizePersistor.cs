@@ -8,3 +8,10 @@ namespace GalriRa.Apex.Core.Utilities;
 /// </summary>
 public delegate IWindowSizePersistor WindowSizePersistorFactory(Window window,
     string maximizedSettingTag = "MainWindowMaximized", string xSettingTag = "MainWindowX", string ySettingTag = "MainWindowY", string widthSettingTag = "MainWindowWidth", string heightSettingTag = "MainWindowHeight");
+
+/// <summary>
+/// Restores a window's saved bounds and saves them as they change, until disposed.
+/// </summary>
+public interface IWindowSizePersistor : IDisposable
+{
+}

@@ -190,7 +190,7 @@ public partial class AnalysisOverlayViewModel(
 
             // A stopped player would not redraw, so it is stepped by one tick to make the new
             // overlay show values straight away; the None layout has nothing to draw.
-            if (overlayLayout != OverlayGroupTags.None && primarySpan.PlaybackController.State == Qualefen.Playback.PlaybackState.Stopped)
+            if (overlayLayout != OverlayGroupTags.None && primarySpan.PlaybackController.State == Qualefen.Playback.PlaybackState.Paused)
             {
                 primarySpan.PlaybackController.Step(TimeSpan.FromTicks(1));
             }

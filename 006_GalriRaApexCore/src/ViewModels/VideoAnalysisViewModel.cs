@@ -59,4 +59,11 @@ public class VideoAnalysisViewModel :
     }
 
     public override GalriRa.Apps.ViewModels.Analysis.IAnalysisOverlayViewModel PrimaryAnalysisOverlayViewModel => m_primaryAnalysisOverlayViewModel.Value;
+
+    /// <summary>
+    /// Apex analyses one outing at a time, with no datum outing to compare against.
+    /// </summary>
+    public override IDatumVideoViewModel DatumVideoViewModel => null!;
+
+    public override GalriRa.Apps.ViewModels.Analysis.IAnalysisOverlayViewModel DatumAnalysisOverlayViewModel => null!;
 }

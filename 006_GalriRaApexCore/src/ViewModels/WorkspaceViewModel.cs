@@ -22,6 +22,7 @@ using Qualefen.Logging;
 using Autofac.Features.OwnedInstances;
 using System.Diagnostics.CodeAnalysis;
 
+using Interlocked = System.Threading.Interlocked;
 namespace GalriRa.Apex.Core.ViewModels
 {
     /// <summary>
@@ -63,9 +64,9 @@ namespace GalriRa.Apex.Core.ViewModels
             // Create window.
             exportWindow = m_exportWindowFactory(
                 new ExportInitialSettings(
-                    PrimaryOuting: m_analysisSession.PrimarySpan.Value.Outing,
-                    InitialOutingRange: m_analysisSession.PrimarySpan.Value.OutingDataSpan.Range.Value,
-                    InitialAnalysisOverlayLayout: VideoAnalysisViewModel.PrimaryAnalysisOverlayViewModel.OverlayLayout)
+                    Outing: m_analysisSession.PrimarySpan.Value.Outing,
+                    Lap: m_analysisSession.PrimarySpan.Value.OutingDataSpan.Range.Value,
+                    OverlayTag: VideoAnalysisViewModel.PrimaryAnalysisOverlayViewModel.OverlayLayout)
             );
 
             // Open.
@@ -201,6 +202,15 @@ namespace GalriRa.Apex.Core.ViewModels
 
             // Synchronize command states for currently-known commands with the current state.
             ChangeCanExecutes();
+        }
+
+        /// <summary>
+        /// Refreshes the enablement of the commands that depend on the primary outing.
+        /// </summary>
+        private void ChangeCanExecutes()
+        {
+            CloseOutingCommand.ChangeCanExecute();
+            ExportVideoCommand.ChangeCanExecute();
         }
 
         /// <inheritdoc/>

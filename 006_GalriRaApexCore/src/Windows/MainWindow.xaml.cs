@@ -4,9 +4,9 @@ using GalriRa.Apex.Core.Controls;
 using GalriRa.Apex.Core.Services;
 using GalriRa.Apex.Core.Utilities;
 using GalriRa.Apex.Core.ViewModels;
-using GalriRa.Apex.Core.Views;
 using System.Threading;
 
+using Interlocked = System.Threading.Interlocked;
 namespace GalriRa.Apex.Core.Windows;
 
 public class MainWindow : Window
@@ -73,7 +73,7 @@ public class MainWindow : Window
         if (Interlocked.Exchange(ref m_isInitialized, true))
             return;
 
-        _ = m_taskRunner.RunSilently(async () =>
+        m_taskRunner.RunSilently(async () =>
         {
             try
             {
@@ -97,7 +97,7 @@ public class MainWindow : Window
         if (!Interlocked.Exchange(ref m_isInitialized, false))
             return;
 
-        _ = m_taskRunner.RunSilently(async () =>
+        m_taskRunner.RunSilently(async () =>
         {
             try
             {

@@ -17,7 +17,7 @@ public interface IWorkspaceContext
     /// Progress is reported as part and total counts, so the fraction is part divided by total, for
     /// example 50 of 200 is 25%.
     /// </summary>
-    Task LoadPrimaryOutingAsync(string filePath, IProgress<(long part, long total)>? progress = default(IProgress<(long part, long total)>?), CancellationToken cancellationToken = default);
+    Task LoadPrimaryOutingAsync(string filePath, IProgress<(long read, long total)>? progress = default(IProgress<(long read, long total)>?), CancellationToken cancellationToken = default);
 
     Task ResetAsync(CancellationToken cancellationToken = default);
 }

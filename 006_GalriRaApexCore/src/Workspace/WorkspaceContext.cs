@@ -12,6 +12,8 @@ using GalriRa.DataAccess.InternalDocuments;
 using GalriRa.DataAccess.LocalStorage;
 using GalriRa.DataAccess.Mp4;
 using GalriRa.Geo.Persistence.InternalDocuments;
+using Track = GalriRa.Geo.Persistence.InternalDocuments.Track;
+using TrackSource = GalriRa.Geo.Tracks.TrackSource;
 using GalriRa.Geo.Tracks;
 using GalriRa.Mp4.v5;
 using GalriRa.Tags;
@@ -277,7 +279,7 @@ public class WorkspaceContext(
 
         // Time regions are recalculated so laps are split against the newly generated track.
         await m_analysisSession.UpdateTimeRegionsAsync(
-            AnalysisTimeRegionCalculationMode.Automatic,
+            AnalysisTimeRegionCalculationMode.Track,
             cancellationToken).ConfigureAwait(false);
 
         return true;

@@ -58,13 +58,13 @@ public sealed class RecordingTests : IDisposable
         var outing = await m_scope.Resolve<IGalriRaRecordingImporter>().ImportAsync(file);
 
         Assert.Equal(id, outing.Id);
-        Assert.Equal(TimeSpan.FromSeconds(30), outing.Duration);
+        Assert.Equal(TimeSpan.FromSeconds(40), outing.Duration);
         Assert.Equal(3, outing.EventGroups.TryGet("com.qualefen.event.lap.start").Item2.Events.Count);
         Assert.Equal("Velrator", outing.OutingProperties.TryGet<string>("com.qualefen.outingproperty.vehicle.make").Item2.Value);
         var (_, speed) = outing.Channels.TryGet("com.qualefen.channel.speed");
         var reader = m_scope.Resolve<ChannelReaderFactory>()(speed.Tag, outing);
         var samples = (await reader.ReadPeriodicSamplesAsync<ushort>(await reader.ReadPeriodicBlocksAsync(default), default)).ToList();
-        Assert.Equal(301, samples.Count);
+        Assert.Equal(401, samples.Count);
         Assert.InRange(samples.Max() * speed.Gain, 55, 61);
         var thumbnail = m_scope.Resolve<IDocumentAttachmentLocator>().GetAttachmentLocalStorageName(outing.Id, outing.Thumbnails.PngThumbnail.FileName);
         Assert.True(File.Exists(m_scope.Resolve<ILocalStorage>().GetFilePath(thumbnail)));
@@ -90,10 +90,10 @@ public sealed class RecordingTests : IDisposable
 
         var definition = SampleRecording.ImportDefinition(importer, SampleRecording.TelemetryDefinitionYaml);
         Assert.Equal(TimeSpan.FromMilliseconds(100), definition.RateTables[1].RateDefinitions[0].Interval);
-        Assert.Equal(10, definition.Channels.Count);
+        Assert.Equal(13, definition.Channels.Count);
         Assert.Equal("com.qualefen.event.lap.end", definition.EventGroups[2].Tag);
         // A channel decode for a channel no rate table carries is refused.
-        Assert.Throws<TelemetryDataDefinitionException>(() => SampleRecording.ImportDefinition(importer, SampleRecording.TelemetryDefinitionYaml.Replace("{ID: 10, Tag", "{ID: 11, Tag")));
+        Assert.Throws<TelemetryDataDefinitionException>(() => SampleRecording.ImportDefinition(importer, SampleRecording.TelemetryDefinitionYaml.Replace("{ID: 13, Tag", "{ID: 14, Tag")));
     }
 
     [Fact]

@@ -18,8 +18,8 @@ namespace GalriRa.Apex.Tests.Mp4;
 
 /// <summary>
 /// Writes a v5 recording: a short ffmpeg testsrc video with an "adrv" telemetry track holding
-/// three laps of a closed loop (GPS, speed, engine speed, gear, throttle, brake, steering,
-/// accelerations), lap events and the outing properties the importer requires. The telemetry
+/// three laps of a closed loop between half a lap out and half a lap in (GPS, speed, engine speed,
+/// gear, throttle, brake, steering, accelerations), lap events at the line crossings and the outing properties the importer requires. The telemetry
 /// definition comes from <see cref="TelemetryDefinitionYaml"/> through the part's importer, the
 /// boxes are written by the project's writers; only the data blocks and the mdat that holds them
 /// are written here.
@@ -41,7 +41,7 @@ public static class SampleRecording
           - ID: 1
             RateDefinitions:
             - Interval: 1000000
-              ChannelDefinitions: [{ID: 1, Type: 5}, {ID: 2, Type: 5}, {ID: 3, Type: 4}, {ID: 4, Type: 4}, {ID: 5, Type: 2}, {ID: 6, Type: 2}, {ID: 7, Type: 2}, {ID: 8, Type: 3}, {ID: 9, Type: 3}, {ID: 10, Type: 3}]
+              ChannelDefinitions: [{ID: 1, Type: 5}, {ID: 2, Type: 5}, {ID: 3, Type: 4}, {ID: 4, Type: 4}, {ID: 5, Type: 2}, {ID: 6, Type: 2}, {ID: 7, Type: 2}, {ID: 8, Type: 3}, {ID: 9, Type: 3}, {ID: 10, Type: 3}, {ID: 11, Type: 3}, {ID: 12, Type: 4}, {ID: 13, Type: 2}]
         ChannelDecodes:
         - {ID: 1, Tag: com.qualefen.channel.location.latitude, QuantityTag: com.qualefen.unit.angle, Calibration: {Type: 1, DataType: 10, Gain: 1e-9, Offset: 0, Minimum: '-2000000000', Maximum: '2000000000'}}
         - {ID: 2, Tag: com.qualefen.channel.location.longitude, QuantityTag: com.qualefen.unit.angle, Calibration: {Type: 1, DataType: 10, Gain: 1e-9, Offset: 0, Minimum: '-2000000000', Maximum: '2000000000'}}
@@ -53,6 +53,9 @@ public static class SampleRecording
         - {ID: 8, Tag: com.qualefen.channel.steeringangle, QuantityTag: com.qualefen.unit.angle, Calibration: {Type: 1, DataType: 10, Gain: 0.001, Offset: 0, Minimum: '-10000', Maximum: '10000'}}
         - {ID: 9, Tag: com.qualefen.channel.accelerometer.vehicle.x, QuantityTag: com.qualefen.unit.acceleration, Calibration: {Type: 1, DataType: 10, Gain: 0.01, Offset: 0, Minimum: '-30000', Maximum: '30000'}}
         - {ID: 10, Tag: com.qualefen.channel.accelerometer.vehicle.y, QuantityTag: com.qualefen.unit.acceleration, Calibration: {Type: 1, DataType: 10, Gain: 0.01, Offset: 0, Minimum: '-30000', Maximum: '30000'}}
+        - {ID: 11, Tag: com.qualefen.channel.location.altitude, QuantityTag: com.qualefen.unit.length, Calibration: {Type: 1, DataType: 10, Gain: 0.1, Offset: 0, Minimum: '-10000', Maximum: '30000'}}
+        - {ID: 12, Tag: com.qualefen.channel.location.heading, QuantityTag: com.qualefen.unit.angle, Calibration: {Type: 1, DataType: 10, Gain: 0.001, Offset: 0, Minimum: '0', Maximum: '65535'}}
+        - {ID: 13, Tag: com.qualefen.channel.location.fixquality, QuantityTag: com.qualefen.unit.none, Calibration: {Type: 1, DataType: 10, Gain: 1, Offset: 0, Minimum: '0', Maximum: '8'}}
         EventGroups:
         - {ID: 1, Tag: com.qualefen.event.lap.start}
         - {ID: 2, Tag: com.qualefen.event.lap.end}
@@ -65,7 +68,7 @@ public static class SampleRecording
     /// </summary>
     public static void Write(string path, string sourceTag = SupportedSourceTag, string vehicleMake = "Velrator", int laps = 3, DateTimeOffset? timestamp = null)
     {
-        var duration = LapTime * laps;
+        var duration = LapTime * (laps + 1);
         WriteVideo(path, duration);
 
         using var container = BuildContainer();
@@ -86,6 +89,7 @@ public static class SampleRecording
             properties.Create(timestamp ?? new DateTimeOffset(2024, 5, 4, 10, 0, 0, TimeSpan.FromHours(2)), "com.qualefen.outingproperty.timestamp", MP4PropertyType.DateTime),
             properties.Create(sourceTag, "com.qualefen.outingproperty.source.tag", MP4PropertyType.NullTerminatedString),
             properties.Create(vehicleMake, "com.qualefen.outingproperty.vehicle.make", MP4PropertyType.NullTerminatedString),
+            properties.Create(OutingTypeTags.Circuit, "com.qualefen.outingproperty.outing.type.tag", MP4PropertyType.NullTerminatedString),
             properties.Create(Guid.NewGuid(), "com.qualefen.outingproperty.outing.id", MP4PropertyType.GuidType),
             properties.Create(definition.Id, "com.qualefen.outingproperty.telemetry.id", MP4PropertyType.GuidType),
             properties.Create(definition.Version, "com.qualefen.outingproperty.telemetry.version", MP4PropertyType.Version),
@@ -333,18 +337,20 @@ public static class SampleRecording
                 writer.WriteUnsignedShort(group);
             }
 
-            var samples = (int)(LapTime * laps / interval) + 1;
+            var samples = (int)(LapTime * (laps + 1) / interval) + 1;
             for (var first = 0; first < samples; first += perBlock)
             {
                 var start = interval * first;
-                if (start.Ticks % LapTime.Ticks == 0)
+                // the line is half a lap on from where the recording starts
+                var lap = start - LapTime / 2;
+                if (lap >= TimeSpan.Zero && lap.Ticks % LapTime.Ticks == 0)
                 {
-                    if (start > TimeSpan.Zero)
+                    if (lap > TimeSpan.Zero)
                     {
                         Event(start, 2);
                     }
 
-                    if (start < LapTime * laps)
+                    if (lap < LapTime * laps)
                     {
                         Event(start, 1);
                     }
@@ -370,7 +376,7 @@ public static class SampleRecording
 
     /// <summary>
     /// The values at <paramref name="time"/> in SI units, in channel id order: a circle of 60 m
-    /// driven with a speed that rises and falls twice a lap.
+    /// driven with a speed that rises and falls twice a lap, at 100 m altitude with a GPS fix.
     /// </summary>
     public static double[] Sample(TimeSpan time)
     {
@@ -391,6 +397,9 @@ public static class SampleRecording
             Math.Atan(2.6 / s_radius),
             speed * speed / s_radius,
             acceleration,
+            100,
+            (angle + Math.PI / 2) % (2 * Math.PI),
+            2,
         ];
     }
 }

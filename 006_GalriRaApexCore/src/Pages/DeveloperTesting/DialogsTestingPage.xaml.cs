@@ -4,7 +4,7 @@ using GalriRa.Apex.Core.ViewModels.DeveloperTesting;
 
 using Autofac.Features.OwnedInstances;
 
-using Qualefen.ServiceLocations;
+using Qualefen.Services;
 
 namespace GalriRa.Apex.Core.Pages.DeveloperTesting;
 

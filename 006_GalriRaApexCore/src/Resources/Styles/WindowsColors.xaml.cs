@@ -1,5 +1,7 @@
+#if WINDOWS
 using Windows.UI.ViewManagement;
 using Color = Microsoft.Maui.Graphics.Color;
+#endif
 
 namespace GalriRa.Apex.Core.Resources.Styles;
 
@@ -29,10 +31,16 @@ public partial class WindowsColors : ResourceDictionary
     /// </summary>
     private void OverrideFallbacks()
     {
+#if WINDOWS
         var settings = new UISettings();
         // Light mode uses the darker accent shade and dark mode the lighter one; the WinRT colour
         // string is reparsed into a MAUI colour.
         Add("AccentTextFillColorPrimaryLight", Color.Parse(settings.GetColorValue(UIColorType.AccentDark2).ToString()));
         Add("AccentTextFillColorPrimary", Color.Parse(settings.GetColorValue(UIColorType.AccentLight3).ToString()));
+#else
+        // Without the Windows accent setting, the shades of the default Windows accent colour.
+        Add("AccentTextFillColorPrimaryLight", Microsoft.Maui.Graphics.Color.Parse("#FF003E92"));
+        Add("AccentTextFillColorPrimary", Microsoft.Maui.Graphics.Color.Parse("#FF99EBFF"));
+#endif
     }
 }

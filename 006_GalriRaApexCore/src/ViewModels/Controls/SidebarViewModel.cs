@@ -1,12 +1,9 @@
 using GalriRa.Apex.Core.DataModels;
 using GalriRa.Apex.Core.Extensions;
-using GalriRa.Apex.Core.Settings;
 using GalriRa.Apex.Core.Workspace;
-using GalriRa.Apps.Events;
 using GalriRa.Apps.Sessions;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Persistence.Documents;
-using GalriRa.Persistence.Events;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Qualefen;
 using Qualefen.Data;

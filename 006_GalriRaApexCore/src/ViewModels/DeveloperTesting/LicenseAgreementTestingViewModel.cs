@@ -174,7 +174,7 @@ public class LicenseAgreementTestingViewModel : NotificationObject
         }
 
         m_licenseAgreementService.UpdateLicenseAgreement(
-            contents: Encoding.UTF8.GetBytes(content),
+            licenseAgreement: Encoding.UTF8.GetBytes(content),
             timestamp: m_newLicenseAgreementDate.Date.Add(m_newLicenseAgreementTime));
     }
 }

@@ -1,3 +1,8 @@
+using GalriRa.UI.Windowing;
+using IWindow = Microsoft.Maui.IWindow;
+using GalriRa.DataAccess;
+using Microsoft.Maui.Dispatching;
+
 namespace GalriRa.Apex.Core.Menus.Application.DeveloperTesting;
 
 /// <summary>

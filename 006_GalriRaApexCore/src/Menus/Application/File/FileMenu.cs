@@ -1,3 +1,4 @@
+using KeyboardAcceleratorModifiers = Microsoft.Maui.KeyboardAcceleratorModifiers;
 using Microsoft.Maui.Controls;
 
 using GalriRa.Apex.Core.Controls;

@@ -1,0 +1,27 @@
+// Linux counterparts of the Windows head's platform services (001 WindowsServiceProviderFactory):
+// the file system service with the save prompt (the core one throws for it) and the windowing
+// service.
+using GalriRa.Apex.Core.Services;
+using Microsoft.Maui.Storage;
+using Qualefen.Logging;
+
+namespace GalriRa.Apex.Linux.Platform;
+
+public class LinuxFileSystemService(ILogger logger, Qualefen.Threading.IDispatcher dispatcher, IFilePicker filePicker)
+    : FileSystemService(logger, dispatcher, filePicker)
+{
+    public override async Task<string?> PromptForNewFileLocationAsync(string initialPath, string fileName, CancellationToken cancellationToken)
+    {
+        var path = await Terminal.PromptAsync($"Save dialog: {Path.Combine(initialPath ?? "", fileName ?? "")} (path)").WaitAsync(cancellationToken);
+        return path is null ? null : Path.GetFullPath(path);
+    }
+}
+
+public class LinuxWindowingService : IWindowingService
+{
+    private readonly HashSet<IWindow> m_unclosable = [];
+
+    public void DisableClose(IWindow window) => m_unclosable.Add(window);
+
+    public void EnableClose(IWindow window) => m_unclosable.Remove(window);
+}
