@@ -1,7 +1,7 @@
 // Input stand-in of the Linux head: one command a line, in place of the mouse and keyboard.
 //   menu File/Open Outing      choose a menu bar item by its path
 //   click <text or AutomationId>  press a button, tap a list item or a tappable view
-//   type <AutomationId> <text>    set an entry's text
+//   type <AutomationId> <text>    set an entry's text (or a slider's value)
 //   drop <path>                drop a file on the page's drop target
 //   wait <seconds>, show, quit
 using GalriRa.Apex.Linux.Platform;
@@ -26,7 +26,8 @@ public class Commands(Application application, Screen screen)
     private string? Menu(string path)
     {
         var names = path.Split('/', StringSplitOptions.TrimEntries);
-        var page = application.Windows.LastOrDefault(w => w.Page?.MenuBarItems.Count > 0)?.Page;
+        var window = application.Windows.LastOrDefault(w => w.Page?.MenuBarItems.Count > 0);
+        var page = window?.Page;
         IEnumerable<object> items = page?.MenuBarItems ?? [];
         object? found = null;
         foreach (var name in names)
@@ -45,6 +46,8 @@ public class Commands(Application application, Screen screen)
             return $"{path} is a menu, not an item";
         if (!item.IsEnabled || item.Command?.CanExecute(item.CommandParameter) == false)
             return $"{path} is disabled";
+        // Using a window's menu brings that window to the front first, as on the platform.
+        application.ActivateWindow(window!);
         ((IMenuItemController)item).Activate();
         return null;
     }
@@ -66,22 +69,31 @@ public class Commands(Application application, Screen screen)
                         ((IButtonController)button).SendClicked();
                         return null;
                     case RadioButton radio when Matches(radio.Content?.ToString(), target) || radio.AutomationId == target:
-                        radio.IsChecked = true;
+                        // As the platform's handler does, so the button's binding stays.
+                        ((IRadioButton)radio).IsChecked = true;
                         return null;
                     case CheckBox box when box.AutomationId == target:
                         box.IsChecked = !box.IsChecked;
                         return null;
                     case View view when view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is { } tap
-                                        && (view.AutomationId == target || Matches(Screen.Texts(view), target)):
+                                        && (view.AutomationId == target || HasText(view, target)):
                         if (tap.Command?.CanExecute(tap.CommandParameter) != false)
                             tap.Command?.Execute(tap.CommandParameter);
                         return null;
                     case ItemsView { } items when items is SelectableItemsView { SelectionMode: not SelectionMode.None } selectable:
                         var item = items.ItemsSource?.Cast<object>().FirstOrDefault(i => selectable.LogicalChildren.OfType<View>()
-                            .Any(v => v.BindingContext == i && Matches(Screen.Texts(v), target)));
+                            .Any(v => v.BindingContext == i && HasText(v, target)));
                         if (item is null)
                             continue;
-                        selectable.SelectedItem = item;
+                        // In a list of several choices a click adds the item to the selection, or
+                        // takes it out.
+                        if (selectable.SelectionMode == SelectionMode.Multiple)
+                        {
+                            if (!selectable.SelectedItems.Remove(item))
+                                selectable.SelectedItems.Add(item);
+                        }
+                        else
+                            selectable.SelectedItem = item;
                         return null;
                 }
             }
@@ -92,6 +104,12 @@ public class Commands(Application application, Screen screen)
     private string? Type(string argument)
     {
         var parts = argument.Split(' ', 2);
+        // A slider takes its new value, as a click on its track there does.
+        if (screen.VisiblePages().SelectMany(screen.VisibleElements).OfType<Slider>().FirstOrDefault(s => s.AutomationId == parts[0]) is { } slider)
+        {
+            slider.Value = double.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture);
+            return null;
+        }
         var input = screen.VisiblePages().SelectMany(screen.VisibleElements).OfType<InputView>()
             .FirstOrDefault(i => i.AutomationId == parts[0]);
         if (input is null)
@@ -110,6 +128,15 @@ public class Commands(Application application, Screen screen)
     {
         application.Quit();
         return null;
+    }
+
+    /// <summary>
+    /// The view's texts together ("1 | 01:23.45") or one of them.
+    /// </summary>
+    private static bool HasText(View view, string target)
+    {
+        var texts = Screen.Texts(view);
+        return Matches(texts, target) || texts.Split(" | ").Any(text => Matches(text, target));
     }
 
     /// <summary>

@@ -55,6 +55,8 @@ public class LinuxServiceProviderFactory : CoreServiceProviderFactory
         builder.RegisterType<TerminalFilePicker>().As<IFilePicker>().SingleInstance();
         builder.RegisterType<TerminalBrowser>().As<IBrowser>().SingleInstance();
         builder.RegisterType<HeadAppInfo>().As<IAppInfo>().SingleInstance();
+        builder.RegisterInstance<Func<Page, Microsoft.Maui.Controls.Internals.AlertArguments, Task<bool>>>(TerminalAlert.ShowAsync)
+            .Keyed<Func<Page, Microsoft.Maui.Controls.Internals.AlertArguments, Task<bool>>>(TerminalAlert.ServiceKey);
 
         return builder;
     }

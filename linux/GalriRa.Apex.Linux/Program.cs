@@ -15,7 +15,12 @@ namespace GalriRa.Apex.Linux;
 /// </summary>
 public static class Program
 {
-    private static readonly TimeSpan s_settleTimeout = TimeSpan.FromSeconds(60);
+    /// <summary>
+    /// The longest wait for the application to settle: at the start, and after a command (work
+    /// that goes on longer, such as playback, is shown as it stands; `wait` gives it more time).
+    /// </summary>
+    private static readonly TimeSpan s_startTimeout = TimeSpan.FromSeconds(60);
+    private static readonly TimeSpan s_commandTimeout = TimeSpan.FromSeconds(5);
 
     public static MauiApp CreateMauiApp() =>
         MauiApp
@@ -26,7 +31,6 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        if (Environment.GetEnvironmentVariable("APEX_TRACE") is not null) AppDomain.CurrentDomain.FirstChanceException += (_, e) => Console.Error.WriteLine($"FIRST CHANCE {e.Exception.GetType().Name}: {e.Exception.Message}\n{Environment.StackTrace.Split("\n").Skip(3).Take(12).Aggregate((a, b) => a + "\n" + b)}"); // TEMP
         var ui = UiThread.Current;
         DispatcherProvider.SetCurrent(ui);
 
@@ -60,7 +64,7 @@ public static class Program
             return 1;
         }
 
-        Show(ui, windows, screen);
+        Show(ui, windows, screen, s_startTimeout);
         while (!windows.Quitting.IsCompleted)
         {
             var read = Task.Run(Console.In.ReadLine);
@@ -103,7 +107,7 @@ public static class Program
                         break;
                 }
             }
-            Show(ui, windows, screen);
+            Show(ui, windows, screen, s_commandTimeout);
         }
         ui.Stop();
         return 0;
@@ -113,13 +117,13 @@ public static class Program
     /// Waits until the application has settled (no work on the UI thread or the thread pool for a
     /// moment, or a dialog waiting for its answer), then prints the windows.
     /// </summary>
-    private static void Show(UiThread ui, WindowManager windows, Screen screen)
+    private static void Show(UiThread ui, WindowManager windows, Screen screen, TimeSpan timeout)
     {
         var waited = System.Diagnostics.Stopwatch.StartNew();
         var quiet = System.Diagnostics.Stopwatch.StartNew();
         using var process = System.Diagnostics.Process.GetCurrentProcess();
         var cpu = process.TotalProcessorTime;
-        while (waited.Elapsed < s_settleTimeout && !Terminal.HasPendingPrompt && !windows.Quitting.IsCompleted && quiet.ElapsedMilliseconds < 400)
+        while (waited.Elapsed < timeout && !Terminal.HasPendingPrompt && !windows.Quitting.IsCompleted && quiet.ElapsedMilliseconds < 400)
         {
             Thread.Sleep(50);
             process.Refresh();

@@ -19,7 +19,8 @@ public class Screen(Application application, IMauiContext context)
         var text = new StringBuilder();
         foreach (var window in application.Windows)
         {
-            Line(text, 0, $"Window: {Title(window)}");
+            // The window in front is marked, as the platform shows the focused window.
+            Line(text, 0, $"Window: {Title(window)}{(window == (application.Handler as Platform.WindowManager)?.Active ? " (active)" : "")}");
             if (window.Page is not { } page)
                 continue;
             foreach (var menu in page.MenuBarItems)
@@ -81,8 +82,8 @@ public class Screen(Application application, IMauiContext context)
     }
 
     /// <summary>
-    /// Gives each shown video player its (stand-in) handler, as the platform does for the views it
-    /// shows.
+    /// Gives each shown video player its (stand-in) handler and each shown canvas a size, as the
+    /// platform does for the views it shows.
     /// </summary>
     public void AttachHandlers()
     {
@@ -91,9 +92,15 @@ public class Screen(Application application, IMauiContext context)
             try
             {
                 foreach (var page in PagesOf(window).ToArray())
+                {
                     foreach (var player in VisibleElements(page).OfType<UI.Video.Controls.VideoPlayer>().ToArray())
                         if (player.Handler is null)
                             _ = player.ToHandler(context);
+                    // A shown canvas (the overlays) gets a 16:9 size, as the video's, so that it paints.
+                    foreach (var canvas in VisibleElements(page).OfType<UI.Controls.Canvas.CanvasView>().ToArray())
+                        if (((ContentView)canvas).Content is { Width: <= 0 } surface)
+                            surface.Layout(new Microsoft.Maui.Graphics.Rect(0, 0, 640, 360));
+                }
             }
             catch (Exception)
             {
@@ -106,7 +113,7 @@ public class Screen(Application application, IMauiContext context)
         window.Title ?? (window.Page is { } page ? page.Title : null) ?? "";
 
     public static string Texts(Element element) =>
-        string.Join(" | ", element is Label or Button ? [Text(element)] : ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()
+        string.Join(" | ", element is Label or Button or CheckBox ? [Text(element)] : ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()
             .Where(e => e is not VisualElement { IsVisible: false }).Select(Texts).Where(t => t.Length > 0));
 
     private void Page(StringBuilder text, int depth, Page page)
@@ -128,6 +135,8 @@ public class Screen(Application application, IMauiContext context)
                 CheckBox box => $"CheckBox {box.AutomationId}: {(box.IsChecked ? "checked" : "unchecked")}",
                 RadioButton radio => $"RadioButton: {radio.Content}{(radio.IsChecked ? " (checked)" : "")}",
                 ItemsView items => $"List: {Realise(items).Count} items",
+                Slider slider => $"Slider {slider.AutomationId}: {slider.Value:0} ({slider.Minimum:0} - {slider.Maximum:0})",
+                Core.Controls.OverlaysView { OverlayLayout: { } layout } => $"Overlays: {string.Join(" | ", layout.Select(o => $"{o.Overlay.Tag} (drawn {o.RenderCount})"))}",
                 _ => null,
             };
             if (line is not null)
@@ -215,6 +224,7 @@ public class Screen(Application application, IMauiContext context)
     {
         Label label => label.FormattedText?.ToString() ?? label.Text ?? "",
         Button button => button.Text ?? button.AutomationId ?? "",
+        CheckBox { IsChecked: true } => "✓",
         _ => "",
     };
 

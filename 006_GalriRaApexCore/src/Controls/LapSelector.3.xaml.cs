@@ -91,12 +91,11 @@ public partial class LapSelector : ContentView
         notFastestTrigger.Setters.Add(new Setter { Property = ToolTipProperties.TextProperty, Value = null });
         lapNumber.Triggers.Add(notFastestTrigger);
 
-        // On platforms other than WinUI and Mac Catalyst this stays null, so the fastest trigger
-        // sets no formatted text there.
         FormattedString? fastestText = null;
-        if (isWinUI)
+        if (!isMacCatalyst)
         {
-            // WinUI places the star after the number and Mac Catalyst places it before.
+            // WinUI (and any other platform) places the star after the number and Mac Catalyst
+            // places it before.
             var star = new Span { Text = " ★" };
             SetAccentColor(star);
             fastestText = new FormattedString { Spans = { CreateLapNumberSpan(lapNumber), star } };

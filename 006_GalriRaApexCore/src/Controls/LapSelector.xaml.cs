@@ -26,13 +26,15 @@ public partial class LapSelector : ContentView
 		nameof(SelectedItem),
 		typeof(LapItem),
 		typeof(LapSelector),
+		defaultBindingMode: BindingMode.TwoWay,
 		propertyChanged: OnSelectedItemChanged);
 
 	public static readonly BindableProperty SelectedItemsProperty = BindableProperty.Create(
 		nameof(SelectedItems),
 		typeof(IReadOnlyList<LapItem>),
 		typeof(LapSelector),
-		propertyChanged: OnSelectedItemsChanged);
+		propertyChanged: OnSelectedItemsChanged,
+		defaultValueCreator: _ => new List<LapItem>());
 
 	public static readonly BindableProperty IsLapRegionVisibleProperty = BindableProperty.Create(
 		nameof(IsLapRegionVisible),

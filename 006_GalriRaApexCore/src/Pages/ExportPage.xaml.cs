@@ -42,6 +42,15 @@ public partial class ExportPage : ContentPage
                             Strings.Dialog_No);
     }
     
+    /// <summary>
+    /// Cancel asks first; the running export is cancelled only when the user confirms.
+    /// </summary>
+    private async void CancelButton_OnClicked(object sender, EventArgs e)
+    {
+        if (BindingContext is IExportViewModel viewModel && await DisplayCancelExportPrompt())
+            await viewModel.CancelExportCommand.ExecuteAsync(null);
+    }
+
     private void RadioButton_OnCheckedChanged(object sender, CheckedChangedEventArgs e)
     {
         if (sender is not RadioButton { Value: var tag } || BindingContext is not IExportViewModel viewModel)
@@ -136,21 +145,22 @@ public partial class ExportPage : ContentPage
         lapsSelection.SetBinding(SelectableItemsView.SelectedItemsProperty,
             new Binding(nameof(IExportViewModel.SelectedLaps), BindingMode.TwoWay));
 
+        // One way: the radio buttons' CheckedChanged handler writes the choice back.
         sportRadioButton.SetBinding(RadioButton.IsCheckedProperty,
-            new Binding(nameof(IExportViewModel.OverlayType), converter: new IsEqualConverter(),
-                converterParameter: OverlayGroupTags.Sport));
+            new Binding(nameof(IExportViewModel.OverlayType), BindingMode.OneWay, new IsEqualConverter(),
+                OverlayGroupTags.Sport));
 
         trackRadioButton.SetBinding(RadioButton.IsCheckedProperty,
-            new Binding(nameof(IExportViewModel.OverlayType), converter: new IsEqualConverter(),
-                converterParameter: OverlayGroupTags.Track));
+            new Binding(nameof(IExportViewModel.OverlayType), BindingMode.OneWay, new IsEqualConverter(),
+                OverlayGroupTags.Track));
 
         timingRadioButton.SetBinding(RadioButton.IsCheckedProperty,
-            new Binding(nameof(IExportViewModel.OverlayType), converter: new IsEqualConverter(),
-                converterParameter: OverlayGroupTags.Timing));
+            new Binding(nameof(IExportViewModel.OverlayType), BindingMode.OneWay, new IsEqualConverter(),
+                OverlayGroupTags.Timing));
 
         noneRadioButton.SetBinding(RadioButton.IsCheckedProperty,
-            new Binding(nameof(IExportViewModel.OverlayType), converter: new IsEqualConverter(),
-                converterParameter: OverlayGroupTags.None));
+            new Binding(nameof(IExportViewModel.OverlayType), BindingMode.OneWay, new IsEqualConverter(),
+                OverlayGroupTags.None));
 
         // String paths are used for nested view models, so a renamed property is not caught at
         // compile time, unlike the nameof paths above.

@@ -115,8 +115,9 @@ public class ExceptionHandlerService : IExceptionHandlerService
                 _ = m_navigation.Value.PushAsModalWindowAsync(page, s_width, s_height, m_application.Value.Windows[0] as Window).ConfigureAwait(false);
             });
 
-            // Wait for user to acknowledge the fatal exception before closing the app.
-            if (!MainThread.IsMainThread)
+            // Wait for user to acknowledge the fatal exception before closing the app. Off the UI
+            // thread is where the dispatcher requires a dispatch (MainThread throws on plain .NET).
+            if (m_dispatcher.Value.IsDispatchRequired)
             {
                 // Off the UI thread, this blocks until the user dismisses the window, which keeps
                 // the process alive until then. On the UI thread, blocking would deadlock the

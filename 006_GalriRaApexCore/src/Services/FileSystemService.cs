@@ -60,9 +60,9 @@ namespace GalriRa.Apex.Core.Services
         }
 
         [ExcludeFromCodeCoverage]
-        public void OpenDirectory(string path)
+        public virtual void OpenDirectory(string path)
         {
-            // Shell execution opens the folder containing the file in the platform's file browser,
+            // Virtual so a platform subclass can show the folder its own way. Shell execution opens the folder containing the file in the platform's file browser,
             // not the file itself.
             _ = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo
             {

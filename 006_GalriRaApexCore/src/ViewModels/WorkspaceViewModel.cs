@@ -183,6 +183,10 @@ namespace GalriRa.Apex.Core.ViewModels
         /// <inheritdoc/>
         protected override async Task OnInitializeAsync(CancellationToken cancellationToken)
         {
+            // The session takes the saved settings (unit scheme, domain, time regions) before its
+            // first use by the children.
+            await m_analysisSession.InitializeAsync(cancellationToken).ConfigureAwait(false);
+
             // The base initialization completes before events are hooked and the configured outing
             // is loaded.
             await base.OnInitializeAsync(cancellationToken).ConfigureAwait(false);

@@ -1,6 +1,7 @@
 // Stand-ins for the platform's file picker, browser and app info, which throw on plain net10.0:
-// the file picker prints its prompt and takes the next input line as the chosen path, the browser
-// prints the address it was asked to open, and the app info describes the head's assembly.
+// the file picker prints its prompt and takes the next input line as the chosen path, the alert
+// likewise takes the button pressed, the browser prints the address it was asked to open, and the
+// app info describes the head's assembly.
 using System.Reflection;
 using Microsoft.Maui.ApplicationModel;
 using Microsoft.Maui.Storage;
@@ -28,6 +29,21 @@ public class TerminalBrowser : IBrowser
     {
         Terminal.WriteLine($"Browser: {uri}");
         return Task.FromResult(true);
+    }
+}
+
+/// <summary>
+/// The platform's alert (Page.DisplayAlert), which MAUI takes from this keyed service on plain
+/// net10.0: it prints the title, message and buttons and takes the next line as the button pressed.
+/// </summary>
+public static class TerminalAlert
+{
+    public const string ServiceKey = "Microsoft.Maui.Controls.DisplayAlert";
+
+    public static async Task<bool> ShowAsync(Page page, Microsoft.Maui.Controls.Internals.AlertArguments arguments)
+    {
+        var answer = await Terminal.PromptAsync($"Alert: {arguments.Title}: {arguments.Message} ({arguments.Accept}/{arguments.Cancel})");
+        return string.Equals(answer, arguments.Accept, StringComparison.OrdinalIgnoreCase);
     }
 }
 

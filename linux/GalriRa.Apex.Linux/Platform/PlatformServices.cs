@@ -1,6 +1,6 @@
 // Linux counterparts of the Windows head's platform services (001 WindowsServiceProviderFactory):
-// the file system service with the save prompt (the core one throws for it) and the windowing
-// service.
+// the file system service with the save prompt (the core one throws for it) and the folder shown
+// as a printed line, and the windowing service.
 using GalriRa.Apex.Core.Services;
 using Microsoft.Maui.Storage;
 using Qualefen.Logging;
@@ -15,6 +15,11 @@ public class LinuxFileSystemService(ILogger logger, Qualefen.Threading.IDispatch
         var path = await Terminal.PromptAsync($"Save dialog: {Path.Combine(initialPath ?? "", fileName ?? "")} (path)").WaitAsync(cancellationToken);
         return path is null ? null : Path.GetFullPath(path);
     }
+
+    /// <summary>
+    /// The file browser is a stand-in too: it prints the folder it was asked to show.
+    /// </summary>
+    public override void OpenDirectory(string path) => Terminal.WriteLine($"Folder: {Path.GetDirectoryName(path)}");
 }
 
 public class LinuxWindowingService : IWindowingService

@@ -111,7 +111,6 @@ public class TimedVideoPlayerHandler() : ViewHandler<VideoPlayer, object>(s_mapp
 
     private void OnPlayRequested(object? sender, EventArgs e)
     {
-        Console.Error.WriteLine($"TEMP play {Position}");
         if (m_duration > TimeSpan.Zero && Position >= m_duration)
             return;
         m_clock.Start();
@@ -120,7 +119,6 @@ public class TimedVideoPlayerHandler() : ViewHandler<VideoPlayer, object>(s_mapp
 
     private void OnPauseRequested(object? sender, EventArgs e)
     {
-        Console.Error.WriteLine($"TEMP pause {Position}");
         m_anchor = Position;
         m_clock.Reset();
         UpdateStatus();
@@ -137,7 +135,6 @@ public class TimedVideoPlayerHandler() : ViewHandler<VideoPlayer, object>(s_mapp
 
     private void OnSeekRequested(object? sender, TimeSpan position)
     {
-        Console.Error.WriteLine($"TEMP seek {position}");
         m_anchor = position < TimeSpan.Zero ? TimeSpan.Zero : position;
         if (IsPlaying)
             m_clock.Restart();

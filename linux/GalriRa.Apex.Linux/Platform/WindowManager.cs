@@ -1,8 +1,9 @@
 // Stand-in for the platform's application handler and native windows (WinUI's ApplicationHandler,
-// WindowHandler and MauiWinUIWindow): it opens a window the way the platform does (IApplication.CreateWindow with
-// the request's state, then the window's Created and Activated), closes one (Deactivated,
-// Destroying) and ends the UI thread when the application quits. Windows have no pixels; the
-// display prints them.
+// WindowHandler and MauiWinUIWindow): it opens a window the way the platform does
+// (IApplication.CreateWindow with the request's state, then the window's Created and Activated,
+// the window before it Deactivated), brings one to the front (Activated), closes one
+// (Deactivated, Destroying) and ends the UI thread when the application quits. Windows have no
+// pixels; the display prints them.
 using Microsoft.Maui.Handlers;
 
 namespace GalriRa.Apex.Linux.Platform;
@@ -13,9 +14,12 @@ public class WindowManager : ElementHandler<IApplication, object>
     {
         [nameof(IApplication.OpenWindow)] = (handler, _, args) => handler.Open((args as OpenWindowRequest)?.State),
         [nameof(IApplication.CloseWindow)] = (handler, _, args) => handler.Close(args as IWindow),
+        [nameof(IApplication.ActivateWindow)] = (handler, _, args) => handler.Activate(args as IWindow),
         ["Terminate"] = (handler, _, _) => handler.Quit(),
     };
 
+    private readonly HashSet<IWindow> m_destroying = [];
+    private IWindow? m_active;
     private readonly TaskCompletionSource m_quit = new(TaskCreationOptions.RunContinuationsAsynchronously);
 
     public WindowManager() : base(ElementMapper, s_commands)
@@ -27,6 +31,11 @@ public class WindowManager : ElementHandler<IApplication, object>
     /// </summary>
     public Task Quitting => m_quit.Task;
 
+    /// <summary>
+    /// The window in front, which has the focus.
+    /// </summary>
+    public IWindow? Active => m_active;
+
     public IWindow Open(IPersistedState? state = null)
     {
         var window = VirtualView.CreateWindow(new ActivationState(MauiContext!, state ?? new PersistedState()));
@@ -34,32 +43,47 @@ public class WindowManager : ElementHandler<IApplication, object>
         windowHandler.SetMauiContext(MauiContext!);
         window.Handler = windowHandler;
         window.Created();
-        window.Activated();
+        Activate(window);
         return window;
     }
 
     public void Close(IWindow? window)
     {
-        if (window is null)
+        if (window is null || !VirtualView.Windows.Contains(window))
             return;
-        window.Deactivated();
+        if (window == m_active)
+        {
+            window.Deactivated();
+            m_active = null;
+        }
+        m_destroying.Add(window);
         window.Destroying();
-        // The main window closing ends the application, as closing the last window does on the
-        // platform.
-        if (!VirtualView.Windows.Any())
+        m_destroying.Remove(window);
+        // The last window opened before it becomes the active one; closing the last window ends the
+        // application, as on the platform.
+        if (VirtualView.Windows.LastOrDefault(w => !m_destroying.Contains(w)) is { } next)
+            Activate(next);
+        else if (m_destroying.Count == 0)
             Quit();
     }
 
     public void Quit()
     {
+        m_active?.Deactivated();
+        m_active = null;
         foreach (var window in VirtualView.Windows.Reverse().ToArray())
-        {
-            if (!VirtualView.Windows.Contains(window))
-                continue;
-            window.Deactivated();
-            window.Destroying();
-        }
+            if (VirtualView.Windows.Contains(window))
+                window.Destroying();
         m_quit.TrySetResult();
+    }
+
+    public void Activate(IWindow? window)
+    {
+        if (window is null || window == m_active)
+            return;
+        m_active?.Deactivated();
+        m_active = window;
+        window.Activated();
     }
 
     protected override object CreatePlatformElement() => new();

@@ -1,11 +1,14 @@
 using System.IO;
 using Autofac;
+using GalriRa.AnalysisEngine.Providers;
+using GalriRa.AnalysisEngine.Tracks;
 using GalriRa.Apps.Services;
 using GalriRa.Apps.Sessions;
 using GalriRa.Apps.Settings;
 using GalriRa.Apps.TimeRegions;
 using GalriRa.Apps.Tracks;
 using GalriRa.Apps.Operations;
+using GalriRa.DataAccess;
 using GalriRa.DataAccess.Data;
 using GalriRa.DataAccess.Documents;
 using GalriRa.DataAccess.LocalStorage;
@@ -14,6 +17,7 @@ using GalriRa.DataAccess.Storage;
 using GalriRa.Geo.Tracks;
 using GalriRa.Tags;
 using Qualefen.TimeRegions;
+using TrackDocument = GalriRa.Geo.Persistence.InternalDocuments.Track;
 
 namespace GalriRa.Apex.Tests.Apps;
 
@@ -64,6 +68,34 @@ public class AppsTests
         outing.TrackId = Guid.NewGuid();
         var failure = await Assert.ThrowsAsync<PrimaryTimeRegionCalculationException>(() => calculator.CalculateAync(outing).AsTask());
         Assert.Equal(PrimaryTimeRegionCalculationFailure.TrackNotFound, failure.PrimaryTimeRegionCalculationFailure);
+    }
+
+    [Fact]
+    public async Task TheSampleRecordingLoadsWithItsLapsAndATrackFromTheFastestSplitsThemAgain()
+    {
+        await using var apps = new AppsTestData();
+        var outing = await apps.Data.ImportSampleRecordingAsync();
+        var session = apps.Resolve<IAnalysisSession>();
+        await session.UpdatePrimarySpanAsync(outing);
+        var provider = session.PrimarySpan.Value.OutingDataProvider;
+        var laps = provider.PrimaryTimeRegions.Value;
+        Assert.Equal(new[] { "Out-Lap", "Lap 1", "Lap 2", "Lap 3", "In-Lap" }, laps.Select(r => r.DisplayName));
+        var (found, fastest) = laps.TryGetFastestLaps();
+        Assert.True(found);
+        Assert.Equal(10, fastest.First().Duration.TotalSeconds, 3);
+
+        // as the program loads an untracked outing: a track from the fastest lap, stored, and the
+        // laps split again against it
+        var (generated, definition) = await apps.Resolve<IOutingTrackDefinitionGenerator>().TryGenerateAsync(provider, fastest.First());
+        Assert.True(generated);
+        var track = apps.Resolve<TrackFactory>()(fastest.First().DisplayName, definition, Guid.Empty, [new TrackSource("com.qualefen.test", new Version(1, 0, 0, 0))], TrackFlags.CanModify | TrackFlags.CanDelete);
+        apps.Resolve<ILocalRepository<ITrack, TrackDocument>>().Insert(track, true);
+        outing.TrackId = track.Id;
+        await session.UpdateTimeRegionsAsync(AnalysisTimeRegionCalculationMode.Track);
+
+        provider = session.PrimarySpan.Value.OutingDataProvider;
+        Assert.Equal(definition.Length, provider.Track.Value.Length);
+        Assert.Equal(new[] { 10.0, 10, 10 }, provider.PrimaryTimeRegions.Value.Where(r => r.Type == TimeRegionType.Lap).Select(r => Math.Round(r.Duration.TotalSeconds, 3)));
     }
 
     [Fact]

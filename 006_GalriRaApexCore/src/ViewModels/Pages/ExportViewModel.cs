@@ -135,7 +135,9 @@ public partial class ExportViewModel : ViewModelBase, IExportViewModel
 
     protected override async Task OnInitializeAsync(CancellationToken cancellationToken)
     {
+        // The window's own session takes the saved settings (unit scheme, time regions) first.
         var outing = m_initialSettings.Outing;
+        await m_analysisSession.InitializeAsync(cancellationToken).ConfigureAwait(false);
         await m_analysisSession.UpdatePrimarySpanAsync(outing, cancellationToken).ConfigureAwait(false);
 
         var outingDataProvider = m_analysisSession.PrimarySpan.Value!.OutingDataProvider;
@@ -281,7 +283,10 @@ public partial class ExportViewModel : ViewModelBase, IExportViewModel
     private async Task CancelExportAsync()
     {
         m_exportCancellation?.Cancel();
-        await RunExportCommand.ExecutionTask!.ContinueWith(_ => { }, TaskScheduler.Default).ConfigureAwait(false);
+        if (RunExportCommand.ExecutionTask is { } export)
+        {
+            await export.ConfigureAwait(false);
+        }
     }
 
     [RelayCommand]
