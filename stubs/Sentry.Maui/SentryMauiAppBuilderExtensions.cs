@@ -33,6 +33,10 @@ namespace Microsoft.Maui.Hosting
         {
             var options = new SentryMauiOptions();
             configureOptions?.Invoke(options);
+            // The DSN the program names is the maker's service; SENTRY_DSN, where set, points the
+            // SDK elsewhere (CI points it at this machine).
+            if (Environment.GetEnvironmentVariable("SENTRY_DSN") is { } dsn)
+                options.Dsn = dsn;
             SentrySdk.Init(options);
             builder.Services.AddSingleton<IHub>(HubAdapter.Instance);
             return builder;
