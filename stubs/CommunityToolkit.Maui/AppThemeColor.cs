@@ -11,7 +11,6 @@ public abstract class AppThemeObject<T>
 {
     public T? Light { get; set; }
     public T? Dark { get; set; }
-    public T? Default { get; set; }
 
     /// <summary>
     /// A property of type <typeparamref name="T"/>, for MAUI's binding to convert the values by.
@@ -25,7 +24,7 @@ public abstract class AppThemeObject<T>
     public BindingBase GetBinding() => GetBinding(new ValueTarget(ValueProperty));
 
     internal BindingBase GetBinding(IServiceProvider serviceProvider) =>
-        ((IMarkupExtension<BindingBase>)new AppThemeBindingExtension { Light = Light, Dark = Dark, Default = Default })
+        ((IMarkupExtension<BindingBase>)new AppThemeBindingExtension { Light = Light, Dark = Dark })
             .ProvideValue(serviceProvider);
 
     private sealed class ValueTarget(BindableProperty property) : IServiceProvider, IProvideValueTarget

@@ -1,7 +1,7 @@
 // Stand-in for CommunityToolkit.Maui's IPopupService, PopupService, IPopupOptions,
 // DefaultPopupOptionsSettings and IPopupResult (package not served): a popup is shown as a modal
 // page holding the popup view, over the given navigation; the returned task ends when that page is
-// popped. Only the members the program uses.
+// popped, by the program or by a tap beside the popup. Only the members the program uses.
 using CommunityToolkit.Maui.Views;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls;
@@ -28,7 +28,6 @@ public record DefaultPopupOptionsSettings : IPopupOptions
 
 public interface IPopupResult
 {
-    bool WasDismissedByTappingOutsideOfPopup { get; }
 }
 
 public interface IPopupService
@@ -72,7 +71,7 @@ public class PopupService(IServiceProvider serviceProvider) : IPopupService
         void OnModalPopped(object? sender, ModalPoppedEventArgs e)
         {
             if (e.Modal == page)
-                page.Result.TrySetResult(new PopupResult(false));
+                page.Result.TrySetResult(new PopupResult());
         }
         if (application is not null)
             application.ModalPopped += OnModalPopped;
@@ -98,14 +97,24 @@ public class PopupPage : ContentPage
     {
         Popup = popup;
         popup.Page = this;
-        Content = popup;
+        // Behind the popup, so that only a tap beside the popup lands on it.
+        var outside = new BoxView { Color = Colors.Transparent };
+        outside.GestureRecognizers.Add(new TapGestureRecognizer
+        {
+            Command = new Command(async () =>
+            {
+                if (popup.CanBeDismissedByTappingOutsideOfPopup)
+                    await popup.CloseAsync();
+            }),
+        });
+        Content = new Grid { Children = { outside, popup } };
         BackgroundColor = options.PageOverlayColor;
         popup.CanBeDismissedByTappingOutsideOfPopup &= options.CanBeDismissedByTappingOutsideOfPopup;
     }
 
-    public Popup Popup { get; }
+    internal Popup Popup { get; }
 
     internal TaskCompletionSource<IPopupResult> Result { get; } = new(TaskCreationOptions.RunContinuationsAsynchronously);
 }
 
-sealed record PopupResult(bool WasDismissedByTappingOutsideOfPopup) : IPopupResult;
+sealed class PopupResult : IPopupResult;

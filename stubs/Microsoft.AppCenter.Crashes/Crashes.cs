@@ -12,14 +12,11 @@ public class ErrorReport
 {
 }
 
+/// <summary>
+/// With nothing sent, an attachment keeps none of what it is made from.
+/// </summary>
 public class ErrorAttachmentLog
 {
-    public byte[] Data { get; private init; }
-
-    public string FileName { get; private init; }
-
-    public string ContentType { get; private init; }
-
     public static ErrorAttachmentLog AttachmentWithBinary(byte[] data, string fileName, string contentType)
-        => new() { Data = data, FileName = fileName, ContentType = contentType };
+        => new();
 }

@@ -1,7 +1,7 @@
 // Stand-in for Sentry.Maui's UseSentry and SentryMauiOptions (package not served), and for
 // AddCommunityToolkitIntegration of Sentry.Maui.CommunityToolkit.Mvvm: the served Sentry core
-// package does the work; the SDK is started with the given options and its hub is registered as
-// IHub. Only the members the program uses.
+// package does the work; the SDK is started with the given options, reporting only to the DSN in
+// SENTRY_DSN, and its hub is registered as IHub. Only the members the program uses.
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Hosting;
 using Sentry;
@@ -16,8 +16,8 @@ namespace Sentry.Maui
     public static class SentryOptionsExtensions
     {
         /// <summary>
-        /// The integration adds breadcrumbs for the toolkit's relay commands; with no such commands
-        /// traced here, there is nothing to add.
+        /// The integration traces the toolkit's relay commands run from MAUI views; this stand-in
+        /// has no MAUI view tracing to join it to, so the options are handed back as they are.
         /// </summary>
         public static SentryMauiOptions AddCommunityToolkitIntegration(this SentryMauiOptions options) => options;
     }
@@ -33,10 +33,9 @@ namespace Microsoft.Maui.Hosting
         {
             var options = new SentryMauiOptions();
             configureOptions?.Invoke(options);
-            // The DSN the program names is the maker's service; SENTRY_DSN, where set, points the
-            // SDK elsewhere (CI points it at this machine).
-            if (Environment.GetEnvironmentVariable("SENTRY_DSN") is { } dsn)
-                options.Dsn = dsn;
+            // The DSN the program names is a fixed address that no run may call: reports go only
+            // where SENTRY_DSN points (CI points it at this machine); without it the SDK is off.
+            options.Dsn = Environment.GetEnvironmentVariable("SENTRY_DSN") ?? string.Empty;
             SentrySdk.Init(options);
             builder.Services.AddSingleton<IHub>(HubAdapter.Instance);
             return builder;

@@ -195,8 +195,9 @@ public class SfPopup : View
             Margin = m_isPositioned && !IsFullScreen ? m_position : new Thickness(0),
         };
 
-        var overlay = new Grid { Children = { box } };
-        overlay.GestureRecognizers.Add(new TapGestureRecognizer
+        // Behind the box, so that only a tap beside the popup lands on it.
+        var outside = new BoxView { Color = Microsoft.Maui.Graphics.Colors.Transparent };
+        outside.GestureRecognizers.Add(new TapGestureRecognizer
         {
             Command = new Command(() =>
             {
@@ -204,6 +205,6 @@ public class SfPopup : View
                     IsOpen = false;
             }),
         });
-        return new ContentPage { Content = overlay, BackgroundColor = Microsoft.Maui.Graphics.Colors.Transparent };
+        return new ContentPage { Content = new Grid { Children = { outside, box } }, BackgroundColor = Microsoft.Maui.Graphics.Colors.Transparent };
     }
 }

@@ -11,9 +11,6 @@ namespace CommunityToolkit.Maui.Core
 
     public interface IToast
     {
-        string Text { get; }
-        ToastDuration Duration { get; }
-        double TextSize { get; }
         Task Show(CancellationToken token = default);
     }
 }
@@ -24,12 +21,13 @@ namespace CommunityToolkit.Maui.Alerts
 
     public class Toast : IToast
     {
-        public string Text { get; private init; } = string.Empty;
-        public ToastDuration Duration { get; private init; }
-        public double TextSize { get; private init; }
+        private string Text { get; init; } = string.Empty;
 
+        /// <summary>
+        /// The duration and text size have no meaning for a line of standard output.
+        /// </summary>
         public static IToast Make(string message, ToastDuration duration = ToastDuration.Short, double textSize = 14) =>
-            new Toast { Text = message, Duration = duration, TextSize = textSize };
+            new Toast { Text = message };
 
         public Task Show(CancellationToken token = default)
         {

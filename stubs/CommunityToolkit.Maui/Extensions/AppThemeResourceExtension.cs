@@ -6,7 +6,6 @@ using Microsoft.Maui.Controls.Xaml;
 
 namespace CommunityToolkit.Maui.Extensions;
 
-[ContentProperty(nameof(Key))]
 public class AppThemeResourceExtension : IMarkupExtension<BindingBase>
 {
     public string? Key { get; set; }

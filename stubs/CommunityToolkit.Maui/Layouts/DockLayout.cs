@@ -1,6 +1,6 @@
 // Stand-in for CommunityToolkit.Maui.Layouts.DockLayout and DockPosition (package not served):
-// each child is docked in turn to its edge of the space that is left; the last child fills the
-// rest. Only the members the program uses.
+// each child is docked in turn to the bottom of the space that is left; the last child fills the
+// rest. Only the members the program uses (it docks only to the bottom).
 using Microsoft.Maui;
 using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
@@ -11,10 +11,7 @@ namespace CommunityToolkit.Maui.Layouts;
 public enum DockPosition
 {
     None,
-    Top,
-    Bottom,
-    Left,
-    Right
+    Bottom
 }
 
 public class DockLayout : Layout
@@ -33,40 +30,28 @@ public class DockLayout : Layout
     {
         public Size Measure(double widthConstraint, double heightConstraint)
         {
-            double usedWidth = 0, usedHeight = 0, width = 0, height = 0;
+            double usedHeight = 0, width = 0, height = 0;
             Layout(new Rect(0, 0, widthConstraint, heightConstraint), (view, position, space) =>
             {
                 var size = view.Measure(space.Width, space.Height);
-                switch (position)
+                width = Math.Max(width, size.Width);
+                if (position == DockPosition.Bottom)
                 {
-                    case DockPosition.Left or DockPosition.Right:
-                        height = Math.Max(height, usedHeight + size.Height);
-                        usedWidth += size.Width;
-                        return new Rect(space.X, space.Y, size.Width, space.Height);
-                    case DockPosition.Top or DockPosition.Bottom:
-                        width = Math.Max(width, usedWidth + size.Width);
-                        usedHeight += size.Height;
-                        return new Rect(space.X, space.Y, space.Width, size.Height);
-                    default:
-                        width = Math.Max(width, usedWidth + size.Width);
-                        height = Math.Max(height, usedHeight + size.Height);
-                        return space;
+                    usedHeight += size.Height;
+                    return new Rect(space.X, space.Y, space.Width, size.Height);
                 }
+                height = Math.Max(height, usedHeight + size.Height);
+                return space;
             }, measureOnly: true);
             var padding = layout.Padding;
-            return new Size(Math.Max(width, usedWidth) + padding.HorizontalThickness, Math.Max(height, usedHeight) + padding.VerticalThickness);
+            return new Size(width + padding.HorizontalThickness, Math.Max(height, usedHeight) + padding.VerticalThickness);
         }
 
         public Size ArrangeChildren(Rect bounds)
         {
-            Layout(bounds, (view, position, space) => position switch
-            {
-                DockPosition.Left => new Rect(space.X, space.Y, view.DesiredSize.Width, space.Height),
-                DockPosition.Right => new Rect(space.Right - view.DesiredSize.Width, space.Y, view.DesiredSize.Width, space.Height),
-                DockPosition.Top => new Rect(space.X, space.Y, space.Width, view.DesiredSize.Height),
-                DockPosition.Bottom => new Rect(space.X, space.Bottom - view.DesiredSize.Height, space.Width, view.DesiredSize.Height),
-                _ => space
-            }, measureOnly: false);
+            Layout(bounds, (view, position, space) => position == DockPosition.Bottom
+                ? new Rect(space.X, space.Bottom - view.DesiredSize.Height, space.Width, view.DesiredSize.Height)
+                : space, measureOnly: false);
             return bounds.Size;
         }
 
@@ -88,14 +73,8 @@ public class DockLayout : Layout
                 var rect = place(view, position, space);
                 if (!measureOnly)
                     view.Arrange(rect);
-                space = position switch
-                {
-                    DockPosition.Left => new Rect(space.X + rect.Width, space.Y, Math.Max(0, space.Width - rect.Width), space.Height),
-                    DockPosition.Right => new Rect(space.X, space.Y, Math.Max(0, space.Width - rect.Width), space.Height),
-                    DockPosition.Top => new Rect(space.X, space.Y + rect.Height, space.Width, Math.Max(0, space.Height - rect.Height)),
-                    DockPosition.Bottom => new Rect(space.X, space.Y, space.Width, Math.Max(0, space.Height - rect.Height)),
-                    _ => space
-                };
+                if (position == DockPosition.Bottom)
+                    space = new Rect(space.X, space.Y, space.Width, Math.Max(0, space.Height - rect.Height));
             }
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for CommunityToolkit.Maui.Views.Popup (package not served): the popup's content view,
-// shown by IPopupService inside a modal page; closing it pops that page. Only the members the
+// shown by IPopupService centred on a modal page; closing it pops that page. Only the members the
 // program uses.
 using Microsoft.Maui.Controls;
 
@@ -10,6 +10,15 @@ public class Popup : ContentView
     public static readonly BindableProperty CanBeDismissedByTappingOutsideOfPopupProperty =
         BindableProperty.Create(nameof(CanBeDismissedByTappingOutsideOfPopup), typeof(bool), typeof(Popup), true);
 
+    public Popup()
+    {
+        HorizontalOptions = LayoutOptions.Center;
+        VerticalOptions = LayoutOptions.Center;
+    }
+
+    /// <summary>
+    /// When true, a tap on the page beside the popup closes it.
+    /// </summary>
     public bool CanBeDismissedByTappingOutsideOfPopup
     {
         get => (bool)GetValue(CanBeDismissedByTappingOutsideOfPopupProperty);
@@ -21,7 +30,7 @@ public class Popup : ContentView
     /// <summary>
     /// Closes the popup when it is shown; otherwise does nothing.
     /// </summary>
-    public async Task CloseAsync(CancellationToken token = default)
+    internal async Task CloseAsync(CancellationToken token = default)
     {
         token.ThrowIfCancellationRequested();
         if (Page is { } page && page.Navigation.ModalStack.LastOrDefault() == page)
