@@ -135,12 +135,17 @@ public class Screen(Application application, IMauiContext context)
                 CheckBox box => $"CheckBox {box.AutomationId}: {(box.IsChecked ? "checked" : "unchecked")}",
                 RadioButton radio => $"RadioButton: {radio.Content}{(radio.IsChecked ? " (checked)" : "")}",
                 ItemsView items => $"List: {Realise(items).Count} items",
+                UI.Video.Controls.VideoPlayer player => $"Video: {player.Position:mm\\:ss\\.ff} of {player.Duration:mm\\:ss\\.ff}, {player.Status}",
                 Slider slider => $"Slider {slider.AutomationId}: {slider.Value:0} ({slider.Minimum:0} - {slider.Maximum:0})",
-                Core.Controls.OverlaysView { OverlayLayout: { } layout } => $"Overlays: {string.Join(" | ", layout.Select(o => $"{o.Overlay.Tag} (drawn {o.RenderCount})"))}",
+                Core.Controls.OverlaysView { OverlayLayout: { } layout } => $"Overlays: {layout.Count}",
                 _ => null,
             };
             if (line is not null)
                 Line(text, depth, line);
+            // Each overlay drawn, with the brand of its renderer (the second last part of its namespace).
+            if (element is Core.Controls.OverlaysView { OverlayLayout: { } overlays })
+                foreach (var overlay in overlays)
+                    Line(text, depth + 1, $"- {overlay.Overlay.Tag}: {overlay.Renderer.GetType().Namespace?.Split('.')[^2]} renderer, drawn {overlay.RenderCount} times");
             if (element is ItemsView list)
             {
                 foreach (var item in Realise(list))

@@ -1,5 +1,6 @@
 using System.Globalization;
 using GalriRa.Apex.Core.BindingHelpers;
+using GalriRa.Apex.Core.DataModels;
 using GalriRa.Apex.Core.Enums;
 using GalriRa.Apex.Core.Resources;
 using GalriRa.Apex.Core.ViewModels.Pages;
@@ -141,9 +142,12 @@ public partial class ExportPage : ContentPage
         lapsSelection.SetBinding(ItemsView.ItemsSourceProperty,
             new Binding(nameof(IExportViewModel.OutingLaps)));
 
-        // TwoWay lets the user's selections flow back into SelectedLaps.
+        // The list keeps its selection in a list of its own, changed in place as the user selects:
+        // the view model's laps are copied into it, and each change is copied back into
+        // SelectedLaps.
         lapsSelection.SetBinding(SelectableItemsView.SelectedItemsProperty,
-            new Binding(nameof(IExportViewModel.SelectedLaps), BindingMode.TwoWay));
+            new Binding(nameof(IExportViewModel.SelectedLaps), BindingMode.OneWay, new LapSelectionConverter()));
+        lapsSelection.SelectionChanged += LapsSelection_OnSelectionChanged;
 
         // One way: the radio buttons' CheckedChanged handler writes the choice back.
         sportRadioButton.SetBinding(RadioButton.IsCheckedProperty,
@@ -210,6 +214,22 @@ public partial class ExportPage : ContentPage
 
         playbackPositionLabel.SetBinding(Label.TextProperty,
             new Binding("VideoAnalysisViewModel.PlaybackViewModel.RelativePosition"));
+    }
+
+    private void LapsSelection_OnSelectionChanged(object? sender, SelectionChangedEventArgs e)
+    {
+        var laps = e.CurrentSelection.OfType<LapItem>().ToList();
+        if (BindingContext is IExportViewModel viewModel && !laps.SequenceEqual(viewModel.SelectedLaps))
+            viewModel.SelectedLaps = laps;
+    }
+
+    private sealed class LapSelectionConverter : IValueConverter
+    {
+        public object? Convert(object? value, Type targetType, object? parameter, CultureInfo culture)
+            => (value as IEnumerable<LapItem>)?.Cast<object>().ToList();
+
+        public object? ConvertBack(object? value, Type targetType, object? parameter, CultureInfo culture)
+            => Binding.DoNothing;
     }
 
     private sealed class ReadWritePlaybackControllerConverter : IValueConverter

@@ -149,8 +149,10 @@ public class DialogService(IPopupService popupService, IHub sentryHub, Lazy<INav
             data: parameters.ToDictionary(v => v.Key, v => v.Value.ToString()!),
             level: BreadcrumbLevel.Warning);
 
+        // The application's shell is the main window's page; Shell.Current cannot tell it while
+        // another window (the export window) is the active one.
         return m_dispatcher.InvokeAsync(() => m_popupService.ShowPopupAsync<ErrorViewModel>(
-            Shell.Current,
+            (Shell)Application.Current!.Windows[0].Page!,
             m_defaultPopupOptions,
             parameters,
             cancellationToken));

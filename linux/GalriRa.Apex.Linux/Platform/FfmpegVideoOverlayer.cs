@@ -57,6 +57,10 @@ public class FfmpegVideoOverlayer : IVideoOverlayer
         var (width, height, frameRate, sourceDuration) = await ProbeAsync(sourceFilePath, cancellationToken).ConfigureAwait(false);
         var start = clipTimeRange?.Start ?? TimeSpan.Zero;
         var duration = clipTimeRange is null ? sourceDuration - start : clipTimeRange.End - start;
+        // An empty clip fails, as the Windows composition's render does (ffmpeg would read `-t 0` as
+        // no limit).
+        if (duration <= TimeSpan.Zero)
+            throw new PipelineException("Transcode failed. The clip is empty");
         var range = string.Create(CultureInfo.InvariantCulture, $"-ss {start.TotalSeconds} -t {duration.TotalSeconds}");
         var size = $"{width}x{height}";
         var rate = frameRate.ToString(CultureInfo.InvariantCulture);
@@ -71,6 +75,8 @@ public class FfmpegVideoOverlayer : IVideoOverlayer
         var decoderErrors = decoder.StandardError.ReadToEndAsync(CancellationToken.None);
         var encoderErrors = encoder.StandardError.ReadToEndAsync(CancellationToken.None);
 
+        // Cancelling ends both programs, so a run waiting on one of them ends too.
+        using var cancellation = cancellationToken.Register(() => { Kill(decoder); Kill(encoder); });
         var frame = new byte[width * height * 4];
         var handle = GCHandle.Alloc(frame, GCHandleType.Pinned);
         try
@@ -106,6 +112,7 @@ public class FfmpegVideoOverlayer : IVideoOverlayer
         {
             Kill(decoder);
             Kill(encoder);
+            cancellationToken.ThrowIfCancellationRequested();
             if (e is OperationCanceledException)
                 throw;
             throw new PipelineException($"Transcode failed. {await encoderErrors}{await decoderErrors}", e);

@@ -49,7 +49,9 @@ public class WindowManager : ElementHandler<IApplication, object>
 
     public void Close(IWindow? window)
     {
-        if (window is null || !VirtualView.Windows.Contains(window))
+        // A window already closing stays closing (the fatal error page's window closes the main
+        // window, which closes the others).
+        if (window is null || !VirtualView.Windows.Contains(window) || m_destroying.Contains(window))
             return;
         if (window == m_active)
         {
@@ -91,8 +93,26 @@ public class WindowManager : ElementHandler<IApplication, object>
     /// <summary>
     /// The native window's part: it holds the context that the window's pages are made in.
     /// </summary>
-    private sealed class WindowHandler() : ElementHandler<IWindow, object>(ElementMapper, ElementCommandMapper)
+    private sealed class WindowHandler() : ElementHandler<IWindow, object>(s_mapper, ElementCommandMapper)
     {
+        /// <summary>
+        /// The native window gives its page a native view; a content page gets a stand-in, so that
+        /// it is enabled as on the platform (its alerts are shown, not held back).
+        /// </summary>
+        private static readonly PropertyMapper<IWindow, WindowHandler> s_mapper = new(ElementMapper)
+        {
+            [nameof(IWindow.Content)] = (_, window) =>
+            {
+                if (window.Content is ContentPage { Handler: null } page)
+                    page.Handler = new PageHandler();
+            },
+        };
+
         protected override object CreatePlatformElement() => new();
+    }
+
+    private sealed class PageHandler() : ViewHandler<IView, object>(ViewMapper)
+    {
+        protected override object CreatePlatformView() => new();
     }
 }

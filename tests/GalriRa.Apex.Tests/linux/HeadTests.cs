@@ -11,6 +11,9 @@ public sealed class HeadTests : IDisposable
 {
     private readonly string m_home = Directory.CreateTempSubdirectory("apex-head-").FullName;
 
+    /// <summary>The program's data folder under the fresh home.</summary>
+    internal string DataFolder => Path.Combine(m_home, "data", "GalriRa.Apex");
+
     public void Dispose() => Directory.Delete(m_home, true);
 
     [Fact]
@@ -42,7 +45,7 @@ public sealed class HeadTests : IDisposable
         Assert.Contains("Close Outing\n", workspace);
     }
 
-    private string Run(string input, params string[] arguments)
+    internal string Run(string input, params string[] arguments)
     {
         var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
         start.ArgumentList.Add(HeadPath());

@@ -167,7 +167,8 @@ public partial class ExportViewModel : ViewModelBase, IExportViewModel
     }
 
     /// <summary>
-    /// The time range the clip region gives: null for the entire outing.
+    /// The time range the clip region gives: null for the entire outing, and an empty range for
+    /// selected laps with none selected.
     /// </summary>
     private ITimeRange? GetExportRange()
     {
@@ -178,6 +179,8 @@ public partial class ExportViewModel : ViewModelBase, IExportViewModel
             case ClipRegion.SelectedLaps when SelectedLaps.Count > 0:
                 var ordered = SelectedLaps.OrderBy(l => l.Number).ToList();
                 return m_timeRangeFactory(ordered[0].SourceTimeRegion.Start, ordered[^1].SourceTimeRegion.End);
+            case ClipRegion.SelectedLaps:
+                return m_timeRangeFactory(TimeSpan.Zero, TimeSpan.Zero);
             default:
                 return null;
         }

@@ -26,6 +26,8 @@ public partial class ErrorViewModel(IPopupService popupService) : ObservableObje
     [RelayCommand]
     private Task CloseButtonTapped()
     {
-        return popupService.ClosePopupAsync(Shell.Current.Navigation);
+        // The popup is shown on the main window's shell (see DialogService), which Shell.Current
+        // cannot tell while another window is the active one.
+        return popupService.ClosePopupAsync(Application.Current!.Windows[0].Page!.Navigation);
     }
 }
