@@ -45,28 +45,31 @@ public sealed class ExportVideoTests : IDisposable
         var output = Path.Combine(m_folder, "out", "laps.mp4");
         Directory.CreateDirectory(Path.GetDirectoryName(output)!);
         var screens = Run("menu Export/Export Video", "click Fastest lap", "click Entire outing", "click Selected laps",
-            "click 2", "click Sport", "click Export", output, "click Open Folder", "click Close");
+            "click 2", "click Sport", "click Track", "click Export", output, "click Open Folder", "click Close");
 
         Assert.Contains("Label: Lap 1\n  Label: Duration\n  Label: 00:09\n", screens[1]);
         Assert.Contains("Label: Entire outing\n  Label: Duration\n  Label: 00:40\n", screens[2]);
         Assert.True(Size(screens[2]) > 3 * Size(screens[1]));
         Assert.Contains("Label: Laps 1 - 2\n  Label: Duration\n  Label: 00:19\n", screens[4]);
         Assert.Contains("Label: Overlay\n  Label: Sport\n", screens[5]);
-        Assert.Contains("Save dialog: ", screens[6]);
-        Assert.Contains("Label: The video has been exported.", screens[7]);
-        Assert.StartsWith($"click Open Folder\nFolder: {Path.GetDirectoryName(output)}\n", screens[8]);
-        Assert.DoesNotContain("Window: Export Video", screens[9]);
+        Assert.Contains("Label: Overlay\n  Label: Track\n", screens[6]);
+        Assert.Contains("Save dialog: ", screens[7]);
+        Assert.Contains("Label: The video has been exported.", screens[8]);
+        Assert.StartsWith($"click Open Folder\nFolder: {Path.GetDirectoryName(output)}\n", screens[9]);
+        Assert.DoesNotContain("Window: Export Video", screens[10]);
 
         // Laps 1 and 2 run from 5 s to 25 s of the recording.
         Assert.InRange(Duration(output), 19.8, 20.2);
         var recording = Path.Combine(m_folder, "recording.mp4");
-        byte[][] exported = [Frame(output, 1), Frame(output, 3.5)];
-        byte[][] source = [Frame(recording, 6), Frame(recording, 8.5)];
-        var overlaid = Enumerable.Range(0, exported[0].Length / 3)
-            .Where(p => Differs(exported[0], source[0], p) || Differs(exported[1], source[1], p)).ToList();
+        // 1 s and 3.5 s into the lap the car is at different speeds; 11 s is 1 s into the next lap.
+        byte[][] exported = [Frame(output, 1), Frame(output, 3.5), Frame(output, 11)];
+        byte[][] source = [Frame(recording, 6), Frame(recording, 8.5), Frame(recording, 16)];
+        var overlaid = Enumerable.Range(0, exported[0].Length / 3).Where(p => Enumerable.Range(0, 3).Any(i => Differs(exported[i], source[i], p))).ToList();
         Assert.True(overlaid.Count > 100, $"{overlaid.Count} pixels overlaid");
-        // Where the video is the same at both times, the overlays still change with the speed.
-        Assert.True(overlaid.Count(p => !Differs(source[0], source[1], p) && Differs(exported[0], exported[1], p)) > 20);
+        // Where the video is the same at both times, the overlays change with the telemetry only.
+        int Changed(int a, int b) => overlaid.Count(p => !Differs(source[a], source[b], p) && Differs(exported[a], exported[b], p));
+        Assert.True(Changed(0, 1) > 10, $"{Changed(0, 1)} pixels changed");
+        Assert.True(Changed(0, 2) < 5, $"{Changed(0, 2)} pixels changed");
     }
 
     [Fact]
