@@ -65,6 +65,9 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Datum
         protected override void DisposeOnce()
         {
             m_outingDataProvider.PrimaryTimeRegions.ValueChanged -= ReferencePrimaryTimeRegions_ValueChanged;
+
+            // A load still running stops with its owner.
+            m_cancellationTokenSource?.Cancel();
         }
 
         /// <summary>
@@ -234,6 +237,9 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Datum
                 await RepopulateAsync(m_datumSpan, true, CancellationToken.None).ConfigureAwait(false);
             }
             catch (OperationCanceledException)
+            { }
+            // The scope that served the load was disposed with its owner while the load ran.
+            catch (ObjectDisposedException) when (IsDisposed)
             { }
         }
 
