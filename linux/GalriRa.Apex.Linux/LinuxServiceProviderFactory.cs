@@ -30,9 +30,8 @@ public class LinuxServiceProviderFactory : CoreServiceProviderFactory
 
         builder.RegisterModule<WindowsOverlaysModule>();
         builder.RegisterType<RenderedOverlayFactory>().As<IRenderedOverlayFactory>().InstancePerLifetimeScope();
-        // Frames are composed as on Windows, by WindowsExportCompositor, which draws onto the frame
-        // without clearing the overlay's area first.
-        builder.RegisterType<WindowsExportCompositor>();
+        // Frames are composed as on Windows, by WindowsExportCompositor (registered by
+        // WindowsOverlaysModule), which draws onto the frame without clearing the overlay's area.
         builder.RegisterType<FfmpegVideoOverlayer>()
             .As<IVideoOverlayer>()
             .WithParameter(
