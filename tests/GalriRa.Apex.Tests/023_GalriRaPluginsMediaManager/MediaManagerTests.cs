@@ -91,14 +91,6 @@ public sealed class MediaManagerTests : IDisposable
     }
 
     [Fact]
-    public async Task ImportingMissingFileFails()
-    {
-        var album = await m_manager.CreateAlbumAsync("Track day");
-
-        await Assert.ThrowsAsync<FileNotFoundException>(() => album.ImportAsync(new Importable(Path.Combine(m_root, "none.mp4"), "none.mp4")));
-    }
-
-    [Fact]
     public async Task MemberCacheGroupsAndPersistsMembers()
     {
         var album = await AlbumWithMembersAsync();

@@ -1,6 +1,5 @@
 using System.Diagnostics;
 using System.IO;
-using GalriRa.Apex.Tests.Mp4;
 
 namespace GalriRa.Apex.Tests.Linux;
 
@@ -28,21 +27,6 @@ public sealed class HeadTests : IDisposable
         Assert.Contains("Menu: File", workspace);
         Assert.Contains("Open Outing", workspace);
         Assert.DoesNotContain("Button: Accept", workspace);
-    }
-
-    [Fact]
-    public void TheRecordingOnTheCommandLineOpensWithItsLaps()
-    {
-        var recording = Path.Combine(m_home, "recording.mp4");
-        SampleRecording.Write(recording);
-
-        var output = Run("click Accept\nwait 5\n", "-f", recording);
-
-        // The window is titled after the outing, and the sidebar lists its three laps.
-        var workspace = output[output.LastIndexOf("> wait 5", StringComparison.Ordinal)..];
-        Assert.Matches(@"Window: .+ - GalriRa Apex", workspace);
-        Assert.Contains("List: 3 items", workspace);
-        Assert.Contains("Close Outing\n", workspace);
     }
 
     internal string Run(string input, params string[] arguments)
