@@ -87,11 +87,11 @@ public sealed class OpenCloseOutingTests : IDisposable
         Process.Start("mkfifo", [pipe]).WaitForExit();
         var writer = Task.Run(() =>
         {
-            Thread.Sleep(TimeSpan.FromSeconds(10));
+            Thread.Sleep(TimeSpan.FromSeconds(20));
             new FileStream(pipe, FileMode.Open, FileAccess.Write).Dispose();
         });
 
-        var screens = Screens($"drop {pipe}\nwait 10\n");
+        var screens = Screens($"drop {pipe}\nwait 20\n");
         if (!writer.IsCompleted)
             File.OpenRead(pipe).Dispose();
 
