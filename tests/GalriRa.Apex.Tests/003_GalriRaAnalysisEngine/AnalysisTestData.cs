@@ -17,13 +17,11 @@ using GalriRa.Geo;
 using GalriRa.Geo.Geodetics;
 using GalriRa.Mp4;
 using GalriRa.Mp4.v5;
-using GalriRa.Persistence;
 using GalriRa.Tags;
 using GalriRa.Tags.Schema;
 using Qualefen;
 using Qualefen.Data;
 using Qualefen.IO;
-using Qualefen.Json;
 using Qualefen.Logging;
 using Qualefen.Yaml;
 using Math = System.Math;
@@ -46,16 +44,8 @@ internal sealed class AnalysisTestData : IDisposable
     public AnalysisTestData()
     {
         Root = Directory.CreateTempSubdirectory("galrira-analysis-").FullName;
-        Directory.CreateDirectory(Path.Combine(Root, "data"));
-        var builder = new ContainerBuilder();
-        builder.RegisterModule<QualefenModule>();
-        builder.RegisterModule<QualefenJsonModule>();
-        builder.RegisterModule<PersistenceModule>();
-        builder.RegisterModule<GalriRaGeoModule>();
-        builder.RegisterModule<GalriRaDataAccessModule>();
+        var builder = DataAccess.DataAccessTestData.CreateBuilder(Root);
         builder.RegisterModule<AnalysisEngineModule>();
-        builder.RegisterInstance(new Folders(Path.Combine(Root, "data"), Path.Combine(Root, "cache"))).As<IDeviceStorageProvider>();
-        builder.RegisterType<AnyStorage>().As<IStorageAllocator>();
         Container = builder.Build();
         Container.Resolve<IUserIdSession>().Update(Guid.NewGuid());
     }
@@ -181,15 +171,5 @@ internal sealed class AnalysisTestData : IDisposable
             writer.Append(readings.Create(value, s_interval * i));
         foreach (var attachment in await writer.StopAsync())
             outing.Attachments.TryAdd(attachment);
-    }
-
-    private sealed record Folders(string AppDataDirectory, string CacheDirectory) : IDeviceStorageProvider;
-
-    /// <summary>The program's allocator (006) grants every request.</summary>
-    private sealed class AnyStorage : IStorageAllocator
-    {
-        public Autofac.Features.OwnedInstances.Owned<IStorageSpaceReservation> Reserve(long bytes, StorageTier tier, CancellationToken cancellationToken = default) => throw new NotSupportedException();
-        public Task<Autofac.Features.OwnedInstances.Owned<IStorageSpaceReservation>> ReserveAsync(long bytes, StorageTier tier, CancellationToken cancellationToken = default) => throw new NotSupportedException();
-        public bool TryAllocate(long bytes, StorageTier tier) => true;
     }
 }

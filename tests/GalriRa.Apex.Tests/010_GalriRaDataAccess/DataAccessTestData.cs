@@ -27,18 +27,27 @@ internal sealed class DataAccessTestData : IDisposable
     public DataAccessTestData()
     {
         Root = Directory.CreateTempSubdirectory("galrira-dataaccess-").FullName;
-        Directory.CreateDirectory(Path.Combine(Root, "data"));
+        var builder = CreateBuilder(Root);
+        builder.Register(_ => typeof(DataAccessTestData).Assembly);
+        Container = builder.Build();
+        Container.Resolve<IUserIdSession>().Update(UserId);
+    }
+
+    /// <summary>
+    /// The modules up to data access, with app data and cache folders under the root.
+    /// </summary>
+    public static ContainerBuilder CreateBuilder(string root)
+    {
+        Directory.CreateDirectory(Path.Combine(root, "data"));
         var builder = new ContainerBuilder();
         builder.RegisterModule<QualefenModule>();
         builder.RegisterModule<QualefenJsonModule>();
         builder.RegisterModule<PersistenceModule>();
         builder.RegisterModule<GalriRaGeoModule>();
         builder.RegisterModule<GalriRaDataAccessModule>();
-        builder.RegisterInstance(new Folders(Path.Combine(Root, "data"), Path.Combine(Root, "cache"))).As<IDeviceStorageProvider>();
+        builder.RegisterInstance(new Folders(Path.Combine(root, "data"), Path.Combine(root, "cache"))).As<IDeviceStorageProvider>();
         builder.RegisterType<AnyStorage>().As<IStorageAllocator>();
-        builder.Register(_ => typeof(DataAccessTestData).Assembly);
-        Container = builder.Build();
-        Container.Resolve<IUserIdSession>().Update(UserId);
+        return builder;
     }
 
     public string Root { get; }
