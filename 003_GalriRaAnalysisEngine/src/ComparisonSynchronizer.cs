@@ -84,12 +84,14 @@ namespace GalriRa.AnalysisEngine
 
         protected virtual void Dispose(bool disposing)
         {
-            // Only the subscriptions are released. The datum span's range handler stays attached.
+            // Only the subscriptions are released, including the datum span's range handler.
             if (!m_isDisposed && disposing)
             {
                 m_isDisposed = true;
 
                 m_datumSpan.ValueChanged -= m_datumSpan_ValueChanged;
+                if (m_datumSpan.Value != null)
+                    m_datumSpan.Value.Range.ValueChanged -= m_datumSpan_RangeChanged;
                 m_primarySpan.ValueChanged -= m_primarySpan_ValueChanged;
                 m_comparisonSpans.CollectionChanged -= m_comparisonSpans_CollectionChanged;
                 m_domainType.ValueChanged -= m_domainType_ValueChanged;
