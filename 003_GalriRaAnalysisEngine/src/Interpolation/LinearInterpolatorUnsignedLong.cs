@@ -57,20 +57,20 @@ namespace GalriRa.AnalysisEngine.Interpolation
                 var nextTicks = nextTime.Ticks;
                 var timeTicks = time.Ticks;
 
-                // Both values are cast to long before subtracting, so the difference is taken as a
-                // signed long.
-                var valuesDifference = (long)nextValue - (long)previousValue;
+                // Both values are cast to double before subtracting, so the difference keeps its sign
+                // across the full UInt64 range.
+                var valuesDifference = (double)nextValue - (double)previousValue;
                 var timeSpanRange = nextTicks - previousTicks;
                 var relativeCoefficient = (double)valuesDifference / timeSpanRange;
                 var timeDifference = timeTicks - previousTicks;
 
-                interpolated = (long)previousValue + (timeDifference * relativeCoefficient);
+                interpolated = (double)previousValue + (timeDifference * relativeCoefficient);
             }
 
-            // The lower bound is compared as a long.
-            if(interpolated < (long)m_minValue)
+            // The lower bound is compared as a double.
+            if(interpolated < (double)m_minValue)
             {
-                interpolated = (long)m_minValue;
+                interpolated = (double)m_minValue;
             }
 
             // The cast truncates toward zero rather than rounding.
