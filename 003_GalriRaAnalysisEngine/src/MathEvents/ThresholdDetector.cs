@@ -141,7 +141,7 @@ public class ThresholdDetector : IThresholdDetector
                         {
                             //then go to next threshold
                             prevThreshold = thresholds![++thresholdIndex];
-                            startedWithNan = false;
+                            continue;
                         }
                     }
                     else
