@@ -169,7 +169,7 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks
 			// Blocks that overlap the range are kept, so the first and last may extend past it.
 			var subRangeBlocks = Blocks.Skip(rangeIndex).TakeWhile(b => b.StartTime <= timeRange.End);
 
-			return m_channelBlockFinder.TryFindMonotonicBlockDataProviderAsync(value, subRangeBlocks.ToList(), (block, previousBlock, blockindex) => GetBlockDataProvider(block, previousBlock, rangeIndex + blockindex), cancellationToken, timeRange);
+			return m_channelBlockFinder.TryFindMonotonicBlockDataProviderAsync(value, subRangeBlocks.ToList(), (block, previousBlock, blockindex) => GetBlockDataProvider(block, blockindex == 0 && rangeIndex > 0 ? Blocks[rangeIndex - 1] : previousBlock, rangeIndex + blockindex), cancellationToken, timeRange);
 		}
 
 		private IChannelBlockDataProvider<TCalibratedValue> GetBlockDataProvider(TBlock block, TBlock previousBlock, int blockIndex)
