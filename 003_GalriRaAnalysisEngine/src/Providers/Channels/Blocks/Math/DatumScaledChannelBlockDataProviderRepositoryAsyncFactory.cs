@@ -42,15 +42,25 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math
 
             IChannelBlockDataProviderRepository repository = null;
             // The owned provider is created before block reading. If reading fails it is not
-            // handed to a repository and nothing here disposes it.
+            // handed to a repository and is disposed here.
             var datumToOutingTimeRegionScalingFactorProvider = m_datumToOutingTimeRegionScalingFactorProviderFactory(gpsLapDistanceMathChannel.InputChannel.Tag, outingDataProvider);
-            // Initialised before use, so providers never ask for factors from an uninitialised
-            // source.
-            await datumToOutingTimeRegionScalingFactorProvider.Value.InitializeAsync(cancellationToken).ConfigureAwait(false);
-            var (success, blocks, inputRepositories) = await TryReadBlocksAndCreateInputRepositoriesAsync(mathChannel, providerRepositoryCache, cancellationToken).ConfigureAwait(false);
-            if (success)
+            try
             {
-                repository = m_datumScaledChannelBlockDataProviderRepositoryFactory(blocks, gpsLapDistanceMathChannel, inputRepositories, datumToOutingTimeRegionScalingFactorProvider, outingDataProvider);
+                // Initialised before use, so providers never ask for factors from an uninitialised
+                // source.
+                await datumToOutingTimeRegionScalingFactorProvider.Value.InitializeAsync(cancellationToken).ConfigureAwait(false);
+                var (success, blocks, inputRepositories) = await TryReadBlocksAndCreateInputRepositoriesAsync(mathChannel, providerRepositoryCache, cancellationToken).ConfigureAwait(false);
+                if (success)
+                {
+                    repository = m_datumScaledChannelBlockDataProviderRepositoryFactory(blocks, gpsLapDistanceMathChannel, inputRepositories, datumToOutingTimeRegionScalingFactorProvider, outingDataProvider);
+                }
+            }
+            finally
+            {
+                if (repository == null)
+                {
+                    datumToOutingTimeRegionScalingFactorProvider.Dispose();
+                }
             }
 
             // Null when blocks or input repositories could not be read; callers must handle it.
