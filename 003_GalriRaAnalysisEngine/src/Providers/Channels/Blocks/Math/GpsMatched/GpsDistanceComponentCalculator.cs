@@ -102,8 +102,8 @@ namespace GalriRa.AnalysisEngine.Providers.Channels.Blocks.Math.GpsMatched
             Vector2 normalizedSecondVector = Vector2.Normalize(secondVector);
             var dot = Vector2.Dot(normalizedFirstVector, normalizedSecondVector);
             // The dot product is a float and can fall slightly outside [-1, 1] through rounding,
-            // and Acos then returns NaN.
-            return System.Math.Acos(dot);
+            // so it is clamped to that range before Acos.
+            return System.Math.Acos(System.Math.Max(-1.0, System.Math.Min(1.0, dot)));
         }
     }
 }
