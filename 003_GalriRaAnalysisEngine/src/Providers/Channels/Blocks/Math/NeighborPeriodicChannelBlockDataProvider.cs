@@ -68,8 +68,9 @@ public class NeighborPeriodicChannelBlockDataProvider<TCalibratedValue>
         var divider = System.Math.DivRem(elapsed.Ticks, Interval.Ticks, out var remainder);
         // When the time falls exactly on a sample, step back one interval so the result is the
         // strictly earlier sample. For 20 ticks elapsed the sample at 10 ticks is used, not the
-        // one at 20.
-        if (remainder == 0)
+        // one at 20. A negative remainder, before the first exact sample, also steps back one
+        // interval, because the division truncates toward zero.
+        if (remainder <= 0)
         {
             divider--;
         }
