@@ -472,6 +472,11 @@ public class GpsVectorChannelDataProvider : IGpsVectorChannelDataProvider
         CancellationToken cancellationToken,
         bool ignoreGpsFixQuality = false)
     {
+        if (this.m_vectorChannelDataProvider is null)
+        {
+            return (false, null);
+        }
+
         var measurement = await this.m_vectorChannelDataProvider.GetValueAtAsync(
             timespan, cancellationToken).ConfigureAwait(false);
 
@@ -479,7 +484,7 @@ public class GpsVectorChannelDataProvider : IGpsVectorChannelDataProvider
         {
             var fixQualityValue = measurement[ChannelTags.GpsFixQuality.Value].AsDouble();
 
-            if (fixQualityValue < s_validGpsFix)
+            if (!(fixQualityValue >= s_validGpsFix))
             {
                 measurement = null;
             }
