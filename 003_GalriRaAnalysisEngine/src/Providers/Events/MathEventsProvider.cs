@@ -16,6 +16,7 @@ namespace GalriRa.AnalysisEngine.Providers.Events
         private readonly Func<CancellationToken, Task<IEnumerable<IEvent>>> m_calculation;
         private readonly ISemaphoreSlim m_eventsLock;
         private volatile IReadOnlyList<IEvent> m_events;
+        private int m_version;
 
         public MathEventsProvider(string name
                                 , Func<CancellationToken, Task<IEnumerable<IEvent>>> calculation
@@ -76,11 +77,15 @@ namespace GalriRa.AnalysisEngine.Providers.Events
                     c_cachedEvents = m_events;
                     if (c_cachedEvents is null)
                     {
-                        // An invalidation during this await can clear the field before the result
-                        // is stored, so the stored list may come from inputs older than that
-                        // invalidation.
+                        // An invalidation during this await makes the result stale, so the stored
+                        // list is cleared again when the version changed meanwhile.
+                        var c_version = Volatile.Read(ref m_version);
                         var c_events = await m_calculation(cancellationToken).ConfigureAwait(false);
                         c_cachedEvents = m_events = c_events.AsReadOnlyList();
+                        if (System.Threading.Interlocked.CompareExchange(ref m_version, c_version, c_version) != c_version)
+                        {
+                            m_events = null;
+                        }
                     }
                 }
             }
@@ -91,6 +96,7 @@ namespace GalriRa.AnalysisEngine.Providers.Events
         private void m_calculationInvalidators_element_Invalidated(object sender, EventArgs e)
         {
             // Only clears the cache; recalculation is deferred until events are next requested.
+            System.Threading.Interlocked.Increment(ref m_version);
             m_events = null;
 
             Invalidated?.Invoke(this, EventArgs.Empty);
