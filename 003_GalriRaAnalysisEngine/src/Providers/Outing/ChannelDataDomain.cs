@@ -301,6 +301,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
         private async void m_channelDataProvider_Invalidated(object sender, EventArgs e)
         {
             await ReinitializeAsync(m_parent.Range.Value, dataInvalidated: true).ConfigureAwait(false);
+            await InitializeAsync().ConfigureAwait(false);
         }
 
         private async ValueTask<double> InternalGetDomainValueAtAsync(TimeSpan timestamp, CancellationToken cancellationToken = default)
@@ -500,13 +501,14 @@ namespace GalriRa.AnalysisEngine.Providers.Outing
         }
 
         /// <summary>
-        /// If no exact entry exists and the finder returns null, the default 0.0 from TryGetValue
-        /// is returned, not NaN.
+        /// If no exact entry exists and the finder returns null, NaN is returned.
         /// </summary>
         private double GetRangeValue(TimeSpan timestamp, Func<TimeSpan, IReadOnlyDictionary<TimeSpan, double>, double?> nearestValueSelector)
         {
             if (!m_timestampToValues.TryGetValue(timestamp, out double rangeValue))
             {
+                rangeValue = double.NaN;
+
                 if (m_timestampToValues.Count > 1)
                 {
                     double? value = nearestValueSelector(timestamp, m_timestampToValues);
