@@ -23,6 +23,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Datum
         private readonly ISortedTimeRangeScalingFactors m_sortedTimeRangeScalingFactors;
         private readonly ISemaphoreSlim m_semaphore;
         private readonly ICancellationSynchronizer m_rangeCancellationSynchronizer;
+        private IOutingDataSpan? m_hookedDatumSpan;
 
         public DatumToOutingTimeRegionScalingFactorProvider(string tag, IOutingDataProvider outingDataProvider, [ValidatedNotNull] IAnalysisEngineSession analysisEngineSession, SortedTimeRangeScalingFactorsFactory sortedTimeRangeScalingFactorsFactory, [ValidatedNotNull] Func<ISemaphoreSlim> semaphoreFactory, [ValidatedNotNull] Func<ICancellationSynchronizer> cancellationSynchronizerFactory)
             : base(analysisEngineSession, semaphoreFactory, cancellationSynchronizerFactory)
@@ -46,6 +47,12 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Datum
         protected override void DisposeOnce()
         {
             m_sortedTimeRangeScalingFactors.Invalidated -= m_sortedTimeRangeScalingFactors_Invalidated;
+
+            var hookedDatumSpan = m_hookedDatumSpan;
+            if (hookedDatumSpan != null)
+            {
+                hookedDatumSpan.Range.ValueChanged -= Range_ValueChanged;
+            }
 
             base.DisposeOnce();
         }
@@ -73,6 +80,8 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Datum
             {
                 newDatumSpan.Range.ValueChanged += Range_ValueChanged;
             }
+
+            m_hookedDatumSpan = newDatumSpan;
         }
 
         /// <summary>
