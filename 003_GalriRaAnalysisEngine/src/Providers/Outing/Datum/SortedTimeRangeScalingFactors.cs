@@ -56,7 +56,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Datum
                 .ThrowIfNull(nameof(timeRangeScalingFactorFinderFactory))
                 .Invoke(defaultScalingFactor);
 
-            // The comparer goes by End, so two laps that share an end time count as one key.
+            // The comparer goes by End, then Start, so only identical ranges count as one key.
             m_timeRangeScalingFactors = new SortedList<ITimeRange, double>(timeRangeComparer);
 
             m_outingDataProvider.PrimaryTimeRegions.ValueChanged += ReferencePrimaryTimeRegions_ValueChanged;

@@ -12,7 +12,7 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Datum
     public class TimeRangeComparer : ITimeRangeComparer
     {
         /// <summary>
-        /// Orders ranges by End alone, with Start used only to spot identical ranges. Nulls sort
+        /// Orders ranges by End, with Start used to order ranges sharing an End. Nulls sort
         /// first.
         /// </summary>
         public int Compare(ITimeRange? x, ITimeRange? y)
@@ -42,10 +42,15 @@ namespace GalriRa.AnalysisEngine.Providers.Outing.Datum
                 return 0;
             }
 
-            // We only keep a single top level range, so just use the range end to sort
+            // We only keep a single top level range, so use the range end to sort, then the start
             if (x.End > y.End)
             {
                 return 1;
+            }
+
+            if (x.End == y.End)
+            {
+                return x.Start > y.Start ? 1 : -1;
             }
 
             return -1;
