@@ -27,12 +27,12 @@ namespace GalriRa.AnalysisEngine.Providers.Statistics
         }
 
         /// <summary>
-        /// Equality ignores m_inverse, so a normal and an inverse difference on the same channel
-        /// compare equal.
+        /// Equality includes m_inverse, so a normal and an inverse difference on the same channel
+        /// compare unequal.
         /// </summary>
         public override bool Equals(IStatisticDescriptor other)
         {
-            return other is DifferenceStatisticDescriptor that && that.SourceChannelTag == SourceChannelTag;
+            return other is DifferenceStatisticDescriptor that && that.SourceChannelTag == SourceChannelTag && that.m_inverse == m_inverse;
         }
 
         /// <summary>
