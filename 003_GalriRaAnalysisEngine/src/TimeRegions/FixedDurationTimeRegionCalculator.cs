@@ -76,9 +76,9 @@ namespace GalriRa.AnalysisEngine.TimeRegions
             // ends exactly at the outing duration.
             if (remaining != 0L)
             {
-                // The final partial region is typed Lap, unlike the full regions typed None; it
+                // The final partial region is typed None, like the full regions; it
                 // starts one tick after the previous end.
-                var region = m_timeRegionFactory(start, m_outingDuration, TimeRegionType.Lap, null);
+                var region = m_timeRegionFactory(start, m_outingDuration, TimeRegionType.None, null);
 
                 regions.Add(region);
             }
