@@ -102,6 +102,11 @@ namespace GalriRa.AnalysisEngine.TimeRegions
                         currentStart = currentEnd;
                         endCursor.MoveNext();
                         currentEnd = endCursor.Current;
+                        while (currentEnd <= start)
+                        {
+                            endCursor.MoveNext();
+                            currentEnd = endCursor.Current;
+                        }
                     }
                     // The gap from the current position to this start is an out-lap. With starts
                     // at 10 and 20 and one end at 15, the regions are out-lap 0–10, lap 10–15,
