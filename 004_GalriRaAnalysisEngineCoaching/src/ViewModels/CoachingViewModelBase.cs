@@ -141,8 +141,13 @@ public abstract class CoachingViewModelBase : NotificationObject, ICoachingViewM
         }
         catch (OperationCanceledException)
         {
-            // Undoes the increment so a later call can retry initialization from a count of zero.
-            Interlocked.Decrement(ref m_initializeCount);
+            // Undoes the increment so a later call can retry initialization from a count of zero,
+            // and then detaches any handlers attached before the cancellation.
+            if (Interlocked.Decrement(ref m_initializeCount) == 0)
+            {
+                CoachingSession.Current.ValueChanged -= CoachingSession_Current_ValueChanged;
+                CoachingSession.UnitSchemeTag.ValueChanged -= CoachingSession_UnitSchemeTag_ValueChanged;
+            }
 
             // In case this was a cancellation from the view model's initialize-request, we simply ignore this, otherwise we rethrow.
             if (cancellationToken.IsCancellationRequested)
