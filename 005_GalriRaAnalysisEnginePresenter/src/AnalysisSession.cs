@@ -285,15 +285,25 @@ namespace GalriRa.AnalysisEngine.Presenter
                     TimeRegionCalculationMode.Value
                 );
 
-                // When both tracks are missing, the datum failure is the one thrown. In either
-                // case neither span value is changed.
+                // When both tracks are missing, the datum failure is the one thrown. A span that did
+                // load is still set, as the provider already holds it.
                 if (loadDatumException != null)
                 {
+                    if (primarySpan != null)
+                    {
+                        m_primarySpan.Value = primarySpan;
+                    }
+
                     throw new FailedToLoadForAnalysisException("Track not found.", datumOuting, true, loadDatumException);
                 }
 
                 if (loadPrimaryException != null)
                 {
+                    if (datumSpan != null)
+                    {
+                        m_datumSpan.Value = datumSpan;
+                    }
+
                     throw new FailedToLoadForAnalysisException("Track not found.", primaryOuting, false, loadPrimaryException);
                 }
 
