@@ -266,6 +266,8 @@ public abstract class PlaybackControllerBase : IPlaybackController, IDisposable
 
     public void Pause(TimeSpan targetTime)
     {
+        lock (m_lock)
+            UpdateState(PlaybackState.Paused);
         PausePlayables(targetTime);
     }
 
@@ -620,15 +622,20 @@ public abstract class PlaybackControllerBase : IPlaybackController, IDisposable
         if (Interlocked.Increment(ref m_interruptionsInProgress) == 1 && State == PlaybackState.Playing)
             PausePlayables();
 
-        IEnumerable<Task> playableSeekTasks = PerformOnAllConcurrently(playable => playable.SeekAsync(position), skipDriver);
+        try
+        {
+            IEnumerable<Task> playableSeekTasks = PerformOnAllConcurrently(playable => playable.SeekAsync(position), skipDriver);
 
-        // We don't need the results of the method, but we want to ensure that all
-        // Playables have completed their seek tasks before proceeding.
-        await Task.WhenAll(playableSeekTasks)
-            .ConfigureAwait(continueOnCapturedContext: false);
-
-        if (Interlocked.Decrement(ref m_interruptionsInProgress) == 0 && State == PlaybackState.Playing)
-            PlayPlayables();
+            // We don't need the results of the method, but we want to ensure that all
+            // Playables have completed their seek tasks before proceeding.
+            await Task.WhenAll(playableSeekTasks)
+                .ConfigureAwait(continueOnCapturedContext: false);
+        }
+        finally
+        {
+            if (Interlocked.Decrement(ref m_interruptionsInProgress) == 0 && State == PlaybackState.Playing)
+                PlayPlayables();
+        }
     }
 
     private void PausePlayables()
