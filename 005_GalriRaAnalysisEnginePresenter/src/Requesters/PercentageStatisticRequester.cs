@@ -88,11 +88,18 @@ namespace GalriRa.AnalysisEngine.Presenter.Requesters
 
 		/// <summary>
 		/// An async void handler cannot be awaited by the event source, so errors from the update
-		/// surface on the continuation instead.
+		/// are caught here rather than left to escape the handler.
 		/// </summary>
 		private async void m_targetRange_ValueChanged(object sender, ValueChangedEventArgs<ITimeRange> eventArgs)
 		{
-			await TriggerUpdateAsync().ConfigureAwait(false);
+			try
+			{
+				await TriggerUpdateAsync().ConfigureAwait(false);
+			}
+			catch (Exception)
+			{
+				// No caller can observe an error from an event handler; the next range change retries.
+			}
 		}
 
 
