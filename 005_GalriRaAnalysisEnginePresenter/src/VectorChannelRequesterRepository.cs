@@ -49,8 +49,8 @@ namespace GalriRa.AnalysisEngine.Presenter
             if (configuration is null)
                 throw new ArgumentNullException(nameof(configuration));
 
-            // The cache key is the units configuration; its equality compares the channel
-            // dictionary by reference, so only the same configuration instance gets a cache hit.
+            // The cache key is the units configuration; its equality compares the tag and the
+            // channels with their units, so equal configurations share a requester.
             IVectorChannelValueRequester requester = await m_channelDataConsumersCache.Value.GetOrAddAsync(configuration, async () =>
             {
                 IVectorChannelValueRequester? requester = null;

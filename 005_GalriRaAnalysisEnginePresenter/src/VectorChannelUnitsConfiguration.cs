@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GalriRa.AnalysisEngine.Aliasing;
 using GalriRa.DataAccess.Documents;
 using GalriRa.Tags;
@@ -64,11 +65,13 @@ namespace GalriRa.AnalysisEngine.Presenter
         public override bool Equals(object? obj) =>
             obj is IVectorChannelUnitsConfiguration c &&
             VectorChannelTag.Equals(c.VectorChannelTag, StringComparison.Ordinal) &&
-            ChannelTagsWithUnitTags == c.ChannelTagsWithUnitTags;
+            ChannelTagsWithUnitTags.Count == c.ChannelTagsWithUnitTags.Count &&
+            ChannelTagsWithUnitTags.All(kv =>
+                c.ChannelTagsWithUnitTags.TryGetValue(kv.Key, out var unit) && object.Equals(kv.Value, unit));
 
         /// <inheritdoc />
         public override int GetHashCode() =>
             VectorChannelTag.GetHashCode(StringComparison.Ordinal) ^
-            ChannelTagsWithUnitTags.GetHashCode();
+            ChannelTagsWithUnitTags.Count;
     }
 }
