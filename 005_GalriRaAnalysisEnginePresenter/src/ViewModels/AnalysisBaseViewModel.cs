@@ -129,6 +129,9 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels {
             } catch (OperationCanceledException) {
                 // A cancelled init resets the count to 0, so the next InitializeAsync call tries
                 // again.
+                AnalysisSession.DatumSpan.ValueChanged -= AnalysisSession_DatumSpanValueChanged;
+                AnalysisSession.PrimarySpan.ValueChanged -= AnalysisSession_PrimarySpanValueChanged;
+                AnalysisSession.UnitSchemeTag.ValueChanged -= AnalysisSession_UnitSchemeTag_ValueChanged;
                 Interlocked.Exchange(ref m_initializeCount, 0);
                 throw;
             }
@@ -143,9 +146,9 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels {
             await m_primaryChangedCancellationSynchronizer.CancelAsync().ConfigureAwait(false);
             await m_unitSchemeChangedCancellationSynchronizer.CancelAsync().ConfigureAwait(false);
 
-            // Teardown runs only when the count drops to exactly 0. Calling this without a prior
-            // init takes the count to -1, and then no teardown runs.
-            if (Interlocked.Decrement(ref m_initializeCount) == 0) {
+            // Teardown runs only when the count drops from 1 to 0. Calling this without a prior
+            // init leaves the count at 0, and then no teardown runs.
+            if (Interlocked.CompareExchange(ref m_initializeCount, 0, 1) == 1) {
                 try {
                     using var semaphoreGuard = await m_semaphore.EnterAsync(cancellationToken).ConfigureAwait(false);
                     
