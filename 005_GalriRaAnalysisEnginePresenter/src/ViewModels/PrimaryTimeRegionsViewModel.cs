@@ -375,6 +375,11 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
             IEnumerable<IWeightedTimeRegionViewModel> newRegions = await CreateTimeRegionViewModelsAsync(timeRegions, cancellationTokenSource.Token)
                 .ConfigureAwait(false);
 
+            if (cancellationTokenSource.Token.IsCancellationRequested)
+            {
+                return;
+            }
+
             setTimeRegions.Invoke(newRegions);
 
             // The range is null until a run is loaded; then there is nothing to re-select against.
