@@ -64,8 +64,8 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
 
             (bool success, IChannelMetadata metadata) = channelStore.TryGetChannelMetadata(tag);
 
-            // On failure the metadata field stays null, and the later GetUnitFor call in the
-            // update would then fail rather than fall back.
+            // On failure the metadata field stays null, and the update then finds no unit and
+            // clears the value.
             if (success)
                 m_channelMetadata = metadata;
 
@@ -170,7 +170,7 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
                     // update.
                     try
                     {
-                        unitTag = m_channelMetadata.GetUnitFor(unitSchemeTag);
+                        unitTag = m_channelMetadata?.GetUnitFor(unitSchemeTag);
                     }
                     catch (ArgumentException exception)
                     {
