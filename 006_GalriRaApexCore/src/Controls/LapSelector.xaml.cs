@@ -172,7 +172,7 @@ public partial class LapSelector : ContentView
 				}
 
 				// An empty selection accepts any lap as the start of a run.
-				var select = !IsConsecutiveSelectionRequired || SelectedItems!.Count == 0;
+				var select = (!IsConsecutiveSelectionRequired || SelectedItems!.Count == 0) && !SelectedItems!.Contains(i);
 
 				// Otherwise the tapped lap must sit directly next to an already selected lap,
 				// which extends the run by one.
@@ -285,8 +285,10 @@ public partial class LapSelector : ContentView
 				if (lapItem == SelectedItem || SelectedItems!.Contains(lapItem))
 				{
 					VisualStateManager.GoToState(visualElement, "Selected");
+					return;
 				}
 			}
+			VisualStateManager.GoToState(visualElement, "Normal");
 		}
 	}
 
