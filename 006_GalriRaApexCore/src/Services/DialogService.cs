@@ -77,6 +77,9 @@ public class DialogService(IPopupService popupService, IHub sentryHub, Lazy<INav
             // the popup has closed or been cancelled.
             _ = await m_dispatcher.InvokeAsync(
                 async () => await m_popupService.ShowPopupAsync<LoadingDialog>(m_navigation.Value, m_loadingPopupOptions, cancellationToken).ConfigureAwait(false)).ConfigureAwait(false);
+
+            // The popup has closed, whether dismissed here or by the user.
+            m_isLoadingPopupVisible = false;
         }
         catch (TaskCanceledException)
         {
