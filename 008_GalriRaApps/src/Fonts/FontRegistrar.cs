@@ -57,12 +57,17 @@ public abstract class FontRegistrar : IFontRegistrar
             // An existing cache file is reused as it is and never rewritten.
             if (!File.Exists(cachedFilePath))
             {
-                using var readStream = ReadFont(fontLocation, cachedFilePath);
-                using var writeStream = File.Create(cachedFilePath);
+                var tempFilePath = cachedFilePath + ".tmp";
 
-                // Blocks until the copy finishes, so the path returned below always points to a
-                // complete file.
-                readStream.CopyToAsync(writeStream).Wait();
+                using (var readStream = ReadFont(fontLocation, cachedFilePath))
+                using (var writeStream = File.Create(tempFilePath))
+                {
+                    // Blocks until the copy finishes, so the path returned below always points to a
+                    // complete file.
+                    readStream.CopyToAsync(writeStream).Wait();
+                }
+
+                File.Move(tempFilePath, cachedFilePath);
             }
 
             return cachedFilePath;
