@@ -86,11 +86,12 @@ namespace GalriRa.Apps.Services.Collections
         public event EventHandler<RepositoryChangedEventArgs<TDocument>> DocumentUpdated;
 
         /// <summary>
-        /// This path populates without taking DocumentsLock, unlike subscribing to
-        /// DocumentsCollectionChanged.
+        /// This path populates under DocumentsLock, as subscribing to
+        /// DocumentsCollectionChanged does.
         /// </summary>
         public IReadOnlyObservableCollection<TDocument> GetDocuments()
         {
+            using var documentsLockOwned = DocumentsLock.Enter();
             PopulateAndSubscribeIfNecessary();
             return Documents;
         }
@@ -115,7 +116,7 @@ namespace GalriRa.Apps.Services.Collections
 
         protected IEternalCache<Guid, TDocument> DocumentsById { get; }
 
-        private void PopulateAndSubscribeIfNecessary()
+        protected void PopulateAndSubscribeIfNecessary()
         {
             // The repository is read and the handler attached only once until ResetAsync clears
             // this flag, so the handler is never attached twice.

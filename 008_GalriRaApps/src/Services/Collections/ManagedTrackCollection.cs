@@ -45,7 +45,7 @@ namespace GalriRa.Apps.Services.Collections
             using (DocumentsLock.Enter())
             {
                 // Ensure documents are loaded.
-                GetDocuments();
+                PopulateAndSubscribeIfNecessary();
 
                 ( bool success, ITrack repositoryTrack ) = LocalRepository.TryGetById(trackId);
                 if (success)
