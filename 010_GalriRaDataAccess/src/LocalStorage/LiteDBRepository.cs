@@ -186,14 +186,15 @@ public class LiteDBRepository<TDocument, TInternalDocument> : ILocalRepository<T
     }
 
     /// <summary>
-    /// Compares ModifiedTime against timestamp ticks. Update stores Unix seconds, so both scales
+    /// Compares ModifiedTime against timestamp in Unix seconds. Update stores Unix seconds, so both scales
     /// must agree for this filter to mean what it says.
     /// </summary>
     public IEnumerable<TDocument> GetSince(DateTime timestamp)
     {
         IEnumerable<TInternalDocument> collection =
             Collection.Find(Query.And(Query.EQ(nameof(DocumentBase.UserId), ConvertFrom(UserId)),
-                                      Query.GTE(nameof(DocumentBase.ModifiedTime), timestamp.Ticks)),
+                                      Query.GTE(nameof(DocumentBase.ModifiedTime),
+                                                new DateTimeOffset(timestamp).ToUnixTimeSeconds())),
                             0,
                             int.MaxValue);
 
