@@ -76,7 +76,7 @@ namespace GalriRa.DataAccess.Storage
 
             try
             {
-                CreateDirectories(path);
+                CreateDirectories(System.IO.Path.Combine(m_path, path));
             }
             catch (UnauthorizedAccessException e)
             {
@@ -206,15 +206,26 @@ namespace GalriRa.DataAccess.Storage
                 using (IFileReader fileReader = m_fileStreamFactory.OpenRead(filePath))
                 {
                     // An offset past the end of the file is allowed. The read then returns no
-                    // bytes, and the buffer stays all zeros.
+                    // bytes, and the buffer is empty.
                     fileReader.Position = offset;
 
-                    // The buffer always has the requested length, and the count returned by
-                    // ReadAsync is ignored. A short read, such as 10 bytes left for a length of
-                    // 100, returns 100 bytes with a zero-filled tail.
+                    // Reads repeat until the requested length is filled or the end of the file is
+                    // reached. A short read, such as 10 bytes left for a length of 100, returns
+                    // only the 10 bytes read.
                     buffer = new byte[length];
 
-                    await fileReader.ReadAsync(buffer, 0, length, cancellationToken).ConfigureAwait(false);
+                    int totalRead = 0;
+                    int read;
+                    while (totalRead < length &&
+                           (read = await fileReader.ReadAsync(buffer, totalRead, length - totalRead, cancellationToken).ConfigureAwait(false)) > 0)
+                    {
+                        totalRead += read;
+                    }
+
+                    if (totalRead < length)
+                    {
+                        Array.Resize(ref buffer, totalRead);
+                    }
                 }
             }
             catch (OperationCanceledException e)
