@@ -23,9 +23,9 @@ namespace GalriRa.DataAccess.Storage
         /// <inheritdoc />
         public FileStream OpenReadStream(string path)
         {
-            // FileMode.Open throws if the file is missing. The default access is read/write, so a
-            // read-only file cannot be opened this way.
-            return new FileStream(path, FileMode.Open);
+            // FileMode.Open throws if the file is missing. The stream is opened for reading only and
+            // allows other processes to keep reading or writing the file.
+            return new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
         }
     }
 }
