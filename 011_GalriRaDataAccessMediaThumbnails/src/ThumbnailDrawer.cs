@@ -36,7 +36,7 @@ namespace GalriRa.DataAccess.Media.Thumbnails
 
         private readonly IStyle m_beaconMarkerStyle;
 
-        private const FillStyle s_trackFillStyle = FillStyle.Fill;
+        private const FillStyle s_trackFillStyle = FillStyle.Stroke;
 
         #endregion // Fields
 
