@@ -128,7 +128,13 @@ namespace GalriRa.DataAccess.Media.Thumbnails
             var scale = default(double);
             var xOffset = default(float);
             var yOffset = default(float);
-            if (scaleX <= scaleY)
+            if (double.IsInfinity(scaleX) && double.IsInfinity(scaleY))
+            {
+                scale = 0;
+                xOffset = canvasWidth * 0.5f;
+                yOffset = canvasHeight * 0.5f;
+            }
+            else if (scaleX <= scaleY)
             {
                 scale = scaleX;
                 xOffset = 0;
