@@ -70,8 +70,13 @@ public class MovieBoxQuickTimeMetadataRemover : IMovieBoxQuickTimeMetadataRemove
             // As the last child, the box ends the file; truncating it and shrinking the movie box
             // size removes it fully. This assumes the movie box is itself last in the file.
             streamWriter.SetLength(fileLength - (long)metadataBoxMetadata.Size);
-            streamWriter.Seek((long)movieBoxMetadata.Offset, SeekOrigin.Begin);
-            streamWriter.WriteUnsignedInt((uint)(movieBoxMetadata.Size - metadataBoxMetadata.Size));
+            // Only a standard header holds the size in its 32-bit field; an extended header keeps
+            // 1 there, and the caller writes its 64-bit size.
+            if (movieBoxMetadata.Header.BoxHeaderType == Headers.BoxHeaderType.Standard)
+            {
+                streamWriter.Seek((long)movieBoxMetadata.Offset, SeekOrigin.Begin);
+                streamWriter.WriteUnsignedInt((uint)(movieBoxMetadata.Size - metadataBoxMetadata.Size));
+            }
         }
     }
 }
