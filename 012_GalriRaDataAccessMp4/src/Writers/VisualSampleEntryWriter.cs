@@ -42,9 +42,9 @@ namespace GalriRa.DataAccess.Mp4.Writers
             streamWriter.WriteUnsignedInt(sampleEntry.VerticalResolution);
             streamWriter.WriteUnsignedInt(s_reservedUInt);
             streamWriter.WriteUnsignedShort(sampleEntry.FrameCount);
-            // The compressor name is written as a null-terminated string, not a fixed 32-byte
-            // field, so the entry length varies with the name.
-            streamWriter.WriteNullTerminatedUtf8String(sampleEntry.CompressorName);
+            // The compressor name is written as a fixed 32-byte field: a length byte, then the
+            // name, padded with zeros.
+            WriteCompressorName(streamWriter, sampleEntry.CompressorName);
             streamWriter.WriteUnsignedShort(sampleEntry.Depth);
             // The trailing pre-defined field is written as -1.
             streamWriter.WriteShort(s_preDefinedShort);
@@ -53,6 +53,16 @@ namespace GalriRa.DataAccess.Mp4.Writers
             // aspect ratio second. Each writer receives the value even when it is null.
             m_cleanApertureBoxWriter.Write(streamWriter, sampleEntry.CleanAperture);
             m_pixelAspectRatioBoxWriter.Write(streamWriter, sampleEntry.PixelAspectRatio);
+        }
+
+        private static void WriteCompressorName(IStreamWriter streamWriter, string compressorName)
+        {
+            var field = new byte[32];
+            var nameBytes = System.Text.Encoding.UTF8.GetBytes(compressorName);
+            var length = System.Math.Min(nameBytes.Length, 31);
+            field[0] = (byte)length;
+            System.Array.Copy(nameBytes, 0, field, 1, length);
+            streamWriter.WriteRawBytes(field);
         }
     }
 }
