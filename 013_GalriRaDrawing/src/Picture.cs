@@ -15,9 +15,9 @@ namespace GalriRa.Drawing
         public Picture(Stream stream)
         {
             ThrowHelper.ThrowIfNull(stream, nameof(stream));
-            // Only the stream itself is checked for null here; the result of Deserialize is stored
-            // without a check.
-            SKPicture = SKPicture.Deserialize(stream);
+            // Only the stream itself is checked for null here; a null result of Deserialize is
+            // reported as invalid data.
+            SKPicture = SKPicture.Deserialize(stream) ?? throw new InvalidDataException("The stream does not contain a valid picture.");
         }
 
         /// <summary>
