@@ -10,8 +10,6 @@ namespace GalriRa.Geo.Geodetics.Interpolation
         #region Fields
 
         private readonly GpsPointRadiansFactory m_gpsPointRadiansFactory;
-        private const double s_minLatitudeInRadians = -Math.PI * 0.5;
-        private const double s_maxLatitudeInRadians = Math.PI * 0.5;
         private const double s_minLongitudeInRadians = -Math.PI;
         private const double s_maxLongitudeInRadians = Math.PI;
 
@@ -40,7 +38,7 @@ namespace GalriRa.Geo.Geodetics.Interpolation
                 throw new ArgumentNullException(nameof(nextPoint));
             }
 
-            var latitude = Interpolate(previousPoint.Latitude, nextPoint.Latitude, fraction, s_minLatitudeInRadians, s_maxLatitudeInRadians);
+            var latitude = previousPoint.Latitude + (fraction * (nextPoint.Latitude - previousPoint.Latitude));
             var longitude = Interpolate(previousPoint.Longitude, nextPoint.Longitude, fraction, s_minLongitudeInRadians, s_maxLongitudeInRadians);
 
             // The result has no altitude, so altitude is taken as zero wherever the factory leaves
