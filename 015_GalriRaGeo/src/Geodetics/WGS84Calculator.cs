@@ -61,10 +61,14 @@ namespace GalriRa.Geo.Geodetics
 
             var longDifference = originLong - point.Longitude;
 
-            // Only wrap above pi is handled; a difference below minus pi is left as it is.
+            // Wrap the difference into the range minus pi to pi.
             if (longDifference > Math.PI)
             {
                 longDifference -= 2 * Math.PI;
+            }
+            else if (longDifference < -Math.PI)
+            {
+                longDifference += 2 * Math.PI;
             }
 
             var y = s_polarRadius * latDifference;
