@@ -70,9 +70,9 @@ namespace GalriRa.Geo.Tracks
                 && TrackTypeTag == other.TrackTypeTag
                 && TrackDirection == other.TrackDirection
                 && Length == other.Length
-                && MinimumPoint == other.MinimumPoint
-                && MaximumPoint == other.MaximumPoint
-                && CenterPoint == other.CenterPoint
+                && object.Equals(MinimumPoint, other.MinimumPoint)
+                && object.Equals(MaximumPoint, other.MaximumPoint)
+                && object.Equals(CenterPoint, other.CenterPoint)
                 && Markers.SequenceEqual(other.Markers)
                 && Segments.SequenceEqual(other.Segments);
 
@@ -92,8 +92,8 @@ namespace GalriRa.Geo.Tracks
             ^ MinimumPoint.GetHashCode()
             ^ MaximumPoint.GetHashCode()
             ^ CenterPoint.GetHashCode()
-            ^ Markers.GetHashCode()
-            ^ Segments.GetHashCode();
+            ^ Markers.Aggregate(17, (h, m) => unchecked(h * 31 + (m?.GetHashCode() ?? 0)))
+            ^ Segments.Aggregate(17, (h, s) => unchecked(h * 31 + (s?.GetHashCode() ?? 0)));
 
         /// <inheritdoc/>
         public ITrackDefinition Clone()

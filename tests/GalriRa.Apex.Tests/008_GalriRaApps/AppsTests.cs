@@ -115,7 +115,10 @@ public class AppsTests
         Assert.Equal(track.Id, apps.Resolve<ILocalOutingRepository>().TryGetById(outing.Id).document.TrackId);
         Assert.Equal(new (Guid?, Guid?)[] { (null, track.Id) }, changes);
 
-        var definition = track.TrackDefinition.Value.Clone();
+        // A clone is equal to the stored definition, so the update is given a longer track.
+        var stored = track.TrackDefinition.Value;
+        var definition = new TrackDefinition(stored.TrackTypeTag, stored.TrackDirection, stored.Length + 1,
+            stored.MinimumPoint, stored.MaximumPoint, stored.CenterPoint, stored.Markers, stored.Segments);
         await updater.UpdateTrackAsync(track, definition);
         Assert.Same(definition, track.TrackDefinition.Value);
     }
