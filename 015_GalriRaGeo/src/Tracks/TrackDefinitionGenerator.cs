@@ -221,7 +221,8 @@ namespace GalriRa.Geo.Tracks
             // Start is trimmed before end; when only one segment remains, both trims apply to that
             // same segment in turn.
             newTrackSegments[0] = TrimFromStart(startPointsIndex, newTrackSegments[0]);
-            newTrackSegments[newTrackSegments.Count - 1] = TrimTillEnd(finishPointsIndex, newTrackSegments[newTrackSegments.Count - 1]);
+            var finishIndexInLastSegment = startSegmentIndex == finishSegmentIndex ? finishPointsIndex - startPointsIndex : finishPointsIndex;
+            newTrackSegments[newTrackSegments.Count - 1] = TrimTillEnd(finishIndexInLastSegment, newTrackSegments[newTrackSegments.Count - 1]);
             return newTrackSegments;
         }
 
