@@ -82,34 +82,42 @@ public class RecordingFileParser : IRecordingFileParser
 		}
 
 		// A null mp4File after the reread would throw here, since only the first read is checked.
-		if (m_recordingFileValidator.Validate(mp4File, out _, out var sampleContainerBoxMetadata, out _, out _, out _, cancellationToken))
+		try
 		{
-			cancellationToken.ThrowIfCancellationRequested();
-
-			using (var ownedReader = m_streamReaderFactory(mp4File.FileStream, false))
+			if (m_recordingFileValidator.Validate(mp4File, out _, out var sampleContainerBoxMetadata, out _, out _, out _, cancellationToken))
 			{
-				var reader = ownedReader.Value;
+				cancellationToken.ThrowIfCancellationRequested();
 
-				if (m_trackReader.TryExtract(mp4File, reader, "ctbx", cancellationToken) is (true, var track))
+				using (var ownedReader = m_streamReaderFactory(mp4File.FileStream, false))
 				{
-					cancellationToken.ThrowIfCancellationRequested();
+					var reader = ownedReader.Value;
 
-					var duration = m_durationCalculator.Calculate(mp4File, reader);
-
-					var sampleContainerBox = m_sampleContainerBoxReader.Read(sampleContainerBoxMetadata, reader);
-
-					if (sampleContainerBox is not null)
+					if (m_trackReader.TryExtract(mp4File, reader, "ctbx", cancellationToken) is (true, var track))
 					{
-						// On success the returned file owns mp4File and its stream, so it is not
-						// disposed below.
-						recordingFile = m_galriRaFileFactory(duration, mp4File, track, sampleContainerBox);
+						cancellationToken.ThrowIfCancellationRequested();
+
+						var duration = m_durationCalculator.Calculate(mp4File, reader);
+
+						var sampleContainerBox = m_sampleContainerBoxReader.Read(sampleContainerBoxMetadata, reader);
+
+						if (sampleContainerBox is not null)
+						{
+							// On success the returned file owns mp4File and its stream, so it is not
+							// disposed below.
+							recordingFile = m_galriRaFileFactory(duration, mp4File, track, sampleContainerBox);
+						}
 					}
 				}
 			}
 		}
+		catch
+		{
+			mp4File?.Dispose();
+			throw;
+		}
 
-		// Every failure path from validation, track extraction or box reading ends here and
-		// releases the file.
+		// Every failure of validation, track extraction or box reading that does not throw ends
+		// here and releases the file; a thrown one releases it above.
 		if (recordingFile is null)
 		{
 			mp4File.Dispose();
