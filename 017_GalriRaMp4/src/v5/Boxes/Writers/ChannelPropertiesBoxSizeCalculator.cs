@@ -3,6 +3,7 @@ using Qualefen.Attributes;
 using Qualefen.Extensions;
 using System;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace GalriRa.Mp4.v5.Boxes.Writers
 {
@@ -51,7 +52,7 @@ namespace GalriRa.Mp4.v5.Boxes.Writers
 			}
 
 			// id + partialTag + shortUnitId + calibrationType
-			return size + sizeof(ushort) + ((uint)channelProperties.Tag.Length) + sizeof(ushort) + sizeof(byte);
+			return size + sizeof(ushort) + ((uint)Encoding.UTF8.GetByteCount(channelProperties.Tag) + 1) + sizeof(ushort) + sizeof(byte);
 		}
 
 		public uint SizeOf([ValidatedNotNull] IBitField bitField)
