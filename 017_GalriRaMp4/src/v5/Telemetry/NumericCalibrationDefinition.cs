@@ -48,21 +48,24 @@ namespace GalriRa.Mp4.v5.Telemetry
         public double Offset { get; }
 
         /// <summary>
-        /// Clamps against Minimum first, then Maximum; with bounds 0 and 100, -5 becomes 0 and 120
+        /// Clamps against the lower raw bound first, then the upper; with bounds 0 and 100, -5 becomes 0 and 120
         /// becomes 100.
         /// </summary>
         public TRawValue Constrain(TRawValue value)
         {
-            // When gain is negative the bounds are reversed, and a value below Minimum is returned
-            // as Minimum even though it may also lie above Maximum.
-            if (value.CompareTo(Minimum) < 0)
+            // When gain is negative the bounds are reversed, so Maximum is the lower raw bound
+            // and Minimum the upper one.
+            TRawValue lower = Gain > 0.0d ? Minimum : Maximum;
+            TRawValue upper = Gain > 0.0d ? Maximum : Minimum;
+
+            if (value.CompareTo(lower) < 0)
             {
-                return Minimum;
+                return lower;
             }
 
-            if (value.CompareTo(Maximum) > 0)
+            if (value.CompareTo(upper) > 0)
             {
-                return Maximum;
+                return upper;
             }
 
             return value;
