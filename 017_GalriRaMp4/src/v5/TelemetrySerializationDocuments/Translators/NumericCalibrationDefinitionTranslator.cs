@@ -33,8 +33,8 @@ namespace GalriRa.Mp4.v5.TelemetrySerializationDocuments.Translators
                 DataType = (byte)obj.CalibratedDataType,
                 Gain = obj.Gain,
                 Offset = obj.Offset,
-                Minimum = obj.Minimum,
-                Maximum = obj.Maximum
+                Minimum = Convert.ToString(obj.Minimum, CultureInfo.InvariantCulture),
+                Maximum = Convert.ToString(obj.Maximum, CultureInfo.InvariantCulture)
             };
         /// <summary>
         /// The cast assumes the dispatch table routes only Numeric calibrations here, and it throws
