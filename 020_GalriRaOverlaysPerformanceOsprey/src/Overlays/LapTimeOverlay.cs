@@ -25,6 +25,8 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         private TimeSpan m_currentTime;
         private List<ITimeRegion> m_realLaps;
         private int m_indexMax;
+        private readonly object m_connectionLock = new object();
+        private object m_connection;
 
         public bool ClearCanvasOnRender { get; set; } = true;
 
@@ -44,6 +46,11 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
 
             if (ctx != null)
             {
+                var connection = new object();
+                lock (m_connectionLock)
+                {
+                    m_connection = connection;
+                }
                 // Laps are computed in the background, and the cursor handler is attached only
                 // afterwards. This keeps SetTimers from running before m_realLaps is set.
                 m_taskRunner.RunSilently(async () =>
@@ -72,7 +79,13 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
                     {
                         m_lastLapTime = GetPreviousLapTime();
                     }
-                    ctx.Cursor.ValueChanged += OverlayPlaybackContext_Cursor_ValueChanged;
+                    lock (m_connectionLock)
+                    {
+                        if (m_connection == connection)
+                        {
+                            ctx.Cursor.ValueChanged += OverlayPlaybackContext_Cursor_ValueChanged;
+                        }
+                    }
                 });
             }
         }
@@ -80,9 +93,13 @@ namespace GalriRa.Overlays.Performance.Osprey.Overlays
         public override void Disconnect()
         {
             var ctx = Context;
-            if (ctx != null)
+            lock (m_connectionLock)
             {
-                ctx.Cursor.ValueChanged -= OverlayPlaybackContext_Cursor_ValueChanged;
+                m_connection = null;
+                if (ctx != null)
+                {
+                    ctx.Cursor.ValueChanged -= OverlayPlaybackContext_Cursor_ValueChanged;
+                }
             }
             base.Disconnect();
         }
