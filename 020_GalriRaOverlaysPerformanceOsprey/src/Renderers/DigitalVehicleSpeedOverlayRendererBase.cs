@@ -143,7 +143,7 @@ public abstract class DigitalVehicleSpeedOverlayRendererBase : OverlayRendererBa
         var clipBounds = canvas.GetDeviceClipBounds();
         // Scale fits the three-digit width plus padding against the fixed height of 83. For
         // example, a 200x166 clip with a width of 96 gives min(200/100, 166/83) = 2.
-        var clippedScalingFactor = Math.Min(clipBounds.Width / (m_maxMPHWidth + s_widthPadding), clipBounds.Height / s_height);
+        var clippedScalingFactor = Math.Min(clipBounds.Width / (m_maxMPHWidth + s_widthPadding), clipBounds.Height / (float)s_height);
 
         canvas.Save();
         canvas.NormalizeBounds(clipBounds.Location, clippedScalingFactor);
