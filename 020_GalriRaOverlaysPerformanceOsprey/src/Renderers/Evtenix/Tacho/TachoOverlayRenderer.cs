@@ -15,8 +15,8 @@ using Qualefen.Extensions;
 namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.Tacho
 {
     /// <summary>
-    /// Draws the slanted tachometer. The static background is recorded once and cached, the tick
-    /// and label foreground is re-recorded whenever the maximum rpm changes, and the needle
+    /// Draws the slanted tachometer. The cached static background and the tick and label
+    /// foreground are re-recorded whenever the maximum rpm changes, and the needle
     /// geometry is rebuilt on every render.
     /// </summary>
     public class TachoOverlayRenderer : OverlayRendererBase<ITachoEngineStartStopOverlay>, IDisposable
@@ -335,8 +335,8 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.Tacho
             if (m_maxRpm != overlay.MaximumRpm)
             {
                 m_maxRpm = overlay.MaximumRpm;
-                // This does not clear m_backgroundPicture or the bottom bar paths. Those are built
-                // once, for the first maximum seen.
+                // This also clears m_backgroundPicture and the bottom bar paths, so they are built
+                // again for the new maximum.
                 SetupRpmDependentValues();
             }
             
@@ -422,6 +422,10 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.Tacho
             // recorded again.
             m_foregroundPicture?.Dispose();
             m_foregroundPicture = null;
+            m_backgroundPicture?.Dispose();
+            m_backgroundPicture = null;
+            m_bottomBarBluePath = null;
+            m_bottomBarRedPath = null;
         }
 
         private IPicture CreateBackgroundPicture()
