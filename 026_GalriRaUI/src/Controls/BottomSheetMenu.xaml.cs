@@ -39,12 +39,12 @@ public partial class BottomSheetMenu : ContentView, IDisposable
     public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(nameof(FontSize), typeof(int), typeof(BottomSheetMenu), 20, BindingMode.OneTime);
 
     /// <summary>
-    /// MainDisplayInfo reports pixels, not device-independent units, and is read once per process,
-    /// so rotation after startup is not reflected.
+    /// MainDisplayInfo reports pixels, which are divided by its density to get device-independent
+    /// units; it is read once per process, so rotation after startup is not reflected.
     /// </summary>
-    private static readonly double s_screenHeight = DeviceDisplay.Current.MainDisplayInfo.Height;
+    private static readonly double s_screenHeight = DeviceDisplay.Current.MainDisplayInfo.Height / DeviceDisplay.Current.MainDisplayInfo.Density;
 
-    private static readonly double s_screenWidth = DeviceDisplay.Current.MainDisplayInfo.Width;
+    private static readonly double s_screenWidth = DeviceDisplay.Current.MainDisplayInfo.Width / DeviceDisplay.Current.MainDisplayInfo.Density;
 
     private bool m_isDisposed;
 
