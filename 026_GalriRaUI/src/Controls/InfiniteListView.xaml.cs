@@ -269,6 +269,10 @@ namespace GalriRa.UI.Controls
                 m_listView.Swiping -= m_listView_Swiping;
                 m_listView.SwipeReset -= m_listView_SwipeReset;
                 m_searchBar.TextChanged -= m_searchBar_TextChanged;
+                if (LoadMoreCommand is ICommand loadMoreCommand)
+                {
+                    loadMoreCommand.CanExecuteChanged -= LoadCommand_CanExecuteChanged;
+                }
             }
         }
         #endregion
