@@ -88,6 +88,15 @@ namespace GalriRa.UI.Controls.MultiTrackSegment.Markers
 
         #region Methods
         /// <summary>
+        /// Initialises the styles from the property defaults.
+        /// </summary>
+        protected ConfigurableMarker()
+        {
+            UpdateFillStyle();
+            UpdateBorderStyle();
+        }
+
+        /// <summary>
         /// Updates the fill style.
         /// </summary>
         void UpdateFillStyle()
@@ -111,9 +120,9 @@ namespace GalriRa.UI.Controls.MultiTrackSegment.Markers
         /// </summary>
         public Color MarkerFillColor
         {
-            // The styles are built only by the change callbacks and the setters. Until a colour or
-            // width is set, MarkerFillStyle and MarkerBorderStyle stay unset, even though the
-            // properties have defaults.
+            // The styles are built by the constructor, the change callbacks and the setters. Until a
+            // colour or width is set, MarkerFillStyle and MarkerBorderStyle follow the property
+            // defaults.
             get => (Color)GetValue(MarkerFillColorProperty);
             set
             {
