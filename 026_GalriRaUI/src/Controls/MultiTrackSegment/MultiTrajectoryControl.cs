@@ -56,8 +56,14 @@ public class MultiTrajectoryControl : TrajectoryControlBase
         ObservableCollection<IConfigurableMarker> primaryMarkers,
         ObservableCollection<IConfigurableMarker> secondaryMarkers) : this()
     {
+        m_primaryMarkers.CollectionChanged -= Markers_CollectionChanged;
+        m_secondaryMarkers.CollectionChanged -= Markers_CollectionChanged;
         m_primaryMarkers = ThrowHelper.ThrowIfNull(primaryMarkers);
         m_secondaryMarkers = ThrowHelper.ThrowIfNull(secondaryMarkers);
+        m_primaryMarkers.CollectionChanged += Markers_CollectionChanged;
+        m_secondaryMarkers.CollectionChanged += Markers_CollectionChanged;
+        SubscribeAndUpdate(m_primaryMarkers);
+        SubscribeAndUpdate(m_secondaryMarkers);
     }
 
     /// <summary>
@@ -384,8 +390,13 @@ public class MultiTrajectoryControl : TrajectoryControlBase
                     break;
 
                 case NotifyCollectionChangedAction.Move:
-                // These actions attach no handlers, detach none and trigger no redraw.
+                    // This action attaches no handlers, detaches none and triggers no redraw.
+                    break;
+
                 case NotifyCollectionChangedAction.Reset:
+                    // Cleared markers carry no old items here; their handlers detach on their next
+                    // property change in Marker_PropertyChanged.
+                    InvalidateSurface();
                     break;
 
                 case NotifyCollectionChangedAction.Remove:
@@ -400,13 +411,24 @@ public class MultiTrajectoryControl : TrajectoryControlBase
     /// Any property change on a marker redraws the whole surface. The cached path points are not
     /// rebuilt, because the segments did not change.
     /// </summary>
-    internal void Marker_PropertyChanged(object? sender, PropertyChangedEventArgs e) => InvalidateSurface();
+    internal void Marker_PropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        if (sender is IConfigurableMarker marker && !m_primaryMarkers.Contains(marker) && !m_secondaryMarkers.Contains(marker))
+        {
+            marker.PropertyChanged -= Marker_PropertyChanged;
+            return;
+        }
+
+        InvalidateSurface();
+    }
 
     /// <summary>
     /// Handles changes to the control's binding context and updates associated markers.
     /// </summary>
     protected override void OnBindingContextChanged()
     {
+        base.OnBindingContextChanged();
+
         // Propagate binding context to both marker collections
         if (m_primaryMarkers != null)
         {
