@@ -28,6 +28,8 @@ public class StackedBar : AbsoluteLayout, IChart
 
     private List<View> m_markerViews = new List<View>();
 
+    private readonly Dictionary<SolidColorBrush, double> m_originalBrushAlphas = new Dictionary<SolidColorBrush, double>();
+
     public ChartItemGroup ChartItems
     {
         get => (ChartItemGroup)GetValue(ChartItemsProperty);
@@ -189,9 +191,13 @@ public class StackedBar : AbsoluteLayout, IChart
                 if (solidColorBrush is not null)
                 {
                     originalAlpha = solidColorBrush.Color.Alpha;
+                    if (originalAlpha < 1.0)
+                        m_originalBrushAlphas[solidColorBrush] = originalAlpha;
+                    else if (m_originalBrushAlphas.TryGetValue(solidColorBrush, out var storedAlpha))
+                        originalAlpha = storedAlpha;
                     var currentColor = solidColorBrush.Color;
-                    // This changes the bound brush itself. Its alpha then stays at 255, so later
-                    // redraws read 1.0.
+                    // This changes the bound brush itself. Its original alpha is kept so later
+                    // redraws still apply it as opacity.
                     solidColorBrush.Color = Microsoft.Maui.Graphics.Color.FromRgb(currentColor.Red, currentColor.Green, currentColor.Blue);
                 }
                 stackedBarItemView.Opacity = originalAlpha;
