@@ -22,12 +22,17 @@ public class StackedBarItemView : ContentView
 
         // Bound to the item so later background changes show without a full redraw.
         SetBinding(VisualElement.BackgroundProperty, new Binding(ChartItem.BackgroundProperty.PropertyName, source: ChartItemBindingContext));
+        SetWidthBinding();
     }
 
     protected override void OnParentSet()
     {
         base.OnParentSet();
+        SetWidthBinding();
+    }
 
+    private void SetWidthBinding()
+    {
         // The width converter needs the parent to size against, so the binding waits until a
         // parent exists.
         if (ChartItemBindingContext is null || Parent is not VisualElement parentVisualElement)
