@@ -224,8 +224,8 @@ public partial class StatisticsGrid : ContentView, IDisposable
             container.IsVisible = false;
         }
 
-        // ConfigureAwait(false) means the IsVisible change below may run off the UI thread.
-        await m_dispatcher.InvokeAsync(() => Content = container).ConfigureAwait(false);
+        // ConfigureAwait(true) keeps the IsVisible change below on the captured UI context.
+        await m_dispatcher.InvokeAsync(() => Content = container).ConfigureAwait(true);
 
         if (container is not null)
         {
@@ -247,7 +247,7 @@ public partial class StatisticsGrid : ContentView, IDisposable
                 new() { Width = GridLength.Auto },
                 
                 // Scrollable section
-                new() { Width = new GridLength(1d, GridUnitType.Auto) }
+                new() { Width = new GridLength(1d, GridUnitType.Star) }
             }
         };
 
