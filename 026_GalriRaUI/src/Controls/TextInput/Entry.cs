@@ -8,7 +8,7 @@ namespace GalriRa.UI.Controls.TextInput;
 /// <summary>
 /// An Entry control for single-line input.
 /// </summary>
-public class Entry : Microsoft.Maui.Controls.Editor, IDisposable
+public class Entry : Microsoft.Maui.Controls.Entry, IDisposable
 {
     #region Fields
     public static readonly BindableProperty CommittedCommandProperty = BindableProperty.Create(
