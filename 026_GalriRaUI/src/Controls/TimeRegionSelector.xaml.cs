@@ -270,16 +270,17 @@ namespace GalriRa.UI.Controls
         {
             var tcs = new TaskCompletionSource<bool>();
 
-            // Made visible before the animation starts, or the fade and slide would not be seen.
-            IsVisible = true;
-
             // Stops a running hide so the two animations do not fight over Opacity and
-            // TranslationY. Its finished callback may still run.
+            // TranslationY. Its finished callback runs here and collapses the panel.
             this.AbortAnimation(s_hideAnimationName);
 
+            // Made visible after the abort and before the animation starts, or the fade and slide
+            // would not be seen.
+            IsVisible = true;
+
             var showAnimation = new Animation();
-            // The child animations start from the current Opacity and TranslationY, so an
-            // interrupted hide is reversed from wherever it stopped.
+            // The child animations start from the current Opacity and TranslationY; an aborted
+            // hide has parked the panel below, so the show slides up from there.
             AddShowSelectionAnimation(showAnimation);
 
             showAnimation.Commit(
