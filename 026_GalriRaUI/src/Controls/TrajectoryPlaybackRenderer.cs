@@ -507,11 +507,11 @@ public class TrajectoryPlaybackRenderer : ITrajectoryPlaybackRenderer
         }
         else
         {
-            // Both indices are cut points. Example: 10 points with reference 3 and primary 6 give
-            // parts [0,3), [3,6) and [6,10), so the last part has 10 - 3 - 3 = 4 points. A null
-            // index counts as 0.
-            int start = Math.Min(primaryIndex ?? 0, referenceIndex ?? 0);
-            int size = Math.Abs((primaryIndex ?? 0) - (referenceIndex ?? 0));
+            // Each part ends with the sample just before its marker. Example: 10 points with
+            // reference 3 and primary 6 give parts [0,4), [4,7) and [7,10), so the last part has
+            // 10 - 4 - 3 = 3 points. A null index counts as -1, so its part is empty.
+            int start = Math.Min(primaryIndex ?? -1, referenceIndex ?? -1) + 1;
+            int size = Math.Abs((primaryIndex ?? -1) - (referenceIndex ?? -1));
             int last = referenceLinePointsCache.Count - start - size;
             return (
                 referenceLinePointsCache.GetRangeEnumerable(0, start),
