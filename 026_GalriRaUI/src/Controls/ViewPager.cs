@@ -120,14 +120,14 @@ public class ViewPager : View
     {
         if (InitializeChildren)
         {
-            // Each run first cancels any earlier run still waiting for the semaphore. Only the
-            // newest change waits, and a cancelled wait ends quietly in the catch below.
+            // Each run first cancels any earlier binding-context run still waiting for the semaphore.
+            // Page changes wait without a token, so each one runs in order and none is skipped.
             m_taskRunner.Value.RunAsync(async () =>
             {
                 var cancellationTokenSource = await m_semaphoreCancellationSynchronizer.Value.CancelAndCreateAsync().ConfigureAwait(false);
                 try
                 {
-                    using (await m_semaphore.Value.EnterAsync(cancellationTokenSource.Token).ConfigureAwait(false))
+                    using (await m_semaphore.Value.EnterAsync(CancellationToken.None).ConfigureAwait(false))
                     {
                         // Repeating an index does not reinitialize it. For example, 1 then 1
                         // initializes once; 1, null, 1 initializes twice.
