@@ -119,8 +119,8 @@ public class DeepCollectionChangeNotificationProxy<T, TCollection>
     {
         ArgumentNullException.ThrowIfNull(elements, nameof(elements));
 
-        // Checked before subscribing. When the list is rebuilt, it is refilled from these same
-        // elements, so the loop below must not add them again.
+        // Checked before subscribing. When the list is rebuilt, it is refilled from the whole
+        // collection, which already holds these elements, so the loop below must not add them again.
         bool isRebuilt = RebuildNotifiersIfOversized(elements);
 
         foreach (object? element in elements)
@@ -152,7 +152,7 @@ public class DeepCollectionChangeNotificationProxy<T, TCollection>
             m_notifierCount = 0;
 
             // Add this notifier to the notifier list.
-            foreach (T element in elements)
+            foreach (T element in Collection!)
             {
                 if (element is INotifyPropertyChanged inpc)
                 {
