@@ -14,11 +14,11 @@ public partial class ModalTextDialog : global::GalriRa.UI.Dialogs.ModalDialogBas
     }
 
     /// <summary>
-    /// Default mode is OneWayToSource, so a binding set on ContentText without an explicit mode
-    /// pushes the dialog's value to the source and never reads from it. Setting the property
+    /// Default mode is OneWay, so a binding set on ContentText without an explicit mode
+    /// reads the value from the source and never writes back to it. Setting the property
     /// directly still updates the body label.
     /// </summary>
-    public static readonly global::Microsoft.Maui.Controls.BindableProperty ContentTextProperty = global::Microsoft.Maui.Controls.BindableProperty.Create("ContentText", typeof(string), typeof(global::GalriRa.UI.Dialogs.ModalTextDialog), default(string), global::Microsoft.Maui.Controls.BindingMode.OneWayToSource, (global::Microsoft.Maui.Controls.BindableProperty.ValidateValueDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.BindingPropertyChangedDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.BindingPropertyChangingDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.CoerceValueDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.CreateDefaultValueDelegate)null);
+    public static readonly global::Microsoft.Maui.Controls.BindableProperty ContentTextProperty = global::Microsoft.Maui.Controls.BindableProperty.Create("ContentText", typeof(string), typeof(global::GalriRa.UI.Dialogs.ModalTextDialog), default(string), global::Microsoft.Maui.Controls.BindingMode.OneWay, (global::Microsoft.Maui.Controls.BindableProperty.ValidateValueDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.BindingPropertyChangedDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.BindingPropertyChangingDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.CoerceValueDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.CreateDefaultValueDelegate)null);
 
     public string ContentText
     {
@@ -33,7 +33,7 @@ public partial class ModalTextDialog : global::GalriRa.UI.Dialogs.ModalDialogBas
     }
 
     /// <summary>
-    /// Uses the same OneWayToSource default as ContentTextProperty. A null style leaves the body
+    /// Uses a OneWayToSource default binding mode. A null style leaves the body
     /// label with its default look.
     /// </summary>
     public static readonly global::Microsoft.Maui.Controls.BindableProperty ContentLabelStyleProperty = global::Microsoft.Maui.Controls.BindableProperty.Create("ContentLabelStyle", typeof(global::Microsoft.Maui.Controls.Style), typeof(global::GalriRa.UI.Dialogs.ModalTextDialog), default(global::Microsoft.Maui.Controls.Style), global::Microsoft.Maui.Controls.BindingMode.OneWayToSource, (global::Microsoft.Maui.Controls.BindableProperty.ValidateValueDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.BindingPropertyChangedDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.BindingPropertyChangingDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.CoerceValueDelegate)null, (global::Microsoft.Maui.Controls.BindableProperty.CreateDefaultValueDelegate)null);
