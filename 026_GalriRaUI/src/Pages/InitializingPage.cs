@@ -34,6 +34,8 @@ public abstract class InitializingPage : ContentPage, IInitializer, IDisposable
     /// </summary>
     internal bool m_hasAppeared;
 
+    private bool m_hasBindingContext;
+
     private IOwnedInitializableViewModelProxy? m_viewModelProxy;
 
     private readonly AsyncBindingContextInitMode? m_bindingContextInitMode;
@@ -107,7 +109,8 @@ public abstract class InitializingPage : ContentPage, IInitializer, IDisposable
                     SetupBindingContext(viewModelProxyFactory);
 
                     using Owned<ISemaphoreSlimGuard> guard = await m_semaphore.EnterAsync().ConfigureAwait(false);
-                    HasBindingContext = true;
+                    m_hasBindingContext = true;
+                    _ = Dispatcher.Dispatch(() => HasBindingContext = true);
 
                     // If the page appeared before the view model was ready, OnAppearing skipped
                     // initialization, so it is done here.
@@ -176,7 +179,7 @@ public abstract class InitializingPage : ContentPage, IInitializer, IDisposable
                             case AsyncBindingContextInitMode.Async:
                                 // When the view model is not built yet, the build task calls
                                 // Initialization after setting HasBindingContext.
-                                if (HasBindingContext)
+                                if (m_hasBindingContext)
                                 {
                                     Initialization();
                                 }
@@ -185,10 +188,11 @@ public abstract class InitializingPage : ContentPage, IInitializer, IDisposable
                             case AsyncBindingContextInitMode.AsyncOnAppearing:
                                 // The factory is used only the first time; after a disappear and
                                 // reappear the existing view model is reused.
-                                if (!HasBindingContext && m_viewModelProxyFactory != null)
+                                if (!m_hasBindingContext && m_viewModelProxyFactory != null)
                                 {
                                     SetupBindingContext(m_viewModelProxyFactory);
-                                    HasBindingContext = true;
+                                    m_hasBindingContext = true;
+                                    _ = Dispatcher.Dispatch(() => HasBindingContext = true);
                                 }
 
                                 Initialization();
@@ -266,6 +270,11 @@ public abstract class InitializingPage : ContentPage, IInitializer, IDisposable
         if (m_hasAppeared)
         {
             m_hasAppeared = false;
+
+            if (m_bindingContextInitMode == AsyncBindingContextInitMode.Async && !m_hasBindingContext)
+            {
+                return;
+            }
 
             m_initializer?.OnUninitialize();
             Uninitialize?.Invoke(this, EventArgs.Empty);
