@@ -52,7 +52,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 outsideRow.AddColumnDefinition(new ColumnDefinition { Width = GridLength.Auto });
                 var outsideTextDelta = new Label();
                 outsideTextDelta.SetBinding(Label.TextProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.OutsideDeltaText) });
-                outsideRow.Add(outsideTextDelta);
+                outsideRow.Add(outsideTextDelta, 1);
                 outsideTextDelta.SetBinding(Label.TextColorProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.OutsideBrush) + "." + nameof(SolidColorBrush.Color) });
 
                 outsideBackground.Children.Add(outsideRow);
@@ -98,8 +98,8 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 });
                 var clip = new Microsoft.Maui.Controls.Shapes.RectangleGeometry();
                 insideForeground.Clip = clip;
-                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
                 clip.Rect = new Rect(0, 0, 0, 100);
+                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
 
                 var insideForegroundRow = new Grid();
                 insideForegroundRow.AddRowDefinition(new RowDefinition { Height = GridLength.Auto });
@@ -159,8 +159,6 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
 
                 outsideBackground.Children.Add(outsideRow);
 
-                row.Add(outsideBackground);
-
                 var insideBackground = new Border() {
                     BackgroundColor = Color.FromArgb("#233E6F"),
                     StrokeThickness = 0, StrokeShape = new RoundRectangle { CornerRadius = 4 },
@@ -183,7 +181,6 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 insideBackgroundRow.Add(insideBackgroundText);
 
                 insideBackground.Content = insideBackgroundRow;
-                gauge.Add(insideBackground);
 
                 var insideForeground = new Border() {
                     StrokeThickness = 0, StrokeShape = new RoundRectangle { CornerRadius = 4 }, StrokeLineCap = PenLineCap.Square,
@@ -194,8 +191,8 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 });
                 var clip = new Microsoft.Maui.Controls.Shapes.RectangleGeometry();
                 insideForeground.Clip = clip;
-                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
                 clip.Rect = new Rect(0, 0, 0, 100);
+                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
 
                 var insideForegroundRow = new Grid();
                 insideForegroundRow.AddRowDefinition(new RowDefinition { Height = GridLength.Auto });
@@ -209,14 +206,12 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
 
                 insideForeground.Content = insideForegroundRow;
 
-                row.Add(insideForeground);
-
 
                 gauge.Add(outsideBackground);
                 gauge.Add(insideBackground);
                 gauge.Add(insideForeground);
 
-                return row;
+                return gauge;
             }));
 
             Add("HorizontalColorableDeltaValueComparisonGaugeTemplate", new ControlTemplate(() => {
@@ -257,7 +252,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     outsideRow.AddColumnDefinition(new ColumnDefinition { Width = GridLength.Auto });
                     var outsideTextDelta = new Label();
                     outsideTextDelta.SetBinding(Label.TextProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.OutsideDeltaText) });
-                    outsideRow.Add(outsideTextDelta);
+                    outsideRow.Add(outsideTextDelta, 1);
                     outsideTextDelta.SetBinding(Label.TextColorProperty, new Binding {
                         Path = nameof(ValueComparisonGauge.ForegroundColor),
                         Source = RelativeBindingSource.TemplatedParent
@@ -311,8 +306,8 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 });
                 var clip = new Microsoft.Maui.Controls.Shapes.RectangleGeometry();
                 insideForeground.Clip = clip;
-                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
                 clip.Rect = new Rect(0, 0, 0, 100);
+                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
 
                 var insideForegroundRow = new Grid();
                 insideForegroundRow.AddRowDefinition(new RowDefinition { Height = GridLength.Auto });
@@ -377,8 +372,6 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
 
                 outsideBackground.Children.Add(outsideRow);
 
-                row.Add(outsideBackground);
-
                 var insideBackground = new Border() {
                     BackgroundColor = Color.FromArgb("#233E6F"),
                     StrokeThickness = 0, StrokeShape = new RoundRectangle { CornerRadius = 4 },
@@ -401,7 +394,6 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 insideBackgroundRow.Add(insideBackgroundText);
 
                 insideBackground.Content = insideBackgroundRow;
-                gauge.Add(insideBackground);
 
                 var insideForeground = new Border() {
                     StrokeThickness = 0, StrokeShape = new RoundRectangle { CornerRadius = 4 }, StrokeLineCap = PenLineCap.Square,
@@ -412,8 +404,8 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 });
                 var clip = new Microsoft.Maui.Controls.Shapes.RectangleGeometry();
                 insideForeground.Clip = clip;
-                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
                 clip.Rect = new Rect(0, 0, 0, 100);
+                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
 
                 var insideForegroundRow = new Grid();
                 insideForegroundRow.AddRowDefinition(new RowDefinition { Height = GridLength.Auto });
@@ -427,14 +419,12 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
 
                 insideForeground.Content = insideForegroundRow;
 
-                row.Add(insideForeground);
-
 
                 gauge.Add(outsideBackground);
                 gauge.Add(insideBackground);
                 gauge.Add(insideForeground);
 
-                return row;
+                return gauge;
             }));
 
             Add("HorizontalColorableNoComparisonGaugeTemplate", new ControlTemplate(() => {
@@ -565,8 +555,8 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 });
                 var clip = new Microsoft.Maui.Controls.Shapes.RectangleGeometry();
                 insideForeground.Clip = clip;
-                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
                 clip.Rect = new Rect(0, 0, 0, 100);
+                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
 
                 var insideForegroundRow = new Grid();
                 insideForegroundRow.AddColumnDefinition(new ColumnDefinition { Width = GridLength.Auto });
@@ -635,7 +625,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     Rotation = -90,
                 };
                 outsideTextDelta.SetBinding(Label.TextProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.OutsideDeltaText) });
-                outsideRow.Add(outsideTextDelta);
+                outsideRow.Add(outsideTextDelta, 1);
                 outsideTextDelta.SetBinding(Label.TextColorProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.OutsideBrush) + "." + nameof(SolidColorBrush.Color) });
 
                 outsideBackground.Children.Add(outsideRow);
@@ -682,8 +672,8 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 });
                 var clip = new Microsoft.Maui.Controls.Shapes.RectangleGeometry();
                 insideForeground.Clip = clip;
-                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
                 clip.Rect = new Rect(0, 0, 0, 100);
+                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
 
                 var insideForegroundRow = new Grid();
                 insideForegroundRow.AddColumnDefinition(new ColumnDefinition { Width = GridLength.Auto });
@@ -786,8 +776,8 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 });
                 var clip = new Microsoft.Maui.Controls.Shapes.RectangleGeometry();
                 insideForeground.Clip = clip;
-                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
                 clip.Rect = new Rect(0, 0, 0, 100);
+                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
 
                 var insideForegroundRow = new Grid();
                 insideForegroundRow.AddColumnDefinition(new ColumnDefinition { Width = GridLength.Auto });
@@ -797,6 +787,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     Rotation = -90,
                 };
                 insideForegroundBackgroundText.SetBinding(Label.FontSizeProperty, new TemplateBinding { Path = nameof(ValueGauge.CurrentValueFontSize) });
+                insideForegroundBackgroundText.SetBinding(Label.TextProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.CurrentValueText) });
                 insideForegroundRow.Add(insideForegroundBackgroundText);
 
                 insideForeground.Content = insideForegroundRow;
@@ -850,7 +841,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     Rotation = -90,
                 };
                 outsideTextDelta.SetBinding(Label.TextProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.OutsideDeltaText) });
-                outsideRow.Add(outsideTextDelta);
+                outsideRow.Add(outsideTextDelta, 1);
                 outsideTextDelta.SetBinding(Label.TextColorProperty, new Binding {
                     Path = nameof(ValueComparisonGauge.ForegroundColor),
                     Source = RelativeBindingSource.TemplatedParent
@@ -905,8 +896,8 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                 });
                 var clip = new Microsoft.Maui.Controls.Shapes.RectangleGeometry();
                 insideForeground.Clip = clip;
-                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
                 clip.Rect = new Rect(0, 0, 0, 100);
+                clip.SetBinding(Microsoft.Maui.Controls.Shapes.RectangleGeometry.RectProperty, new TemplateBinding { Path = nameof(ValueComparisonGauge.DeltaClipping) });
 
                 var insideForegroundRow = new Grid();
                 insideForegroundRow.AddColumnDefinition(new ColumnDefinition { Width = GridLength.Auto });
@@ -1001,7 +992,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
 
                 Triggers = {
                     new DataTrigger(typeof(ValueComparisonGauge)) {
-                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.TemplatedParent },
+                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.Self },
                         Value = true,
                         Setters = {
                             new Setter {
@@ -1033,12 +1024,12 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     new MultiTrigger(typeof(ValueComparisonGauge)) {
                         Conditions = {
                             new BindingCondition {
-                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.TemplatedParent },
+                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.Self },
                                 Value = true,
                             },
 
                             new BindingCondition {
-                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.TemplatedParent },
+                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.Self },
                                 Value = true,
                             },
                         },
@@ -1054,12 +1045,12 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     new MultiTrigger(typeof(ValueComparisonGauge)) {
                         Conditions = {
                             new BindingCondition {
-                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.TemplatedParent },
+                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.Self },
                                 Value = false,
                             },
 
                             new BindingCondition {
-                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.TemplatedParent },
+                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.Self },
                                 Value = true,
                             },
                         },
@@ -1073,7 +1064,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     },
 
                     new DataTrigger(typeof(ValueComparisonGauge)) {
-                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.TemplatedParent },
+                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.Self },
                         Value = false,
                         Setters = {
                             new Setter {
@@ -1098,7 +1089,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
 
                 Triggers = {
                     new DataTrigger(typeof(ValueComparisonGauge)) {
-                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.TemplatedParent },
+                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.Self },
                         Value = true,
                         Setters = {
                             new Setter {
@@ -1109,7 +1100,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     },
 
                     new DataTrigger(typeof(ValueComparisonGauge)) {
-                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.TemplatedParent },
+                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.Self },
                         Value = false,
                         Setters = {
                             new Setter {
@@ -1141,12 +1132,12 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     new MultiTrigger(typeof(ValueComparisonGauge)) {
                         Conditions = {
                             new BindingCondition {
-                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.TemplatedParent },
+                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.Self },
                                 Value = true,
                             },
 
                             new BindingCondition {
-                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.TemplatedParent },
+                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.Self },
                                 Value = true,
                             },
                         },
@@ -1162,12 +1153,12 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     new MultiTrigger(typeof(ValueComparisonGauge)) {
                         Conditions = {
                             new BindingCondition {
-                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.TemplatedParent },
+                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowDelta), Source = RelativeBindingSource.Self },
                                 Value = false,
                             },
 
                             new BindingCondition {
-                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.TemplatedParent },
+                                Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.Self },
                                 Value = true,
                             },
                         },
@@ -1181,7 +1172,7 @@ namespace GalriRa.UI.Styles.Controls.ValueGauges {
                     },
 
                     new DataTrigger(typeof(ValueComparisonGauge)) {
-                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.TemplatedParent },
+                        Binding = new Binding { Path = nameof(ValueComparisonGauge.ShowComparison), Source = RelativeBindingSource.Self },
                         Value = false,
                         Setters = {
                             new Setter {
