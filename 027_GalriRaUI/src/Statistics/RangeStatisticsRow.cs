@@ -144,12 +144,26 @@ namespace GalriRa.UI.Statistics
 		/// </summary>
 		private async void Minimum_ValueChanged(object sender, IMeasurement e)
 		{
-			await UpdateMinimumHighlightedCellAsync().ConfigureAwait(false);
+			try
+			{
+				await UpdateMinimumHighlightedCellAsync().ConfigureAwait(false);
+			}
+			catch (OperationCanceledException)
+			{
+				// A newer pass superseded this one.
+			}
 		}
 
 		private async void Maximum_ValueChanged(object sender, IMeasurement e)
 		{
-			await UpdateMaximumHighlightedCellAsync().ConfigureAwait(false);
+			try
+			{
+				await UpdateMaximumHighlightedCellAsync().ConfigureAwait(false);
+			}
+			catch (OperationCanceledException)
+			{
+				// A newer pass superseded this one.
+			}
 		}
 
 		private async Task UpdateMinimumHighlightedCellAsync(CancellationToken cancellationToken = default)
