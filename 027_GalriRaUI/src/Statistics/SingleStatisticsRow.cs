@@ -105,7 +105,14 @@ namespace GalriRa.UI.Statistics
 		/// </summary>
 		private async void Cell_ValueChanged(object sender, IMeasurement e)
 		{
-			await UpdateHighlightedCellAsync().ConfigureAwait(false);
+			try
+			{
+				await UpdateHighlightedCellAsync().ConfigureAwait(false);
+			}
+			catch (OperationCanceledException)
+			{
+				// A newer pass replaced this one.
+			}
 		}
 
 		private async Task UpdateHighlightedCellAsync(CancellationToken cancellationToken = default)
