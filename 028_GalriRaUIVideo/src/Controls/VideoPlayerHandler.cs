@@ -119,9 +119,11 @@ namespace GalriRa.UI.Video.Controls
             player.MediaFailed -= OnMediaFailed;
             playbackSession.NaturalVideoSizeChanged -= Session_NaturalVideoSizeChanged;
             player.Dispose();
-            // Disposing the Owned wrapper releases the sync controller's scope; the field keeps
-            // the disposed reference until replaced.
+            // Disposing the Owned wrapper releases the sync controller's scope; the field is then
+            // cleared.
             m_syncController?.Dispose();
+            m_syncController = null;
+            m_sourceUri = null;
             m_player = null;
         }
 
