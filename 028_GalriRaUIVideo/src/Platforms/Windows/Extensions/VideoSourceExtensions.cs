@@ -15,8 +15,11 @@ public static class VideoSourceExtensions
             {
                 case IUriVideoSource _:
                 case IFileVideoSource _:
-                case IResourceVideoSource _:
                     Uri.TryCreate(source, default(UriCreationOptions), out uri);
+                    break;
+                case IResourceVideoSource _:
+                    // A relative resource name is resolved against the app's folder.
+                    Uri.TryCreate(new Uri(AppContext.BaseDirectory), source, out uri);
                     break;
             }
         }
