@@ -70,6 +70,7 @@ public class VideoPlayerRendererWorkQueue : IDisposable
     /// </summary>
     private async void EnqueueSeekInternal(Func<CancellationToken, Task> job, CancellationToken cancellationToken)
     {
+        var seekCancellationTokenSource = m_currentSeekCancellationTokenSource;
         var completed = false;
         try
         {
@@ -77,8 +78,13 @@ public class VideoPlayerRendererWorkQueue : IDisposable
             completed = true;
         }
         catch (OperationCanceledException) { }
+        catch (Exception)
+        {
+            // A failed seek still ends, so the pending job is not held back.
+            completed = true;
+        }
 
-        if (completed)
+        if (completed && seekCancellationTokenSource == m_currentSeekCancellationTokenSource)
         {
             // The token source is not disposed here, it is only released.
             m_currentSeekCancellationTokenSource = null;
