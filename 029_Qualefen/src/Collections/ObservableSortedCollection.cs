@@ -27,6 +27,7 @@ namespace Qualefen.Collections
         public ObservableSortedCollection(ICollection<T> list, IComparer<T> comparer) : base((IEnumerable<T>)list)
         {
             this.m_comparer = comparer.ThrowIfNull(nameof(comparer));
+            ((List<T>)this.Items).Sort(this.m_comparer);
         }
 
         /// <summary>
@@ -66,6 +67,11 @@ namespace Qualefen.Collections
             this.OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, item, targetIndex));
         }
 
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(FindTargetIndexOf(item), item);
+        }
+
         /// <summary>
         /// Gets or sets the element at the specified index.
         /// </summary>
@@ -85,9 +91,9 @@ namespace Qualefen.Collections
                 var positionDifference = targetIndex - index;
                 if (positionDifference > 1 || positionDifference < 0)
                 {
-                    // The target is clamped because a value that sorts after everything returns
-                    // Count, which is one past the last valid index.
-                    MoveItem(index, Math.Min(targetIndex, this.Count - 1));
+                    // Moving toward the end, the target is reduced by one because the item leaves
+                    // its own slot first; a value that sorts after everything returns Count.
+                    MoveItem(index, targetIndex > index ? targetIndex - 1 : targetIndex);
                 }
             }
         }
