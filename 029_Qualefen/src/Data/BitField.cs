@@ -11,7 +11,7 @@ namespace Qualefen.Data
         /// <summary>
         /// Required for serialization
         /// </summary>
-        public BitField() { }
+        public BitField() { Entries = new List<IBitFieldEntry>(); }
 
         /// <summary>
         /// At least one entry and a default entry are required, and the name and abbreviation must
