@@ -224,7 +224,7 @@ namespace Qualefen.Data
 			// Torque in Wifh units, in N/m.
 			public const double PoundForceFoot = 1.3558179483314001;
 
-			public const double FootPoundForce = 0.7375621492772655;
+			public const double FootPoundForce = PoundForceFoot;
 		}
 
 		public static class Velocity
@@ -272,8 +272,8 @@ namespace Qualefen.Data
 			/// <summary>
 			/// Flow rate converts to cubic metres per second.
 			/// </summary>
-			public const double CubicMetresPerMinute = Time.Minute;
-			public const double CubicMetresPerHour = Time.Hour;
+			public const double CubicMetresPerMinute = 1 / Time.Minute;
+			public const double CubicMetresPerHour = 1 / Time.Hour;
 			public const double LitresPerSecond = Volume.Litre;
 			/// <summary>
 			/// Milli * Kilo is 1, so this is 0.001 / 60 ≈ 1.6667e-5 m³/s.
