@@ -82,7 +82,7 @@ namespace Qualefen.Data
         /// <summary>
         /// Gets the value of this instance as a double.
         /// </summary>
-        public double AsDouble() => m_convertToDouble.Value;
+        public double AsDouble() => m_convertToDouble?.Value ?? double.NaN;
 
         /// <summary>
         /// Gets the strongly typed value of this instance.
