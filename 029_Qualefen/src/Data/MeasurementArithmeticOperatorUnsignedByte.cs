@@ -21,7 +21,7 @@ namespace Qualefen.Data
         /// </summary>
         public byte? Add(byte? op0, byte? op1)
         {
-            try { return checked((byte)(op0 + op1)); }
+            try { return checked((byte?)(op0 + op1)); }
             catch (OverflowException) { return null; }
         }
 
@@ -31,13 +31,13 @@ namespace Qualefen.Data
         /// </summary>
         public byte? Sub(byte? op0, byte? op1)
         {
-            try { return checked((byte)(op0 - op1)); }
+            try { return checked((byte?)(op0 - op1)); }
             catch (OverflowException) { return null; }
         }
 
         public byte? Mul(byte? op0, byte? op1)
         {
-            try { return checked((byte)(op0 * op1)); }
+            try { return checked((byte?)(op0 * op1)); }
             catch (OverflowException) { return null; }
         }
 
@@ -47,7 +47,7 @@ namespace Qualefen.Data
         /// </summary>
         public byte? MulAndAdd(byte? op0, byte? op1, byte? opA)
         {
-            try { return checked((byte)((op0 * op1) + opA)); }
+            try { return checked((byte?)((op0 * op1) + opA)); }
             catch (OverflowException) { return null; }
         }
 
@@ -55,13 +55,13 @@ namespace Qualefen.Data
         {
             // The quotient of two bytes never exceeds the dividend, so only a zero divisor is
             // caught. A null operand gives null without an exception.
-            try { return (byte)(op0 / op1); }
+            try { return (byte?)(op0 / op1); }
             catch (DivideByZeroException) { return null; }
         }
 
         public byte? Rem(byte? op0, byte? op1)
         {
-            try { return (byte)(op0 % op1); }
+            try { return (byte?)(op0 % op1); }
             catch (DivideByZeroException) { return null; }
         }
 
