@@ -19,7 +19,7 @@ namespace Qualefen.Data
         /// </summary>
         public ushort? Add(ushort? op0, ushort? op1)
         {
-            try { return checked((ushort)(op0 + op1)); }
+            try { return checked((ushort?)(op0 + op1)); }
             catch (OverflowException) { return null; }
         }
 
@@ -29,13 +29,13 @@ namespace Qualefen.Data
         /// </summary>
         public ushort? Sub(ushort? op0, ushort? op1)
         {
-            try { return checked((ushort)(op0 - op1)); }
+            try { return checked((ushort?)(op0 - op1)); }
             catch (OverflowException) { return null; }
         }
 
         public ushort? Mul(ushort? op0, ushort? op1)
         {
-            try { return checked((ushort)(op0 * op1)); }
+            try { return checked((ushort?)(op0 * op1)); }
             catch (OverflowException) { return null; }
         }
 
@@ -45,19 +45,19 @@ namespace Qualefen.Data
         /// </summary>
         public ushort? MulAndAdd(ushort? op0, ushort? op1, ushort? opA)
         {
-            try { return checked((ushort)((op0 * op1) + opA)); }
+            try { return checked((ushort?)((op0 * op1) + opA)); }
             catch (OverflowException) { return null; }
         }
 
         public ushort? Div(ushort? op0, ushort? op1)
         {
-            try { return (ushort)(op0 / op1); }
+            try { return (ushort?)(op0 / op1); }
             catch (DivideByZeroException) { return null; }
         }
 
         public ushort? Rem(ushort? op0, ushort? op1)
         {
-            try { return (ushort)(op0 % op1); }
+            try { return (ushort?)(op0 % op1); }
             catch (DivideByZeroException) { return null; }
         }
 
