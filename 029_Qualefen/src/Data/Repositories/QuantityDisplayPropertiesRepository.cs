@@ -51,9 +51,9 @@ namespace Qualefen.Data.Repositories
         {
             Func<string> CreateFactory(string key)
             {
-                // CultureInfo.CurrentCulture is read inside the lambda, so each call uses the
-                // culture active at that moment rather than the one active at construction.
-                return () => Resources.ResourceManager.GetString(key, CultureInfo.CurrentCulture);
+                // CultureInfo.CurrentUICulture is read inside the lambda, so each call uses the
+                // UI culture active at that moment rather than the one active at construction.
+                return () => Resources.ResourceManager.GetString(key, CultureInfo.CurrentUICulture);
             }
 
             // nameof keeps each key bound to a generated resource property, so renaming a resource
