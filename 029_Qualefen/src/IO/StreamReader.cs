@@ -617,7 +617,7 @@ namespace Qualefen.IO
         {
             return readByte < 128
                        ? (char) readByte
-                       : s_null;
+                       : throw new InvalidDataException("The stream did not contain a valid ASCII string.");
         }
 
         private static T[] ExtendArrayIfFull<T>(T[] array,
