@@ -160,8 +160,8 @@ public class TimeService : ITimeService
     {
         handler.ThrowIfNull();
 
-        // SingleOrDefault throws if the same handler was added twice.
-        ITimeClient? client = m_clients.SingleOrDefault(cd => cd.Handler == handler);
+        // If the same handler was added more than once, one registration is removed per call.
+        ITimeClient? client = m_clients.FirstOrDefault(cd => cd.Handler == handler);
 
         if (client is null)
             return;
