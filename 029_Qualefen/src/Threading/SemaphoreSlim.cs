@@ -55,15 +55,17 @@ public class SemaphoreSlim : ISemaphoreSlim
     }
 
     /// <summary>
-    /// Wait's result is discarded, so the caller cannot tell a timeout from an entry. On timeout
-    /// the guard's count still says one slot was taken, and disposing it releases a slot never
-    /// acquired.
+    /// Throws TimeoutException when the wait times out, so the caller never receives a guard for
+    /// a slot that was not acquired.
     /// </summary>
     public Owned<ISemaphoreSlimGuard> Enter(TimeSpan timeout, CancellationToken cancellationToken = default)
     {
         var guard = CreateGuard();
 
-        guard.Value.Wait(timeout, cancellationToken);
+        if (!guard.Value.Wait(timeout, cancellationToken))
+        {
+            throw new TimeoutException();
+        }
 
         return guard;
     }
@@ -80,16 +82,19 @@ public class SemaphoreSlim : ISemaphoreSlim
     }
 
     /// <summary>
-    /// As with the synchronous timed Enter, a timed-out wait still counts as acquired, so disposing
-    /// the guard releases a slot.
+    /// As with the synchronous timed Enter, a timed-out wait throws TimeoutException instead of
+    /// returning a guard.
     /// </summary>
     public async Task<Owned<ISemaphoreSlimGuard>> EnterAsync(TimeSpan timeout, CancellationToken cancellationToken = default)
     {
         var guard = CreateGuard();
 
-        await guard.Value
-                   .WaitAsync(timeout, cancellationToken)
-                   .ConfigureAwait(false);
+        if (!await guard.Value
+                        .WaitAsync(timeout, cancellationToken)
+                        .ConfigureAwait(false))
+        {
+            throw new TimeoutException();
+        }
 
         return guard;
     }
