@@ -83,9 +83,15 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
 
         try
         {
-            // A false result (timeout) leaves the count raised, so Dispose will release a slot
-            // this guard never got.
-            return m_semaphore!.Wait(timeout, cancellationToken);
+            // A false result (timeout) lowers the count again, since no slot was taken.
+            bool acquired = m_semaphore!.Wait(timeout, cancellationToken);
+
+            if (!acquired)
+            {
+                System.Threading.Interlocked.Decrement(ref m_acquireCount);
+            }
+
+            return acquired;
         }
         catch (Exception)
         {
@@ -123,9 +129,16 @@ public class SemaphoreSlimGuard : ISemaphoreSlimGuard
 
         try
         {
-            return await m_semaphore!
+            bool acquired = await m_semaphore!
                          .WaitAsync(timeout, cancellationToken)
                          .ConfigureAwait(false);
+
+            if (!acquired)
+            {
+                System.Threading.Interlocked.Decrement(ref m_acquireCount);
+            }
+
+            return acquired;
         }
         catch (Exception)
         {
