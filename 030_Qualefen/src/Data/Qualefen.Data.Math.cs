@@ -162,10 +162,10 @@ namespace Qualefen.Data
             var type = array.GetType().GetElementType();
             if(!typeof(global::System.IComparable).IsAssignableFrom(type)) throw new global::System.ArgumentException("Array type must be IComparable.", nameof(array));
             var arraySizeWithoutAxis = global::System.Linq.Enumerable.ToArray(global::System.Linq.Enumerable.Select(global::System.Linq.Enumerable.Where(global::System.Linq.Enumerable.Range(0, array.Rank), x => x != axis), x => array.GetLength(x)));
-            // Each slot of the buffer starts as a null Nullable, and any non-null IComparable
-            // compares above null, so the first element in each slice always becomes that slice's
-            // starting maximum.
-            var maxBuffer = global::System.Array.CreateInstance(typeof(global::System.Nullable<>).MakeGenericType(array.GetType().GetElementType()), arraySizeWithoutAxis);
+            // Each slot of the buffer starts as null (a null Nullable for value types), and any
+            // non-null IComparable compares above null, so the first element in each slice always
+            // becomes that slice's starting maximum.
+            var maxBuffer = global::System.Array.CreateInstance(type.IsValueType ? typeof(global::System.Nullable<>).MakeGenericType(type) : type, arraySizeWithoutAxis);
             var maxIndicesBuffer = global::System.Array.CreateInstance(typeof(int), arraySizeWithoutAxis);
             foreach(var (element, indices) in global::Qualefen.Extensions.ArrayExtensions.GetElements<global::System.IComparable>(array)) 
             {
