@@ -72,30 +72,47 @@ namespace Qualefen.Data
         }
         /// <summary>
         /// valueToCompareAgainst is converted to the runtime type of valueToTest. If it does not
-        /// fit that type, the comparison returns true, for example 5 (int) against 1e20. A value
-        /// below the range also gives true, for example 5 against -1e20.
+        /// fit that type, it lies above or below the whole range, so 5 (int) against 1e20 gives
+        /// false and 5 against -1e20 gives true. A fraction against an integer type is compared as
+        /// a double, so 5 against 4.6 gives true.
         /// </summary>
         public static bool GreaterThan(object? valueToTest, object? valueToCompareAgainst)
         {
             if(valueToTest == null || valueToCompareAgainst == null) return false;
-            return PerformComparison(() => ((global::System.IComparable)valueToTest).CompareTo(global::System.Convert.ChangeType(valueToCompareAgainst, valueToTest.GetType(), global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) > 0, true);
+            if(IsInteger(valueToTest.GetType()) && HasFraction(valueToCompareAgainst)) return global::System.Convert.ToDouble(valueToTest) > global::System.Convert.ToDouble(valueToCompareAgainst);
+            try
+            {
+                return ((global::System.IComparable)valueToTest).CompareTo(global::System.Convert.ChangeType(valueToCompareAgainst, valueToTest.GetType(), global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) > 0;
+            }
+            catch(global::System.OverflowException)
+            {
+                return IsNegative(valueToCompareAgainst);
+            }
         }
         public static bool LessThan(object? valueToTest, object? valueToCompareAgainst)
         {
             if(valueToTest == null || valueToCompareAgainst == null) return false;
-            // Overflow gives true here as well, whichever side of the range the other value lies
-            // on.
-            return PerformComparison(() => ((global::System.IComparable)valueToTest).CompareTo(global::System.Convert.ChangeType(valueToCompareAgainst, valueToTest.GetType(), global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) < 0, true);
+            if(IsInteger(valueToTest.GetType()) && HasFraction(valueToCompareAgainst)) return global::System.Convert.ToDouble(valueToTest) < global::System.Convert.ToDouble(valueToCompareAgainst);
+            // On overflow the result depends on which side of the range the other value lies on.
+            try
+            {
+                return ((global::System.IComparable)valueToTest).CompareTo(global::System.Convert.ChangeType(valueToCompareAgainst, valueToTest.GetType(), global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) < 0;
+            }
+            catch(global::System.OverflowException)
+            {
+                return !IsNegative(valueToCompareAgainst);
+            }
         }
         public static bool Equal(object? valueToTest, object? valueToCompareAgainst)
         {
             if(valueToTest == null || valueToCompareAgainst == null) return false;
             // A value that overflows the conversion cannot be equal, so overflow gives false.
+            if(IsInteger(valueToTest.GetType()) && HasFraction(valueToCompareAgainst)) return false;
             return PerformComparison(() => ((global::System.IComparable)valueToTest).CompareTo(global::System.Convert.ChangeType(valueToCompareAgainst, valueToTest.GetType(), global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat)) == 0, false);
         }
         /// <summary>
-        /// With the overflow policy above, GreaterThan and LessThan can both be true for the same
-        /// pair of values.
+        /// With the overflow policy above, a value beyond the range makes exactly one of
+        /// GreaterThan and LessThan true.
         /// </summary>
         public static bool GreaterThanOrEqual(object? valueToTest, object? valueToCompareAgainst)
         {
@@ -150,6 +167,20 @@ namespace Qualefen.Data
             {
                 return overflowResult;
             }
+        }
+        private static bool IsNegative(object value)
+        {
+            return !(value is char) && global::System.Convert.ToDouble(value, global::System.Globalization.CultureInfo.InvariantCulture.NumberFormat) < 0;
+        }
+        private static bool HasFraction(object value)
+        {
+            return value switch
+            {
+                double d => d != global::System.Math.Truncate(d),
+                float f => f != global::System.Math.Truncate(f),
+                decimal m => m != decimal.Truncate(m),
+                _ => false,
+            };
         }
     }
 }
