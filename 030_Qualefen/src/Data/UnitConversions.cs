@@ -149,7 +149,7 @@ namespace Qualefen.Data {
 			public const double KilogramForceMetre = Force.KilogramForce * 1;
 			public const double PoundalFoot = Energy.FootPoundal;
 			public const double PoundForceFoot = 1.3558179483314001;
-			public const double FootPoundForce = 0.7375621492772655;
+			public const double FootPoundForce = PoundForceFoot;
 		}
 		public static class UnitOne {
 			/// <summary>
