@@ -25,9 +25,8 @@ namespace Qualefen.Events
         public bool MatchesOrExpired(global::System.EventHandler<TEventArgs> otherHandler)
         {
             if(otherHandler == null) throw new global::System.ArgumentNullException(nameof(otherHandler));
-            // Only static delegates can match. Methods are matched by name, so static methods with
-            // the same name on different types also match.
-            return otherHandler.Target == null && m_handler.Method.Name == otherHandler.Method.Name;
+            // Only static delegates can match, and only when they refer to the same method.
+            return otherHandler.Target == null && m_handler.Method.Equals(otherHandler.Method);
         }
         public bool MatchesOrExpired(object? otherTarget)
         {
