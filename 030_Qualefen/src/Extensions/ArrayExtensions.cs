@@ -175,13 +175,13 @@ namespace Qualefen.Extensions
                 throw new ArgumentException("Array length mismatch. newShape must have the same number of elements as array.", nameof(newShape));
             }
 
-            // The byte count is elements times Marshal.SizeOf; example: 6 ints give 24 bytes.
-            int typeLength = Marshal.SizeOf<T>();
+            // The byte count is the managed byte length of the array; example: 6 ints give 24 bytes.
+            int byteLength = Buffer.ByteLength(array);
 
             Array newArray = Array.CreateInstance(typeof(T), newShape);
             // BlockCopy works only on primitive element arrays, so other unmanaged structs throw
             // here despite the constraint.
-            Buffer.BlockCopy(array, 0, newArray, 0, newLength * typeLength);
+            Buffer.BlockCopy(array, 0, newArray, 0, byteLength);
 
             return newArray;
         }
