@@ -32,9 +32,9 @@ namespace Qualefen.Extensions
             int index = 0;
             while (iEnumerator.MoveNext())
             {
-                // Current is dereferenced, so a null element in the sequence throws
-                // NullReferenceException.
-                if (iEnumerator.Current.Equals(item))
+                // The default equality comparer is used, so a null element in the sequence is
+                // compared rather than dereferenced.
+                if (EqualityComparer<T>.Default.Equals(iEnumerator.Current, item))
                     return index;
                 ++index;
             }
@@ -54,8 +54,8 @@ namespace Qualefen.Extensions
             int index = 0;
             while (iEnumerator.MoveNext())
             {
-                // A null element throws NullReferenceException here.
-                if (iEnumerator.Current.Equals(item))
+                // The static Equals is used, so a null element is compared rather than dereferenced.
+                if (Equals(iEnumerator.Current, item))
                     return index;
                 ++index;
             }
