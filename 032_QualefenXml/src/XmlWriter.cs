@@ -74,7 +74,7 @@ namespace Qualefen.Xml
 
         public IXmlWriter Create(System.IO.Stream stream)
         {
-            return new XmlWriter(System.Xml.XmlWriter.Create(stream));
+            return new XmlWriter(System.Xml.XmlWriter.Create(stream, new XmlWriterSettings { Async = true }));
         }
     }
 }
