@@ -61,8 +61,8 @@ namespace GalriRa.AnalysisEngine.Interpolation
                 var nextTicks = nextTime.Ticks;
                 var timeTicks = time.Ticks;
 
-                // This is a long subtraction, done before the widening to double happens.
-                double valuesDifference = nextValue - previousValue;
+                // The subtraction is done in double, after widening, so it cannot wrap.
+                double valuesDifference = (double)nextValue - previousValue;
                 var timeSpanRange = nextTicks - previousTicks;
                 var relativeCoefficient = valuesDifference / timeSpanRange;
                 var timeDifference = timeTicks - previousTicks;
@@ -98,7 +98,7 @@ namespace GalriRa.AnalysisEngine.Interpolation
                 throw new InvalidCastException("otherValue must be of type Int64.");
             }
 
-            return valueSignedLong - otherValueSignedLong;
+            return (double)valueSignedLong - otherValueSignedLong;
         }
     }
 }
