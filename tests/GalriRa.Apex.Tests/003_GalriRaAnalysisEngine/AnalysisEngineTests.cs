@@ -47,6 +47,20 @@ public class AnalysisEngineTests
     }
 
     [Fact]
+    public async Task ALapEndRecordedTwiceLosesNoLap()
+    {
+        using var data = new AnalysisTestData();
+        var outing = await data.CircuitOutingAsync(40, 36, 38);
+        var (_, lapEnds) = outing.EventGroups.TryGet("com.qualefen.event.lap.end");
+        lapEnds.Add(lapEnds.Events[0]);
+        var span = await data.Analysis.LoadDatumSpanAsync(outing);
+        await span.ChannelDataDomain.Value!.EnsureLoadedAsync(default);
+
+        var laps = span.OutingDataProvider.PrimaryTimeRegions.Value;
+        Assert.Equal(new[] { 40.0, 36, 38 }, laps.Where(r => r.Type == TimeRegionType.Lap).Select(r => Math.Round(r.Duration.TotalSeconds, 3)));
+    }
+
+    [Fact]
     public async Task MinMaxAndAverageOfAChannelOverARange()
     {
         using var data = new AnalysisTestData();
