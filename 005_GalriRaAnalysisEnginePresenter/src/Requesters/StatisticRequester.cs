@@ -83,7 +83,14 @@ namespace GalriRa.AnalysisEngine.Presenter.Requesters
 
 		private async void m_targetRange_ValueChanged(object sender, ValueChangedEventArgs<ITimeRange> eventArgs)
 		{
-			await TriggerUpdateAsync().ConfigureAwait(false);
+			try
+			{
+				await TriggerUpdateAsync().ConfigureAwait(false);
+			}
+			catch (Exception)
+			{
+				// No caller can observe an error from an event handler; the next range change retries.
+			}
 		}
 
 
