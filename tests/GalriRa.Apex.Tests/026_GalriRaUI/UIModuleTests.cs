@@ -89,6 +89,40 @@ public class UIModuleTests
     }
 
     [Fact]
+    public void TrajectoryRendererSplitsTheLineAtMarkersBetweenSamples()
+    {
+        using var container = Build();
+        var renderer = container.Resolve<ITrajectoryPlaybackRenderer>();
+        IStyle Stroke(Color color)
+        {
+            var style = container.Resolve<IStyle>();
+            (style.Color, style.FillStyle, style.StrokeWidth) = (color, FillStyle.Stroke, 6);
+            return style;
+        }
+        (renderer.DefaultLineStyle, renderer.ReferenceLineStyle, renderer.PrimaryLineStyle) = (Stroke(Color.White), Stroke(Color.Red), Stroke(Color.Lime));
+        renderer.ReferenceFillStyle = renderer.PrimaryFillStyle = Stroke(Color.Blue);
+        renderer.MarkerRadius = 1;
+        renderer.PxPerKm = 1000;
+        var degrees = container.Resolve<GpsPoint2DDegreesFactory>();
+        var line = Enumerable.Range(0, 11).Select(i => degrees(51.0, i * 0.1434 / 1000)).ToList();
+        var origin = container.Resolve<OriginPointFactory>()(container.Resolve<GpsPointSiFactory>()(line[5].Latitude, line[5].Longitude));
+        var bounds = new RectangleF(0, 0, 120, 40);
+        var centre = new CartesianPoint(60, 20);
+        var points = renderer.ConvertLineToScreenCoordinates(line, origin, bounds, centre);
+
+        using var bitmap = container.Resolve<BitmapFactory>()(120, 40);
+        using (var canvas = bitmap.CreateCanvas())
+        {
+            canvas.Clear(Color.Black);
+            renderer.Draw(canvas, 0.38, 0.78, points, bounds, centre, origin, Enumerable.Range(0, 11).Select(i => i * 10.0).ToList(), line);
+        }
+
+        // Markers at 38 m and 78 m: 33 m lies behind the rear marker, 72 m behind the front one.
+        Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixelAt((int)points[3].X + 3, 20).ToArgb());
+        Assert.Equal(Color.Lime.ToArgb(), bitmap.GetPixelAt((int)points[7].X + 2, 20).ToArgb());
+    }
+
+    [Fact]
     public async Task ConfirmAnswersWithTheFirstOptionChosenAndClosesTheDialog()
     {
         var dialogs = new List<IModalTextDialog>();
