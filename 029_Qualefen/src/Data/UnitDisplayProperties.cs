@@ -20,10 +20,10 @@ namespace Qualefen.Data
             abbreviationKey.ThrowIfNullOrWhiteSpace(nameof(abbreviationKey));
             descriptionKey.ThrowIfNullOrWhiteSpace(nameof(descriptionKey));
 
-            // The resource is looked up on every read with the current culture, so a change of
+            // The resource is looked up on every read with the current UI culture, so a change of
             // culture takes effect without rebuilding the object.
-            this.AbbreviationFactory = () => Resources.ResourceManager.GetString(abbreviationKey, CultureInfo.CurrentCulture);
-            this.DescriptionFactory = () => Resources.ResourceManager.GetString(descriptionKey, CultureInfo.CurrentCulture);
+            this.AbbreviationFactory = () => Resources.ResourceManager.GetString(abbreviationKey, CultureInfo.CurrentUICulture);
+            this.DescriptionFactory = () => Resources.ResourceManager.GetString(descriptionKey, CultureInfo.CurrentUICulture);
         }
 
         /// <inheritdoc/>
