@@ -27,8 +27,8 @@ public class OutingPropertyMetadata : MetadataBase, IOutingPropertyMetadata
     {
         nameKey.ThrowIfNullOrWhiteSpace(nameof(nameKey));
 
-        // The name is looked up on every read, so it follows the culture current at that time.
-        this.NameFactory = () => Resources.ResourceManager.GetString(nameKey, CultureInfo.CurrentCulture)!;
+        // The name is looked up on every read, so it follows the UI culture current at that time.
+        this.NameFactory = () => Resources.ResourceManager.GetString(nameKey, CultureInfo.CurrentUICulture)!;
     }
 
     #endregion
