@@ -95,7 +95,7 @@ namespace GalriRa.AnalysisEngine.Data
                 }
             }
 
-            NameFactory = () => Resources.ResourceManager.GetString(nameKey, System.Globalization.CultureInfo.CurrentCulture);
+            NameFactory = () => Resources.ResourceManager.GetString(nameKey, System.Globalization.CultureInfo.CurrentUICulture);
 
             m_siMinimum = siMinimum;
             m_siMaximum = siMaximum;
