@@ -66,6 +66,23 @@ public class StatisticsRowTests
     }
 
     [Fact]
+    public async Task SingleRowFollowsValuesThatAllChangeAtOnce()
+    {
+        using var container = Build();
+        var cells = Enumerable.Range(0, 200).Select(i => Cell(container, i)).ToArray();
+        using var row = container.Resolve<SingleStatisticsRowFactory>()(
+            "Top speed", cells, container.Resolve<IHighlightedMaximumCellCalculator>(), Laps(container, 200), "0.0");
+        await row.InitializeAsync();
+
+        // As a change of units does, every cell gets a new value, each change starting a pass that
+        // cancels the one before.
+        for (var i = 0; i < cells.Length; i++)
+            cells[i].Value = container.Resolve<IMeasurementFactory>().Create<double>(1000.0 - i);
+
+        await WaitUntil(() => row.HighlightedCell == cells[0]);
+    }
+
+    [Fact]
     public async Task RangeRowHoldsTheLowestMinimumAndHighestMaximum()
     {
         using var container = Build();
