@@ -16,14 +16,14 @@ namespace Qualefen.Extensions
             if (roList == null)
                 throw new ArgumentNullException(nameof(roList));
 
-            // Lists with their own IndexOf use it; otherwise equality below calls Equals on each
-            // element, so a null element throws.
+            // Lists with their own IndexOf use it; otherwise the default equality comparer is
+            // used, so a null element is compared rather than dereferenced.
             if (roList is IList<T> list)
                 return list.IndexOf(item);
 
             for (var i = 0; i < roList.Count; ++i)
             {
-                if (roList[i].Equals(item))
+                if (EqualityComparer<T>.Default.Equals(roList[i], item))
                     return i;
             }
 
