@@ -27,16 +27,15 @@ namespace GalriRa.Geo.Tracks
       public IGpsPoint Right { get; }
 
       /// <summary>
-      /// Left and Right are compared with ==, so equality depends on how IGpsPoint defines that
-      /// operator.
+      /// Left and Right are compared by value, with the points' own Equals.
       /// </summary>
       public override bool Equals(object obj)
       {
          var markerObject = obj as ITrackMarker;
          return (markerObject != null) &&
             (TrackMarkerTypeTag == markerObject.TrackMarkerTypeTag) &&
-            (Left == markerObject.Left) &&
-            (Right == markerObject.Right);
+            object.Equals(Left, markerObject.Left) &&
+            object.Equals(Right, markerObject.Right);
       }
 
       public bool Equals(TrackMarker other) => Equals((object)other);
