@@ -34,7 +34,7 @@ namespace GalriRa.Geo.Tracks
       {
          var pointObject = obj as ITrackPoint;
          return (pointObject != null) &&
-                (GpsPoint == pointObject.GpsPoint) &&
+                object.Equals(GpsPoint, pointObject.GpsPoint) &&
                 (Heading == pointObject.Heading) &&
                 (Distance == pointObject.Distance) &&
                 ((int?)NumberOfSatellites == (int?)pointObject.NumberOfSatellites);
