@@ -54,6 +54,18 @@ public sealed class ThumbnailTests : IDisposable
     }
 
     [Fact]
+    public void DrawsTheTrackAsALineAndLeavesTheInsideOfTheLapClear()
+    {
+        var path = LapPath();
+
+        Assert.True(m_scope.Resolve<IPngThumbnailImageGenerator>().TryGenerateAndPersist(path, "lap.png"));
+        using var bitmap = SKBitmap.Decode(m_scope.Resolve<ILocalStorage>().GetFilePath("lap.png"));
+        // The middle of the loop lies well away from the track line, so it keeps the transparent
+        // background.
+        Assert.Equal(0, bitmap.GetPixel((int)path.Average(point => point.X), (int)path.Average(point => point.Y)).Alpha);
+    }
+
+    [Fact]
     public void FitsThePathInsideTheMarginAndRejectsInvertedBounds()
     {
         Assert.All(LapPath(), point => Assert.True(point.X is >= 21 and <= 235 && point.Y is >= 21 and <= 235));
