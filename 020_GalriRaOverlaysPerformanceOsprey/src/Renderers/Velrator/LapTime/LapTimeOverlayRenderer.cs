@@ -76,7 +76,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Velrator.LapTime
 
             var clipBounds = canvas.GetDeviceClipBounds();
             // The height uses a fixed 21 units, not the measured text height stored in m_textY.
-            float scale = MathF.Min(clipBounds.Width / m_maxWidth, clipBounds.Height / s_height);
+            float scale = MathF.Min(clipBounds.Width / m_maxWidth, clipBounds.Height / (float)s_height);
 
             canvas.Save();
             canvas.NormalizeBounds(clipBounds.Location, scale);
