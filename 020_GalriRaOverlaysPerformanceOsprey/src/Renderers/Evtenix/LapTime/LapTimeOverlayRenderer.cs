@@ -78,7 +78,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.LapTime
       canvas.ThrowIfNull(nameof(canvas));
 
       var renderBounds = canvas.GetDeviceClipBounds();
-      var renderScale = Math.Min(renderBounds.Width / m_maxWidth, renderBounds.Height / s_height);
+      var renderScale = Math.Min(renderBounds.Width / m_maxWidth, renderBounds.Height / (float)s_height);
 
       canvas.Save();
       canvas.NormalizeBounds(renderBounds.Location, renderScale);
