@@ -112,7 +112,7 @@ namespace GalriRa.Overlays.Performance.Osprey.Renderers.Evtenix.TimeDeltaTextual
                 var delta = overlay.Delta.Value;
                 var clipBounds = canvas.GetDeviceClipBounds();
                 // Scales so that "+99.99" fits both the clip width and a 21-unit height.
-                var scale = System.Math.Min(clipBounds.Width / m_maxWidth, clipBounds.Height / s_height);
+                var scale = System.Math.Min(clipBounds.Width / m_maxWidth, clipBounds.Height / (float)s_height);
 
                 canvas.Save();
                 // After this call, drawing at (0, m_textY) lands at the top left of the clip in
