@@ -97,6 +97,16 @@ public sealed class RecordingTests : IDisposable
     }
 
     [Fact]
+    public void ANegativeGainCalibrationKeepsAnInRangeSample()
+    {
+        // With a negative gain the raw bounds run from 100 down to -100, and 50 lies between them.
+        var calibration = new NumericCalibrationDefinition<short>(NumericDataType.S16, NumericDataType.F64, -0.01, 0, 100, -100);
+
+        Assert.Equal(50, calibration.Constrain(50));
+        Assert.Equal(-100, calibration.Constrain(-120));
+    }
+
+    [Fact]
     public async Task AV4RecordingParsesAndImports()
     {
         var path = Path.Combine(m_data.Root, "v4.mp4");
