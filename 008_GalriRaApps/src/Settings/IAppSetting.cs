@@ -1,24 +1,16 @@
 using GalriRa.Apps.Services;
-using Qualefen.Data;
-using Qualefen.Logging;
-using Qualefen.Threading;
-
 
 namespace GalriRa.Apps.Settings
 {
     /// <summary>
-    /// Provides an abstraction for the type of application setting values
+    /// Loosely types <see cref="IAppSetting{T}"/>
     /// </summary>
-    /// <typeparam name="T"></typeparam>
-    public interface IAppSetting<T>
-        : IAppSetting
-        , INotifiableValue<T>
-        , IReadOnlyAppSetting<T>
+    /// <remarks>For internal use ...</remarks>
+    public interface IAppSetting
     {
         /// <summary>
-        /// Updates the application setting with the updated <paramref name="value"/>
+        /// Reset the current value to the defined default value
         /// </summary>
-        /// <param name="value"></param>
-        void Update(T value);
+        void ResetToDefault();
     }
 }
