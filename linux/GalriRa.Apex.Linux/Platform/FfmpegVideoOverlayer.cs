@@ -1,4 +1,4 @@
-// Linux counterpart of 002's VideoOverlayer (Windows.Media.Editing with a WinRT video compositor):
+// Linux counterpart of GalriRa.Overlays.Windows' VideoOverlayer (Windows.Media.Editing with a WinRT video compositor):
 // the `ffmpeg` program decodes the clip range to BGRA frames, each frame gets what the compositor
 // callback gets on Windows (its source time into CurrentFrameTime, then the overlays rendered and
 // composed into the frame), and a second `ffmpeg` encodes the frames, with the clip's audio, to the

@@ -1,4 +1,4 @@
-// Linux counterparts of the Windows head's platform services (001 WindowsServiceProviderFactory):
+// Linux counterparts of the Windows head's platform services (GalriRa.Apex.WinUI WindowsServiceProviderFactory):
 // the file system service with the save prompt (the core one throws for it) and the folder shown
 // as a printed line, and the windowing service.
 using GalriRa.Apex.Core.Services;

@@ -1,4 +1,4 @@
-// Stand-in for 028's WinUI VideoPlayerHandler (MediaPlayerElement, Windows.Media.Playback): a
+// Stand-in for GalriRa.UI.Video's WinUI VideoPlayerHandler (MediaPlayerElement, Windows.Media.Playback): a
 // player without pixels whose position advances with the clock while it plays. It reads the
 // source's duration with `ffprobe` and reports status, duration and position to the VideoPlayer on
 // its 50 ms update tick, as the WinUI handler does; a player with a driver follows the driver.
