@@ -158,6 +158,8 @@ public class UIModuleTests
         dialog.Show = true;
         Assert.True(dialog.Show);
         await WaitUntil(() => !dialog.Show);
+        // The test dispatcher closes on the timer's thread; that close ends before the dialog reopens.
+        await Task.Delay(100);
 
         dialog.Timeout = null;
         dialog.Show = true;
