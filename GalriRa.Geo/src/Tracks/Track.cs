@@ -155,12 +155,12 @@ namespace GalriRa.Geo.Tracks {
       }
 
       /// <summary>
-      /// The copy is a new document with a fresh identity from the first constructor; the
-      /// definition is cloned deeply and the sources array is copied, while the source items are
-      /// shared.
+      /// The copy is a new document with a fresh identity from the id constructor, which also takes
+      /// a track without a name; the definition is cloned deeply and the sources array is copied,
+      /// while the source items are shared.
       /// </summary>
       public ITrack Clone() {
-         var clone = new Track(Name.Value, TrackDefinition.Value.Clone(), UserId, m_notifiableValueFactory, m_thumbnailsFactory, m_attachmentsFactory, TrackSources.ToArray(), description: Description.Value);
+         var clone = new Track(Guid.NewGuid(), TrackDefinition.Value.Clone(), UserId, m_notifiableValueFactory, m_thumbnailsFactory, m_attachmentsFactory, TrackSources.ToArray(), name: Name.Value, description: Description.Value);
          // The creating constructor always starts as not favourite, so the flag is copied
          // afterwards.
          clone.IsFavourite.Value = IsFavourite.Value;

@@ -121,6 +121,11 @@ public class GeoModuleTests
             new[] { TrackSegmentTypeTags.Straight, TrackSegmentTypeTags.CornerRight, TrackSegmentTypeTags.Straight, TrackSegmentTypeTags.CornerRight, TrackSegmentTypeTags.Straight },
             definition.Segments.Select(s => s.TrackSegmentTypeTag));
         Assert.Equal(TrackMarkerTypeTags.StartFinishLine, Assert.Single(definition.Markers).TrackMarkerTypeTag);
+
+        // A file without a name gives a track without one, which can still be duplicated.
+        var nameless = Import(container, GeoTestData.Gpx(GeoTestData.Lap()).Replace("<name>Test Loop</name>", ""));
+        Assert.Null(nameless.Name.Value);
+        Assert.Equal(definition.Length, nameless.Clone().TrackDefinition.Value.Length, 6);
     }
 
     [Fact]
