@@ -49,8 +49,8 @@ namespace GalriRa.Apex.Core
         {
             // The base start logic runs first, and the wait blocks until every registered
             // migration has finished, so nothing created after startup sees unmigrated data. A
-            // failed migration surfaces here as an AggregateException rather than the inner
-            // exception.
+            // failed migration, returned or thrown, is logged by the migration service and does
+            // not stop startup.
             base.OnStart();
 
             // Run database or other migrations synchronously before proceeding with startup

@@ -25,11 +25,12 @@ namespace GalriRa.Apps.Services
 
         public async Task<bool> MigrateAsync(CancellationToken cancellationToken = default)
         {
-            // Only the first call runs the migrations; every later or concurrent call returns true
-            // at once, even if that first run failed or is still in progress.
+            // Only the first call runs the migrations; a later call returns false if that first run
+            // failed, and a later or concurrent call otherwise returns true at once, even while the
+            // first run is still in progress.
             if (Interlocked.CompareExchange(ref m_migrated, 1, 0) != 0)
             {
-                return true;
+                return m_migrated == 1;
             }
 
             var success = true;
@@ -44,12 +45,22 @@ namespace GalriRa.Apps.Services
                     { "Current", m_versionService.Version.ToString() }
                 });
 
-                // Factories run in registration order and a failure does not stop the rest; the
-                // overall result is false if any migration failed.
+                // Factories run in registration order and a failure, returned or thrown, does not
+                // stop the rest; the overall result is false if any migration failed.
                 foreach (var factory in m_migrations)
                 {
                     var migration = factory();
-                    var result = await migration.MigrateAsync(cancellationToken).ConfigureAwait(false);
+                    bool result;
+                    try
+                    {
+                        result = await migration.MigrateAsync(cancellationToken).ConfigureAwait(false);
+                    }
+                    catch (Exception e)
+                    {
+                        m_logger.Value.LogException(e);
+                        result = false;
+                    }
+
                     if (!result)
                     {
                         m_logger.Value.Log(LogSeverity.Critical, $"{migration.GetType().Name} failed.");
@@ -57,6 +68,11 @@ namespace GalriRa.Apps.Services
 
                     success &= result;
                 }
+            }
+
+            if (!success)
+            {
+                m_migrated = 2;
             }
 
             return success;

@@ -1,7 +1,9 @@
 using System.IO;
+using System.Threading;
 using Autofac;
 using GalriRa.AnalysisEngine.Providers;
 using GalriRa.AnalysisEngine.Tracks;
+using GalriRa.Apps.Modules;
 using GalriRa.Apps.Services;
 using GalriRa.Apps.Sessions;
 using GalriRa.Apps.Settings;
@@ -167,6 +169,35 @@ public class AppsTests
 
         await notes.RequestDeleteOperation(note).DeleteAsync();
         Assert.Empty(notes.GetUserNotesFor(outingId));
+    }
+
+    [Fact]
+    public async Task AMigrationThatThrowsDoesNotStopTheRestAndIsNotReportedAsSuccessLater()
+    {
+        // the first start of this version after 0.9
+        var settings = new MemorySettingsStorage();
+        settings.Values["LastRunVersion"] = "0.9.0.0";
+        await using var apps = new AppsTestData(settings);
+        // the program's assembly, which GalriRa.Apex.Core's AppModule registers for AssemblyInfoReader
+        await using var scope = apps.Scope.BeginLifetimeScope(b =>
+        {
+            b.RegisterModule<AppsMigrationsModule>();
+            b.Register(_ => typeof(AppsTests).Assembly);
+        });
+        var migrations = scope.Resolve<IMigrationService>();
+        var ran = new List<string>();
+        migrations.Register(null, () => new Migration(() => throw new IOException("The database is locked.")));
+        migrations.Register(null, () => new Migration(() => { ran.Add("second"); return true; }));
+
+        Assert.False(await migrations.MigrateAsync());
+        Assert.Equal(new[] { "second" }, ran);
+        Assert.False(await migrations.MigrateAsync());
+        Assert.Single(ran);
+    }
+
+    private sealed class Migration(Func<bool> migrate) : Qualefen.Data.IMigrationActivity
+    {
+        public Task<bool> MigrateAsync(CancellationToken cancellationToken = default) => Task.FromResult(migrate());
     }
 
     /// <summary>A stored outing and a track generated and stored from its fastest lap.</summary>
