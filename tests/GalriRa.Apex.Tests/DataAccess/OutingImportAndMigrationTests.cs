@@ -5,6 +5,7 @@ using GalriRa.DataAccess.Documents.Serialization;
 using GalriRa.DataAccess.InternalDocuments.Translators;
 using GalriRa.DataAccess.LocalStorage;
 using GalriRa.DataAccess.Migrations;
+using GalriRa.DataAccess.Sync.Migration;
 using GalriRa.Persistence.Documents;
 using Qualefen.Data;
 using Stored = GalriRa.DataAccess.InternalDocuments;
@@ -64,6 +65,34 @@ public class OutingImportAndMigrationTests
         Assert.Equal((Outing.CurrentVersion, "Morning Drive", new DateTime(2019, 6, 1, 7, 30, 0), modified), (outing.Version, outing.Name.Value, outing.LocalCreatedTime, outing.ModifiedTime));
         Assert.Equal((1, $"{id}_speed.h"), (Assert.Single(outing.Attachments).Version, outing.Attachments.Single().Name));
         Assert.Equal("07-30-00", outing.OutingProperties.TryGet<string>("com.qualefen.outingproperty.localtime").outingProperty.Value);
+    }
+
+    [Fact]
+    public async Task EachDocumentMigratorSeesTheVersionTheStepBeforeLeftAndEveryDocumentEndsAtTheLatest()
+    {
+        var seen = new List<(string, int)>();
+        var migration = new LocalDocumentMigration<Stored.Outing>();
+        migration.Register(new List<(int, Func<ILocalDocumentMigrator<Stored.Outing>>)>
+        {
+            (6, () => new VersionRecorder(seen)),
+            (10, () => new VersionRecorder(seen)),
+        });
+        var old = new Stored.Outing { Id = "old", Version = 5 };
+        var recent = new Stored.Outing { Id = "recent", Version = 14 };
+
+        await migration.MigrateAsync(new[] { old, recent }, Outing.CurrentVersion);
+
+        Assert.Equal(new[] { ("old", 5), ("old", 6) }, seen);
+        Assert.Equal((Outing.CurrentVersion, Outing.CurrentVersion), (old.Version, recent.Version));
+    }
+
+    private sealed class VersionRecorder(List<(string, int)> seen) : ILocalDocumentMigrator<Stored.Outing>
+    {
+        public Task MigrateAsync(Stored.Outing internalDocument)
+        {
+            seen.Add((internalDocument.Id, internalDocument.Version));
+            return Task.CompletedTask;
+        }
     }
 
     [Fact]

@@ -95,10 +95,13 @@ namespace GalriRa.DataAccess.Sync.Migration
           for (int i = fromMigratorIndex; i < documentMigrators.Count; i++)
           {
             await documentMigrators[i].documentMigrator.Value.MigrateAsync(internalDocument).ConfigureAwait(continueOnCapturedContext: false);
-            // Each step sets the version to the latest, and later migrators still run for this
-            // document in the same loop.
-            internalDocument.Version = latestDocumentVersion;
+            // Each step leaves the document at its migrator's minimum version, so the next
+            // migrator sees the version the one before it produced.
+            internalDocument.Version = documentMigrators[i].minVersion;
           }
+
+          // Every document ends at the latest version, also one that no migrator applied to.
+          internalDocument.Version = latestDocumentVersion;
         }
       }
     }
