@@ -252,8 +252,8 @@ namespace GalriRa.DataAccess.Storage
         /// <inheritdoc />
         public Task<bool> WriteAsync(string fileName, byte[] data)
         {
-            // Writes at offset 0 with noOverwrite set. If the file already exists, opening it
-            // fails and the method returns false.
+            // Writes at offset 0. An existing file is written over from its start and keeps any
+            // bytes past the end of the data.
             return WriteAsync(fileName, 0, data);
         }
 
@@ -273,9 +273,10 @@ namespace GalriRa.DataAccess.Storage
                 string path = GetFilePath(fileName);
                 CreateDirectories(path);
 
-                // Passing true opens the file with FileMode.CreateNew, so this only writes new
-                // files. An offset above zero then leaves a zero-filled gap before the data.
-                using (IFileWriter writeStream = m_fileStreamFactory.OpenWrite(path, true))
+                // The file is opened with FileMode.OpenOrCreate, so an existing file keeps its
+                // contents around the data. In a new file, an offset above zero leaves a
+                // zero-filled gap before the data.
+                using (Stream writeStream = m_files.OpenWrite(path))
                 {
                     writeStream.Position = offset;
 

@@ -1,9 +1,11 @@
+using System.Threading;
 using GalriRa.DataAccess;
 using GalriRa.DataAccess.Documents;
 using GalriRa.DataAccess.LocalStorage;
 using GalriRa.DataAccess.LocalStorage.Records;
 using Qualefen.Data;
 using GalriRa.DataAccess.LocalStorage.Sessions;
+using GalriRa.DataAccess.Storage;
 using GalriRa.Tags.Overlays.Schema;
 using Stored = GalriRa.DataAccess.InternalDocuments;
 
@@ -50,6 +52,17 @@ public class DataAccessModuleTests
         Assert.False(repository.Update(stored));
         Assert.False(repository.TryGetById(outing.Id).success);
         Assert.Empty(repository.GetAll());
+    }
+
+    [Fact]
+    public async Task DataWrittenAtAnOffsetGoesIntoTheExistingFile()
+    {
+        using var data = new DataAccessTestData();
+        var storage = data.Resolve<ILocalStorage>();
+        Assert.True(await storage.WriteAsync("blocks/speed.b", new byte[] { 1, 2, 3, 4 }));
+
+        Assert.True(await storage.WriteAsync("blocks/speed.b", 2, new byte[] { 9 }));
+        Assert.Equal(new byte[] { 1, 2, 9, 4 }, await storage.ReadAllAsync("blocks/speed.b", CancellationToken.None));
     }
 
     [Fact]
