@@ -42,8 +42,8 @@ public class FinalHeaderWriter : IBoxHeaderWriter
             throw new NotSupportedException($"{nameof(boxHeader)} must have a {this.Supported} {nameof(BoxHeaderType)}.");
         }
 
-        // Only the marker is written, and the FourCC is not written after it, although
-        // SupportedHeaderSize reports 8 bytes and the reader consumes a FourCC after a 0 marker.
+        // The size slot holds 0, which tells readers that the box runs to the end of the stream.
         streamWriter.WriteUnsignedInt(s_finalHeaderMarker);
+        streamWriter.WriteUnsignedInt(boxHeader.RawFourCC);
     }
 }

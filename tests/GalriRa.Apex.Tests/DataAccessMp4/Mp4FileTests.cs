@@ -4,7 +4,9 @@ using System.Net;
 using System.Net.Sockets;
 using Autofac;
 using GalriRa.DataAccess.Mp4;
+using GalriRa.DataAccess.Mp4.Boxes;
 using GalriRa.DataAccess.Mp4.Boxes.Metadata;
+using GalriRa.DataAccess.Mp4.Headers;
 using GalriRa.DataAccess.Mp4.Readers;
 using GalriRa.DataAccess.Mp4.SeekableStream;
 using GalriRa.DataAccess.Mp4.Writers;
@@ -101,6 +103,38 @@ public sealed class Mp4FileTests : IDisposable
         File.WriteAllBytes(m_videoPath, [.. bytes, 0, 0, 0, 8, .. "free"u8]);
         Assert.Throws<Mp4ReadException>(() => WriteMetadata(new Dictionary<string, string> { ["key"] = "value" }));
         Assert.Equal(bytes.Length + 8, new FileInfo(m_videoPath).Length);
+    }
+
+    [Fact]
+    public void ABoxHeaderOfEachTypeReadsBackAsWritten()
+    {
+        var fourCC = m_container.Resolve<IFourCCInterpreter>().ConvertToUInt("free");
+        foreach (var type in new[] { BoxHeaderType.Standard, BoxHeaderType.Extended, BoxHeaderType.Final })
+        {
+            // The header and a four-byte body, so a final box runs to the end of the stream.
+            var writer = m_container.Resolve<IBoxHeaderWriterRepository>().GetWriter(type);
+            var header = new BoxHeader("free", fourCC, (uint)writer.SupportedHeaderSize, (ulong)writer.SupportedHeaderSize + 4, type);
+            var bytes = WriteBytes(streamWriter =>
+            {
+                writer.Write(header, streamWriter);
+                streamWriter.WriteUnsignedInt(0);
+            });
+
+            using var streamReader = m_container.Resolve<StreamReaderFactory>()(new MemoryStream(bytes), false);
+            Assert.Equal(header, m_container.Resolve<IBoxHeaderReader>().Read(streamReader.Value));
+            Assert.Equal(writer.SupportedHeaderSize, streamReader.Value.Position);
+        }
+    }
+
+    private byte[] WriteBytes(Action<IStreamWriter> write)
+    {
+        using var stream = new MemoryStream();
+        using (var owned = m_container.Resolve<StreamWriterFactory>()(stream, false))
+        {
+            write(owned.Value);
+        }
+
+        return stream.ToArray();
     }
 
     private void WriteMetadata(IReadOnlyDictionary<string, string> metadata)
