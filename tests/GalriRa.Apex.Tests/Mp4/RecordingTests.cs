@@ -106,11 +106,14 @@ public sealed class RecordingTests : IDisposable
         Assert.Equal(-100, calibration.Constrain(-120));
     }
 
-    [Fact]
-    public async Task AV4RecordingParsesAndImports()
+    [Theory]
+    [InlineData(false)]
+    // A skipped reading's time delta still carries over to the speed that follows it.
+    [InlineData(true)]
+    public async Task AV4RecordingParsesAndImports(bool unlistedChannel)
     {
         var path = Path.Combine(m_data.Root, "v4.mp4");
-        SampleRecording.WriteV4(path);
+        SampleRecording.WriteV4(path, unlistedChannel: unlistedChannel);
         using var scope = m_data.Container.BeginLifetimeScope(builder =>
         {
             builder.RegisterModule<DrawingModule>();

@@ -121,9 +121,11 @@ public static class SampleRecording
     /// timestamp, time zone, software version) and dictionary (latitude, longitude, speed) boxes, and a chunk of
     /// channel readings: absolute ones for the positions, relative ones for the speed after the
     /// first second. The sample entry and the readings follow the v4 readers' layout, byte by
-    /// byte; the track around them is written by the project's writers.
+    /// byte; the track around them is written by the project's writers. With
+    /// <paramref name="unlistedChannel"/>, each relative speed follows a relative reading of a
+    /// channel the dictionary does not list, 50 ms on, and goes back by as much.
     /// </summary>
-    public static void WriteV4(string path, int seconds = 3)
+    public static void WriteV4(string path, int seconds = 3, bool unlistedChannel = false)
     {
         var duration = TimeSpan.FromSeconds(seconds);
         WriteVideo(path, duration);
@@ -142,10 +144,18 @@ public static class SampleRecording
                     var value = (int)Math.Round(values[channel - 1] / (channel == 3 ? 0.01 : 1e-9));
                     if (channel == 3 && i >= 10)
                     {
+                        var delta = unlistedChannel ? (int)TimeSpan.FromMilliseconds(50).Ticks : 0;
+                        if (unlistedChannel)
+                        {
+                            // channel 4 (id offset +2); the speed's id offset is then -1.
+                            writer.WriteUnsignedInt(1u << 30 | 2u << 24);
+                            writer.WriteInt(delta);
+                        }
+
                         // type 1 (relative), channel id offset +1 (6 bits), value offset (24 bits);
                         // the timestamp is a delta from the previous reading's.
-                        writer.WriteUnsignedInt(1u << 30 | 1u << 24 | (uint)(value - lastSpeed) & 0xFFFFFF);
-                        writer.WriteUnsignedInt(0);
+                        writer.WriteUnsignedInt(1u << 30 | (unlistedChannel ? 0x3Fu : 1u) << 24 | (uint)(value - lastSpeed) & 0xFFFFFF);
+                        writer.WriteInt(-delta);
                     }
                     else
                     {

@@ -209,8 +209,9 @@ namespace GalriRa.Mp4.v4.Channels
                     }
                     else
                     {
-                        // Skip the reading since the channel wasn't included in the outing.
-                        reader.Seek(RelativeChannelReading.SizeOfTimestampOffsetInBytes, SeekOrigin.Current);
+                        // Skip the reading since the channel wasn't included in the outing, but keep
+                        // its time, because the next relative reading's time is a delta from it.
+                        lastTimestamp = RelativeChannelReading.ReadTimestamp(reader, lastTimestamp);
                     }
                     // This is updated even for skipped channels, because the next id offset is
                     // relative to this id.
