@@ -4,7 +4,7 @@ namespace GalriRa.DataAccess.Mp4
 		ushort dataReferenceIndex,
 		ushort channelCount = 2,
 		ushort sampleSize = 16,
-		uint sampleRate = 16);
+		uint sampleRate = 48000u << 16);
 
 	public interface IAudioSampleEntry : ISampleEntry
 	{

@@ -126,6 +126,16 @@ public sealed class Mp4FileTests : IDisposable
         }
     }
 
+    [Fact]
+    public void AnAudioSampleEntryGivenOnlyItsDataReferenceWritesA48KHzRate()
+    {
+        var bytes = WriteBytes(streamWriter => new AudioSampleEntryWriter().Write(new AudioSampleEntry(1), streamWriter));
+
+        // The rate is the entry's last field, in 16.16 fixed point.
+        Assert.Equal(28, bytes.Length);
+        Assert.Equal(48000u, System.Buffers.Binary.BinaryPrimitives.ReadUInt32BigEndian(bytes.AsSpan(24)) >> 16);
+    }
+
     private byte[] WriteBytes(Action<IStreamWriter> write)
     {
         using var stream = new MemoryStream();
