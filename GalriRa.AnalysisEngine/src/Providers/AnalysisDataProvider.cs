@@ -171,10 +171,15 @@ public class AnalysisDataProvider : IAnalysisDataProvider, IDisposable
         // Generate a new track from the given outing content (or not)
         var trackDefinition = await m_analysisTrackDefinitionProvider.GetDatumTrackDefinitionOrDefaultAsync(outing, calculationMode, cancellationToken).ConfigureAwait(false);
 
-        // The new datum must be fully loaded before the comparisons are reapplied, though in Datum
-        // mode the comparisons still resolve against the previous datum value because it is only
-        // replaced further down.
+        // The new datum must be fully loaded and in place before the comparisons are reapplied, as
+        // in Datum mode they resolve against the current datum value.
         var datumSpan = await LoadOutingDataSpanAsync(outing, trackDefinition, true, cancellationToken).ConfigureAwait(false);
+
+        // Rehook our range changed event handler
+        datumSpan.Range.ValueChanged += DatumSpan_Range_ValueChanged;
+
+        // Update the value, firing the ValueChanged event
+        m_datumSpan.Value = datumSpan;
 
         // Iterate a copy because the concurrent collection may be changed by other callers while
         // the awaits below yield.
@@ -184,12 +189,6 @@ public class AnalysisDataProvider : IAnalysisDataProvider, IDisposable
             var comparisonTrackDefinition = await m_analysisTrackDefinitionProvider.GetComparisonTrackDefinitionOrDefaultAsync(comparisonSpan.Outing, calculationMode, cancellationToken).ConfigureAwait(false);
             await comparisonSpan.ApplyTrackAndUpdateRangeAsync(comparisonTrackDefinition, cancellationToken).ConfigureAwait(false);
         }
-
-        // Rehook our range changed event handler
-        datumSpan.Range.ValueChanged += DatumSpan_Range_ValueChanged;
-
-        // Update the value, firing the ValueChanged event
-        m_datumSpan.Value = datumSpan;
 
         return datumSpan;
     }

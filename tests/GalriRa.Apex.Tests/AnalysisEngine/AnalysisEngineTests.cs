@@ -122,6 +122,19 @@ public class AnalysisEngineTests
     }
 
     [Fact]
+    public async Task ADatumLoadedInDatumModeGivesItsTrackToTheComparisonsAlreadyLoaded()
+    {
+        using var data = new AnalysisTestData();
+        await data.Analysis.UpdateTimeRegionsAsync(AnalysisTimeRegionCalculationMode.Datum);
+        var comparison = await data.LoadSpanAsync(false, 41, 37, 39);
+        Assert.Null(comparison.OutingDataProvider.Track.Value);
+
+        await data.LoadSpanAsync(true, 40, 36, 38);
+
+        Assert.NotNull(comparison.OutingDataProvider.Track.Value);
+    }
+
+    [Fact]
     public async Task TheComparisonSynchronizerKeepsTheComparisonCursorsInStep()
     {
         using var data = new AnalysisTestData();
