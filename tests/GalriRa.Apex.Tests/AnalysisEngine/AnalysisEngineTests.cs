@@ -33,6 +33,22 @@ public class AnalysisEngineTests
     }
 
     [Fact]
+    public async Task TheTimeOfAStoredValueInABlockAfterAGapIsTheTimeOfItsSample()
+    {
+        using var data = new AnalysisTestData();
+        var outing = await data.CircuitOutingAsync(40, 36, 38);
+        // a counter of tenths of a second, recorded to 9.9 s and again from 15 s, so the second block follows a gap
+        var tenths = Enumerable.Range(0, 100).Concat(Enumerable.Range(150, 150));
+        await data.WriteChannelAsync(outing, "test.tenths", UnitTags.None, tenths.Select(i => (TimeSpan.FromMilliseconds(100 * i), (double)i)));
+        var span = await data.Analysis.LoadDatumSpanAsync(outing);
+        await span.ChannelDataDomain.Value!.EnsureLoadedAsync(default);
+
+        var counter = (IChannelDataProvider<double>)await span.OutingDataProvider.LoadChannelAsync("test.tenths");
+
+        Assert.Equal(Seconds(20), await counter.GetTimeOfAsync(200.0));
+    }
+
+    [Fact]
     public async Task LapsComeFromTheLapEventsAndTheFastestIsTheDatumRange()
     {
         using var data = new AnalysisTestData();
@@ -130,6 +146,7 @@ public class AnalysisEngineTests
         Assert.Null(comparison.OutingDataProvider.Track.Value);
 
         await data.LoadSpanAsync(true, 40, 36, 38);
+        await comparison.ChannelDataDomain.Value!.EnsureLoadedAsync(default);
 
         Assert.NotNull(comparison.OutingDataProvider.Track.Value);
     }

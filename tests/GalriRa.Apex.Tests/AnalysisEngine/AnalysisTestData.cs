@@ -161,14 +161,18 @@ internal sealed class AnalysisTestData : IDisposable
     private static double Degrees(double north, double east)
         => (north + east / Math.Cos(ToRadians(s_centre.Latitude))) / EarthRadius * 180 / Math.PI;
 
-    private async Task WriteChannelAsync(IOuting outing, string tag, UnitTag unit, IEnumerable<double> values)
+    private Task WriteChannelAsync(IOuting outing, string tag, UnitTag unit, IEnumerable<double> values)
+        => WriteChannelAsync(outing, tag, unit, values.Select((v, i) => (s_interval * i, v)));
+
+    /// <summary>Writes a 10 Hz channel; a sample that does not follow the one before by 0.1 s starts a new block.</summary>
+    public async Task WriteChannelAsync(IOuting outing, string tag, UnitTag unit, IEnumerable<(TimeSpan Time, double Value)> samples)
     {
         outing.Channels.TryAdd(Resolve<ChannelFactory>()(tag, DataType.Double, DataType.Double, 1, 0, ChannelType.Raw, unit, s_interval, InterpolationMode.Linear));
         var readings = Resolve<IChannelReadingFactory>();
         using var writer = new PeriodicChannelWriter<double>(tag, s_interval, outing, Resolve<ITieredLocalStorage>(), Resolve<IStorageAllocator>(), 256,
             Resolve<IBitConverter>(), readings, Resolve<PeriodicFileChannelBlockFactory>(), Resolve<IPeriodicChannelBlockWriter>(), Resolve<ILogger>(), Resolve<IDocumentAttachmentLocator>());
-        foreach (var (value, i) in values.Select((v, i) => (v, i)))
-            writer.Append(readings.Create(value, s_interval * i));
+        foreach (var (time, value) in samples)
+            writer.Append(readings.Create(value, time));
         foreach (var attachment in await writer.StopAsync())
             outing.Attachments.TryAdd(attachment);
     }

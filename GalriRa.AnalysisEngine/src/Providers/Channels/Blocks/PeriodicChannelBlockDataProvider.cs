@@ -325,9 +325,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
             switch (inferenceType)
             {
                 case MeasurementInferenceType.Exact:
-                    // Uses StartTime and Interval, whereas other times use ChannelBlock.StartTime
-                    // and Channel.Interval; the two agree only if those properties do.
-                    time = StartTime + (Interval * sampleIndex);
+                    time = GetTimeAtIndex(sampleIndex);
                     break;
 
                 case MeasurementInferenceType.Interpolated:
