@@ -46,6 +46,7 @@ public class AnalysisEngineTests
         var counter = (IChannelDataProvider<double>)await span.OutingDataProvider.LoadChannelAsync("test.tenths");
 
         Assert.Equal(Seconds(20), await counter.GetTimeOfAsync(200.0));
+        Assert.Equal(Seconds(20), await counter.GetTimeOfAsync(200.0, data.Resolve<TimeRangeFactory>()(Seconds(18), Seconds(22))));
     }
 
     [Fact]

@@ -428,7 +428,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
             switch (inferenceType)
             {
                 case MeasurementInferenceType.Exact:
-                    time = StartTime + (Interval * (sampleIndex + startIndex));
+                    time = GetTimeAtIndex(sampleIndex + startIndex);
                     break;
 
                 case MeasurementInferenceType.Interpolated:
