@@ -47,6 +47,9 @@ public class AnalysisEngineTests
 
         Assert.Equal(Seconds(20), await counter.GetTimeOfAsync(200.0));
         Assert.Equal(Seconds(20), await counter.GetTimeOfAsync(200.0, data.Resolve<TimeRangeFactory>()(Seconds(18), Seconds(22))));
+        // a range that starts in the gap finds a value in the block, or in the gap between the blocks
+        Assert.Equal(Seconds(20), await counter.GetTimeOfAsync(200.0, data.Resolve<TimeRangeFactory>()(Seconds(12), Seconds(22))));
+        Assert.Equal(Seconds(12.5), await counter.GetTimeOfAsync(125.0, data.Resolve<TimeRangeFactory>()(Seconds(12), Seconds(22))));
     }
 
     [Fact]

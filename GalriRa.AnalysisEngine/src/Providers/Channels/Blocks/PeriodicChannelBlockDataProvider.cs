@@ -389,7 +389,7 @@ public abstract class PeriodicChannelBlockDataProvider<TRawValue, TCalibratedVal
         // startIndex and endIndex select the sub-range handed to the finder; its indices are
         // relative to startIndex and are shifted back below.
         int startIndex = 0;
-        if (timeRange.Start > StartTime)
+        if (timeRange.Start > ChannelBlock.StartTime)
         {
             startIndex = GetIndexAtTime(timeRange.Start);
         }
