@@ -183,12 +183,10 @@ namespace GalriRa.UI.Controls
                 // replaced while hidden.
                 if (m_popup != null)
                 {
-                    // Closing may raise Closed, which sets Show to false again; that nested call
-                    // finds m_popup still set, so the handler is detached there too.
-                    m_popup.IsOpen = false;
-                    // Detaching before dropping the reference keeps a discarded popup from setting
-                    // Show on this control later.
+                    // Detaching before closing keeps this close, and a discarded popup later, from
+                    // setting Show on this control; an open menu whose Items change stays shown.
                     m_popup.Closed -= m_menu_Closed;
+                    m_popup.IsOpen = false;
                     m_popup = null;
                 }
             }

@@ -5,6 +5,7 @@ using GalriRa.Apex.Tests.UIAbstraction;
 using GalriRa.UI.Controls;
 using GalriRa.UI.Controls.Gauges;
 using GalriRa.UI.Converters;
+using GalriRa.UI.Presentation;
 using Microsoft.Maui.Controls;
 using Qualefen;
 using Qualefen.Data;
@@ -89,6 +90,19 @@ public class ControlsTests
         ((Microsoft.Maui.ISlider)slider).DragCompleted();
         Assert.Equal(new object[] { TimeSpan.FromSeconds(30), TimeSpan.FromMinutes(1) }, fake.Calls.Where(c => c.Name == "Seek").Select(c => c.Args[0]));
         Assert.Equal(new[] { "Pause", "Play" }, fake.Calls.Where(c => c.Name != "Seek").Select(c => c.Name));
+    }
+
+    [Fact]
+    public void ContextMenuStaysShownWhenItsItemsAreReplacedWhileOpen()
+    {
+        using var menu = new ContextMenu { Show = true };
+
+        // The open popup is closed and rebuilt for the new entries; its close must not end the menu.
+        menu.Items = Array.Empty<IContextMenuItem>();
+        Assert.True(menu.Show);
+
+        menu.Show = false;
+        Assert.False(menu.Show);
     }
 
     [Fact]
