@@ -62,13 +62,15 @@ public class PlaybackSlider : SliderClass, IDisposable
     {
         if (disposing && !m_isDisposed)
         {
+            // Cleared while not yet marked disposed, so the change handler still unhooks the
+            // controller's events.
+            PlaybackController = null;
+
             m_isDisposed = true;
 
             ValueChanged -= Slider_ValueChanged;
             DragStarted -= Slider_DragStarted;
             DragCompleted -= Slider_DragCompleted;
-
-            PlaybackController = null;
         }
     }
 

@@ -93,6 +93,27 @@ public class ControlsTests
     }
 
     [Fact]
+    public void PlaybackSliderUnhooksItsControllerWhenDisposed()
+    {
+        var container = new ContainerBuilder();
+        container.RegisterModule<QualefenModule>();
+        using var scope = container.Build();
+        var range = scope.Resolve<TimeRangeFactory>();
+        var controller = DispatchProxy.Create<IPlaybackController, Fake>();
+        var fake = (Fake)(object)controller;
+        fake.Values["Range"] = range(TimeSpan.Zero, TimeSpan.FromMinutes(1));
+        fake.Values["Position"] = TimeSpan.FromSeconds(10);
+
+        var slider = new PlaybackSlider(range, new ImmediateDispatcher()) { PlaybackController = controller };
+        slider.Dispose();
+
+        // The controller outlives the slider, so its events must no longer hold it.
+        Assert.Null(fake.Handlers["PositionChanged"]);
+        Assert.Null(fake.Handlers["RangeChanged"]);
+        Assert.Null(slider.PlaybackController);
+    }
+
+    [Fact]
     public void ContextMenuStaysShownWhenItsItemsAreReplacedWhileOpen()
     {
         using var menu = new ContextMenu { Show = true };
