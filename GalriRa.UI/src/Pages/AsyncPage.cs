@@ -118,11 +118,14 @@ namespace GalriRa.UI.Pages
 		{
 			base.OnAppearing();
 
+			// Serializes this body with the OnDisappearing body, so initialization and
+			// uninitialization of the view model never overlap. The wait is queued here, on the UI
+			// thread, so the bodies take the semaphore in the order the page events came.
+			var entering = m_semaphore.Value.EnterAsync();
+
 			m_taskRunner.Value.RunAsync(async () =>
 			{
-				// Serializes this body with the OnDisappearing body, so initialization and
-				// uninitialization of the view model never overlap.
-				using var _ = await m_semaphore.Value.EnterAsync().ConfigureAwait(false);
+				using var _ = await entering.ConfigureAwait(false);
 
 				// Repeated appearing without a disappearing in between does nothing;
 				// OnDisappearing resets this flag.
@@ -211,16 +214,20 @@ namespace GalriRa.UI.Pages
 		/// <inheritdoc/>
 		protected override void OnDisappearing()
 		{
-			// Cancel happens before entering the semaphore; entering first would wait behind an
+			// Cancel happens before awaiting the semaphore; awaiting first would wait behind an
 			// initialization that only this cancellation can stop.
 			base.OnDisappearing();
+
+			// Queued before a later appearing can queue, so that appearing initializes after this
+			// uninitializes instead of being skipped ahead of it.
+			var entering = m_semaphore.Value.EnterAsync();
 
 			m_taskRunner.Value.RunAsync(async () =>
 			{
 				// Cancel any ongoing cancellation.
 				await m_cancellationSynchronizer.Value.CancelAsync().ConfigureAwait(false);
 
-				using var _ = await m_semaphore.Value.EnterAsync().ConfigureAwait(false);
+				using var _ = await entering.ConfigureAwait(false);
 
 				// Uninitializes only after a matching appearing; the view model and binding
 				// context are kept so the next appearing reuses them.

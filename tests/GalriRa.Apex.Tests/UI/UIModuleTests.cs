@@ -11,6 +11,7 @@ using GalriRa.UI.Controls.Statistics;
 using GalriRa.UI.Statistics;
 using Microsoft.Maui.Controls;
 using GalriRa.UI.Dialogs;
+using GalriRa.UI.Pages;
 using GalriRa.Apex.Tests.UIAbstraction;
 using Qualefen;
 using Qualefen.Data;
@@ -18,6 +19,7 @@ using Qualefen.Services;
 using Qualefen.Input;
 using Qualefen.Threading;
 using Qualefen.TimeRegions;
+using Qualefen.ViewModels;
 using Qualefen.Xml;
 
 namespace GalriRa.Apex.Tests.UI;
@@ -231,5 +233,71 @@ public class UIModuleTests
         var cellLabels = views.OfType<Label>().Where(l => l.Parent?.Parent is ScrollView).ToList();
         Assert.Equal(new[] { "3.0", "7.0", "5.0", "30", "70", "50" }, cellLabels.Select(l => l.Text));
         Assert.Equal(new[] { "7.0", "30" }, cellLabels.Where(l => l.FontAttributes == FontAttributes.Bold).Select(l => l.Text));
+    }
+
+    /// <summary>
+    /// Task runner that only keeps the work it is given, for the test to start in its own order.
+    /// </summary>
+    public class HeldTaskRunner : System.Reflection.DispatchProxy
+    {
+        public List<Func<Task>> Works { get; } = new();
+
+        protected override object Invoke(System.Reflection.MethodInfo method, object[] args)
+        {
+            Works.Add((Func<Task>)args[0]);
+            return Task.CompletedTask;
+        }
+    }
+
+    private sealed class CountingViewModel : IInitializableViewModel, IInitializableViewModelProxy
+    {
+        public System.Collections.Concurrent.ConcurrentQueue<string> Calls { get; } = new();
+
+        public IInitializableViewModel ViewModel => this;
+
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged { add { } remove { } }
+
+        public ValueTask InitializeAsync(System.Threading.CancellationToken cancellationToken = default)
+        {
+            Calls.Enqueue("Initialize");
+            return ValueTask.CompletedTask;
+        }
+
+        public ValueTask UninitializeAsync(System.Threading.CancellationToken cancellationToken = default)
+        {
+            Calls.Enqueue("Uninitialize");
+            return ValueTask.CompletedTask;
+        }
+
+        public void Dispose() { }
+    }
+
+    private sealed class Page(Func<IInitializableViewModelProxy> factory, Lazy<ISemaphoreSlim> semaphore, Lazy<ICancellationSynchronizer> synchronizer, ITaskRunner runner)
+        : AsyncPage(factory, semaphore, synchronizer, new Lazy<ITaskRunner>(runner), new Lazy<IDispatcher>(new ImmediateDispatcher()))
+    {
+        public void Appear() => OnAppearing();
+
+        public void Disappear() => OnDisappearing();
+    }
+
+    [Fact]
+    public async Task AsyncPageThatDisappearsAndReappearsEndsInitialized()
+    {
+        using var container = Build();
+        var viewModel = new CountingViewModel();
+        var runner = System.Reflection.DispatchProxy.Create<ITaskRunner, HeldTaskRunner>();
+        var works = ((HeldTaskRunner)(object)runner).Works;
+        var page = new Page(() => viewModel, container.Resolve<Lazy<ISemaphoreSlim>>(), container.Resolve<Lazy<ICancellationSynchronizer>>(), runner);
+
+        page.Appear();
+        await works[0]();
+        page.Disappear();
+        page.Appear();
+        // The appearing's work starts before the disappearing's; it still runs after it.
+        var appearing = works[2]();
+        await Task.WhenAll(works[1](), appearing);
+
+        Assert.Equal(new[] { "Initialize", "Uninitialize", "Initialize" }, viewModel.Calls);
+        Assert.True(page.HasBindingContext);
     }
 }
