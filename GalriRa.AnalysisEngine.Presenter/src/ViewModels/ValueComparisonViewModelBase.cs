@@ -218,8 +218,8 @@ namespace GalriRa.AnalysisEngine.Presenter.ViewModels
                     //Update the properties straight away
                     if (m_comparisonValueRequester is null)
                     {
-                        ValueRequester_ValueChanged(this, m_valueRequester?.Value, ongoingTokenSource.Token);
                         ComparisonValueRequester_ValueChanged(this, null, ongoingTokenSource.Token);
+                        ValueRequester_ValueChanged(this, m_valueRequester?.Value, ongoingTokenSource.Token);
                     }
                 },
                 ongoingTokenSource.Token);

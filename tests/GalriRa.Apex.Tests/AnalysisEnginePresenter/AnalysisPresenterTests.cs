@@ -2,6 +2,7 @@ using Autofac;
 using GalriRa.AnalysisEngine.Presenter;
 using GalriRa.AnalysisEngine.Presenter.Contexts;
 using GalriRa.AnalysisEngine.Presenter.Requesters;
+using GalriRa.AnalysisEngine.Presenter.ViewModels;
 using GalriRa.AnalysisEngine.Providers.Statistics;
 using GalriRa.Apex.Tests.AnalysisEngine;
 using GalriRa.Apex.Tests.UIAbstraction;
@@ -54,6 +55,34 @@ public class AnalysisPresenterTests
         var value = await FirstAsync(comparison.Requester, v => v.PrimaryValue.HasValue && v.ReferenceValue.HasValue);
         Assert.Equal(1000 / 36.0, Convert.ToDouble(value.PrimaryValue.BoxedValue), 3);
         Assert.Equal(1000 / 37.0, Convert.ToDouble(value.ReferenceValue.BoxedValue), 3);
+    }
+
+    [Fact]
+    public async Task ComparisonViewModelWithoutAReferenceSpanKeepsThePrimaryValue()
+    {
+        await using var presenter = new PresenterTestData();
+        var session = presenter.Session;
+        await session.UpdatePrimarySpanAsync(await presenter.Data.CircuitOutingAsync(40, 36, 38));
+        using var viewModel = (ChannelValueComparisonViewModel)presenter.Scope.Resolve<Func<string, IChannelValueComparisonViewModel>>()(ChannelTags.Speed.Value);
+        // the primary channel's requester already holds a value when the view model takes it up
+        var channel = await session.PrimarySpan.Value.TryLoadChannelAsync(ChannelTags.Speed.Value, viewModel.UnitTag);
+        await FirstAsync(channel.Requester, v => v.HasValue);
+
+        var shown = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+        viewModel.PropertyChanged += (_, e) =>
+        {
+            // the view takes a moment to draw the first value: the requester's own first value
+            // to the view model arrives meanwhile
+            if (e.PropertyName == nameof(viewModel.Value) && viewModel.Value is not null && shown.TrySetResult())
+                System.Threading.Thread.Sleep(500);
+        };
+        await viewModel.InitializeAsync(default);
+        await shown.Task.WaitAsync(TimeSpan.FromSeconds(30));
+        await Task.Delay(1000);
+
+        Assert.Null(session.DatumSpan.Value);
+        Assert.NotNull(viewModel.Value);
+        GC.KeepAlive(channel);
     }
 
     [Fact]
