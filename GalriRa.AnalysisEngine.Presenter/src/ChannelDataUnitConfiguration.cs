@@ -65,11 +65,11 @@ namespace GalriRa.AnalysisEngine.Presenter
         /// <inheritdoc />
         public override bool Equals(object obj)
         {
-            // Equality compares only Tag and UnitTag, so two configurations that differ only in
-            // AliasedTag are equal and share one cached requester. Tag uses the default ordinal
+            // Equality compares Tag, AliasedTag and UnitTag, so two configurations that differ only
+            // in AliasedTag get their own cached requesters. The tags use the default ordinal
             // string comparison here, which matches the ordinal hash below.
             return obj is IChannelDataUnitConfiguration other
-                && Tag.Equals(other.Tag) && UnitTag == other.UnitTag;
+                && Tag.Equals(other.Tag) && AliasedTag.Equals(other.AliasedTag) && UnitTag == other.UnitTag;
         }
 
         /// <inheritdoc />
@@ -87,7 +87,7 @@ namespace GalriRa.AnalysisEngine.Presenter
         public static bool operator ==(ChannelDataUnitConfiguration left, ChannelDataUnitConfiguration right)
         {
             // Boxes both structs and routes through Equals(object), so the operators, the typed
-            // Equals and the interface Equals all apply the same Tag and UnitTag rule.
+            // Equals and the interface Equals all apply the same Tag, AliasedTag and UnitTag rule.
             return left.Equals(right);
         }
 

@@ -86,6 +86,22 @@ public class AnalysisPresenterTests
     }
 
     [Fact]
+    public async Task ValueRequestsForOneTagUnderTwoAliasesGetTheirOwnRequesters()
+    {
+        await using var presenter = new PresenterTestData();
+        var (scope, session) = (presenter.Scope, presenter.Session);
+        await session.UpdatePrimarySpanAsync(await presenter.Data.CircuitOutingAsync(40, 36, 38));
+        var repository = scope.Resolve<ChannelRequesterRepositoryFactory>()(session.PrimarySpan.Value.OutingDataSpan);
+        var configuration = scope.Resolve<ChannelDataUnitConfigurationFactory>();
+
+        var speed = await repository.GetValueRequesterAsync(configuration(ChannelTags.Speed.Value, ChannelTags.Speed.Value, UnitTags.Mps));
+        var gpsSpeed = await repository.GetValueRequesterAsync(configuration(ChannelTags.Speed.Value, ChannelTags.GpsSpeed.Value, UnitTags.Mps));
+
+        Assert.NotNull(speed);
+        Assert.NotSame(speed, gpsSpeed);
+    }
+
+    [Fact]
     public async Task SubRangeStatisticComparisonGivesTheStatisticOfBothSubRanges()
     {
         await using var presenter = new PresenterTestData();
