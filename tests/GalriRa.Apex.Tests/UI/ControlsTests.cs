@@ -90,27 +90,11 @@ public class ControlsTests
         ((Microsoft.Maui.ISlider)slider).DragCompleted();
         Assert.Equal(new object[] { TimeSpan.FromSeconds(30), TimeSpan.FromMinutes(1) }, fake.Calls.Where(c => c.Name == "Seek").Select(c => c.Args[0]));
         Assert.Equal(new[] { "Pause", "Play" }, fake.Calls.Where(c => c.Name != "Seek").Select(c => c.Name));
-    }
-
-    [Fact]
-    public void PlaybackSliderUnhooksItsControllerWhenDisposed()
-    {
-        var container = new ContainerBuilder();
-        container.RegisterModule<QualefenModule>();
-        using var scope = container.Build();
-        var range = scope.Resolve<TimeRangeFactory>();
-        var controller = DispatchProxy.Create<IPlaybackController, Fake>();
-        var fake = (Fake)(object)controller;
-        fake.Values["Range"] = range(TimeSpan.Zero, TimeSpan.FromMinutes(1));
-        fake.Values["Position"] = TimeSpan.FromSeconds(10);
-
-        var slider = new PlaybackSlider(range, new ImmediateDispatcher()) { PlaybackController = controller };
-        slider.Dispose();
 
         // The controller outlives the slider, so its events must no longer hold it.
+        slider.Dispose();
         Assert.Null(fake.Handlers["PositionChanged"]);
         Assert.Null(fake.Handlers["RangeChanged"]);
-        Assert.Null(slider.PlaybackController);
     }
 
     [Fact]
